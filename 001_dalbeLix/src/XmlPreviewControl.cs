@@ -1,0 +1,143 @@
+using System.Data;
+using System.Xml.XPath;
+using System.Windows.Forms;
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+
+public sealed class XmlPreviewControl : System.Windows.Forms.UserControl
+{
+    bool dlgload = false;
+    int dialognum;
+    int maxdialognum;
+    public XmlPreviewControl()
+    {
+        InitializeComponent();
+    }
+    #region Windows Form Discretionary
+    private IContainer components;
+    private WebBrowser wb;
+    #region Component Designer generated code
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing && (components != null))
+        {
+            components.Dispose();
+        }
+        base.Dispose(disposing);
+    }
+    private void InitializeComponent()
+    {
+        this.wb = new System.Windows.Forms.WebBrowser();
+        this.SuspendLayout();
+        // 
+        // wbv
+        // 
+        this.wb.Dock = System.Windows.Forms.DockStyle.Fill;
+        this.wb.Location = new System.Drawing.Point(0, 0);
+        this.wb.MinimumSize = new System.Drawing.Size(20, 20);
+        this.wb.Name = "wbv";
+        this.wb.Size = new System.Drawing.Size(479, 542);
+        this.wb.TabIndex = 0;
+        // 
+        // WebBrowserViewer
+        // 
+        this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+        this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+        this.Controls.Add(this.wb);
+        this.Name = "WebBrowserViewer";
+        this.Size = new System.Drawing.Size(479, 542);
+        this.ResumeLayout(false);
+
+    }
+    #endregion
+    #endregion
+    string filePath = string.Empty;
+    public ViewMode GetViewMode()
+    {
+        if (!wb.Visible) return ViewMode.TheWebp;
+        else return ViewMode.Webviewer;
+    }
+    public void SetViewMode(ViewMode webp)
+    {
+        ApplyViewMode(webp);
+    }
+    public string GetFilePath()//get the current xml file path
+    {
+        return filePath;
+    }
+    public void SetFilePath(string value)//set the current xml file path
+    {
+        this.filePath = value;
+        LoadFile();
+    }
+    public int GetSelectedTable()//get the current index of tables
+    {
+        return dialognum;
+    }
+    public void SetSelectedTable(int dnum)//set current dialog index of tables
+    {
+        SelectTable(dnum);
+    }
+    public int GetTableCount()//only get the amount of tables
+    {
+        return maxdialognum;
+    }
+    public void Reset()
+    {
+        InitializeComponent();
+        ApplyViewMode(ViewMode.Webviewer);
+    }
+    private void ApplyViewMode(ViewMode webp)
+    {
+        // While the last parse has failed, every requested mode becomes Webviewer.
+        if(dlgload){ webp = ViewMode.Webviewer; }
+        if (webp == ViewMode.Webviewer)
+        {
+            wb.Visible = true;
+        }
+        else
+        {
+            wb.Visible = false;
+        }
+    }
+    private void LoadFile()
+    {
+        dlgload = false;
+        // Navigation happens before the existence check, so missing or non-XML files are still
+        // handed to the browser.
+        wb.Navigate(this.filePath);
+        if (filePath != string.Empty && System.IO.File.Exists(filePath))//load tables when the exist
+        {
+            try
+            {
+                System.Data.DataSet dataset = new DataSet();
+                dataset.ReadXml(filePath, System.Data.XmlReadMode.Auto);
+                // This count is the upper bound SelectTable enforces; an empty path or missing
+                // file leaves it at its previous value.
+                maxdialognum = dataset.Tables.Count;
+            }
+            catch //load failed
+            {
+                // A failed parse sets the table count to zero and pins the control to browser view
+                // until the next load.
+                dlgload = true;
+                maxdialognum = 0;
+                wb.Navigate(filePath);
+                ApplyViewMode(ViewMode.Webviewer);
+            }
+        }
+    }
+    private void SelectTable(int tc)
+    {
+        // Indexes at or above the count are ignored and the file is not reloaded.
+        if (tc >= maxdialognum) return;
+        dialognum = tc;
+        LoadFile();
+    }
+    public enum ViewMode
+    {
+        Webviewer,
+        TheWebp
+    }
+}

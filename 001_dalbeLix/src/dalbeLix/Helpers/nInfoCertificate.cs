@@ -1,0 +1,71 @@
+using dalbeLix.Common;
+using System;
+using System.Security.Cryptography.X509Certificates;
+
+namespace dalbeLix.Helpers
+{
+    public class nInfoCertificate
+    {
+        /// <summary>
+        /// Returns the text between the first "OU=" and the next comma. Example: "CN=A, OU=Sales,
+        /// O=X" gives "Sales". Index 0 is skipped because the check is &gt; 0, and a trailing OU
+        /// with no comma after it gives an empty result.
+        /// </summary>
+        public string getOUCertificate(string subjectDN)
+        {
+            string OU = string.Empty;
+            if (subjectDN.IndexOf("OU=") > 0)
+            {
+                if (subjectDN.Substring(subjectDN.IndexOf("OU=") + 3).IndexOf(",") > 0)
+                {
+                    OU = subjectDN.Substring(subjectDN.IndexOf("OU=") + 3).Substring(0, subjectDN.Substring(subjectDN.IndexOf("OU=") + 3).IndexOf(","));
+
+                }
+            }
+            return OU;
+        }
+
+        /// <summary>
+        /// IndexOf("O=") also matches the "O=" inside "OU=", so when OU comes before O this returns
+        /// the OU value.
+        /// </summary>
+        public string getOCertificate(string subjectDN)
+        {
+            string O = string.Empty;
+            if (subjectDN.IndexOf("O=") > 0)
+            {
+                if (subjectDN.Substring(subjectDN.IndexOf("O=") + 2).IndexOf(",") > 0)
+                {
+                    O = subjectDN.Substring(subjectDN.IndexOf("O=") + 2).Substring(0, subjectDN.Substring(subjectDN.IndexOf("O=") + 2).IndexOf(","));
+
+                }
+            }
+            return O;
+        }
+
+        /// <summary>
+        /// Takes the text after the first "=" of the Subject Alternative Name extension's
+        /// multi-line Format output. If the extension appears more than once, the last one wins.
+        /// Empty if there is none.
+        /// </summary>
+        public string getEmailCertificate(X509Certificate2 x509)
+        {
+            string Email = string.Empty;
+
+            var enumerator = x509.Extensions.GetEnumerator();
+            while (enumerator.MoveNext())
+            {
+                X509Extension item = enumerator.Current;
+
+                if (item.Oid.FriendlyName == "Subject Alternative Name")
+                {
+                    String data = item.Format(true);
+                    Email = data.Substring(data.IndexOf("=") + 1).Trim();
+
+                }
+            }
+
+            return Email;
+        }
+    }
+}

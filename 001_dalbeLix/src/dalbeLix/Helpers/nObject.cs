@@ -1,0 +1,9 @@
+namespace dalbeLix.Helpers
+{	
+	class nObject
+	{
+		public nObject ()
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace HTKK
+{
+    public partial class frmWinToKhai : Form
+    {
+    }
+}
