@@ -1,0 +1,18 @@
+#!/bin/bash
+# Builds the whole suite and runs every test under Mono (and Xvfb where there is no display).
+set -e
+cd "$(dirname "$0")/.."
+rm -f tests/bin/results.xml
+dotnet build Suite.slnx -nologo -v q
+export MONO_IOMAP=all
+XVFB=(); [ -z "$DISPLAY" ] && XVFB=(xvfb-run -a -s "-screen 0 1280x1024x24")
+set +e
+"${XVFB[@]}" mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe tests/bin/Tests.dll -noshadow -parallel none -xml tests/bin/results.xml
+rc=$?
+set -e
+[ -f tests/bin/results.xml ] && python3 - <<'PY'
+import xml.etree.ElementTree as ET
+a = ET.parse('tests/bin/results.xml').getroot().find('assembly')
+print(f"{a.get('passed')} passed, {int(a.get('failed')) + int(a.get('errors', 0))} failed, {a.get('skipped')} skipped")
+PY
+exit $rc
