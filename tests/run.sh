@@ -2,6 +2,8 @@
 # Builds the whole suite and runs every test under Mono (and Xvfb where there is no display).
 set -e
 cd "$(dirname "$0")/.."
+# one build and test run at a time in this work tree
+exec 9>obj.lock; flock 9
 rm -f tests/bin/results.xml
 dotnet build Suite.slnx -nologo -v q
 export MONO_IOMAP=all
