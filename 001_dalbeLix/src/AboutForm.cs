@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-public sealed class AboutForm : Form
+public sealed class frm_About : Form
 {
 	private IContainer components;
 
@@ -15,7 +15,7 @@ public sealed class AboutForm : Form
 
 	private PictureBox logoPictureBox;
 
-	public AboutForm()
+	public frm_About()
 	{
 		InitializeComponent();
 	}
@@ -40,7 +40,7 @@ public sealed class AboutForm : Form
 	/// </summary>
 	private void InitializeComponent()
 	{
-		ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(AboutForm));
+		ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(frm_About));
 		this.descriptionTextBox = new RichTextBox();
 		this.infoLabel = new Label();
 		this.closeButton = new Button();
@@ -63,7 +63,7 @@ public sealed class AboutForm : Form
 		this.infoLabel.Text = StringTable2.GetString(1131691782);
 		this.closeButton.FlatAppearance.BorderColor = System.Drawing.Color.IndianRed;
 		this.closeButton.FlatStyle = FlatStyle.Flat;
-		this.closeButton.Image = ResourceStrings.GetBitmap02();
+		this.closeButton.Image = dalbeLix.Properties.Resources.cancelx16;
 		this.closeButton.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
 		this.closeButton.Location = new Point(402, 247);
 		this.closeButton.Name = StringTable2.GetString(1131691755);
@@ -72,7 +72,7 @@ public sealed class AboutForm : Form
 		this.closeButton.Text = StringTable2.GetString(1131691775);
 		this.closeButton.UseVisualStyleBackColor = true;
 		this.closeButton.Click += new EventHandler(this.CloseButton_Click);
-		this.logoPictureBox.Image = ResourceStrings.GetBitmap15();
+		this.logoPictureBox.Image = dalbeLix.Properties.Resources.logo;
 		this.logoPictureBox.Location = new Point(10, 22);
 		this.logoPictureBox.Name = StringTable2.GetString(1131691538);
 		this.logoPictureBox.Size = new System.Drawing.Size(170, 219);

@@ -11,7 +11,7 @@ using System.ComponentModel;
 /// The combo lists certificates in the same order as slectCert, so SelectedIndex indexes that
 /// collection directly everywhere below.
 /// </summary>
-public sealed class CertificateSelectionForm : MetroForm
+public sealed class frm_ConfigSignFile : MetroForm
 {
 	#region "Class Variable"
 
@@ -23,7 +23,7 @@ public sealed class CertificateSelectionForm : MetroForm
 	/// Seeds the save dialog's folder, name and filter. On OK it is replaced by the trimmed path
 	/// from the text box.
 	/// </summary>
-	public String filePath = string.Empty;
+	public String savePath = string.Empty;
 
 
 	public int Retries;
@@ -34,7 +34,7 @@ public sealed class CertificateSelectionForm : MetroForm
 	/// </summary>
 	public int Stage;
 
-	public X509Certificate2 selectedCertificate;
+	public X509Certificate2 selectedSigningCert;
 
 	/// <summary>
 	/// Written on the UI thread before the worker starts, then read by DoWork on the worker thread.
@@ -69,7 +69,7 @@ public sealed class CertificateSelectionForm : MetroForm
 	/// <summary>
 	/// Cerificate Selection Related
 	/// </summary>
-	public CertificateSelectionForm()
+	public frm_ConfigSignFile()
 	{
 		InitializeComponent();
 		bwCertVerify = new BackgroundWorker();
@@ -262,8 +262,8 @@ public sealed class CertificateSelectionForm : MetroForm
             }
             // The designer already gives this button DialogResult.OK, so a modal caller sees OK
             // once the form closes.
-            this.filePath = this.txtFilePath.Text.Trim();
-            this.selectedCertificate = this.slectCert[this.lstCertificate.SelectedIndex];
+            this.savePath = this.txtFilePath.Text.Trim();
+            this.selectedSigningCert = this.slectCert[this.lstCertificate.SelectedIndex];
             this.btnCertOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             Close();
 	}
@@ -279,12 +279,12 @@ public sealed class CertificateSelectionForm : MetroForm
                 {
                     // GetDirectoryName throws on malformed paths, and the catch leaves the dialog
                     // on its defaults.
-                    saveFileDialog.InitialDirectory = System.IO.Path.GetDirectoryName(this.filePath);
-                    saveFileDialog.FileName = System.IO.Path.GetFileNameWithoutExtension(this.filePath);
+                    saveFileDialog.InitialDirectory = System.IO.Path.GetDirectoryName(this.savePath);
+                    saveFileDialog.FileName = System.IO.Path.GetFileNameWithoutExtension(this.savePath);
                 }
                 catch { }
 
-                string fileExtension = System.IO.Path.GetExtension(this.filePath);
+                string fileExtension = System.IO.Path.GetExtension(this.savePath);
                 saveFileDialog.AddExtension = true;
                 // The extension match ignores case, so .pdf and .PDF both match. Any other
                 // extension leaves the filter unset and all files are listed.
@@ -434,7 +434,7 @@ public sealed class CertificateSelectionForm : MetroForm
 	/// </summary>
 	private void InitializeComponent()
 	{
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CertificateSelectionForm));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frm_ConfigSignFile));
 	    this.btnCertCancel = new Button();
 	    this.btnCertOk = new Button();
 	    this.groupBox3 = new GroupBox();
@@ -463,7 +463,7 @@ public sealed class CertificateSelectionForm : MetroForm
             this.btnCertOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnCertOk.FlatAppearance.BorderColor = System.Drawing.Color.LimeGreen;
             this.btnCertOk.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnCertOk.Image = ResourceStrings.GetBitmap03();
+            this.btnCertOk.Image = dalbeLix.Properties.Resources.checkx16;
 	    this.btnCertOk.Location = new System.Drawing.Point(336, 378);
 	    this.btnCertOk.Name = "btnCertOk";
 	    this.btnCertOk.Size = new System.Drawing.Size(103, 25);
@@ -477,7 +477,7 @@ public sealed class CertificateSelectionForm : MetroForm
 	    //
 	    this.btnCertCancel.FlatAppearance.BorderColor = System.Drawing.Color.DarkRed;
 	    this.btnCertCancel.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-	    this.btnCertCancel.Image = ResourceStrings.GetBitmap02();
+	    this.btnCertCancel.Image = dalbeLix.Properties.Resources.cancelx16;
 	    this.btnCertCancel.Location = new System.Drawing.Point(445, 378);
 	    this.btnCertCancel.Name = "btnCertCancel";
 	    this.btnCertCancel.Size = new System.Drawing.Size(105, 25);
@@ -546,7 +546,7 @@ public sealed class CertificateSelectionForm : MetroForm
             //
             this.pictureBox1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.pictureBox1.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.pictureBox1.Image = ResourceStrings.GetBitmap23();
+            this.pictureBox1.Image = dalbeLix.Properties.Resources.refreshx32;
             this.pictureBox1.Location = new System.Drawing.Point(406, 33);
             this.pictureBox1.Name = "picReloadCerts";
             this.pictureBox1.Size = new System.Drawing.Size(34, 22);
@@ -627,7 +627,7 @@ public sealed class CertificateSelectionForm : MetroForm
 	    //
 	    //picVerifingStatus
 	    //
-            this.picVerifingStatus.Image = ResourceStrings.GetBitmap14();
+            this.picVerifingStatus.Image = dalbeLix.Properties.Resources.loading;
             this.picVerifingStatus.Location = new System.Drawing.Point(23, 372);
             this.picVerifingStatus.Name = "picVerifingStatus";
             this.picVerifingStatus.Size = new System.Drawing.Size(39, 39);

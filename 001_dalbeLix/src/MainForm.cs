@@ -9,7 +9,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 
-public sealed class MainForm : MetroForm
+public sealed class frm_ConverOfficeToPdf : MetroForm
 {
 	private static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
@@ -41,7 +41,7 @@ public sealed class MainForm : MetroForm
 
 	public string savedPath = string.Empty;
 
-	public MainForm()
+	public frm_ConverOfficeToPdf()
 	{
 		this.InitializeComponent();
 	}
@@ -85,7 +85,7 @@ public sealed class MainForm : MetroForm
 		}
 		catch (Exception exception)
 		{
-			MainForm.log.Error(exception);
+			frm_ConverOfficeToPdf.log.Error(exception);
 			throw new Exception(StringTable2.ml(1131680623) + exception.Message);
 		}
 	}
@@ -106,21 +106,21 @@ public sealed class MainForm : MetroForm
 			string extension = Path.GetExtension(this.selectedFilePath);
 			if (!string.IsNullOrEmpty(this.selectedFilePath) && extension.ToUpper() == StringTable2.ml(1131680745))
 			{
-				using (ProgressForm progressForm = new ProgressForm(new Action(this.ExportWord)))
+				using (dalbeLix.Forms.frm_Waiting progressForm = new dalbeLix.Forms.frm_Waiting(new Action(this.ExportWord)))
 				{
 					progressForm.ShowDialog(this);
 				}
 			}
 			else if (!string.IsNullOrEmpty(this.selectedFilePath) && extension.ToUpper() == StringTable2.ml(1131680528))
 			{
-				using (ProgressForm progressForm = new ProgressForm(new Action(this.ExportExcel)))
+				using (dalbeLix.Forms.frm_Waiting progressForm = new dalbeLix.Forms.frm_Waiting(new Action(this.ExportExcel)))
 				{
 					progressForm.ShowDialog(this);
 				}
 			}
 			else if (!string.IsNullOrEmpty(this.selectedFilePath) && extension.ToUpper() == StringTable2.ml(1131680574))
 			{
-				using (ProgressForm progressForm = new ProgressForm(new Action(this.ExportPresentation)))
+				using (dalbeLix.Forms.frm_Waiting progressForm = new dalbeLix.Forms.frm_Waiting(new Action(this.ExportPresentation)))
 				{
 					progressForm.ShowDialog(this);
 				}
@@ -129,7 +129,7 @@ public sealed class MainForm : MetroForm
 		}
 		catch (Exception exception)
 		{
-			MainForm.log.Error(exception);
+			frm_ConverOfficeToPdf.log.Error(exception);
 			MessageBox.Show(StringTable2.ml(1131682956) + exception.Message, StringTable2.ml(1131690937), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 		}
 	}
@@ -137,19 +137,19 @@ public sealed class MainForm : MetroForm
 	private void ExportWord()
 	{
 		string str = this.destinationTextBox.Text.Trim();
-		DocumentExporter.SaveWordAsPdf(this.selectedFilePath, str);
+		dalbeLix.Helpers.nConvertData.ConvertDocxToPdf(this.selectedFilePath, str);
 	}
 
 	private void ExportExcel()
 	{
 		string str = this.destinationTextBox.Text.Trim();
-		DocumentExporter.SaveExcelAsPdf(this.selectedFilePath, str);
+		dalbeLix.Helpers.nConvertData.ConvertXlsxToPdf(this.selectedFilePath, str);
 	}
 
 	private void ExportPresentation()
 	{
 		string str = this.destinationTextBox.Text.Trim();
-		DocumentExporter.SavePresentationAsPdf(this.selectedFilePath, str);
+		dalbeLix.Helpers.nConvertData.ConvertPtxToPdf(this.selectedFilePath, str);
 	}
 
 	protected override void Dispose(bool disposing)
@@ -178,21 +178,21 @@ public sealed class MainForm : MetroForm
 		((ISupportInitialize)this.pictureBox2).BeginInit();
 		((ISupportInitialize)this.pictureBox1).BeginInit();
 		base.SuspendLayout();
-		this.pictureBox3.Image = ResourceStrings.GetBitmap24();
+		this.pictureBox3.Image = dalbeLix.Properties.Resources.right_arrowx64;
 		this.pictureBox3.Location = new Point(96, 63);
 		this.pictureBox3.Name = StringTable2.ml(1131683029);
 		this.pictureBox3.Size = new System.Drawing.Size(48, 50);
 		this.pictureBox3.SizeMode = PictureBoxSizeMode.StretchImage;
 		this.pictureBox3.TabIndex = 3;
 		this.pictureBox3.TabStop = false;
-		this.pictureBox2.Image = ResourceStrings.GetBitmap21();
+		this.pictureBox2.Image = dalbeLix.Properties.Resources.pdfx64;
 		this.pictureBox2.Location = new Point(172, 63);
 		this.pictureBox2.Name = StringTable2.ml(1131683051);
 		this.pictureBox2.Size = new System.Drawing.Size(48, 50);
 		this.pictureBox2.SizeMode = PictureBoxSizeMode.StretchImage;
 		this.pictureBox2.TabIndex = 2;
 		this.pictureBox2.TabStop = false;
-		this.pictureBox1.Image = ResourceStrings.GetBitmap18();
+		this.pictureBox1.Image = dalbeLix.Properties.Resources.officex64;
 		this.pictureBox1.Location = new Point(23, 63);
 		this.pictureBox1.Name = StringTable2.ml(1131683065);
 		this.pictureBox1.Size = new System.Drawing.Size(48, 50);

@@ -18,7 +18,7 @@ using System.Xml.Schema;
 /// Form for signing the selected XML files into an output folder with a certificate from the local
 /// store. Signing is allowed only after the chosen certificate passes the offline check.
 /// </summary>
-public sealed class SignDocumentForm : MetroForm
+public sealed class frm_MultiSign : MetroForm
 {
     private bool zz = false;
 
@@ -59,7 +59,7 @@ public sealed class SignDocumentForm : MetroForm
     #endregion
     #region "Constructor"
 
-    public SignDocumentForm()
+    public frm_MultiSign()
     {
         InitializeComponent();
     }
@@ -537,7 +537,7 @@ public sealed class SignDocumentForm : MetroForm
         // 
         this._PicRefresh.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
         this._PicRefresh.Cursor = System.Windows.Forms.Cursors.Hand;
-        this._PicRefresh.Image = ResourceStrings.GetBitmap23();
+        this._PicRefresh.Image = dalbeLix.Properties.Resources.refreshx32;
         this._PicRefresh.Location = new System.Drawing.Point(388, 21);
         this._PicRefresh.Name = "_PicRefresh";
         this._PicRefresh.Size = new System.Drawing.Size(34, 22);
@@ -761,7 +761,7 @@ public sealed class SignDocumentForm : MetroForm
         // 
         // _PicLogo
         // 
-        this._PicLogo.Image = ResourceStrings.GetBitmap26();
+        this._PicLogo.Image = dalbeLix.Properties.Resources.xmlx64;
         this._PicLogo.Location = new System.Drawing.Point(216, 12);
         this._PicLogo.Name = "_PicLogo";
         this._PicLogo.Size = new System.Drawing.Size(48, 42);
@@ -796,7 +796,7 @@ public sealed class SignDocumentForm : MetroForm
         this._ColAction.Name = "_ColAction";
         this._ColAction.ReadOnly = true;
         // 
-        // SignDocumentForm
+        // frm_MultiSign
         // 
         this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
         this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -809,7 +809,7 @@ public sealed class SignDocumentForm : MetroForm
         this.Controls.Add(this._GroupFiles);
         this.MaximizeBox = false;
         this.MinimizeBox = false;
-        this.Name = "SignDocumentForm";
+        this.Name = "frm_MultiSign";
         this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
         this.Text = StringTable2.ml(1131798578);
         this.Load += new System.EventHandler(this._Form_Load);

@@ -5,12 +5,12 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 
-public sealed class XmlPreviewControl : System.Windows.Forms.UserControl
+public sealed class XmlGridview : System.Windows.Forms.UserControl
 {
     bool dlgload = false;
     int dialognum;
     int maxdialognum;
-    public XmlPreviewControl()
+    public XmlGridview()
     {
         InitializeComponent();
     }
@@ -53,31 +53,20 @@ public sealed class XmlPreviewControl : System.Windows.Forms.UserControl
     #endregion
     #endregion
     string filePath = string.Empty;
-    public ViewMode GetViewMode()
+    public VIEW_MODE ViewMode
     {
-        if (!wb.Visible) return ViewMode.TheWebp;
-        else return ViewMode.Webviewer;
+        get { return wb.Visible ? VIEW_MODE.XML : VIEW_MODE.TheWebp; }
+        set { ApplyViewMode(value); }
     }
-    public void SetViewMode(ViewMode webp)
+    public string DataFilePath//the current xml file path; setting it loads the file
     {
-        ApplyViewMode(webp);
+        get { return filePath; }
+        set { this.filePath = value; LoadFile(); }
     }
-    public string GetFilePath()//get the current xml file path
+    public int DataSetTableIndex//the current index of tables
     {
-        return filePath;
-    }
-    public void SetFilePath(string value)//set the current xml file path
-    {
-        this.filePath = value;
-        LoadFile();
-    }
-    public int GetSelectedTable()//get the current index of tables
-    {
-        return dialognum;
-    }
-    public void SetSelectedTable(int dnum)//set current dialog index of tables
-    {
-        SelectTable(dnum);
+        get { return dialognum; }
+        set { SelectTable(value); }
     }
     public int GetTableCount()//only get the amount of tables
     {
@@ -86,13 +75,13 @@ public sealed class XmlPreviewControl : System.Windows.Forms.UserControl
     public void Reset()
     {
         InitializeComponent();
-        ApplyViewMode(ViewMode.Webviewer);
+        ApplyViewMode(VIEW_MODE.XML);
     }
-    private void ApplyViewMode(ViewMode webp)
+    private void ApplyViewMode(VIEW_MODE webp)
     {
-        // While the last parse has failed, every requested mode becomes Webviewer.
-        if(dlgload){ webp = ViewMode.Webviewer; }
-        if (webp == ViewMode.Webviewer)
+        // While the last parse has failed, every requested mode becomes XML (the browser view).
+        if(dlgload){ webp = VIEW_MODE.XML; }
+        if (webp == VIEW_MODE.XML)
         {
             wb.Visible = true;
         }
@@ -124,7 +113,7 @@ public sealed class XmlPreviewControl : System.Windows.Forms.UserControl
                 dlgload = true;
                 maxdialognum = 0;
                 wb.Navigate(filePath);
-                ApplyViewMode(ViewMode.Webviewer);
+                ApplyViewMode(VIEW_MODE.XML);
             }
         }
     }
@@ -135,9 +124,9 @@ public sealed class XmlPreviewControl : System.Windows.Forms.UserControl
         dialognum = tc;
         LoadFile();
     }
-    public enum ViewMode
+    public enum VIEW_MODE
     {
-        Webviewer,
+        XML,
         TheWebp
     }
 }

@@ -37,6 +37,8 @@ namespace dalbeLix
             // Per-user folders live under roaming AppData. Each one is seeded from the install
             // folder only when it is missing, so an existing folder is never refreshed by a newer
             // install.
+            // The install-folder source is joined with Path.Combine: written as appRoot + the
+            // relative name it lacked the separator and named a folder that does not exist.
             string tmpFolderCache = Path.Combine(APPDAT, nFolder.foCache);
             string tmpFolderConfig = Path.Combine(APPDAT, nFolder.foConfig);
             string tmpFolderTmp = Path.Combine(APPDAT, nFolder.foTemp);
@@ -45,22 +47,22 @@ namespace dalbeLix
             if (!Directory.Exists(tmpFolderCache))
             {
                 _logger.Info($"tmpFolderCache not found");
-                CopyFolder(@"" + appRoot + nFolder.foCache.Replace("MimeLix", ""), @"" + tmpFolderCache);
+                CopyFolder(Path.Combine(appRoot, nFolder.foCache.Replace("MimeLix", "")), @"" + tmpFolderCache);
             }
             if (!Directory.Exists(tmpFolderConfig))
             {
                 _logger.Info($"tmpFolderConfig not found");
-                CopyFolder(@"" + appRoot + nFolder.foConfig.Replace("MimeLix", ""), @"" + tmpFolderConfig);
+                CopyFolder(Path.Combine(appRoot, nFolder.foConfig.Replace("MimeLix", "")), @"" + tmpFolderConfig);
             }
             if (!Directory.Exists(tmpFolderTmp))
             {
                 _logger.Info($"tmpFolderTmp not found");
-                CopyFolder(@"" + appRoot + nFolder.foTemp.Replace("MimeLix", ""), @"" + tmpFolderTmp);
+                CopyFolder(Path.Combine(appRoot, nFolder.foTemp.Replace("MimeLix", "")), @"" + tmpFolderTmp);
             }
             if (!Directory.Exists(tmpFolderTemplate))
             {
                 _logger.Info($"tmpFolderTmp not found");
-                CopyFolder(@"" + appRoot + nFolder.foTemplate.Replace("MimeLix", ""), @"" + tmpFolderTemplate);
+                CopyFolder(Path.Combine(appRoot, nFolder.foTemplate.Replace("MimeLix", "")), @"" + tmpFolderTemplate);
             }
 
 
