@@ -1,0 +1,256 @@
+// Stands in for the cell types of the FarPoint Spread grid control (FarPoint.Win.Spread.CellType):
+// each turns a typed-in text into the cell value and a value into the text shown, and tells the grid
+// which editor it needs.
+using System;
+using System.Drawing;
+using System.Globalization;
+using System.Windows.Forms;
+
+namespace FarPoint.Win.Spread.CellType
+{
+    public interface ICellType
+    {
+        /// <summary>The text shown for a value.</summary>
+        string Format(object value);
+        /// <summary>The value kept for a typed-in text.</summary>
+        object Parse(string text);
+    }
+
+    public class BaseCellType : ICellType
+    {
+        public virtual string Format(object value)
+        {
+            if (value == null) return "";
+            if (value is IFormattable f && !(value is DateTime)) return f.ToString(null, CultureInfo.CurrentCulture);
+            return Convert.ToString(value, CultureInfo.CurrentCulture);
+        }
+        public virtual object Parse(string text) => string.IsNullOrEmpty(text) ? null : text;
+
+        /// <summary>The type's short name ("NumberCellType"), which callers compare against.</summary>
+        public override string ToString() => GetType().Name;
+
+        public virtual void PaintCell(Graphics g, Rectangle r, Appearance appearance, object value, bool isSelected, bool isLocked, float zoomFactor)
+        {
+            using (var b = new SolidBrush(appearance.BackColor)) g.FillRectangle(b, r);
+            TextRenderer.DrawText(g, Format(value), appearance.Font, r, appearance.ForeColor, TextFormatFlags.VerticalCenter);
+        }
+    }
+
+    /// <summary>A cell shown through an Excel number format (FormatString); NumberFormat or DateTimeFormat tell its kind.</summary>
+    public class GeneralCellType : BaseCellType
+    {
+        public string FormatString { get; set; } = "General";
+        public NumberFormatInfo NumberFormat { get; set; }
+        public DateTimeFormatInfo DateTimeFormat { get; set; }
+
+        static readonly NPOI.SS.UserModel.DataFormatter Formatter = new NPOI.SS.UserModel.DataFormatter(CultureInfo.InvariantCulture);
+
+        public override string Format(object value)
+        {
+            if (value is double d && FormatString != "General" && FormatString != "@")
+            {
+                try { return Formatter.FormatRawCellContents(d, -1, FormatString); } catch (Exception) { }
+            }
+            if (value is double g) return g.ToString(CultureInfo.InvariantCulture);
+            return base.Format(value);
+        }
+
+        public override object Parse(string text)
+        {
+            if (string.IsNullOrEmpty(text)) return null;
+            if (FormatString == "@") return text;
+            if (DateTimeFormat != null && DateTime.TryParse(text, DateTimeFormat, DateTimeStyles.None, out DateTime dt)) return dt;
+            string t = NumberFormat != null ? text.Replace(NumberFormat.NumberGroupSeparator, "") : text;
+            if (double.TryParse(t, NumberStyles.Float, NumberFormat ?? CultureInfo.InvariantCulture.NumberFormat, out double d)) return d;
+            return text;
+        }
+    }
+
+    public class TextCellType : BaseCellType
+    {
+        public int MaxLength { get; set; } = 255;
+        public bool Multiline { get; set; }
+        public bool WordWrap { get; set; }
+        public bool ReadOnly { get; set; }
+        public ScrollBars ScrollBars { get; set; }
+        public CharacterCasing CharacterCasing { get; set; }
+        public override string Format(object value) => value == null ? "" : Convert.ToString(value, CultureInfo.CurrentCulture);
+    }
+
+    public class NumberCellType : BaseCellType
+    {
+        public int DecimalPlaces { get; set; } = 2;
+        public string DecimalSeparator { get; set; } = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+        public string Separator { get; set; } = CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator;
+        public bool ShowSeparator { get; set; }
+        public double MaximumValue { get; set; } = 99999999999999;
+        public double MinimumValue { get; set; } = -99999999999999;
+        public NegativeFormat NegativeFormat { get; set; }
+        public bool FixedPoint { get; set; } = true;
+        public bool LeadingZero { get; set; } = true;
+
+        protected NumberFormatInfo Nfi()
+        {
+            var nfi = (NumberFormatInfo)CultureInfo.InvariantCulture.NumberFormat.Clone();
+            nfi.NumberDecimalSeparator = string.IsNullOrEmpty(DecimalSeparator) ? "." : DecimalSeparator;
+            nfi.NumberGroupSeparator = Separator ?? "";
+            nfi.NumberDecimalDigits = DecimalPlaces;
+            return nfi;
+        }
+
+        public override string Format(object value)
+        {
+            if (value == null || value is string s && s.Length == 0) return "";
+            if (!TryNumber(value, out double d)) return Convert.ToString(value, CultureInfo.CurrentCulture);
+            string text = Math.Abs(d).ToString((ShowSeparator ? "N" : "F") + DecimalPlaces, Nfi());
+            if (!FixedPoint && text.Contains(Nfi().NumberDecimalSeparator))
+                text = text.TrimEnd('0').TrimEnd(Nfi().NumberDecimalSeparator[0]);
+            if (d < 0 && Math.Round(Math.Abs(d), DecimalPlaces) != 0)
+                text = NegativeFormat == NegativeFormat.Parentheses ? "(" + text + ")" : "-" + text;
+            return text;
+        }
+
+        public override object Parse(string text)
+        {
+            if (string.IsNullOrEmpty(text)) return null;
+            string t = text.Trim();
+            bool neg = t.StartsWith("(") && t.EndsWith(")");
+            if (neg) t = t.Substring(1, t.Length - 2);
+            if (!string.IsNullOrEmpty(Separator)) t = t.Replace(Separator, "");
+            if (double.TryParse(t, NumberStyles.Float, Nfi(), out double d))
+                return Math.Round(neg ? -d : d, DecimalPlaces);
+            return null;
+        }
+
+        internal static bool TryNumber(object value, out double d)
+        {
+            d = 0;
+            if (value is string s)
+                return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d)
+                    || double.TryParse(s, NumberStyles.Float, CultureInfo.CurrentCulture, out d);
+            if (value is IConvertible c && !(value is DateTime) && !(value is bool))
+            {
+                try { d = c.ToDouble(CultureInfo.InvariantCulture); return true; } catch { return false; }
+            }
+            return false;
+        }
+    }
+
+    public class CurrencyCellType : NumberCellType
+    {
+        public bool ShowCurrencySymbol { get; set; }
+        public string CurrencySymbol { get; set; } = "";
+        public override string Format(object value)
+        {
+            string s = base.Format(value);
+            return ShowCurrencySymbol && s.Length > 0 ? s + CurrencySymbol : s;
+        }
+        public override object Parse(string text)
+        {
+            if (!string.IsNullOrEmpty(text) && !string.IsNullOrEmpty(CurrencySymbol)) text = text.Replace(CurrencySymbol, "");
+            object v = base.Parse(text);
+            return v == null ? null : (object)Convert.ToDecimal(v);
+        }
+    }
+
+    public class PercentCellType : NumberCellType { }
+
+    /// <summary>A text cell whose input must fit a mask: 0 a digit, 9 a digit or blank, L a letter, A a letter or digit, others literal.</summary>
+    public class MaskCellType : BaseCellType
+    {
+        public string Mask { get; set; } = "";
+        public char MaskChar { get; set; } = '_';
+        public override object Parse(string text)
+        {
+            if (string.IsNullOrEmpty(text) || text.Replace(MaskChar.ToString(), "").Trim().Length == 0) return null;
+            return text;
+        }
+    }
+
+    public class DateTimeCellType : BaseCellType
+    {
+        public DateTimeFormat DateTimeFormat { get; set; } = DateTimeFormat.ShortDate;
+        public string UserDefinedFormat { get; set; } = "dd/MM/yyyy";
+        string Pattern => DateTimeFormat == DateTimeFormat.UserDefined ? UserDefinedFormat
+            : DateTimeFormat == DateTimeFormat.LongDate ? "dd MMMM yyyy" : "dd/MM/yyyy";
+        public override string Format(object value)
+        {
+            if (value is DateTime d) return d.ToString(Pattern, CultureInfo.InvariantCulture);
+            if (value is double serial) return DateTime.FromOADate(serial).ToString(Pattern, CultureInfo.InvariantCulture);
+            return base.Format(value);
+        }
+        public override object Parse(string text)
+        {
+            if (string.IsNullOrEmpty(text)) return null;
+            if (DateTime.TryParseExact(text, Pattern, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime d)) return d;
+            if (DateTime.TryParse(text, CultureInfo.CurrentCulture, DateTimeStyles.None, out d)) return d;
+            return null;
+        }
+    }
+
+    public enum DateTimeFormat { ShortDate, LongDate, ShortDateWithTime, TimeOnly, UserDefined }
+
+    public class CheckBoxCellType : BaseCellType
+    {
+        public string Caption { get; set; } = "";
+        public bool ThreeState { get; set; }
+        public override string Format(object value) => IsChecked(value) ? "True" : "False";
+        public override object Parse(string text) => IsChecked(text);
+        internal static bool IsChecked(object value)
+        {
+            if (value == null) return false;
+            if (value is bool b) return b;
+            string s = Convert.ToString(value, CultureInfo.InvariantCulture).Trim();
+            return s == "1" || s.Equals("true", StringComparison.OrdinalIgnoreCase);
+        }
+    }
+
+    public class ButtonCellType : BaseCellType
+    {
+        public string Text { get; set; } = "";
+        public bool TwoState { get; set; }
+        public int ShadowSize { get; set; }
+        public Color TextColor { get; set; }
+        public override string Format(object value) => value == null ? Text : base.Format(value);
+    }
+
+    /// <summary>A drop-down list: Items are shown, ItemData (when set) is the value kept for EditorValue.ItemData.</summary>
+    public class ComboBoxCellType : BaseCellType
+    {
+        public string[] Items { get; set; } = new string[0];
+        public string[] ItemData { get; set; }
+        public bool Editable { get; set; }
+        public int MaxDrop { get; set; } = 8;
+        public int ListWidth { get; set; }
+        public EditorValue EditorValue { get; set; } = EditorValue.String;
+        public bool AutoSearch { get; set; }
+        public bool AcceptsArrowKeys { get; set; }
+
+        public override string Format(object value)
+        {
+            if (value == null) return "";
+            if (EditorValue == EditorValue.Index && value is IConvertible)
+            {
+                int i = Convert.ToInt32(value, CultureInfo.InvariantCulture);
+                return Items != null && i >= 0 && i < Items.Length ? Items[i] : "";
+            }
+            if (EditorValue == EditorValue.ItemData && ItemData != null)
+            {
+                int i = Array.IndexOf(ItemData, Convert.ToString(value, CultureInfo.InvariantCulture));
+                if (i >= 0 && Items != null && i < Items.Length) return Items[i];
+            }
+            return Convert.ToString(value, CultureInfo.CurrentCulture);
+        }
+
+        public override object Parse(string text)
+        {
+            if (string.IsNullOrEmpty(text)) return null;
+            int i = Items == null ? -1 : Array.IndexOf(Items, text);
+            if (EditorValue == EditorValue.Index) return i < 0 ? null : (object)i;
+            if (EditorValue == EditorValue.ItemData && ItemData != null) return i >= 0 && i < ItemData.Length ? ItemData[i] : text;
+            return text;
+        }
+    }
+
+    public enum EditorValue { String, Index, ItemData }
+}

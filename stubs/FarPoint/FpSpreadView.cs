@@ -1,0 +1,278 @@
+// Stands in for the on-screen part of the FarPoint Spread grid control: the active sheet shown in a
+// DataGridView (virtual mode: texts come from the sheet, edits go back through the cell type) and
+// a strip of sheet tabs; mouse and keyboard actions raise the spread's events.
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using FarPoint.Win.Spread.CellType;
+
+namespace FarPoint.Win.Spread
+{
+    public partial class FpSpread
+    {
+        DataGridView grid;
+        ToolStrip tabs;
+        SheetView shown;
+        bool layoutDirty, moving;
+        int lastRow = -1, lastColumn = -1;
+
+        void BuildView()
+        {
+            grid = new DataGridView
+            {
+                Dock = DockStyle.Fill,
+                VirtualMode = true,
+                AllowUserToAddRows = false,
+                AllowUserToDeleteRows = false,
+                AllowUserToResizeRows = false,
+                SelectionMode = DataGridViewSelectionMode.CellSelect,
+                MultiSelect = false,
+                RowHeadersWidth = 50,
+                BackgroundColor = SystemColors.Control,
+                EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2,
+                ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing,
+                RowHeadersWidthSizeMode = DataGridViewRowHeadersWidthSizeMode.DisableResizing,
+            };
+            grid.DefaultCellStyle.WrapMode = DataGridViewTriState.True;
+            tabs = new ToolStrip { Dock = DockStyle.Bottom, GripStyle = ToolStripGripStyle.Hidden, RenderMode = ToolStripRenderMode.System };
+            Controls.Add(grid);
+            Controls.Add(tabs);
+
+            grid.CellValueNeeded += (s, e) =>
+            {
+                if (shown == null) return;
+                ICellType t = shown.TypeOf(e.RowIndex, e.ColumnIndex);
+                e.Value = t is CheckBoxCellType ? (CheckBoxCellType.IsChecked(shown.GetValue(e.RowIndex, e.ColumnIndex)) ? "☑" : "☐")
+                    : shown.GetText(e.RowIndex, e.ColumnIndex);
+            };
+            grid.CellValuePushed += (s, e) =>
+            {
+                if (shown == null) return;
+                shown.SetText(e.RowIndex, e.ColumnIndex, Convert.ToString(e.Value));
+                Change?.Invoke(this, new ChangeEventArgs(this, e.RowIndex, e.ColumnIndex));
+            };
+            grid.CellFormatting += FormatCell;
+            grid.CellBeginEdit += BeginCellEdit;
+            grid.CellEndEdit += (s, e) => EditModeOff?.Invoke(this, EventArgs.Empty);
+            grid.EditingControlShowing += (s, e) =>
+            {
+                e.Control.TextChanged -= EditorTextChanged;
+                e.Control.TextChanged += EditorTextChanged;
+            };
+            grid.CellMouseDown += (s, e) =>
+            {
+                if (shown == null || e.RowIndex < 0 || e.ColumnIndex < 0) return;
+                CellClick?.Invoke(this, new CellClickEventArgs(this, e.RowIndex, e.ColumnIndex, e.Button));
+            };
+            grid.CellMouseDoubleClick += (s, e) =>
+            {
+                if (shown == null || e.RowIndex < 0 || e.ColumnIndex < 0) return;
+                CellDoubleClick?.Invoke(this, new CellClickEventArgs(this, e.RowIndex, e.ColumnIndex, e.Button));
+            };
+            grid.CellClick += (s, e) =>
+            {
+                if (shown == null || e.RowIndex < 0 || e.ColumnIndex < 0 || IsLocked(e.RowIndex, e.ColumnIndex)) return;
+                ICellType t = shown.TypeOf(e.RowIndex, e.ColumnIndex);
+                if (t is CheckBoxCellType)
+                {
+                    shown.SetValue(e.RowIndex, e.ColumnIndex, !CheckBoxCellType.IsChecked(shown.GetValue(e.RowIndex, e.ColumnIndex)));
+                    ButtonClicked?.Invoke(this, new EditorNotifyEventArgs(this, null, e.RowIndex, e.ColumnIndex));
+                    Change?.Invoke(this, new ChangeEventArgs(this, e.RowIndex, e.ColumnIndex));
+                }
+                else if (t is ButtonCellType)
+                    ButtonClicked?.Invoke(this, new EditorNotifyEventArgs(this, null, e.RowIndex, e.ColumnIndex));
+                else if (t is ComboBoxCellType combo)
+                    DropCombo(combo, e.RowIndex, e.ColumnIndex);
+            };
+            grid.CurrentCellChanged += (s, e) =>
+            {
+                if (shown == null || moving || grid.CurrentCell == null) return;
+                int r = grid.CurrentCell.RowIndex, c = grid.CurrentCell.ColumnIndex;
+                if (lastRow >= 0 && (r != lastRow || c != lastColumn))
+                    LeaveCell?.Invoke(this, new LeaveCellEventArgs(this, lastRow, lastColumn, r, c));
+                lastRow = r; lastColumn = c;
+                moving = true;
+                shown.SetActiveCell(r, c);
+                moving = false;
+            };
+            grid.Scroll += (s, e) =>
+            {
+                if (e.ScrollOrientation == ScrollOrientation.VerticalScroll && e.OldValue != e.NewValue)
+                    TopChange?.Invoke(this, new TopChangeEventArgs(e.OldValue, e.NewValue));
+            };
+        }
+
+        void EditorTextChanged(object sender, EventArgs e)
+        {
+            if (grid.CurrentCell == null) return;
+            EditChange?.Invoke(this, new EditorNotifyEventArgs(this, (Control)sender, grid.CurrentCell.RowIndex, grid.CurrentCell.ColumnIndex));
+        }
+
+        bool IsLocked(int row, int column) => shown.Protect && new Cell(shown, row, column).Locked;
+
+        void BeginCellEdit(object sender, DataGridViewCellCancelEventArgs e)
+        {
+            ICellType t = shown?.TypeOf(e.RowIndex, e.ColumnIndex);
+            if (shown == null || IsLocked(e.RowIndex, e.ColumnIndex) || !new Cell(shown, e.RowIndex, e.ColumnIndex).CanFocus
+                || t is CheckBoxCellType || t is ButtonCellType || t is ComboBoxCellType)
+            {
+                e.Cancel = true;
+                return;
+            }
+            var starting = new EditModeStartingEventArgs();
+            EditModeStarting?.Invoke(this, starting);
+            if (starting.Cancel) { e.Cancel = true; return; }
+            EditModeOn?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>Shows the combo box's items under the cell; a pick sets the cell and raises the combo events.</summary>
+        void DropCombo(ComboBoxCellType combo, int row, int column)
+        {
+            var args = new SubEditorOpeningEventArgs(row, column);
+            SubEditorOpening?.Invoke(this, args);
+            if (args.Cancel) return;
+            ComboDropDown?.Invoke(this, new EditorNotifyEventArgs(this, null, row, column));
+            var menu = new ContextMenuStrip { MaximumSize = new Size(0, Math.Max(8, combo.MaxDrop) * 24) };
+            string[] items = combo.Items ?? new string[0];
+            for (int i = 0; i < items.Length; i++)
+            {
+                int index = i;
+                menu.Items.Add(items[i], null, (s, e) =>
+                {
+                    object value = combo.EditorValue == EditorValue.Index ? (object)index
+                        : combo.EditorValue == EditorValue.ItemData && combo.ItemData != null && index < combo.ItemData.Length ? combo.ItemData[index]
+                        : items[index];
+                    shown.SetValue(row, column, value);
+                    ComboSelChange?.Invoke(this, new EditorNotifyEventArgs(this, null, row, column));
+                    Change?.Invoke(this, new ChangeEventArgs(this, row, column));
+                });
+            }
+            menu.Closed += (s, e) => ComboCloseUp?.Invoke(this, new EditorNotifyEventArgs(this, null, row, column));
+            Rectangle rect = grid.GetCellDisplayRectangle(column, row, false);
+            menu.Show(grid, new Point(rect.Left, rect.Bottom));
+        }
+
+        void FormatCell(object sender, DataGridViewCellFormattingEventArgs e)
+        {
+            if (shown == null || e.RowIndex < 0 || e.ColumnIndex < 0) return;
+            CellData d = shown.Data(e.RowIndex, e.ColumnIndex, false);
+            RowData row = e.RowIndex < shown.RowList.Count ? shown.RowList[e.RowIndex] : null;
+            ColumnData col = e.ColumnIndex < shown.ColumnList.Count ? shown.ColumnList[e.ColumnIndex] : null;
+            Color back = d != null && !d.BackColor.IsEmpty ? d.BackColor
+                : row != null && !row.BackColor.IsEmpty ? row.BackColor
+                : col != null && !col.BackColor.IsEmpty ? col.BackColor : Color.White;
+            e.CellStyle.BackColor = back;
+            if (d != null && !d.ForeColor.IsEmpty) e.CellStyle.ForeColor = d.ForeColor;
+            if (d?.Font != null) e.CellStyle.Font = d.Font;
+            object v = shown.GetValue(e.RowIndex, e.ColumnIndex);
+            ICellType t = shown.TypeOf(e.RowIndex, e.ColumnIndex);
+            bool number = t is NumberCellType || (t == null && v is double);
+            HorizontalAlignment? align = d?.HAlign == CellHorizontalAlignment.Center ? HorizontalAlignment.Center
+                : d?.HAlign == CellHorizontalAlignment.Right || (d?.HAlign == CellHorizontalAlignment.General && number) ? HorizontalAlignment.Right
+                : (HorizontalAlignment?)null;
+            e.CellStyle.Alignment = align == HorizontalAlignment.Center ? DataGridViewContentAlignment.MiddleCenter
+                : align == HorizontalAlignment.Right ? DataGridViewContentAlignment.MiddleRight
+                : t is CheckBoxCellType || t is ButtonCellType ? DataGridViewContentAlignment.MiddleCenter
+                : DataGridViewContentAlignment.MiddleLeft;
+            if (!string.IsNullOrEmpty(d?.Note)) grid.Rows[e.RowIndex].Cells[e.ColumnIndex].ToolTipText = d.Note;
+        }
+
+        /// <summary>Shows the active sheet: its columns, rows, sizes and hidden parts, and the tabs.</summary>
+        internal void ShowSheet()
+        {
+            if (grid == null) return;
+            if (IsLayoutSuspended || !IsHandleCreated) { layoutDirty = true; return; }
+            layoutDirty = false;
+            SheetView sheet = ActiveSheet;
+            if (grid.IsCurrentCellInEditMode) grid.CancelEdit();
+            moving = true;
+            try
+            {
+                shown = sheet;
+                grid.RowCount = 0;
+                if (sheet == null) { grid.ColumnCount = 0; RefreshTabs(); return; }
+                int cols = sheet.ColumnCount;
+                if (grid.ColumnCount != cols)
+                {
+                    grid.Columns.Clear();
+                    for (int c = 0; c < cols; c++)
+                        grid.Columns.Add(new DataGridViewTextBoxColumn { SortMode = DataGridViewColumnSortMode.NotSortable });
+                }
+                for (int c = 0; c < cols; c++)
+                {
+                    DataGridViewColumn gc = grid.Columns[c];
+                    gc.HeaderText = SheetView.ColumnName(c);
+                    gc.Width = Math.Max(2, (int)sheet.ColumnList[c].Width);
+                    gc.Visible = sheet.ColumnList[c].Visible;
+                }
+                grid.RowCount = sheet.RowCount;
+                for (int r = 0; r < sheet.RowCount; r++)
+                {
+                    RowData rd = sheet.RowList[r];
+                    DataGridViewRow gr = grid.Rows[r];
+                    if (rd.Height >= 0 && (int)rd.Height != gr.Height) gr.Height = Math.Max(2, (int)rd.Height);
+                    if (!rd.Visible) gr.Visible = false;
+                    gr.HeaderCell.Value = (r + 1).ToString();
+                }
+                int ar = sheet.ActiveRowIndex, ac = sheet.ActiveColumnIndex;
+                if (ar < grid.RowCount && ac < grid.ColumnCount && grid.Rows[ar].Visible && grid.Columns[ac].Visible)
+                    grid.CurrentCell = grid[ac, ar];
+                lastRow = ar; lastColumn = ac;
+            }
+            finally { moving = false; }
+            RefreshTabs();
+            grid.Invalidate();
+        }
+
+        internal void RefreshTabs()
+        {
+            if (tabs == null) return;
+            tabs.Items.Clear();
+            for (int i = 0; i < Sheets.Count; i++)
+            {
+                if (!Sheets[i].Visible) continue;
+                int index = i;
+                var b = new ToolStripButton(Sheets[i].SheetName) { Checked = i == ActiveSheetIndex };
+                if (TabColors.TryGetValue(i, out Color c)) b.BackColor = c;
+                b.Click += (s, e) =>
+                {
+                    var args = new SheetTabClickEventArgs(index);
+                    SheetTabClick?.Invoke(this, args);
+                    if (!args.Cancel) ActiveSheetIndex = index;
+                };
+                tabs.Items.Add(b);
+            }
+        }
+
+        internal void OnActiveCellMoved(SheetView sheet)
+        {
+            if (moving || sheet != shown || grid == null) return;
+            int r = sheet.ActiveRowIndex, c = sheet.ActiveColumnIndex;
+            if (r >= grid.RowCount || c >= grid.ColumnCount || !grid.Rows[r].Visible || !grid.Columns[c].Visible) return;
+            moving = true;
+            try { grid.CurrentCell = grid[c, r]; lastRow = r; lastColumn = c; }
+            catch (InvalidOperationException) { }
+            finally { moving = false; }
+        }
+
+        internal void OnCellContentChanged(SheetView sheet, int row, int column)
+        {
+            if (sheet == shown && grid != null && grid.IsHandleCreated) grid.Invalidate();
+        }
+
+        internal void OnLayoutChanged(SheetView sheet)
+        {
+            if (sheet != shown) return;
+            if (layoutDirty) return;
+            layoutDirty = true;
+            if (IsHandleCreated && !IsLayoutSuspended) BeginInvoke((Action)(() => { if (layoutDirty) ShowSheet(); }));
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            if (layoutDirty || shown != ActiveSheet) ShowSheet();
+        }
+    }
+}

@@ -1,0 +1,693 @@
+// Stands in for the sheet model of the FarPoint Spread grid control (FarPoint.Win.Spread.SheetView,
+// Cell, Row, Column and their collections). Cell values and formulas live in an NPOI workbook
+// sheet, which evaluates the formulas and shifts their references when rows are added or removed;
+// cell types, locks, notes and colours are kept beside it, row by row.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using FarPoint.Win.Spread.CellType;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+
+namespace FarPoint.Win.Spread
+{
+    /// <summary>What the sheet keeps for one cell besides its value and formula.</summary>
+    internal class CellData
+    {
+        public object Value;
+        public ICellType CellType;
+        public bool? Locked;
+        public string Note;
+        public NoteStyle NoteStyle;
+        public Color BackColor = Color.Empty;
+        public Color ForeColor = Color.Empty;
+        public Font Font;
+        public bool? CanFocus;
+        public FarPoint.Win.LineBorder Border;
+        public CellHorizontalAlignment HAlign;
+        public int ColumnSpan = 1, RowSpan = 1;
+        /// <summary>The Excel number format of a cell read from a workbook, used when it has no cell type.</summary>
+        public string Format;
+
+        public CellData Copy() => (CellData)MemberwiseClone();
+    }
+
+    internal class RowData
+    {
+        public Dictionary<int, CellData> Cells = new Dictionary<int, CellData>();
+        public float Height = -1;
+        public bool Visible = true;
+        public bool? Locked;
+        public Color BackColor = Color.Empty;
+        public bool PageBreak;
+        public ICellType CellType;
+
+        public RowData Copy()
+        {
+            var r = (RowData)MemberwiseClone();
+            r.Cells = Cells.ToDictionary(p => p.Key, p => p.Value.Copy());
+            return r;
+        }
+    }
+
+    internal class ColumnData
+    {
+        public float Width = 64;
+        public bool Visible = true;
+        public bool? Locked;
+        public Color BackColor = Color.Empty;
+        public ICellType CellType;
+
+        public ColumnData Copy() => (ColumnData)MemberwiseClone();
+    }
+
+    public class SheetView : ICloneable, System.ComponentModel.ISupportInitialize
+    {
+        internal IWorkbook Book;
+        internal ISheet Sheet;
+        internal List<RowData> RowList = new List<RowData>();
+        internal List<ColumnData> ColumnList = new List<ColumnData>();
+        int activeRow, activeColumn;
+        string name;
+
+        public SheetView() : this(null) { }
+
+        internal SheetView(IWorkbook book, ISheet sheet)
+        {
+            Book = book;
+            Sheet = sheet;
+            name = sheet.SheetName;
+            Cells = new Cells(this);
+            Rows = new Rows(this);
+            Columns = new Columns(this);
+        }
+
+        public SheetView(string sheetName)
+        {
+            Book = new HSSFWorkbook();
+            name = string.IsNullOrEmpty(sheetName) ? "Sheet1" : sheetName;
+            Sheet = Book.CreateSheet(name);
+            RowCount = 500;
+            ColumnCount = 26;
+            Cells = new Cells(this);
+            Rows = new Rows(this);
+            Columns = new Columns(this);
+        }
+
+        /// <summary>The spread that shows this sheet, or null while it stands alone.</summary>
+        public FpSpread FpSpread { get; internal set; }
+        public Cells Cells { get; private set; }
+        public Rows Rows { get; private set; }
+        public Columns Columns { get; private set; }
+
+        public string SheetName
+        {
+            get => name;
+            set
+            {
+                name = value;
+                int i = Book.GetSheetIndex(Sheet);
+                if (i < 0 || Sheet.SheetName == value) return;
+                int other = Book.GetSheetIndex(value);
+                if (other >= 0) Book.SetSheetName(other, value + "~" + other);
+                try { Book.SetSheetName(i, SafeSheetName(value)); } catch (ArgumentException) { }
+            }
+        }
+
+        static string SafeSheetName(string s)
+        {
+            s = Regex.Replace(s ?? "Sheet", @"[\\/?*\[\]:]", "_");
+            return s.Length > 31 ? s.Substring(0, 31) : s;
+        }
+
+        public bool Visible { get; set; } = true;
+        public bool Protect { get; set; } = true;
+        public bool AutoCalculation { get; set; } = true;
+        public Model.ReferenceStyle ReferenceStyle { get; set; }
+
+        public int RowCount
+        {
+            get => RowList.Count;
+            set
+            {
+                if (value < RowList.Count) RemoveRowsCore(value, RowList.Count - value);
+                while (RowList.Count < value) RowList.Add(new RowData());
+            }
+        }
+
+        public int ColumnCount
+        {
+            get => ColumnList.Count;
+            set
+            {
+                if (value < ColumnList.Count) ColumnList.RemoveRange(value, ColumnList.Count - value);
+                while (ColumnList.Count < value) ColumnList.Add(new ColumnData());
+            }
+        }
+
+        /// <summary>One past the last row holding a value, formula, note or cell type.</summary>
+        public int NonEmptyRowCount
+        {
+            get
+            {
+                for (int r = RowList.Count - 1; r >= 0; r--)
+                    if (RowList[r].Cells.Count > 0 || HasNpoiContent(r)) return r + 1;
+                return 0;
+            }
+        }
+
+        public int NonEmptyColumnCount
+        {
+            get
+            {
+                int max = -1;
+                for (int r = 0; r < RowList.Count; r++)
+                {
+                    foreach (int c in RowList[r].Cells.Keys) max = Math.Max(max, c);
+                    IRow row = Sheet.GetRow(r);
+                    if (row != null && row.LastCellNum > max + 1) max = row.LastCellNum - 1;
+                }
+                return max + 1;
+            }
+        }
+
+        bool HasNpoiContent(int r)
+        {
+            IRow row = Sheet.GetRow(r);
+            return row != null && row.Cells.Any(c => c.CellType != NPOI.SS.UserModel.CellType.Blank);
+        }
+
+        // ---- active cell and selection ----
+
+        public int ActiveRowIndex { get => activeRow; set => SetActiveCell(value, activeColumn); }
+        public int ActiveColumnIndex { get => activeColumn; set => SetActiveCell(activeRow, value); }
+        public Cell ActiveCell => new Cell(this, activeRow, activeColumn);
+        public Row ActiveRow => new Row(this, activeRow);
+        public Column ActiveColumn => new Column(this, activeColumn);
+
+        public void SetActiveCell(int row, int column) => SetActiveCell(row, column, true);
+
+        public void SetActiveCell(int row, int column, bool clearSelection)
+        {
+            activeRow = Math.Max(0, row);
+            activeColumn = Math.Max(0, column);
+            FpSpread?.OnActiveCellMoved(this);
+        }
+
+        public void ClearSelection() { }
+        public void AddSelection(int row, int column, int rowCount, int columnCount) { }
+
+        // ---- styles kept for the designer parts ----
+
+        public StyleInfo DefaultStyle { get; } = new StyleInfo();
+        public StyleInfo SheetCornerStyle { get; } = new StyleInfo();
+        public StyleInfo FilterBarHeaderStyle { get; } = new StyleInfo();
+        public StyleInfo ColumnFooterSheetCornerStyle { get; } = new StyleInfo();
+        public HeaderArea RowHeader { get; } = new HeaderArea();
+        public HeaderArea ColumnHeader { get; } = new HeaderArea();
+        public HeaderArea ColumnFooter { get; } = new HeaderArea();
+        public HeaderArea FilterBar { get; } = new HeaderArea();
+        public GridLine HorizontalGridLine { get; set; } = new GridLine(GridLineType.Flat);
+        public GridLine VerticalGridLine { get; set; } = new GridLine(GridLineType.Flat);
+        public Color SelectionBackColor { get; set; }
+        public Color SelectionForeColor { get; set; }
+        public Color LockBackColor { get; set; }
+        public Color LockForeColor { get; set; }
+        public Color NullBackColor { get; set; }
+        public Color NullForeColor { get; set; }
+        public Color GrayAreaBackColor { get; set; }
+        public PrintInfo PrintInfo { get; set; } = new PrintInfo();
+        public Model.SheetModels Models => new Model.SheetModels(this);
+
+        public void Reset()
+        {
+            RowCount = 0;
+            RowCount = 500;
+            ColumnCount = 26;
+        }
+
+        public void BeginInit() { }
+        public void EndInit() { }
+
+        // ---- cell access ----
+
+        internal CellData Data(int row, int column, bool create)
+        {
+            if (row < 0 || column < 0) return null;
+            if (row >= RowList.Count)
+            {
+                if (!create) return null;
+                RowCount = row + 1;
+            }
+            if (column >= ColumnList.Count && create) ColumnCount = column + 1;
+            var cells = RowList[row].Cells;
+            if (!cells.TryGetValue(column, out CellData d) && create) cells[column] = d = new CellData();
+            return d;
+        }
+
+        internal ICell NpoiCell(int row, int column, bool create)
+        {
+            IRow r = Sheet.GetRow(row) ?? (create ? Sheet.CreateRow(row) : null);
+            if (r == null) return null;
+            return r.GetCell(column) ?? (create ? r.CreateCell(column) : null);
+        }
+
+        internal ICellType TypeOf(int row, int column)
+        {
+            return Data(row, column, false)?.CellType
+                ?? (row < RowList.Count ? RowList[row].CellType : null)
+                ?? (column < ColumnList.Count ? ColumnList[column].CellType : null)
+                ?? DefaultStyle.CellType;
+        }
+
+        internal IFormulaEvaluator Evaluator => FpSpread != null ? FpSpread.Evaluator : (evaluator ?? (evaluator = Book.GetCreationHelper().CreateFormulaEvaluator()));
+        IFormulaEvaluator evaluator;
+
+        internal object GetValue(int row, int column)
+        {
+            ICell nc = NpoiCell(row, column, false);
+            if (nc != null && nc.CellType == NPOI.SS.UserModel.CellType.Formula)
+            {
+                try
+                {
+                    CellValue v = Evaluator.Evaluate(nc);
+                    if (v == null) return null;
+                    switch (v.CellType)
+                    {
+                        case NPOI.SS.UserModel.CellType.Numeric: return v.NumberValue;
+                        case NPOI.SS.UserModel.CellType.String: return v.StringValue;
+                        case NPOI.SS.UserModel.CellType.Boolean: return v.BooleanValue;
+                        default: return null;
+                    }
+                }
+                catch (Exception) { return null; }
+            }
+            return Data(row, column, false)?.Value;
+        }
+
+        internal void SetValue(int row, int column, object value)
+        {
+            CellData d = Data(row, column, true);
+            if (value is string s && s.Length == 0 && !(TypeOf(row, column) is TextCellType)) value = null;
+            d.Value = value;
+            ICell nc = NpoiCell(row, column, value != null);
+            if (nc == null) return;
+            if (nc.CellType != NPOI.SS.UserModel.CellType.Formula)
+            {
+                if (value == null) nc.SetBlank();
+                else if (value is bool b) nc.SetCellValue(b);
+                else if (value is DateTime dt) nc.SetCellValue(dt);
+                else if (value is string str)
+                {
+                    ICellType t = TypeOf(row, column);
+                    if ((t == null || t is NumberCellType || t is GeneralCellType)
+                        && double.TryParse(str, NumberStyles.Float, CultureInfo.InvariantCulture, out double num))
+                        nc.SetCellValue(num);
+                    else nc.SetCellValue(str);
+                }
+                else if (NumberCellType.TryNumber(value, out double n)) nc.SetCellValue(n);
+                else nc.SetCellValue(Convert.ToString(value, CultureInfo.InvariantCulture));
+            }
+            Evaluator.NotifyUpdateCell(nc);
+            FpSpread?.OnCellContentChanged(this, row, column);
+        }
+
+        internal string GetText(int row, int column)
+        {
+            object v = GetValue(row, column);
+            ICellType t = TypeOf(row, column);
+            if (t != null) return t.Format(v);
+            if (v == null)
+            {
+                ICell nc = NpoiCell(row, column, false);
+                if (nc != null && nc.CellType == NPOI.SS.UserModel.CellType.Formula && nc.CachedFormulaResultType == NPOI.SS.UserModel.CellType.Error)
+                    return "#ERR";
+                return "";
+            }
+            if (v is double d) return d.ToString(CultureInfo.CurrentCulture);
+            return Convert.ToString(v, CultureInfo.CurrentCulture);
+        }
+
+        internal void SetText(int row, int column, string text)
+        {
+            ICellType t = TypeOf(row, column);
+            SetValue(row, column, t != null ? t.Parse(text) : new GeneralCellType().Parse(text));
+        }
+
+        internal string GetFormula(int row, int column)
+        {
+            ICell nc = NpoiCell(row, column, false);
+            return nc != null && nc.CellType == NPOI.SS.UserModel.CellType.Formula ? nc.CellFormula : "";
+        }
+
+        internal void SetFormula(int row, int column, string formula)
+        {
+            Data(row, column, true);
+            ICell nc = NpoiCell(row, column, true);
+            if (string.IsNullOrEmpty(formula))
+            {
+                if (nc.CellType == NPOI.SS.UserModel.CellType.Formula)
+                {
+                    nc.SetCellType(NPOI.SS.UserModel.CellType.Blank);
+                    SetValue(row, column, Data(row, column, true).Value);
+                }
+                return;
+            }
+            nc.SetCellFormula(formula.TrimStart('='));
+            Evaluator.NotifySetFormula(nc);
+            FpSpread?.OnCellContentChanged(this, row, column);
+        }
+
+        public string GetText(int row, int column, bool unused) => GetText(row, column);
+
+        public void SetNote(int row, int column, string note) => Data(row, column, true).Note = note;
+
+        public ICellType GetCellType(int row, int column) => TypeOf(row, column);
+
+        public void SetStyleInfo(int row, int column, StyleInfo style)
+        {
+            CellData d = Data(row, column, true);
+            if (style.CellType != null) d.CellType = style.CellType;
+            if (!style.BackColor.IsEmpty) d.BackColor = style.BackColor;
+            if (!style.ForeColor.IsEmpty) d.ForeColor = style.ForeColor;
+            if (style.Font != null) d.Font = style.Font;
+            if (style.Border != null) d.Border = style.Border;
+            d.Locked = style.Locked;
+        }
+
+        /// <summary>Writes a block of values, row by row, from the cell (row, column) on.</summary>
+        public void SetArray(int row, int column, object[,] values)
+        {
+            for (int r = 0; r < values.GetLength(0); r++)
+                for (int c = 0; c < values.GetLength(1); c++)
+                    SetValue(row + r, column + c, values[r, c]);
+        }
+
+        public void SetArray(int row, int column, object[] values)
+        {
+            for (int c = 0; c < values.Length; c++) SetValue(row, column + c, values[c]);
+        }
+
+        // ---- rows: insert, remove, copy ----
+
+        /// <summary>Inserts count empty rows before row; formulas that point below it move along.</summary>
+        public void AddRows(int row, int count)
+        {
+            if (count <= 0) return;
+            if (row > RowList.Count) RowCount = row;
+            int last = Sheet.LastRowNum;
+            if (row <= last && Sheet.PhysicalNumberOfRows > 0) Sheet.ShiftRows(row, last, count, true, false);
+            for (int i = 0; i < count; i++) RowList.Insert(row, new RowData());
+            ShiftRowBreaks();
+            Recalculated();
+            FpSpread?.OnLayoutChanged(this);
+        }
+
+        /// <summary>Removes count rows from row on; formulas below move up.</summary>
+        public void RemoveRows(int row, int count)
+        {
+            RemoveRowsCore(row, count);
+            Recalculated();
+            FpSpread?.OnLayoutChanged(this);
+        }
+
+        void RemoveRowsCore(int row, int count)
+        {
+            if (count <= 0 || row >= RowList.Count) return;
+            count = Math.Min(count, RowList.Count - row);
+            for (int r = row; r < row + count; r++)
+            {
+                IRow nr = Sheet.GetRow(r);
+                if (nr != null) Sheet.RemoveRow(nr);
+            }
+            int last = Sheet.LastRowNum;
+            if (row + count <= last) Sheet.ShiftRows(row + count, last, -count, true, false);
+            RowList.RemoveRange(row, count);
+            ShiftRowBreaks();
+        }
+
+        void ShiftRowBreaks() { }
+
+        /// <summary>
+        /// Copies a block of cells (rowCount rows, columnCount columns; -1 for all columns) onto another
+        /// place of the sheet: values, formulas with their relative references moved by the distance,
+        /// cell types, locks, notes and colours; with dataOnly just the values and formulas.
+        /// </summary>
+        public void CopyRange(int fromRow, int fromColumn, int toRow, int toColumn, int rowCount, int columnCount, bool dataOnly)
+        {
+            bool allColumns = fromColumn < 0 || columnCount < 0;
+            if (allColumns) { fromColumn = 0; toColumn = 0; columnCount = ColumnCount; }
+            if (fromRow < 0) { fromRow = 0; toRow = 0; rowCount = RowCount; }
+            int dr = toRow - fromRow, dc = toColumn - fromColumn;
+            // Read the whole block first, so an overlapping target does not feed the copy.
+            var block = new List<Action>();
+            for (int r = 0; r < rowCount; r++)
+            {
+                int sr = fromRow + r;
+                if (sr >= RowList.Count) break;
+                RowData srcRow = RowList[sr];
+                if (allColumns && !dataOnly)
+                {
+                    float h = srcRow.Height; bool vis = srcRow.Visible; bool? lk = srcRow.Locked; Color bc = srcRow.BackColor; ICellType ct = srcRow.CellType;
+                    int tr0 = toRow + r;
+                    block.Add(() => { Data(tr0, 0, true); var t = RowList[tr0]; t.Height = h; t.Visible = vis; t.Locked = lk; t.BackColor = bc; t.CellType = ct; });
+                }
+                for (int c = 0; c < columnCount; c++)
+                {
+                    int sc = fromColumn + c, tr = toRow + r, tc = toColumn + c;
+                    srcRow.Cells.TryGetValue(sc, out CellData sd);
+                    string formula = GetFormula(sr, sc);
+                    object value = sd?.Value;
+                    CellData copy = sd?.Copy();
+                    block.Add(() =>
+                    {
+                        CellData td = Data(tr, tc, true);
+                        if (!dataOnly && copy != null) RowList[tr].Cells[tc] = td = copy.Copy();
+                        if (formula.Length > 0) SetFormula(tr, tc, MoveReferences(formula, dr, dc));
+                        else
+                        {
+                            ICell nc = NpoiCell(tr, tc, false);
+                            if (nc != null && nc.CellType == NPOI.SS.UserModel.CellType.Formula) nc.SetCellType(NPOI.SS.UserModel.CellType.Blank);
+                            SetValue(tr, tc, value);
+                        }
+                    });
+                }
+            }
+            foreach (Action a in block) a();
+            Recalculated();
+            FpSpread?.OnLayoutChanged(this);
+        }
+
+        static readonly Regex RefPattern = new Regex(
+            @"(""[^""]*"")|(?<![A-Za-z0-9_.$])(\$?)([A-Za-z]{1,3})(\$?)([0-9]+)(?![A-Za-z0-9_(])",
+            RegexOptions.Compiled);
+
+        /// <summary>Moves the relative references of an A1 formula by rows and columns ("$" parts stay).</summary>
+        internal static string MoveReferences(string formula, int rows, int columns)
+        {
+            return RefPattern.Replace(formula, m =>
+            {
+                if (m.Groups[1].Success) return m.Value;
+                string col = m.Groups[3].Value.ToUpperInvariant();
+                int row = int.Parse(m.Groups[5].Value, CultureInfo.InvariantCulture);
+                if (m.Groups[2].Value.Length == 0) col = ColumnName(Math.Max(0, ColumnIndex(col) + columns));
+                if (m.Groups[4].Value.Length == 0) row = Math.Max(1, row + rows);
+                return m.Groups[2].Value + col + m.Groups[4].Value + row.ToString(CultureInfo.InvariantCulture);
+            });
+        }
+
+        internal static int ColumnIndex(string letters)
+        {
+            int n = 0;
+            foreach (char ch in letters) n = n * 26 + (char.ToUpperInvariant(ch) - 'A' + 1);
+            return n - 1;
+        }
+
+        internal static string ColumnName(int index)
+        {
+            var sb = new StringBuilder();
+            for (index++; index > 0; index = (index - 1) / 26) sb.Insert(0, (char)('A' + (index - 1) % 26));
+            return sb.ToString();
+        }
+
+        // ---- calculation ----
+
+        /// <summary>Forgets every cached formula result; the next read evaluates afresh.</summary>
+        internal void Recalculated() => Evaluator.ClearAllCachedResultValues();
+
+        public void Recalculate() { Recalculated(); FpSpread?.OnLayoutChanged(this); }
+        public void RecalculateAll() => Recalculate();
+
+        // ---- page breaks ----
+
+        public void SetRowPageBreak(int row, bool pageBreak) => Data(row, 0, true).GetType();
+
+        public void SetRowVisible(int row, bool visible) { Data(row, 0, true); RowList[row].Visible = visible; FpSpread?.OnLayoutChanged(this); }
+
+        public float GetPreferredRowHeight(int row) => new Row(this, row).GetPreferredHeight();
+
+        // ---- cloning ----
+
+        /// <summary>A copy of the sheet in the same workbook (formulas keep pointing at the same sheets).</summary>
+        public SheetView Clone()
+        {
+            var copy = (SheetView)MemberwiseClone();
+            int idx = Book.GetSheetIndex(Sheet);
+            copy.Sheet = Book.CloneSheet(idx);
+            copy.FpSpread = null;
+            copy.RowList = RowList.Select(r => r.Copy()).ToList();
+            copy.ColumnList = ColumnList.Select(c => c.Copy()).ToList();
+            copy.Cells = new Cells(copy);
+            copy.Rows = new Rows(copy);
+            copy.Columns = new Columns(copy);
+            copy.PrintInfo = new PrintInfo { Margin = PrintInfo.Margin, Orientation = PrintInfo.Orientation, Header = PrintInfo.Header, Footer = PrintInfo.Footer, Centering = PrintInfo.Centering };
+            return copy;
+        }
+
+        object ICloneable.Clone() => Clone();
+    }
+
+    public class HeaderArea
+    {
+        public StyleInfo DefaultStyle { get; } = new StyleInfo();
+        public bool Visible { get; set; } = true;
+        public int Rows { get; set; } = 1;
+        public int Columns { get; set; } = 1;
+    }
+
+    public class Cells
+    {
+        readonly SheetView sheet;
+        internal Cells(SheetView sheet) { this.sheet = sheet; }
+        public Cell this[int row, int column] => new Cell(sheet, row, column);
+        public Cell Get(int row, int column) => new Cell(sheet, row, column);
+    }
+
+    /// <summary>A handle on one cell of a sheet.</summary>
+    public class Cell
+    {
+        readonly SheetView sheet;
+        readonly int row, column;
+        internal Cell(SheetView sheet, int row, int column) { this.sheet = sheet; this.row = row; this.column = column; }
+
+        CellData D => sheet.Data(row, column, true);
+        CellData Peek => sheet.Data(row, column, false);
+
+        public Row Row => new Row(sheet, row);
+        public Column Column => new Column(sheet, column);
+
+        public object Value { get => sheet.GetValue(row, column); set => sheet.SetValue(row, column, value); }
+        public string Text { get => sheet.GetText(row, column); set => sheet.SetText(row, column, value); }
+        public string Formula { get => sheet.GetFormula(row, column); set => sheet.SetFormula(row, column, value); }
+        public void ResetFormula() => sheet.SetFormula(row, column, "");
+
+        public ICellType CellType
+        {
+            get => Peek?.CellType;
+            set { D.CellType = value; sheet.FpSpread?.OnCellContentChanged(sheet, row, column); }
+        }
+
+        public bool Locked
+        {
+            get => Peek?.Locked ?? (row < sheet.RowList.Count ? sheet.RowList[row].Locked : null)
+                ?? (column < sheet.ColumnList.Count ? sheet.ColumnList[column].Locked : null) ?? sheet.DefaultStyle.Locked;
+            set { D.Locked = value; sheet.FpSpread?.OnCellContentChanged(sheet, row, column); }
+        }
+
+        public bool CanFocus { get => Peek?.CanFocus ?? true; set => D.CanFocus = value; }
+        public string Note { get => Peek?.Note; set => D.Note = value; }
+        public NoteStyle NoteStyle { get => Peek?.NoteStyle ?? NoteStyle.PopupNote; set => D.NoteStyle = value; }
+        public void ResetNote() => D.Note = null;
+
+        public Color BackColor
+        {
+            get => Peek?.BackColor ?? Color.Empty;
+            set { D.BackColor = value; sheet.FpSpread?.OnCellContentChanged(sheet, row, column); }
+        }
+
+        public Color ForeColor
+        {
+            get => Peek?.ForeColor ?? Color.Empty;
+            set { D.ForeColor = value; sheet.FpSpread?.OnCellContentChanged(sheet, row, column); }
+        }
+
+        public Font Font { get => Peek?.Font; set => D.Font = value; }
+        public FarPoint.Win.LineBorder Border { get => Peek?.Border; set => D.Border = value; }
+        public CellHorizontalAlignment HorizontalAlignment { get => Peek?.HAlign ?? CellHorizontalAlignment.General; set => D.HAlign = value; }
+        public int ColumnSpan { get => Peek?.ColumnSpan ?? 1; set => D.ColumnSpan = value; }
+        public int RowSpan { get => Peek?.RowSpan ?? 1; set => D.RowSpan = value; }
+    }
+
+    public class Rows
+    {
+        readonly SheetView sheet;
+        internal Rows(SheetView sheet) { this.sheet = sheet; }
+        public Row this[int row] => new Row(sheet, row);
+        public int Count { get => sheet.RowCount; set => sheet.RowCount = value; }
+        public void Add(int row, int count) => sheet.AddRows(row, count);
+        public void Remove(int row, int count) => sheet.RemoveRows(row, count);
+    }
+
+    public class Row
+    {
+        readonly SheetView sheet;
+        internal Row(SheetView sheet, int index) { this.sheet = sheet; Index = index; }
+        public int Index { get; }
+
+        RowData D { get { sheet.Data(Index, 0, true); return sheet.RowList[Index]; } }
+        RowData Peek => Index >= 0 && Index < sheet.RowList.Count ? sheet.RowList[Index] : null;
+
+        public bool Visible { get => Peek?.Visible ?? true; set { D.Visible = value; sheet.FpSpread?.OnLayoutChanged(sheet); } }
+        public float Height { get => Peek == null || Peek.Height < 0 ? 20 : Peek.Height; set { D.Height = value; sheet.FpSpread?.OnLayoutChanged(sheet); } }
+        public bool Locked { get => Peek?.Locked ?? false; set => D.Locked = value; }
+        public Color BackColor { get => Peek?.BackColor ?? Color.Empty; set { D.BackColor = value; sheet.FpSpread?.OnLayoutChanged(sheet); } }
+        public ICellType CellType { get => Peek?.CellType; set => D.CellType = value; }
+
+        /// <summary>The height the row's longest text needs in its column width.</summary>
+        public float GetPreferredHeight()
+        {
+            float best = 20;
+            RowData data = Peek;
+            if (data == null) return best;
+            using (var bmp = new Bitmap(1, 1))
+            using (var g = Graphics.FromImage(bmp))
+                foreach (var p in data.Cells)
+                {
+                    string text = sheet.GetText(Index, p.Key);
+                    if (string.IsNullOrEmpty(text) || p.Key >= sheet.ColumnList.Count) continue;
+                    float w = Math.Max(8, sheet.ColumnList[p.Key].Width - 4);
+                    SizeF size = g.MeasureString(text, p.Value.Font ?? System.Windows.Forms.Control.DefaultFont, (int)w);
+                    best = Math.Max(best, size.Height + 4);
+                }
+            return best;
+        }
+    }
+
+    public class Columns
+    {
+        readonly SheetView sheet;
+        internal Columns(SheetView sheet) { this.sheet = sheet; }
+        public Column this[int column] => new Column(sheet, column);
+        public int Count { get => sheet.ColumnCount; set => sheet.ColumnCount = value; }
+    }
+
+    public class Column
+    {
+        readonly SheetView sheet;
+        internal Column(SheetView sheet, int index) { this.sheet = sheet; Index = index; }
+        public int Index { get; }
+
+        ColumnData D { get { if (Index >= sheet.ColumnCount) sheet.ColumnCount = Index + 1; return sheet.ColumnList[Index]; } }
+        ColumnData Peek => Index >= 0 && Index < sheet.ColumnList.Count ? sheet.ColumnList[Index] : null;
+
+        public bool Visible { get => Peek?.Visible ?? true; set { D.Visible = value; sheet.FpSpread?.OnLayoutChanged(sheet); } }
+        public float Width { get => Peek?.Width ?? 64; set { D.Width = value; sheet.FpSpread?.OnLayoutChanged(sheet); } }
+        public bool Locked { get => Peek?.Locked ?? false; set => D.Locked = value; }
+        public Color BackColor { get => Peek?.BackColor ?? Color.Empty; set => D.BackColor = value; }
+        public ICellType CellType { get => Peek?.CellType; set => D.CellType = value; }
+    }
+}
