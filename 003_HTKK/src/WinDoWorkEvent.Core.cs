@@ -459,6 +459,8 @@ namespace HTKK
         private static void WriteCell(XmlNode node, HTKKCMCCellInfo cell)
         {
             SetAttribute(node, "CellID", CellId(cell.CellTemplate));
+            if (cell.ExCellTemplate != null && cell.ExCellTemplate.RowIndex > 0 && node.Attributes["CellID3"] != null)
+                SetAttribute(node, "CellID3", CellId(cell.ExCellTemplate));
             if (cell.CellSelectedValue != null && cell.CellSelectedValue.RowIndex > 0)
                 SetAttribute(node, "SelectedValue", CellId(cell.CellSelectedValue));
             SetAttribute(node, "Value", cell.Value);
@@ -482,18 +484,15 @@ namespace HTKK
             int tableIndex = 0;
             foreach (XmlNode section in sections)
             {
-                bool dynamic = section.Attributes["Dynamic"] != null && section.Attributes["Dynamic"].Value == "1";
-                if (!dynamic)
+                foreach (XmlNode cellNode in section.SelectNodes("Cells/Cell"))
                 {
-                    List<XmlNode> cellNodes = section.SelectNodes("Cells/Cell").Cast<XmlNode>().ToList();
-                    foreach (XmlNode cellNode in cellNodes)
-                    {
-                        HTKKCMCCellInfo cell = FindStaticCell(sInfo.StaticCells, cellNode);
-                        if (cell != null)
-                            WriteCell(cellNode, cell);
-                    }
-                    continue;
+                    HTKKCMCCellInfo cell = FindStaticCell(sInfo.StaticCells, cellNode);
+                    if (cell != null)
+                        WriteCell(cellNode, cell);
                 }
+                bool isTable = (section.Attributes["Dynamic"] != null && section.Attributes["Dynamic"].Value == "1") || section.SelectSingleNode("RowInfo") != null;
+                if (!isTable)
+                    continue;
                 // The tables of this Section: the one read from it and the copies added with F7
                 // (same TableName), each written as its own Section.
                 string tableName = section.Attributes["TableName"] == null ? "" : section.Attributes["TableName"].Value;
@@ -553,6 +552,10 @@ namespace HTKK
             XmlNodeList headerNodes = section.SelectNodes("Header/Cell");
             for (int i = 0; i < headerNodes.Count && i < table.Header.StaticCells.Count; i++)
                 WriteCell(headerNodes[i], table.Header.StaticCells[i]);
+            XmlNodeList rowNodes = section.SelectNodes("RowInfo/Cell");
+            for (int i = 0; i < rowNodes.Count && i < table.RowsInfo.Cells.Count; i++)
+                if (table.RowsInfo.Cells[i].CellTemplate.RowIndex > 0)
+                    SetAttribute(rowNodes[i], "CellID", CellId(table.RowsInfo.Cells[i].CellTemplate));
             XmlNodeList footerNodes = section.SelectNodes("Footer/Cell");
             for (int i = 0; i < footerNodes.Count && i < table.Footer.StaticCells.Count; i++)
                 WriteCell(footerNodes[i], table.Footer.StaticCells[i]);
