@@ -47,11 +47,12 @@ namespace FarPoint.Win.Spread.CellType
 
         public override string Format(object value)
         {
-            if (value is double d && FormatString != "General" && FormatString != "@")
+            if (value != null && !(value is string) && NumberCellType.TryNumber(value, out double d))
             {
-                try { return Formatter.FormatRawCellContents(d, -1, FormatString); } catch (Exception) { }
+                if (FormatString != "General" && FormatString != "@")
+                    try { return Formatter.FormatRawCellContents(d, -1, FormatString); } catch (Exception) { }
+                return d.ToString(CultureInfo.InvariantCulture);
             }
-            if (value is double g) return g.ToString(CultureInfo.InvariantCulture);
             return base.Format(value);
         }
 

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using FarPoint.Win.Spread.CellType;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
@@ -59,8 +60,8 @@ namespace FarPoint.Win.Spread
                         rd.Cells[cell.ColumnIndex] = d;
                         if (!styled) continue;
                         ICellStyle st = cell.CellStyle;
-                        d.Locked = ns.Protect && st.IsLocked;
-                        d.Format = st.DataFormat == 0 ? null : st.GetDataFormatString();
+                        d.CellType = TypeOf(st);
+                        d.Border = BorderOf(book, st);
                         if (st.FillPattern == FillPattern.SolidForeground)
                             d.BackColor = ColorOf(book, st.FillForegroundColor);
                         IFont font = st.GetFont(book);
@@ -83,6 +84,35 @@ namespace FarPoint.Win.Spread
                 sheets.Add(sv);
             }
             spread.Replace(book, sheets, book.ActiveSheetIndex);
+        }
+
+        /// <summary>A general cell type carrying the Excel number or date format; null for "General".</summary>
+        static ICellType TypeOf(ICellStyle st)
+        {
+            string format = st.GetDataFormatString();
+            if (st.DataFormat == 0 || string.IsNullOrEmpty(format) || format == "General") return null;
+            var type = new GeneralCellType { FormatString = format };
+            if (DateUtil.IsADateFormat(st.DataFormat, format))
+                type.DateTimeFormat = System.Globalization.CultureInfo.InvariantCulture.DateTimeFormat;
+            else if (format != "@")
+            {
+                string first = format.Split(';')[0];
+                int dot = first.IndexOf('.');
+                var nfi = (System.Globalization.NumberFormatInfo)System.Globalization.CultureInfo.InvariantCulture.NumberFormat.Clone();
+                nfi.NumberDecimalDigits = dot < 0 ? 0 : first.Substring(dot + 1).TakeWhile(ch => ch == '0' || ch == '#').Count();
+                type.NumberFormat = nfi;
+            }
+            return type;
+        }
+
+        static FarPoint.Win.ComplexBorder BorderOf(IWorkbook book, ICellStyle st)
+        {
+            if (st.BorderLeft == BorderStyle.None && st.BorderTop == BorderStyle.None && st.BorderRight == BorderStyle.None && st.BorderBottom == BorderStyle.None)
+                return null;
+            FarPoint.Win.ComplexBorderSide Side(BorderStyle b, short color)
+                => new FarPoint.Win.ComplexBorderSide(b == BorderStyle.None ? Color.Empty : ColorOf(book, color), b == BorderStyle.None ? 0 : b == BorderStyle.Medium || b == BorderStyle.Thick ? 2 : 1);
+            return new FarPoint.Win.ComplexBorder(Side(st.BorderLeft, st.LeftBorderColor), Side(st.BorderTop, st.TopBorderColor),
+                Side(st.BorderRight, st.RightBorderColor), Side(st.BorderBottom, st.BottomBorderColor));
         }
 
         static Color ColorOf(IWorkbook book, short index)

@@ -60,10 +60,17 @@ namespace FarPoint.Win.Spread
         internal readonly List<SheetView> List = new List<SheetView>();
         internal SheetViewCollection(FpSpread spread) { this.spread = spread; }
 
+        /// <summary>A sheet put in the place of another takes over that sheet's place in the workbook, so formulas pointing there see it.</summary>
         public SheetView this[int index]
         {
             get => List[index];
-            set { List[index] = spread.Adopt(value); spread.SheetsChanged(); }
+            set
+            {
+                SheetView old = List[index];
+                if (old != value && old.Sheet != value.Sheet && old.Book == spread.Book) spread.MoveInto(value, old.Sheet);
+                List[index] = spread.Adopt(value);
+                spread.SheetsChanged();
+            }
         }
 
         /// <summary>Setting a larger count adds empty sheets; a smaller one drops the last sheets.</summary>
@@ -129,7 +136,12 @@ namespace FarPoint.Win.Spread
         public ScrollBarPolicy HorizontalScrollBarPolicy { get; set; }
         public ButtonDrawModes ButtonDrawMode { get; set; }
         public FarPoint.Win.VisualStyles VisualStyles { get; set; }
-        public bool EditModePermanent { get; set; }
+        /// <summary>With a permanent edit mode the active cell is always being edited.</summary>
+        public bool EditModePermanent
+        {
+            get => grid.EditMode == DataGridViewEditMode.EditOnEnter;
+            set => grid.EditMode = value ? DataGridViewEditMode.EditOnEnter : DataGridViewEditMode.EditOnKeystrokeOrF2;
+        }
         public DefaultSpreadSkins Skin { get; set; }
         public bool AllowEditOverflow { get; set; }
         public System.Windows.Forms.BorderStyle BorderStyle { get; set; }
@@ -173,6 +185,20 @@ namespace FarPoint.Win.Spread
 
         public void BeginInit() { }
         public void EndInit() { ShowSheet(); }
+
+        /// <summary>The grid and tabs inside stay when the program clears the spread's controls.</summary>
+        protected override ControlCollection CreateControlsInstance() => new SpreadControls(this);
+
+        class SpreadControls : ControlCollection
+        {
+            readonly FpSpread owner;
+            public SpreadControls(FpSpread owner) : base(owner) { this.owner = owner; }
+            public override void Clear()
+            {
+                for (int i = Count - 1; i >= 0; i--)
+                    if (this[i] != owner.grid && this[i] != owner.tabs) RemoveAt(i);
+            }
+        }
 
         // ---- events ----
         public event ChangeEventHandler Change;
@@ -222,6 +248,23 @@ namespace FarPoint.Win.Spread
             return sheet;
         }
 
+        /// <summary>Moves a sheet's values and formulas into the workbook sheet target, dropping what target held.</summary>
+        internal void MoveInto(SheetView sheet, ISheet target)
+        {
+            for (int r = target.LastRowNum; r >= 0; r--)
+            {
+                IRow row = target.GetRow(r);
+                if (row != null) target.RemoveRow(row);
+            }
+            while (target.NumMergedRegions > 0) target.RemoveMergedRegion(0);
+            CopyNpoiSheet(sheet.Sheet, target);
+            sheet.Book = Book;
+            sheet.Sheet = target;
+            sheet.FpSpread = this;
+            string name = sheet.SheetName;
+            sheet.SheetName = name;
+        }
+
         string UniqueName(string name)
         {
             name = string.IsNullOrEmpty(name) ? "Sheet" : name;
@@ -243,7 +286,15 @@ namespace FarPoint.Win.Spread
                     ICell d = dst.CreateCell(c.ColumnIndex);
                     switch (c.CellType)
                     {
-                        case NPOI.SS.UserModel.CellType.Formula: d.SetCellFormula(c.CellFormula); break;
+                        case NPOI.SS.UserModel.CellType.Formula:
+                            // A formula naming a sheet the other workbook lacks keeps its last result.
+                            try { d.SetCellFormula(c.CellFormula); }
+                            catch (Exception)
+                            {
+                                if (c.CachedFormulaResultType == NPOI.SS.UserModel.CellType.Numeric) d.SetCellValue(c.NumericCellValue);
+                                else if (c.CachedFormulaResultType == NPOI.SS.UserModel.CellType.String) d.SetCellValue(c.StringCellValue);
+                            }
+                            break;
                         case NPOI.SS.UserModel.CellType.Numeric: d.SetCellValue(c.NumericCellValue); break;
                         case NPOI.SS.UserModel.CellType.String: d.SetCellValue(c.StringCellValue); break;
                         case NPOI.SS.UserModel.CellType.Boolean: d.SetCellValue(c.BooleanCellValue); break;

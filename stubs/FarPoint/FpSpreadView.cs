@@ -14,7 +14,9 @@ namespace FarPoint.Win.Spread
         DataGridView grid;
         ToolStrip tabs;
         SheetView shown;
-        bool layoutDirty, moving;
+        bool layoutDirty;
+        int quiet;
+        int MinRowHeight => Font.Height + 8;
         int lastRow = -1, lastColumn = -1;
 
         void BuildView()
@@ -34,7 +36,7 @@ namespace FarPoint.Win.Spread
                 ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing,
                 RowHeadersWidthSizeMode = DataGridViewRowHeadersWidthSizeMode.DisableResizing,
             };
-            grid.DefaultCellStyle.WrapMode = DataGridViewTriState.True;
+            grid.DefaultCellStyle.WrapMode = DataGridViewTriState.False;
             tabs = new ToolStrip { Dock = DockStyle.Bottom, GripStyle = ToolStripGripStyle.Hidden, RenderMode = ToolStripRenderMode.System };
             Controls.Add(grid);
             Controls.Add(tabs);
@@ -49,16 +51,20 @@ namespace FarPoint.Win.Spread
             grid.CellValuePushed += (s, e) =>
             {
                 if (shown == null) return;
-                shown.SetText(e.RowIndex, e.ColumnIndex, Convert.ToString(e.Value));
+                string text = Convert.ToString(e.Value);
+                if (text == shown.GetText(e.RowIndex, e.ColumnIndex)) return;
+                shown.SetText(e.RowIndex, e.ColumnIndex, text);
                 Change?.Invoke(this, new ChangeEventArgs(this, e.RowIndex, e.ColumnIndex));
             };
             grid.CellFormatting += FormatCell;
+            grid.CellPainting += PaintCell;
             grid.CellBeginEdit += BeginCellEdit;
             grid.CellEndEdit += (s, e) => EditModeOff?.Invoke(this, EventArgs.Empty);
             grid.EditingControlShowing += (s, e) =>
             {
                 e.Control.TextChanged -= EditorTextChanged;
                 e.Control.TextChanged += EditorTextChanged;
+                EditModeOn?.Invoke(this, EventArgs.Empty);
             };
             grid.CellMouseDown += (s, e) =>
             {
@@ -87,14 +93,14 @@ namespace FarPoint.Win.Spread
             };
             grid.CurrentCellChanged += (s, e) =>
             {
-                if (shown == null || moving || grid.CurrentCell == null) return;
+                if (shown == null || quiet > 0 || grid.CurrentCell == null) return;
                 int r = grid.CurrentCell.RowIndex, c = grid.CurrentCell.ColumnIndex;
                 if (lastRow >= 0 && (r != lastRow || c != lastColumn))
                     LeaveCell?.Invoke(this, new LeaveCellEventArgs(this, lastRow, lastColumn, r, c));
                 lastRow = r; lastColumn = c;
-                moving = true;
+                quiet++;
                 shown.SetActiveCell(r, c);
-                moving = false;
+                quiet--;
             };
             grid.Scroll += (s, e) =>
             {
@@ -123,7 +129,6 @@ namespace FarPoint.Win.Spread
             var starting = new EditModeStartingEventArgs();
             EditModeStarting?.Invoke(this, starting);
             if (starting.Cancel) { e.Cancel = true; return; }
-            EditModeOn?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>Shows the combo box's items under the cell; a pick sets the cell and raises the combo events.</summary>
@@ -148,7 +153,8 @@ namespace FarPoint.Win.Spread
                     Change?.Invoke(this, new ChangeEventArgs(this, row, column));
                 });
             }
-            menu.Closed += (s, e) => ComboCloseUp?.Invoke(this, new EditorNotifyEventArgs(this, null, row, column));
+            // The pick is handled after the list closes; the close-up comes after it.
+            menu.Closed += (s, e) => BeginInvoke((Action)(() => ComboCloseUp?.Invoke(this, new EditorNotifyEventArgs(this, null, row, column))));
             Rectangle rect = grid.GetCellDisplayRectangle(column, row, false);
             menu.Show(grid, new Point(rect.Left, rect.Bottom));
         }
@@ -167,7 +173,7 @@ namespace FarPoint.Win.Spread
             if (d?.Font != null) e.CellStyle.Font = d.Font;
             object v = shown.GetValue(e.RowIndex, e.ColumnIndex);
             ICellType t = shown.TypeOf(e.RowIndex, e.ColumnIndex);
-            bool number = t is NumberCellType || (t == null && v is double);
+            bool number = t is NumberCellType || ((t == null || t is GeneralCellType) && v != null && !(v is string) && NumberCellType.TryNumber(v, out _));
             HorizontalAlignment? align = d?.HAlign == CellHorizontalAlignment.Center ? HorizontalAlignment.Center
                 : d?.HAlign == CellHorizontalAlignment.Right || (d?.HAlign == CellHorizontalAlignment.General && number) ? HorizontalAlignment.Right
                 : (HorizontalAlignment?)null;
@@ -175,7 +181,51 @@ namespace FarPoint.Win.Spread
                 : align == HorizontalAlignment.Right ? DataGridViewContentAlignment.MiddleRight
                 : t is CheckBoxCellType || t is ButtonCellType ? DataGridViewContentAlignment.MiddleCenter
                 : DataGridViewContentAlignment.MiddleLeft;
+            if (t is TextCellType text && text.WordWrap) e.CellStyle.WrapMode = DataGridViewTriState.True;
             if (!string.IsNullOrEmpty(d?.Note)) grid.Rows[e.RowIndex].Cells[e.ColumnIndex].ToolTipText = d.Note;
+        }
+
+        /// <summary>The merged block each covered cell belongs to: its top left cell.</summary>
+        readonly System.Collections.Generic.Dictionary<(int, int), (int, int)> spans = new System.Collections.Generic.Dictionary<(int, int), (int, int)>();
+
+        /// <summary>Draws merged blocks as one cell and the cells' own borders.</summary>
+        void PaintCell(object sender, DataGridViewCellPaintingEventArgs e)
+        {
+            if (shown == null || e.RowIndex < 0 || e.ColumnIndex < 0) return;
+            bool merged = spans.TryGetValue((e.RowIndex, e.ColumnIndex), out var anchor);
+            CellData d = shown.Data(e.RowIndex, e.ColumnIndex, false);
+            if (!merged && d?.Border == null) return;
+            if (merged)
+            {
+                e.PaintBackground(e.ClipBounds, grid.CurrentCell != null && grid.CurrentCell.RowIndex == anchor.Item1 && grid.CurrentCell.ColumnIndex == anchor.Item2);
+                CellData a = shown.Data(anchor.Item1, anchor.Item2, false);
+                Rectangle block = e.CellBounds;
+                for (int c = anchor.Item2; c < e.ColumnIndex; c++) if (grid.Columns[c].Visible) block.X -= grid.Columns[c].Width;
+                for (int r = anchor.Item1; r < e.RowIndex; r++) if (grid.Rows[r].Visible) block.Y -= grid.Rows[r].Height;
+                block.Width = 0; block.Height = 0;
+                for (int c = anchor.Item2; c < anchor.Item2 + a.ColumnSpan && c < grid.ColumnCount; c++) if (grid.Columns[c].Visible) block.Width += grid.Columns[c].Width;
+                for (int r = anchor.Item1; r < anchor.Item1 + a.RowSpan && r < grid.RowCount; r++) if (grid.Rows[r].Visible) block.Height += grid.Rows[r].Height;
+                var state = e.Graphics.Save();
+                e.Graphics.SetClip(e.CellBounds);
+                using (var back = new SolidBrush(a.BackColor.IsEmpty ? e.CellStyle.BackColor : a.BackColor)) e.Graphics.FillRectangle(back, e.CellBounds);
+                var flags = TextFormatFlags.WordBreak | TextFormatFlags.VerticalCenter
+                    | (a.HAlign == CellHorizontalAlignment.Center ? TextFormatFlags.HorizontalCenter : a.HAlign == CellHorizontalAlignment.Right ? TextFormatFlags.Right : TextFormatFlags.Left);
+                TextRenderer.DrawText(e.Graphics, shown.GetText(anchor.Item1, anchor.Item2), a.Font ?? e.CellStyle.Font, block, a.ForeColor.IsEmpty ? e.CellStyle.ForeColor : a.ForeColor, flags);
+                e.Graphics.Restore(state);
+            }
+            else e.Paint(e.ClipBounds, DataGridViewPaintParts.All);
+            if (d?.Border != null)
+            {
+                Rectangle b = e.CellBounds;
+                using (var pen = new Pen(d.Border.Color.IsEmpty ? Color.Black : d.Border.Color, Math.Max(1, d.Border.Thickness)))
+                {
+                    if (d.Border.Left) e.Graphics.DrawLine(pen, b.Left, b.Top, b.Left, b.Bottom - 1);
+                    if (d.Border.Top) e.Graphics.DrawLine(pen, b.Left, b.Top, b.Right - 1, b.Top);
+                    if (d.Border.Right) e.Graphics.DrawLine(pen, b.Right - 1, b.Top, b.Right - 1, b.Bottom - 1);
+                    if (d.Border.Bottom) e.Graphics.DrawLine(pen, b.Left, b.Bottom - 1, b.Right - 1, b.Bottom - 1);
+                }
+            }
+            e.Handled = true;
         }
 
         /// <summary>Shows the active sheet: its columns, rows, sizes and hidden parts, and the tabs.</summary>
@@ -186,7 +236,8 @@ namespace FarPoint.Win.Spread
             layoutDirty = false;
             SheetView sheet = ActiveSheet;
             if (grid.IsCurrentCellInEditMode) grid.CancelEdit();
-            moving = true;
+            quiet++;
+            int top = shown == sheet ? grid.FirstDisplayedScrollingRowIndex : 0;
             try
             {
                 shown = sheet;
@@ -206,21 +257,31 @@ namespace FarPoint.Win.Spread
                     gc.Width = Math.Max(2, (int)sheet.ColumnList[c].Width);
                     gc.Visible = sheet.ColumnList[c].Visible;
                 }
+                grid.RowHeadersVisible = sheet.RowHeader.Visible;
+                grid.ColumnHeadersVisible = sheet.ColumnHeader.Visible;
+                grid.CellBorderStyle = sheet.HorizontalGridLine.Type == GridLineType.None ? DataGridViewCellBorderStyle.None : DataGridViewCellBorderStyle.Single;
                 grid.RowCount = sheet.RowCount;
+                spans.Clear();
                 for (int r = 0; r < sheet.RowCount; r++)
                 {
                     RowData rd = sheet.RowList[r];
                     DataGridViewRow gr = grid.Rows[r];
-                    if (rd.Height >= 0 && (int)rd.Height != gr.Height) gr.Height = Math.Max(2, (int)rd.Height);
+                    if (rd.Height >= 0) gr.Height = rd.Height < 5 ? Math.Max(2, (int)rd.Height) : Math.Max(MinRowHeight, (int)rd.Height);
                     if (!rd.Visible) gr.Visible = false;
                     gr.HeaderCell.Value = (r + 1).ToString();
+                    foreach (var p in rd.Cells)
+                        if (p.Value.RowSpan > 1 || p.Value.ColumnSpan > 1)
+                            for (int i = 0; i < p.Value.RowSpan; i++)
+                                for (int j = 0; j < p.Value.ColumnSpan; j++)
+                                    spans[(r + i, p.Key + j)] = (r, p.Key);
                 }
                 int ar = sheet.ActiveRowIndex, ac = sheet.ActiveColumnIndex;
                 if (ar < grid.RowCount && ac < grid.ColumnCount && grid.Rows[ar].Visible && grid.Columns[ac].Visible)
                     grid.CurrentCell = grid[ac, ar];
                 lastRow = ar; lastColumn = ac;
+                if (top > 0 && top < grid.RowCount && grid.Rows[top].Visible) grid.FirstDisplayedScrollingRowIndex = top;
             }
-            finally { moving = false; }
+            finally { quiet--; }
             RefreshTabs();
             grid.Invalidate();
         }
@@ -247,13 +308,13 @@ namespace FarPoint.Win.Spread
 
         internal void OnActiveCellMoved(SheetView sheet)
         {
-            if (moving || sheet != shown || grid == null) return;
+            if (quiet > 0 || sheet != shown || grid == null) return;
             int r = sheet.ActiveRowIndex, c = sheet.ActiveColumnIndex;
             if (r >= grid.RowCount || c >= grid.ColumnCount || !grid.Rows[r].Visible || !grid.Columns[c].Visible) return;
-            moving = true;
+            quiet++;
             try { grid.CurrentCell = grid[c, r]; lastRow = r; lastColumn = c; }
             catch (InvalidOperationException) { }
-            finally { moving = false; }
+            finally { quiet--; }
         }
 
         internal void OnCellContentChanged(SheetView sheet, int row, int column)
@@ -272,7 +333,10 @@ namespace FarPoint.Win.Spread
         protected override void OnHandleCreated(EventArgs e)
         {
             base.OnHandleCreated(e);
+            // The grid picks its first cell when it is first shown; the sheet's active cell is put back after.
+            quiet++;
             if (layoutDirty || shown != ActiveSheet) ShowSheet();
+            BeginInvoke((Action)(() => { quiet--; if (shown != null) OnActiveCellMoved(shown); }));
         }
     }
 }

@@ -30,8 +30,6 @@ namespace FarPoint.Win.Spread
         public FarPoint.Win.LineBorder Border;
         public CellHorizontalAlignment HAlign;
         public int ColumnSpan = 1, RowSpan = 1;
-        /// <summary>The Excel number format of a cell read from a workbook, used when it has no cell type.</summary>
-        public string Format;
 
         public CellData Copy() => (CellData)MemberwiseClone();
     }
@@ -149,29 +147,31 @@ namespace FarPoint.Win.Spread
             }
         }
 
-        /// <summary>One past the last row holding a value, formula, note or cell type.</summary>
+        /// <summary>One past the last row holding a value, formula or note.</summary>
         public int NonEmptyRowCount
         {
             get
             {
-                for (int r = RowList.Count - 1; r >= 0; r--)
-                    if (RowList[r].Cells.Count > 0 || HasNpoiContent(r)) return r + 1;
+                for (int r = Math.Max(RowList.Count - 1, Sheet.LastRowNum); r >= 0; r--)
+                    if (HasNpoiContent(r) || r < RowList.Count && RowList[r].Cells.Values.Any(d => d.Note != null)) return r + 1;
                 return 0;
             }
         }
 
+        /// <summary>One past the last column holding a value or formula.</summary>
         public int NonEmptyColumnCount
         {
             get
             {
-                int max = -1;
-                for (int r = 0; r < RowList.Count; r++)
+                int max = 0;
+                for (int r = 0; r <= Sheet.LastRowNum; r++)
                 {
-                    foreach (int c in RowList[r].Cells.Keys) max = Math.Max(max, c);
                     IRow row = Sheet.GetRow(r);
-                    if (row != null && row.LastCellNum > max + 1) max = row.LastCellNum - 1;
+                    if (row == null) continue;
+                    foreach (ICell c in row.Cells)
+                        if (c.CellType != NPOI.SS.UserModel.CellType.Blank) max = Math.Max(max, c.ColumnIndex + 1);
                 }
-                return max + 1;
+                return max;
             }
         }
 
