@@ -8,7 +8,7 @@ using TAX.HTKK.Business;
 
 namespace HTKK
 {
-    public class WinDoWorkEvent
+    public partial class WinDoWorkEvent
     {
         /// <summary>
         /// Copies the entry that matches the code (or name) in column idxSelectedValue of a table

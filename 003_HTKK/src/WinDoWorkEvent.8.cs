@@ -11,7 +11,7 @@ using TAX.HTKK.Business;
 
 namespace HTKK
 {
-    public class WinDoWorkEvent
+    public partial class WinDoWorkEvent
     {
         #region Static fields and properties
 

@@ -13,21 +13,11 @@ using System.Xml;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
 using FarPoint.Win.Spread.Model;
-using HTKK.Dialog;
-using HTKK.UIEdit;
-using HTKK.UTIL;
-using HTKK.Validations;
 using Ionic.Zip;
 using TAX.HTKK.Business;
 using TAX.HTKK.Utilities.Core;
-using TAX.HTKK.Utilities.Core.Tooltips;
-using Garlevia.Util;
-using Garlevia.Xml;
-using TAX.HTKK.Utilities.Business;
-using TAX.HTKK.Utilities.Business.Classes;
 using System.Linq.Expressions;
 using System.Linq;
-using TAX.HTKK.Utilities.Business.TK____TT133;
 using System.Management;
 
 namespace HTKK

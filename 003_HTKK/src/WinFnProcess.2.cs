@@ -10,8 +10,6 @@ using System.Reflection;
 using TAX.HTKK.Utilities;
 using TAX.HTKK.Utilities.Core;
 using TAX.HTKK.Utilities.Entity;
-using TAX.HTKK.Utilities.UIHelper;
-using TAX.HTKK.Utilities.Core.DBMS;
 #region
 using TAX.HTKK.ComputeHash;
 using FarPoint.Win.Spread;
@@ -21,8 +19,6 @@ using TAX.HTKK.Business;
 using System.Data.Odbc;
 using System.Security.Cryptography.X509Certificates;
 using Ionic;
-using TAX.HTKK.Business.WSProxy;
-using TAX.HTKK.Business.WSProxyTest;
 
 namespace HTKK
 {

@@ -14,7 +14,7 @@ using Ionic.Zip;
 
 namespace HTKK
 {
-    public class WinFnProcess
+    public partial class WinFnProcess
     {
        #region Hàm dùng để convert dữ liệu từ VB6 qua
         /// <summary>

@@ -6,7 +6,7 @@ using TAX.HTKK.Utilities.Core;
 
 namespace HTKK
 {
-    public class WinFnProcess
+    public partial class WinFnProcess
     {
         /// <summary>
         /// Upgrades every file in the taxpayer's folder whose name starts with one of the

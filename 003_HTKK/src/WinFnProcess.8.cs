@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Xml;
-using TAX.HTKK.Utilities.Controls;
 using TAX.HTKK.Utilities.Core;
 using System.Linq;
 using TAX.HTKK.Business;

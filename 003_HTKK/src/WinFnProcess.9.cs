@@ -12,8 +12,6 @@ using TAX.HTKK.Utilities.Core;
 using System.Data.SqlClient;
 using System.Windows.Forms;
 using System.IO.Compression;
-using TBarCode5Lib;
-using TAX.HTKK.Utilities.Messaging;
 using Ionic.Zip;
 
 namespace HTKK

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using TAX.HTKK.Business;
-using TAX.HTKK.Business.HttpConn;
 using TAX.HTKK.Utilities.Core;
 
 namespace HTKK

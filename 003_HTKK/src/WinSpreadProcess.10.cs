@@ -10,7 +10,6 @@ using FarPoint.Win.Spread;
 using System.Text.RegularExpressions;
 using TAX.HTKK.Utilities.Core;
 using TAX.HTKK.Business;
-using TAX.HTKK.Business.ToKhaiSchema;
 using System.Security.Cryptography.Xml;
 using TAX.HTKK.Utilities.Entity;
 
@@ -825,7 +824,7 @@ namespace HTKK
         /// Collects sub-item codes. They come either from fixed codes in MapMCT_TieuMuc.xml or from
         /// the table columns on the spreadsheet.
         /// </summary>
-        public static Dictionary<string, string> GetDMTieuMucKHBS(FpSpread winFpForm)
+        public static Dictionary<string, string> GetDMTieuMucKHBS(FpSpread winFpForm = null)
         {
             try
             {

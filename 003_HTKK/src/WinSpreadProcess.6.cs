@@ -297,7 +297,7 @@ namespace HTKK
                                 // Multi-select combo. The original Vietnamese note says the values
                                 // must be joined without spaces, or they cannot be read back from
                                 // the XML.
-                                WinInsertComboxCheckboxEdit(sView, iRow, iCol, GetDMDungChung(style), controlstyle : style, dropdownlist : true); //không có khoang cách mới trả lại được trên XML.
+                                WinInsertComboxCheckboxEdit(sView, iRow, iCol, GetDMDungChung(style), style); //không có khoang cách mới trả lại được trên XML.
                                 
                             }
                         }
@@ -513,7 +513,7 @@ namespace HTKK
                             }
                             if (style.Substring(0, 3) == "DC_" && style.IndexOf("_M_") >= 0)
                             {
-                                WinInsertComboxCheckboxEdit(sView, iRow, iCol, GetDMDungChung(style), controlstyle: style, dropdownlist: true); //không có khoang cách mới trả lại được trên XML.
+                                WinInsertComboxCheckboxEdit(sView, iRow, iCol, GetDMDungChung(style), style); //không có khoang cách mới trả lại được trên XML.
                             }
                         }
                         else DefaultTableCellFomat(sView, iRow, iCol, values, validate);

@@ -302,8 +302,8 @@ namespace HTKK
                             cellNumber.Separator = ".";
                         }
                 }
-                cellNumber.MinimumValue = (decimal)GeneralFunctions.getMinNumber(validate.MinValue);
-                cellNumber.MaximumValue = (decimal)GeneralFunctions.getMaxNumber(validate.MaxValue);
+                cellNumber.MinimumValue = (double)GeneralFunctions.getMinNumber(validate.MinValue);
+                cellNumber.MaximumValue = (double)GeneralFunctions.getMaxNumber(validate.MaxValue);
                 cellNumber.DecimalPlaces = decimalDigits;
 
                 sView.Cells[iRow - 1, iCol - 1].CellType = cellNumber;
@@ -328,7 +328,7 @@ namespace HTKK
         /// Builds a number cell for a quarter or year entry with no thousands separator, and always
         /// writes the value.
         /// </summary>
-        public static void InsertQYear(SheetView sView, int iRow, int iCol, string value, HTKKCMCValidate validate, int decimalPlaces)
+        public static void InsertQYear(SheetView sView, int iRow, int iCol, string value, HTKKCMCValidate validate, int decimalPlaces = 0)
         {
             try
             {

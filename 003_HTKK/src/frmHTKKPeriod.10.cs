@@ -12,11 +12,7 @@ using TAX.HTKK.Business;
 using FarPoint.Win.Spread;
 using TAX.HTKK.Utilities.Control;
 using TAX.HTKK.ComputeHash;
-using TAX.HTKK.Utilities.Core.FarpointHelpers;
 using TAX.HTKK.Utilities.Entity;
-using TAX.HTKK.Utilities.Core.ConfigHelpers;
-using TAX.HTKK.Utilities.Jsons;
-using TAX.HTKK.Utilities.Dto;
 
 namespace HTKK
 {

@@ -5,10 +5,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
-using FA.ExcelForm;
-using FA.ExcelForm.Common;
 using FarPoint.Win.Spread;
-using HTKKPeriod.Classes;
 using TAX.HTKK.Business;
 using TAX.HTKK.Utilities;
 using TAX.HTKK.Utilities.Control;
@@ -16,7 +13,6 @@ using TAX.HTKK.Utilities.Core;
 using TAX.HTKK.Utilities.Entity;
 using FarPoint.Win.Spread.Model;
 using Microsoft.SqlServer.Server;
-using TAX.HTKK.Utilities.Lookup;
 
 namespace HTKK
 {

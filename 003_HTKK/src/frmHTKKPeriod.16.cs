@@ -1,22 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using HTKK.Properties;
 using System.Linq;
 using System.Reflection;
 using TAX.HTKK.Business;
-using TAX.HTKK.Utilities.Common;
 using TAX.HTKK.Utilities.Control;
 using TAX.HTKK.Utilities.Core;
 using TAX.HTKK.Utilities;
-using TAX.HTKK.Utilities.Control.CustomXtraGrid;
-using TAX.HTKK.Utilities.Resources;
 using FarPoint.Win.Spread.CellType;
-using TAX.HTKK.Utilities.Control.CustomReportViewer;
 using FarPoint.Win.Spread;
 using System.Xml.Serialization;
 using System.Security.Cryptography.X509Certificates;
-using HTKK.TTHC;
 using TAX.HTKK.ComputeHash; 
 
 namespace HTKK

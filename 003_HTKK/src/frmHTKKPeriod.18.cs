@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using TAX.HTKK.Business;
-using TAX.HTKK.Utilities.Core.Helper;
 using TAX.HTKK.Utilities.Core;
 
 namespace HTKK
@@ -20,7 +19,7 @@ namespace HTKK
             // levels.
             if (tenXa == "Chọn phường xã")
             {
-                ResetCQTTinhToEmpty(false, lockCapCuc: true, lockChiCuc: true, lockCoQuanThue: true);
+                ResetCQTTinhToEmpty(false, true, true, true);
             }
             else
             {
@@ -38,7 +37,7 @@ namespace HTKK
                     WinSettings.TTPeriodInfo.TenXa = tenXa;
 
                     // Reset before binding the new lists; only the Cuc picker is left unlocked.
-                    ResetCQTTinhToEmpty(false, lockCapCuc: false, lockChiCuc: true, lockCoQuanThue: true);
+                    ResetCQTTinhToEmpty(false, false, true, true);
                     cboCQTCuc.DataSource = GeneralFunctions.loadCqtCapCucTheoDiaBanXa(maXa).Values.ToList();
                     cboCQTChiCuc.DataSource = GeneralFunctions.loadCqtCapChiCucTheoDiaBanXa(maXa).Values.ToList();
                 }

@@ -9,7 +9,6 @@ using System.Web.Services.Protocols;
 using System.Windows.Forms;
 using System.Xml;
 using TAX.HTKK.Business;
-using TAX.HTKK.Business.Schemas;
 using TAX.HTKK.ComputeHash;
 using TAX.HTKK.Utilities;
 using TAX.HTKK.Utilities.Core;

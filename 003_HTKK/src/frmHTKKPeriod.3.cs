@@ -8,25 +8,9 @@ using System.Xml;
 using FarPoint.Win.Spread.CellType;
 
 using TAX.HTKK.Utilities;
-using TAX.HTKK.Utilities.Controls;
-using TAX.HTKK.Utilities.Linq;
-using TAX.HTKK.Utilities.Linq.Period;
-using TAX.HTKK.Utilities.Linq.Period.HTKK;
 
 using TAX.HTKK.Utilities.Core;
-using TAX.HTKK.Utilities.Core.Common;
-using TAX.HTKK.Utilities.Core.Common.Convert;
-using TAX.HTKK.Utilities.Core.ResourceData;
-using TAX.HTKK.Utilities.Core.Security;
-using TAX.HTKK.Utilities.Core.XML;
-using TAX.HTKK.Utilities.Core.XMLSchema;
-using TAX.HTKK.Utilities.Core.HTKKSchema;
-using TAX.HTKK.Utilities.Core.XMLSchema.XBRL;
-using TAX.HTKK.Utilities.Core.Fileprocess;
 
-using TAX.HTKK.Business.Linq.HTKK;
-using TAX.HTKK.Business.Linq.HTKK.COMPToKhai;
-using TAX.HTKK.Business.Core;
 
 
 

@@ -3,12 +3,8 @@ using System.Windows.Forms;
 using TAX.HTKK.Utilities.Entity;
 using TAX.HTKK.Utilities.Core;
 using System.Reflection;
-using TAX.HTKK.Business.Form;
-using HTKK.Viewer.Toolbar;
 using TAX.HTKK.Business;
 using FarPoint.Win.Spread;
-using TAX.HTKK.Utilities.Core.Web;
-using TAX.HTKK.Utilities.Core.Config;
 using System.Drawing.Text;
 
 namespace HTKK
@@ -28,7 +24,7 @@ namespace HTKK
             // caller.
             try
             {
-                periodInfo.menuID = this.menuID;
+                periodInfo.menuID = menuID;
 
                 // Nam is set from the year box first. Most of the period cases below read
                 // periodInfo.Nam and periodInfo.Quy as filled here, so these generic assignments
@@ -252,12 +248,12 @@ namespace HTKK
                         periodInfo.kyKKhai = periodInfo.Nam;
                         periodInfo.KieuKy = "Y";
                         //bo sung loai to khai
-                        if (this.menuID == "95")
+                        if (menuID == "95")
                             periodInfo.SoLan = this.txtLan.Text;
                         //Bo sung ngay bat dau va ket thuc cho tk TNCN khau tru 95/KK-TNCN;
-                        if (this.menuID == "19"
-                            || this.menuID == "22"
-                            || this.menuID == "95") 
+                        if (menuID == "19"
+                            || menuID == "22"
+                            || menuID == "95") 
                         {
                             periodInfo.kyKKhai = periodInfo.Nam;
                             // int.Parse throws when the year box is empty or masked. The exception
@@ -293,7 +289,7 @@ namespace HTKK
                         periodInfo.TuNgay = startDate2.Day.ToString().PadLeft(2, '0') + "/" + startDate2.Month.ToString().PadLeft(2, '0') + "/" + startDate2.Year;
                         periodInfo.DenNgay = endDate2.Day.ToString().PadLeft(2, '0') + "/" + endDate2.Month.ToString().PadLeft(2, '0') + "/" + endDate2.Year;
                         periodInfo.KieuKy = "Y";
-                        if (this.menuID == "L9" || this.menuID == "I1" || this.menuID == "I2")
+                        if (menuID == "L9" || menuID == "I1" || menuID == "I2")
                         {
                             periodInfo.LanXuatBan = txtLanXuatBan.Text.Trim();
                         }
@@ -436,7 +432,7 @@ namespace HTKK
 
                     // Ke khai theo tu ngay - den ngay
                     case "22":
-                        if (this.menuID == "80" || this.menuID == "82" || this.menuID == "C9" || this.menuID == "D6")
+                        if (menuID == "80" || menuID == "82" || menuID == "C9" || menuID == "D6")
                         {
                             // For these forms the year is taken from the end date typed as
                             // dd/MM/yyyy. For example, "15/03/2024" gives "2024". A date with
@@ -662,7 +658,7 @@ namespace HTKK
                         periodInfo.TuNgay = periodInfo.kyKKhai;
                         periodInfo.DenNgay = periodInfo.kyKKhai;
                         periodInfo.ToKhaiPhatSinh = 1;
-                        if (this.menuID == "47" || this.menuID == "K7")
+                        if (menuID == "47" || menuID == "K7")
                         {
                             periodInfo.CTDC = this.cbxCTDC.Checked;
                             periodInfo.LNDC = this.cbxLNDC.Checked;

@@ -236,6 +236,7 @@ namespace HTKK
             this.pnMst.Name = "pnMst";
             this.pnMst.Location = new System.Drawing.Point(5, 5);
             this.pnMst.Size = new System.Drawing.Size(520, 30);
+            this.pnMst.Visible = false;
             this.pnMst.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblMst, this.txtMst });
             //
             // pnVT1_1CheckBox
@@ -250,7 +251,7 @@ namespace HTKK
             this.pnVT1_2NgayThangQuyNam.Name = "pnVT1_2NgayThangQuyNam";
             this.pnVT1_2NgayThangQuyNam.Location = new System.Drawing.Point(5, 89);
             this.pnVT1_2NgayThangQuyNam.Size = new System.Drawing.Size(520, 30);
-            this.pnVT1_2NgayThangQuyNam.Controls.AddRange(new System.Windows.Forms.Control[] { this.pnNgay, this.pnThang, this.pnQuy, this.pnNam, this.pnKy, this.OptTKThang, this.OptTKLanPS, this.lbNgayPS, this.mskNgayPS, this.chk_CoSoThanhLap, this.chkToChucKhaiThay, this.cbxLNDC, this.cbxCTDC });
+            this.pnVT1_2NgayThangQuyNam.Controls.AddRange(new System.Windows.Forms.Control[] { this.pnNgay, this.pnThang, this.pnQuy, this.pnNam, this.pnKy, this.OptTKThang, this.OptTKLanPS, this.lbNgayPS, this.mskNgayPS, this.chk_CoSoThanhLap, this.chkToChucKhaiThay });
             //
             // pnVT1_3TuNgayDenNgay
             //
@@ -278,6 +279,7 @@ namespace HTKK
             this.pnMaHSDNHT.Name = "pnMaHSDNHT";
             this.pnMaHSDNHT.Location = new System.Drawing.Point(5, 217);
             this.pnMaHSDNHT.Size = new System.Drawing.Size(520, 30);
+            this.pnMaHSDNHT.Visible = false;
             this.pnMaHSDNHT.Controls.AddRange(new System.Windows.Forms.Control[] { this.label1, this.txtMaHSDNHT_DADT, this.lblChuDADT, this.cbbMaHSDADT, this.cbMaHSDNHT_DADT });
             //
             // pnThuHo
@@ -285,6 +287,7 @@ namespace HTKK
             this.pnThuHo.Name = "pnThuHo";
             this.pnThuHo.Location = new System.Drawing.Point(5, 249);
             this.pnThuHo.Size = new System.Drawing.Size(520, 30);
+            this.pnThuHo.Visible = false;
             this.pnThuHo.Controls.AddRange(new System.Windows.Forms.Control[] { this.chkThuHo });
             //
             // pnPPhapNopThue
@@ -299,6 +302,7 @@ namespace HTKK
             this.pnMSTCaNhanToChuc.Name = "pnMSTCaNhanToChuc";
             this.pnMSTCaNhanToChuc.Location = new System.Drawing.Point(5, 313);
             this.pnMSTCaNhanToChuc.Size = new System.Drawing.Size(520, 30);
+            this.pnMSTCaNhanToChuc.Visible = false;
             this.pnMSTCaNhanToChuc.Controls.AddRange(new System.Windows.Forms.Control[] { this.chkMSTCaNhan, this.chkMSTToChuc });
             //
             // pnKhaiTheoPLuatDanSuThue
@@ -306,6 +310,7 @@ namespace HTKK
             this.pnKhaiTheoPLuatDanSuThue.Name = "pnKhaiTheoPLuatDanSuThue";
             this.pnKhaiTheoPLuatDanSuThue.Location = new System.Drawing.Point(5, 345);
             this.pnKhaiTheoPLuatDanSuThue.Size = new System.Drawing.Size(520, 30);
+            this.pnKhaiTheoPLuatDanSuThue.Visible = false;
             this.pnKhaiTheoPLuatDanSuThue.Controls.AddRange(new System.Windows.Forms.Control[] { this.chkKhaiTheoPLuatThue, this.chkKhaiTheoPLuatDanSu });
             //
             // pnChuyenNhuong
@@ -313,6 +318,7 @@ namespace HTKK
             this.pnChuyenNhuong.Name = "pnChuyenNhuong";
             this.pnChuyenNhuong.Location = new System.Drawing.Point(5, 377);
             this.pnChuyenNhuong.Size = new System.Drawing.Size(520, 30);
+            this.pnChuyenNhuong.Visible = false;
             this.pnChuyenNhuong.Controls.AddRange(new System.Windows.Forms.Control[] { this.chkDoanhNghiepChuyenNhuong, this.chkToChucCaNhanChuyenNhuong });
             //
             // pnTinhCQT
@@ -320,6 +326,7 @@ namespace HTKK
             this.pnTinhCQT.Name = "pnTinhCQT";
             this.pnTinhCQT.Location = new System.Drawing.Point(5, 409);
             this.pnTinhCQT.Size = new System.Drawing.Size(520, 30);
+            this.pnTinhCQT.Visible = false;
             this.pnTinhCQT.Controls.AddRange(new System.Windows.Forms.Control[] { this.pnTinh, this.pnCQTCuc, this.pnCCT, this.panel1 });
             //
             // pnLoaiKyHoan
@@ -327,6 +334,7 @@ namespace HTKK
             this.pnLoaiKyHoan.Name = "pnLoaiKyHoan";
             this.pnLoaiKyHoan.Location = new System.Drawing.Point(5, 441);
             this.pnLoaiKyHoan.Size = new System.Drawing.Size(520, 30);
+            this.pnLoaiKyHoan.Visible = false;
             this.pnLoaiKyHoan.Controls.AddRange(new System.Windows.Forms.Control[] { this.label2, this.cboKieuKy });
             //
             // pnTruongHopQT
@@ -334,6 +342,7 @@ namespace HTKK
             this.pnTruongHopQT.Name = "pnTruongHopQT";
             this.pnTruongHopQT.Location = new System.Drawing.Point(5, 473);
             this.pnTruongHopQT.Size = new System.Drawing.Size(520, 30);
+            this.pnTruongHopQT.Visible = false;
             this.pnTruongHopQT.Controls.AddRange(new System.Windows.Forms.Control[] { this.label3, this.cboTruongHopQT });
             //
             // pnLoaiTien
@@ -341,6 +350,7 @@ namespace HTKK
             this.pnLoaiTien.Name = "pnLoaiTien";
             this.pnLoaiTien.Location = new System.Drawing.Point(5, 505);
             this.pnLoaiTien.Size = new System.Drawing.Size(520, 30);
+            this.pnLoaiTien.Visible = false;
             this.pnLoaiTien.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblLoaiTien, this.cboLoaiTien });
             //
             // pnThongBao
@@ -348,6 +358,7 @@ namespace HTKK
             this.pnThongBao.Name = "pnThongBao";
             this.pnThongBao.Location = new System.Drawing.Point(5, 537);
             this.pnThongBao.Size = new System.Drawing.Size(520, 30);
+            this.pnThongBao.Visible = false;
             this.pnThongBao.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblSoTB, this.txtSoTb, this.lblNgayTb, this.mskNgayTb });
             //
             // lblMst
@@ -432,106 +443,98 @@ namespace HTKK
             //
             this.pnNgay.Name = "pnNgay";
             this.pnNgay.Location = new System.Drawing.Point(5, 5);
-            this.pnNgay.Size = new System.Drawing.Size(520, 30);
+            this.pnNgay.Size = new System.Drawing.Size(185, 26);
             this.pnNgay.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblNgay, this.mskDay });
             //
             // pnThang
             //
             this.pnThang.Name = "pnThang";
-            this.pnThang.Location = new System.Drawing.Point(5, 37);
-            this.pnThang.Size = new System.Drawing.Size(520, 30);
+            this.pnThang.Location = new System.Drawing.Point(195, 5);
+            this.pnThang.Size = new System.Drawing.Size(185, 26);
             this.pnThang.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblMonth, this.mskMonth });
             //
             // pnQuy
             //
             this.pnQuy.Name = "pnQuy";
-            this.pnQuy.Location = new System.Drawing.Point(5, 69);
-            this.pnQuy.Size = new System.Drawing.Size(520, 30);
+            this.pnQuy.Location = new System.Drawing.Point(385, 5);
+            this.pnQuy.Size = new System.Drawing.Size(185, 26);
             this.pnQuy.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblQuy, this.cbbQuy });
             //
             // pnNam
             //
             this.pnNam.Name = "pnNam";
-            this.pnNam.Location = new System.Drawing.Point(5, 101);
-            this.pnNam.Size = new System.Drawing.Size(520, 30);
+            this.pnNam.Location = new System.Drawing.Point(575, 5);
+            this.pnNam.Size = new System.Drawing.Size(185, 26);
             this.pnNam.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblYear, this.mskYear });
             //
             // pnKy
             //
             this.pnKy.Name = "pnKy";
-            this.pnKy.Location = new System.Drawing.Point(5, 133);
-            this.pnKy.Size = new System.Drawing.Size(520, 30);
+            this.pnKy.Location = new System.Drawing.Point(765, 5);
+            this.pnKy.Size = new System.Drawing.Size(185, 26);
             this.pnKy.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblKy, this.cbbKy });
             //
             // OptTKThang
             //
             this.OptTKThang.Name = "OptTKThang";
-            this.OptTKThang.Location = new System.Drawing.Point(5, 165);
+            this.OptTKThang.Location = new System.Drawing.Point(955, 5);
             this.OptTKThang.Size = new System.Drawing.Size(150, 20);
+            this.OptTKThang.Visible = false;
             this.OptTKThang.Text = "Tháng";
             //
             // OptTKLanPS
             //
             this.OptTKLanPS.Name = "OptTKLanPS";
-            this.OptTKLanPS.Location = new System.Drawing.Point(5, 187);
+            this.OptTKLanPS.Location = new System.Drawing.Point(1110, 5);
             this.OptTKLanPS.Size = new System.Drawing.Size(150, 20);
+            this.OptTKLanPS.Visible = false;
             this.OptTKLanPS.Text = "Lần phát sinh";
             //
             // lbNgayPS
             //
             this.lbNgayPS.Name = "lbNgayPS";
-            this.lbNgayPS.Location = new System.Drawing.Point(5, 209);
+            this.lbNgayPS.Location = new System.Drawing.Point(1265, 5);
             this.lbNgayPS.Size = new System.Drawing.Size(110, 20);
+            this.lbNgayPS.Visible = false;
             this.lbNgayPS.Text = "Ngày phát sinh";
             //
             // mskNgayPS
             //
             this.mskNgayPS.Name = "mskNgayPS";
-            this.mskNgayPS.Location = new System.Drawing.Point(5, 231);
+            this.mskNgayPS.Location = new System.Drawing.Point(1380, 5);
             this.mskNgayPS.Size = new System.Drawing.Size(90, 20);
+            this.mskNgayPS.Visible = false;
             this.mskNgayPS.Mask = "00/00/0000";
             this.mskNgayPS.Leave += new System.EventHandler(this.mskNgayPS_Leave);
             //
             // chk_CoSoThanhLap
             //
             this.chk_CoSoThanhLap.Name = "chk_CoSoThanhLap";
-            this.chk_CoSoThanhLap.Location = new System.Drawing.Point(5, 253);
+            this.chk_CoSoThanhLap.Location = new System.Drawing.Point(1475, 5);
             this.chk_CoSoThanhLap.Size = new System.Drawing.Size(170, 20);
+            this.chk_CoSoThanhLap.Visible = false;
             this.chk_CoSoThanhLap.Text = "Cơ sở mới thành lập";
             this.chk_CoSoThanhLap.CheckedChanged += new System.EventHandler(this.chk_CoSoThanhLap_CheckedChanged);
             //
             // chkToChucKhaiThay
             //
             this.chkToChucKhaiThay.Name = "chkToChucKhaiThay";
-            this.chkToChucKhaiThay.Location = new System.Drawing.Point(5, 275);
+            this.chkToChucKhaiThay.Location = new System.Drawing.Point(1650, 5);
             this.chkToChucKhaiThay.Size = new System.Drawing.Size(170, 20);
+            this.chkToChucKhaiThay.Visible = false;
             this.chkToChucKhaiThay.Text = "Tổ chức khai thay";
-            //
-            // cbxLNDC
-            //
-            this.cbxLNDC.Name = "cbxLNDC";
-            this.cbxLNDC.Location = new System.Drawing.Point(5, 297);
-            this.cbxLNDC.Size = new System.Drawing.Size(170, 20);
-            this.cbxLNDC.Text = "Lợi nhuận được chia";
-            //
-            // cbxCTDC
-            //
-            this.cbxCTDC.Name = "cbxCTDC";
-            this.cbxCTDC.Location = new System.Drawing.Point(5, 319);
-            this.cbxCTDC.Size = new System.Drawing.Size(170, 20);
-            this.cbxCTDC.Text = "Cổ tức được chia";
             //
             // lblNgay
             //
             this.lblNgay.Name = "lblNgay";
             this.lblNgay.Location = new System.Drawing.Point(5, 5);
-            this.lblNgay.Size = new System.Drawing.Size(110, 20);
+            this.lblNgay.Size = new System.Drawing.Size(80, 20);
             this.lblNgay.Text = "Ngày";
             //
             // mskDay
             //
             this.mskDay.Name = "mskDay";
-            this.mskDay.Location = new System.Drawing.Point(120, 5);
+            this.mskDay.Location = new System.Drawing.Point(90, 5);
             this.mskDay.Size = new System.Drawing.Size(90, 20);
             this.mskDay.Mask = "00/00/0000";
             this.mskDay.Leave += new System.EventHandler(this.mskDay_Leave);
@@ -540,13 +543,13 @@ namespace HTKK
             //
             this.lblMonth.Name = "lblMonth";
             this.lblMonth.Location = new System.Drawing.Point(5, 5);
-            this.lblMonth.Size = new System.Drawing.Size(110, 20);
+            this.lblMonth.Size = new System.Drawing.Size(80, 20);
             this.lblMonth.Text = "Tháng";
             //
             // mskMonth
             //
             this.mskMonth.Name = "mskMonth";
-            this.mskMonth.Location = new System.Drawing.Point(120, 5);
+            this.mskMonth.Location = new System.Drawing.Point(90, 5);
             this.mskMonth.Size = new System.Drawing.Size(90, 20);
             this.mskMonth.Mask = "00/0000";
             this.mskMonth.Leave += new System.EventHandler(this.mskMonth_Leave);
@@ -555,13 +558,13 @@ namespace HTKK
             //
             this.lblQuy.Name = "lblQuy";
             this.lblQuy.Location = new System.Drawing.Point(5, 5);
-            this.lblQuy.Size = new System.Drawing.Size(110, 20);
+            this.lblQuy.Size = new System.Drawing.Size(80, 20);
             this.lblQuy.Text = "Quý";
             //
             // cbbQuy
             //
             this.cbbQuy.Name = "cbbQuy";
-            this.cbbQuy.Location = new System.Drawing.Point(120, 5);
+            this.cbbQuy.Location = new System.Drawing.Point(90, 5);
             this.cbbQuy.Size = new System.Drawing.Size(200, 21);
             this.cbbQuy.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbbQuy.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.cbbQuy_KeyPress);
@@ -573,13 +576,13 @@ namespace HTKK
             //
             this.lblYear.Name = "lblYear";
             this.lblYear.Location = new System.Drawing.Point(5, 5);
-            this.lblYear.Size = new System.Drawing.Size(110, 20);
+            this.lblYear.Size = new System.Drawing.Size(80, 20);
             this.lblYear.Text = "Năm";
             //
             // mskYear
             //
             this.mskYear.Name = "mskYear";
-            this.mskYear.Location = new System.Drawing.Point(120, 5);
+            this.mskYear.Location = new System.Drawing.Point(90, 5);
             this.mskYear.Size = new System.Drawing.Size(90, 20);
             this.mskYear.Mask = "0000";
             this.mskYear.Leave += new System.EventHandler(this.mskYear_Leave);
@@ -588,13 +591,13 @@ namespace HTKK
             //
             this.lblKy.Name = "lblKy";
             this.lblKy.Location = new System.Drawing.Point(5, 5);
-            this.lblKy.Size = new System.Drawing.Size(110, 20);
+            this.lblKy.Size = new System.Drawing.Size(80, 20);
             this.lblKy.Text = "Kỳ";
             //
             // cbbKy
             //
             this.cbbKy.Name = "cbbKy";
-            this.cbbKy.Location = new System.Drawing.Point(120, 5);
+            this.cbbKy.Location = new System.Drawing.Point(90, 5);
             this.cbbKy.Size = new System.Drawing.Size(200, 21);
             this.cbbKy.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbbKy.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.cbbKy_KeyPress);
@@ -604,48 +607,48 @@ namespace HTKK
             //
             this.pnTuNgay.Name = "pnTuNgay";
             this.pnTuNgay.Location = new System.Drawing.Point(5, 5);
-            this.pnTuNgay.Size = new System.Drawing.Size(520, 30);
+            this.pnTuNgay.Size = new System.Drawing.Size(185, 26);
             this.pnTuNgay.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblTuNgay, this.mskTuNgay });
             //
             // pnDenNgay
             //
             this.pnDenNgay.Name = "pnDenNgay";
-            this.pnDenNgay.Location = new System.Drawing.Point(5, 37);
-            this.pnDenNgay.Size = new System.Drawing.Size(520, 30);
+            this.pnDenNgay.Location = new System.Drawing.Point(195, 5);
+            this.pnDenNgay.Size = new System.Drawing.Size(185, 26);
             this.pnDenNgay.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblDenNgay, this.mskDenNgay });
             //
             // pnTuThang
             //
             this.pnTuThang.Name = "pnTuThang";
-            this.pnTuThang.Location = new System.Drawing.Point(5, 69);
-            this.pnTuThang.Size = new System.Drawing.Size(520, 30);
+            this.pnTuThang.Location = new System.Drawing.Point(385, 5);
+            this.pnTuThang.Size = new System.Drawing.Size(185, 26);
             this.pnTuThang.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblTuThang, this.mskTuThang });
             //
             // pnDenThang
             //
             this.pnDenThang.Name = "pnDenThang";
-            this.pnDenThang.Location = new System.Drawing.Point(5, 101);
-            this.pnDenThang.Size = new System.Drawing.Size(520, 30);
+            this.pnDenThang.Location = new System.Drawing.Point(575, 5);
+            this.pnDenThang.Size = new System.Drawing.Size(185, 26);
             this.pnDenThang.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblDenThang, this.mskDenThang });
             //
             // pnLanXuatBan
             //
             this.pnLanXuatBan.Name = "pnLanXuatBan";
-            this.pnLanXuatBan.Location = new System.Drawing.Point(5, 133);
-            this.pnLanXuatBan.Size = new System.Drawing.Size(520, 30);
+            this.pnLanXuatBan.Location = new System.Drawing.Point(765, 5);
+            this.pnLanXuatBan.Size = new System.Drawing.Size(185, 26);
             this.pnLanXuatBan.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblLanXuat, this.txtLanXuatBan });
             //
             // lblTuNgay
             //
             this.lblTuNgay.Name = "lblTuNgay";
             this.lblTuNgay.Location = new System.Drawing.Point(5, 5);
-            this.lblTuNgay.Size = new System.Drawing.Size(110, 20);
+            this.lblTuNgay.Size = new System.Drawing.Size(80, 20);
             this.lblTuNgay.Text = "Từ ngày";
             //
             // mskTuNgay
             //
             this.mskTuNgay.Name = "mskTuNgay";
-            this.mskTuNgay.Location = new System.Drawing.Point(120, 5);
+            this.mskTuNgay.Location = new System.Drawing.Point(90, 5);
             this.mskTuNgay.Size = new System.Drawing.Size(90, 20);
             this.mskTuNgay.Mask = "00/00/0000";
             this.mskTuNgay.Leave += new System.EventHandler(this.mskTuNgay_Leave);
@@ -654,13 +657,13 @@ namespace HTKK
             //
             this.lblDenNgay.Name = "lblDenNgay";
             this.lblDenNgay.Location = new System.Drawing.Point(5, 5);
-            this.lblDenNgay.Size = new System.Drawing.Size(110, 20);
+            this.lblDenNgay.Size = new System.Drawing.Size(80, 20);
             this.lblDenNgay.Text = "Đến ngày";
             //
             // mskDenNgay
             //
             this.mskDenNgay.Name = "mskDenNgay";
-            this.mskDenNgay.Location = new System.Drawing.Point(120, 5);
+            this.mskDenNgay.Location = new System.Drawing.Point(90, 5);
             this.mskDenNgay.Size = new System.Drawing.Size(90, 20);
             this.mskDenNgay.Mask = "00/00/0000";
             this.mskDenNgay.Leave += new System.EventHandler(this.mskDenNgay_Leave);
@@ -669,13 +672,13 @@ namespace HTKK
             //
             this.lblTuThang.Name = "lblTuThang";
             this.lblTuThang.Location = new System.Drawing.Point(5, 5);
-            this.lblTuThang.Size = new System.Drawing.Size(110, 20);
+            this.lblTuThang.Size = new System.Drawing.Size(80, 20);
             this.lblTuThang.Text = "Từ tháng";
             //
             // mskTuThang
             //
             this.mskTuThang.Name = "mskTuThang";
-            this.mskTuThang.Location = new System.Drawing.Point(120, 5);
+            this.mskTuThang.Location = new System.Drawing.Point(90, 5);
             this.mskTuThang.Size = new System.Drawing.Size(90, 20);
             this.mskTuThang.Mask = "00/0000";
             this.mskTuThang.Leave += new System.EventHandler(this.mskTuThang_Leave);
@@ -685,13 +688,13 @@ namespace HTKK
             //
             this.lblDenThang.Name = "lblDenThang";
             this.lblDenThang.Location = new System.Drawing.Point(5, 5);
-            this.lblDenThang.Size = new System.Drawing.Size(110, 20);
+            this.lblDenThang.Size = new System.Drawing.Size(80, 20);
             this.lblDenThang.Text = "Đến tháng";
             //
             // mskDenThang
             //
             this.mskDenThang.Name = "mskDenThang";
-            this.mskDenThang.Location = new System.Drawing.Point(120, 5);
+            this.mskDenThang.Location = new System.Drawing.Point(90, 5);
             this.mskDenThang.Size = new System.Drawing.Size(90, 20);
             this.mskDenThang.Mask = "00/0000";
             this.mskDenThang.Leave += new System.EventHandler(this.mskDenThang_Leave);
@@ -700,13 +703,13 @@ namespace HTKK
             //
             this.lblLanXuat.Name = "lblLanXuat";
             this.lblLanXuat.Location = new System.Drawing.Point(5, 5);
-            this.lblLanXuat.Size = new System.Drawing.Size(110, 20);
+            this.lblLanXuat.Size = new System.Drawing.Size(80, 20);
             this.lblLanXuat.Text = "Lần xuất bản";
             //
             // txtLanXuatBan
             //
             this.txtLanXuatBan.Name = "txtLanXuatBan";
-            this.txtLanXuatBan.Location = new System.Drawing.Point(120, 5);
+            this.txtLanXuatBan.Location = new System.Drawing.Point(90, 5);
             this.txtLanXuatBan.Size = new System.Drawing.Size(120, 20);
             this.txtLanXuatBan.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.txtLanXuatBan_KeyPress);
             this.txtLanXuatBan.TextChanged += new System.EventHandler(this.txtLanXuatBan_TextChanged);
@@ -724,6 +727,7 @@ namespace HTKK
             this.pnLan.Name = "pnLan";
             this.pnLan.Location = new System.Drawing.Point(5, 37);
             this.pnLan.Size = new System.Drawing.Size(520, 30);
+            this.pnLan.Visible = false;
             this.pnLan.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblLan, this.txtLan });
             //
             // pnNgayLap
@@ -731,6 +735,7 @@ namespace HTKK
             this.pnNgayLap.Name = "pnNgayLap";
             this.pnNgayLap.Location = new System.Drawing.Point(5, 69);
             this.pnNgayLap.Size = new System.Drawing.Size(520, 30);
+            this.pnNgayLap.Visible = false;
             this.pnNgayLap.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblNgayLapKHBS, this.mskNgayLapKHBS });
             //
             // pnQuyetToan_LienTuc
@@ -738,13 +743,15 @@ namespace HTKK
             this.pnQuyetToan_LienTuc.Name = "pnQuyetToan_LienTuc";
             this.pnQuyetToan_LienTuc.Location = new System.Drawing.Point(5, 101);
             this.pnQuyetToan_LienTuc.Size = new System.Drawing.Size(520, 30);
-            this.pnQuyetToan_LienTuc.Controls.AddRange(new System.Windows.Forms.Control[] { this.chkQTNamDau_KhongHoatDongLienTuc, this.chkQTTungNam_HoatDongLienTuc });
+            this.pnQuyetToan_LienTuc.Visible = false;
+            this.pnQuyetToan_LienTuc.Controls.AddRange(new System.Windows.Forms.Control[] { this.chkQTNamDau_KhongHoatDongLienTuc, this.chkQTTungNam_HoatDongLienTuc, this.cbxLNDC, this.cbxCTDC });
             //
             // pnRDLanDauBoXung1
             //
             this.pnRDLanDauBoXung1.Name = "pnRDLanDauBoXung1";
             this.pnRDLanDauBoXung1.Location = new System.Drawing.Point(5, 133);
             this.pnRDLanDauBoXung1.Size = new System.Drawing.Size(520, 30);
+            this.pnRDLanDauBoXung1.Visible = false;
             this.pnRDLanDauBoXung1.Controls.AddRange(new System.Windows.Forms.Control[] { this.label4, this.cboLoaiToKhai });
             //
             // pnLan1
@@ -752,6 +759,7 @@ namespace HTKK
             this.pnLan1.Name = "pnLan1";
             this.pnLan1.Location = new System.Drawing.Point(5, 165);
             this.pnLan1.Size = new System.Drawing.Size(520, 30);
+            this.pnLan1.Visible = false;
             this.pnLan1.Controls.AddRange(new System.Windows.Forms.Control[] { this.label5, this.txtLan1 });
             //
             // pnNgayLap1
@@ -759,6 +767,7 @@ namespace HTKK
             this.pnNgayLap1.Name = "pnNgayLap1";
             this.pnNgayLap1.Location = new System.Drawing.Point(5, 197);
             this.pnNgayLap1.Size = new System.Drawing.Size(520, 30);
+            this.pnNgayLap1.Visible = false;
             this.pnNgayLap1.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblNgayLapKHBS1, this.mskNgayLapKHBS1 });
             //
             // OptChinhthuc
@@ -766,6 +775,7 @@ namespace HTKK
             this.OptChinhthuc.Name = "OptChinhthuc";
             this.OptChinhthuc.Location = new System.Drawing.Point(5, 5);
             this.OptChinhthuc.Size = new System.Drawing.Size(150, 20);
+            this.OptChinhthuc.Checked = true;
             this.OptChinhthuc.Text = "Tờ khai lần đầu";
             this.OptChinhthuc.CheckedChanged += new System.EventHandler(this.OptChinhthuc_CheckedChanged);
             //
@@ -823,6 +833,22 @@ namespace HTKK
             this.chkQTTungNam_HoatDongLienTuc.Size = new System.Drawing.Size(170, 20);
             this.chkQTTungNam_HoatDongLienTuc.Text = "Từng năm / hoạt động liên tục";
             this.chkQTTungNam_HoatDongLienTuc.CheckedChanged += new System.EventHandler(this.CheckedQTChanged);
+            //
+            // cbxLNDC
+            //
+            this.cbxLNDC.Name = "cbxLNDC";
+            this.cbxLNDC.Location = new System.Drawing.Point(355, 5);
+            this.cbxLNDC.Size = new System.Drawing.Size(170, 20);
+            this.cbxLNDC.Visible = false;
+            this.cbxLNDC.Text = "Lợi nhuận được chia";
+            //
+            // cbxCTDC
+            //
+            this.cbxCTDC.Name = "cbxCTDC";
+            this.cbxCTDC.Location = new System.Drawing.Point(530, 5);
+            this.cbxCTDC.Size = new System.Drawing.Size(170, 20);
+            this.cbxCTDC.Visible = false;
+            this.cbxCTDC.Text = "Cổ tức được chia";
             //
             // label4
             //
@@ -940,6 +966,7 @@ namespace HTKK
             this.chkDauTho.Name = "chkDauTho";
             this.chkDauTho.Location = new System.Drawing.Point(5, 5);
             this.chkDauTho.Size = new System.Drawing.Size(170, 20);
+            this.chkDauTho.Visible = false;
             this.chkDauTho.Text = "Dầu thô";
             //
             // chkKhiThien
@@ -947,6 +974,7 @@ namespace HTKK
             this.chkKhiThien.Name = "chkKhiThien";
             this.chkKhiThien.Location = new System.Drawing.Point(180, 5);
             this.chkKhiThien.Size = new System.Drawing.Size(170, 20);
+            this.chkKhiThien.Visible = false;
             this.chkKhiThien.Text = "Khí thiên nhiên";
             //
             // chkCondensate
@@ -954,6 +982,7 @@ namespace HTKK
             this.chkCondensate.Name = "chkCondensate";
             this.chkCondensate.Location = new System.Drawing.Point(355, 5);
             this.chkCondensate.Size = new System.Drawing.Size(170, 20);
+            this.chkCondensate.Visible = false;
             this.chkCondensate.Text = "Condensate";
             //
             // chkMSTCaNhan

@@ -9,10 +9,7 @@ using System.Web.Services.Protocols;
 using System.Windows.Forms;
 using System.Xml;
 using FarPoint.Win.Spread.CellType;
-using HTKK.TCVService;
 using TAX.HTKK.Business;
-using TAX.HTKK.Business.Core;
-using TAX.HTKK.Business.Services.Controller;
 using TAX.HTKK.Utilities.Core;
 
 namespace HTKK

@@ -7,9 +7,6 @@ using System.Data.OleDb;
 using Ionic.Zip;
 
 using TAX.HTKK.Utilities.Core;
-using TAX.HTKK.Utilities.Compatible;
-using TAX.HTKK.Utilities.Encryption;
-using TAX.HTKK.Utilities.DataAccess;
 
 using TAX.HTKK.Business;
 
@@ -32,6 +29,12 @@ namespace HTKK
         /// Also static, so constructing another window replaces this starting node as well.
         /// </summary>
         private static XmlNode xmlNodeGoc; // Node goc dau tien
+        /// <summary>
+        /// The menu entry shown (ID, PeriodTypeValue; read from the menu node in ControlInit), static like
+        /// xmlNode: the period code reads it through the class name.
+        /// </summary>
+        private static string menuID, periodTypeValue;
+        private string parentMenuID, startDate;
 
         string strKieuKy;
         string strDanhMucNgheFile;

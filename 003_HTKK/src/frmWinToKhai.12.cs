@@ -18,11 +18,6 @@ using FarPoint.Win.Spread.CellType;
 using FarPoint.Win.Spread.Model;
 
 using HTKK;
-using HTKK.Common;
-using HTKK.LookupSanPhamXangDau;
-using HTKK.Properties;
-using HTKK.ucDSSDHD;
-using HTKK.Views;
 
 using TAX.HTKK.Business;
 using TAX.HTKK.Utilities;

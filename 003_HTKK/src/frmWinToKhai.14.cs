@@ -10,7 +10,6 @@ using TAX.HTKK.Utilities.Entity;
 using TAX.HTKK.Business;
 using FarPoint.Excel;
 using Ionic.Zip;
-using HTKK.Properties;
 using System.Reflection;
 using TAX.HTKK.ComputeHash;
 namespace HTKK

@@ -15,7 +15,6 @@ using FarPoint.Win.Spread.CellType;
 
 using TAX.HTKK.Utilities.Entity;
 using TAX.HTKK.Utilities.Core;
-using TAX.HTKK.Utilities.Constants;
 using TAX.HTKK.Utilities;
 using TAX.HTKK.Business;
 using TAX.HTKK.ComputeHash;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
-using HTKK.Properties;
 using Microsoft.Win32;
 using TAX.HTKK.Utilities.Core;
 using TAX.HTKK.Utilities.Entity;

@@ -16,16 +16,8 @@ using FarPoint.Win.Spread.CellType;
 using Microsoft.Win32;
 using TAX.HTKK.Business;
 using TAX.HTKK.ComputeHash;
-using HTKK.Controls;
-using HTKK.Forms.Windows;
-using TAX.HTKK.Business.SignMessageToSignXmlLib;
-using TAX.HTKK.Business.ServiceHTKK;
-using TAX.HTKK.Utilities.Common;
 using TAX.HTKK.Utilities.Core;
 using TAX.HTKK.Utilities.Entity;
-using TAX.HTKK.Utilities.LibraryCall;
-using TAX.HTKK.Utilities.Entity.ListDMuc;
-using TAX.HTKK.Utilities.Entity.Visalink;
 using System.Resources;
 using System.Web.Services;
 using System.Management;
@@ -39,10 +31,7 @@ using FarPoint.Excel;
 
 namespace HTKK {
     public partial class frmWinToKhai : Form {
-        private FarPoint.Win.Spread.FpSpread winFpSpread;
-        private bool isClickTongHopKHBS;
 
-        private XmlNode _mapMct;
         public void RevertFromXml() {
             try {
                 // These helpers give 1-based column indexes, so every cell access below subtracts

@@ -10,24 +10,12 @@ using System.Reflection;
 using System.Windows.Forms;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
-using HTKK.Forms.Controls;
-using HTKK.Properties;
 using TAX.HTKK.Business;
-using TAX.HTKK.Business.Business;
 using TAX.HTKK.Utilities;
-using TAX.HTKK.Utilities.Attributes;
 using TAX.HTKK.Utilities.Control;
 using TAX.HTKK.Utilities.Core;
-using TAX.HTKK.Utilities.Database;
 using TAX.HTKK.Utilities.Entity;
-using TAX.HTKK.Utilities.Entity.Misc;
-using TAX.HTKK.Utilities.Entity.Misc.ThongBaoTSNN;
-using TAX.HTKK.Utilities.Entity.Misc.DoanhNghiepNhaNuoc;
-using TAX.HTKK.Utilities.Entity.Misc.ThueCaNhan;
-using TAX.HTKK.Utilities.Entity.Misc.ThueCaNhan.ToKhaiThueTaiNguyen;
 using TAX.HTKK.Utilities.Implement;
-using TAX.HTKK.Utilities.Entity.Form;
-using TAX.HTKK.Utilities.Entity.Misc.ThueCaNhan.Tahu11NNN;
 
 #endregion
 

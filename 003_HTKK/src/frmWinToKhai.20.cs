@@ -10,8 +10,6 @@ using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
 
 using TAX.HTKK.Business;
-using TAX.HTKK.Business.Encrypt;
-using TAX.HTKK.Business.HTKKThread;
 
 using System.Drawing.Printing;
 using System.Linq;

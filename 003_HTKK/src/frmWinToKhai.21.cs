@@ -12,30 +12,12 @@ using FarPoint.Excel;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
 using FarPoint.Win.Spread.Model;
-using HTKK.Controls;
-using HTKK.Controllers.Keys;
-using HTKK.Resources;
 using TAX.HTKK.Business;
-using TAX.HTKK.Business.Messages;
-using TAX.HTKK.Controls;
 using TAX.HTKK.Utilities.Core;
 using TAX.HTKK.Utilities.Entity;
-using TAX.HTKK.Utilities.Forms;
-using TAX.Windows.Libraries.TaxNumbers;
-using TBarcode5Lib;
-using ToKhaiRef = TAX.HTKK.Utilities.Entity.ToKhaiRef;
-using ToKhaoSubject = TAX.HTKK.Controls.ToKhaoSubject;
-using TemplateCellsetting = HTKK.Resources.TemplateCellsetting;
 using DataTable = System.Data.DataTable;
-using static HTKK.Controls.ToKhaoSubject;
-using HTKK.Properties;
-using TAX.HTKK.Utilities.Entity.HTKKCMCUploadServices;
 using TAX.HTKK.ComputeHash;
-using TAX.HTKK.Controls.InsDeclarationLib;
-using TAX.HTKK.Controls.Subjects;
 using TAX.HTKK.Utilities;
-using TAX.HTKK.Utilities.Entity.ToKhaiEntity.ct.gtgt._01.da_khbs;
-using TAX.HTKK.Utilities.Entity.ToKhaiEntity3;
 
 namespace HTKK
 {
@@ -252,7 +234,7 @@ namespace HTKK
                 else
                 {
                     // tìm tieu muc
-                    var indexMCT = this.FindIndexTieuMuc(table, sheetIndex, tablePath, mctPath, out mctTieuMuc, out maTieuMuc);
+                    var indexMCT = this.FindIndexTieuMuc(table, sheetIndex, tablePath, mctPath, ref mctTieuMuc, ref maTieuMuc);
 
                     // tim ma tieu muc
                     if (string.IsNullOrEmpty(maTieuMuc) && indexMCT >= 0)

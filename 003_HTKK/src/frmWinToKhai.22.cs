@@ -10,10 +10,7 @@ using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
 using FarPoint.Win.Spread.Model;
 
-using TAX.HTKK.Utilities.Config;
 using TAX.HTKK.Utilities.Entity;
-using TAX.HTKK.Utilities.Model.BusinessModel;
-using TAX.HTKK.Utilities.Utils;
 
 using TAX.HTKK.Business;
 using TAX.HTKK.Utilities.Core;

@@ -22,8 +22,6 @@ namespace HTKK
 {
     public partial class frmWinToKhai : Form
     {
-        FarPoint.Win.Spread.FpSpread winFpSpread;
-        private XmlNode _mapMct;
         public void RevertPhanBo_01_KHBS()
         {
             try

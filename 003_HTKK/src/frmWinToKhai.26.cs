@@ -20,7 +20,7 @@ using TAX.HTKK.Utilities.Core;
 using TAX.HTKK.Utilities.Control;
 using TAX.HTKK.Business;
 
-public class frmWinToKhai : Form
+public partial class frmWinToKhai : Form
 {
     private void cellChange(int iRow, int iCol)
     {

@@ -6,7 +6,6 @@ using FarPoint.Win.Spread;
 using TAX.HTKK.Business;
 using TAX.HTKK.Utilities.Control;
 using TAX.HTKK.Utilities.Core;
-using HTKK.Forms.Controls;
 
 namespace HTKK {
     public partial class frmWinToKhai : Form {

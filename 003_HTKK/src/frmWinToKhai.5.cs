@@ -6,7 +6,6 @@ using System.Reflection;
 using FarPoint.Win.Spread.CellType;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.Model;
-using FarPoint.Win.Spread.UI;
 
 using TAX.HTKK.Business;
 using TAX.HTKK.Utilities;
@@ -24,9 +23,6 @@ namespace HTKK
     {
 
         #region Private Methods
-        private Panel pnF7;
-        private Label lblInfo;
-        private Panel pnF5;
 
         /// <summary>
         /// Hiển thị ẩn nút F5; F7 Hiển thị chú thích

@@ -9,7 +9,6 @@ namespace HTKK
     using System.Windows.Forms;
     using System.Xml;
 
-    using InfoSoftGlobal;
     using TAX.HTKK.Business;
     using TAX.HTKK.ComputeHash;
     using TAX.HTKK.Utilities.Core;
@@ -17,7 +16,6 @@ namespace HTKK
     using Microsoft.Win32;
     using FarPoint.Win.Spread;
     using FarPoint.Win.Spread.CellType;
-    using TAX.HTKK.Utilities.Helper;
     using System.Data;
     // ----------------------------------------------------------------------
     #endregion

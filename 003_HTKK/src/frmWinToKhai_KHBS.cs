@@ -11,7 +11,6 @@ using FarPoint.Win.Spread.CellType;
 using FarPoint.Excel;
 using Ionic.Zip;
 using TAX.HTKK.Utilities.Entity;
-using TAX.HTKK.Utilities.Base;
 using TAX.HTKK.Utilities.Core;
 using TAX.HTKK.Business;
 namespace HTKK
