@@ -316,7 +316,7 @@ namespace FarPoint.Win.Spread
             FpSpread?.OnCellContentChanged(this, row, column);
         }
 
-        internal string GetText(int row, int column)
+        public string GetText(int row, int column)
         {
             object v = GetValue(row, column);
             ICellType t = TypeOf(row, column);
@@ -361,8 +361,6 @@ namespace FarPoint.Win.Spread
             Evaluator.NotifySetFormula(nc);
             FpSpread?.OnCellContentChanged(this, row, column);
         }
-
-        public string GetText(int row, int column, bool unused) => GetText(row, column);
 
         public void SetNote(int row, int column, string note) => Data(row, column, true).Note = note;
 
@@ -555,71 +553,80 @@ namespace FarPoint.Win.Spread
     {
         public StyleInfo DefaultStyle { get; } = new StyleInfo();
         public bool Visible { get; set; } = true;
-        public int Rows { get; set; } = 1;
-        public int Columns { get; set; } = 1;
+        public HeaderColumns Columns { get; } = new HeaderColumns();
+    }
+
+    public class HeaderColumns
+    {
+        public HeaderColumn Default { get; } = new HeaderColumn();
+    }
+
+    public class HeaderColumn
+    {
+        public bool Resizable { get; set; } = true;
     }
 
     public class Cells
     {
         readonly SheetView sheet;
         internal Cells(SheetView sheet) { this.sheet = sheet; }
-        public Cell this[int row, int column] => new Cell(sheet, row, column);
-        public Cell Get(int row, int column) => new Cell(sheet, row, column);
+        public Cell this[int row, int column] => new Cell(sheet, row, column, row, column);
+        /// <summary>A block of cells: what is set on it goes to each cell, what is read comes from the first.</summary>
+        public Cell this[int row, int column, int row2, int column2] => new Cell(sheet, row, column, row2, column2);
+        public Cell Get(int row, int column) => this[row, column];
     }
 
-    /// <summary>A handle on one cell of a sheet.</summary>
+    /// <summary>A handle on one cell, or on a block of cells, of a sheet.</summary>
     public class Cell
     {
         readonly SheetView sheet;
-        readonly int row, column;
-        internal Cell(SheetView sheet, int row, int column) { this.sheet = sheet; this.row = row; this.column = column; }
+        readonly int row, column, row2, column2;
+        internal Cell(SheetView sheet, int row, int column) : this(sheet, row, column, row, column) { }
+        internal Cell(SheetView sheet, int row, int column, int row2, int column2)
+        { this.sheet = sheet; this.row = row; this.column = column; this.row2 = Math.Max(row, row2); this.column2 = Math.Max(column, column2); }
 
-        CellData D => sheet.Data(row, column, true);
         CellData Peek => sheet.Data(row, column, false);
+
+        void Each(Action<int, int> set)
+        {
+            for (int r = row; r <= row2; r++)
+                for (int c = column; c <= column2; c++) set(r, c);
+        }
+
+        void EachData(Action<CellData> set)
+        {
+            Each((r, c) => set(sheet.Data(r, c, true)));
+            sheet.FpSpread?.OnCellContentChanged(sheet, row, column);
+        }
 
         public Row Row => new Row(sheet, row);
         public Column Column => new Column(sheet, column);
 
-        public object Value { get => sheet.GetValue(row, column); set => sheet.SetValue(row, column, value); }
-        public string Text { get => sheet.GetText(row, column); set => sheet.SetText(row, column, value); }
-        public string Formula { get => sheet.GetFormula(row, column); set => sheet.SetFormula(row, column, value); }
-        public void ResetFormula() => sheet.SetFormula(row, column, "");
+        public object Value { get => sheet.GetValue(row, column); set => Each((r, c) => sheet.SetValue(r, c, value)); }
+        public string Text { get => sheet.GetText(row, column); set => Each((r, c) => sheet.SetText(r, c, value)); }
+        public string Formula { get => sheet.GetFormula(row, column); set => Each((r, c) => sheet.SetFormula(r, c, value)); }
+        public void ResetFormula() => Formula = "";
 
-        public ICellType CellType
-        {
-            get => Peek?.CellType;
-            set { D.CellType = value; sheet.FpSpread?.OnCellContentChanged(sheet, row, column); }
-        }
+        public ICellType CellType { get => Peek?.CellType; set => EachData(d => d.CellType = value); }
 
         public bool Locked
         {
             get => Peek?.Locked ?? (row < sheet.RowList.Count ? sheet.RowList[row].Locked : null)
                 ?? (column < sheet.ColumnList.Count ? sheet.ColumnList[column].Locked : null) ?? sheet.DefaultStyle.Locked;
-            set { D.Locked = value; sheet.FpSpread?.OnCellContentChanged(sheet, row, column); }
+            set => EachData(d => d.Locked = value);
         }
 
-        public bool CanFocus { get => Peek?.CanFocus ?? true; set => D.CanFocus = value; }
-        public string Note { get => Peek?.Note; set => D.Note = value; }
-        public NoteStyle NoteStyle { get => Peek?.NoteStyle ?? NoteStyle.PopupNote; set => D.NoteStyle = value; }
-        public void ResetNote() => D.Note = null;
+        public bool CanFocus { get => Peek?.CanFocus ?? true; set => EachData(d => d.CanFocus = value); }
+        public string Note { get => Peek?.Note; set => EachData(d => d.Note = value); }
+        public NoteStyle NoteStyle { get => Peek?.NoteStyle ?? NoteStyle.PopupNote; set => EachData(d => d.NoteStyle = value); }
+        public void ResetNote() => Note = null;
 
-        public Color BackColor
-        {
-            get => Peek?.BackColor ?? Color.Empty;
-            set { D.BackColor = value; sheet.FpSpread?.OnCellContentChanged(sheet, row, column); }
-        }
-
-        public Color ForeColor
-        {
-            get => Peek?.ForeColor ?? Color.Empty;
-            set { D.ForeColor = value; sheet.FpSpread?.OnCellContentChanged(sheet, row, column); }
-        }
-
-        public Font Font { get => Peek?.Font; set => D.Font = value; }
-        public FarPoint.Win.LineBorder Border { get => Peek?.Border; set => D.Border = value; }
-        public CellHorizontalAlignment HorizontalAlignment { get => Peek?.HAlign ?? CellHorizontalAlignment.General; set => D.HAlign = value; }
-        public int ColumnSpan { get => Peek?.ColumnSpan ?? 1; set => D.ColumnSpan = value; }
-        public int RowSpan { get => Peek?.RowSpan ?? 1; set => D.RowSpan = value; }
+        public Color BackColor { get => Peek?.BackColor ?? Color.Empty; set => EachData(d => d.BackColor = value); }
+        public void ResetBackColor() => BackColor = Color.Empty;
+        public Color ForeColor { get => Peek?.ForeColor ?? Color.Empty; set => EachData(d => d.ForeColor = value); }
+        public Font Font { get => Peek?.Font; set => EachData(d => d.Font = value); }
+        public FarPoint.Win.LineBorder Border { get => Peek?.Border; set => EachData(d => d.Border = value); }
+        public CellHorizontalAlignment HorizontalAlignment { get => Peek?.HAlign ?? CellHorizontalAlignment.General; set => EachData(d => d.HAlign = value); }
     }
 
     public class Rows
@@ -627,6 +634,8 @@ namespace FarPoint.Win.Spread
         readonly SheetView sheet;
         internal Rows(SheetView sheet) { this.sheet = sheet; }
         public Row this[int row] => new Row(sheet, row);
+        /// <summary>The rows from row to row2: what is set on it goes to each.</summary>
+        public Row this[int row, int row2] => new Row(sheet, row, row2);
         public int Count { get => sheet.RowCount; set => sheet.RowCount = value; }
         public void Add(int row, int count) => sheet.AddRows(row, count);
         public void Remove(int row, int count) => sheet.RemoveRows(row, count);
@@ -635,17 +644,26 @@ namespace FarPoint.Win.Spread
     public class Row
     {
         readonly SheetView sheet;
-        internal Row(SheetView sheet, int index) { this.sheet = sheet; Index = index; }
+        readonly int last;
+        internal Row(SheetView sheet, int index) : this(sheet, index, index) { }
+        internal Row(SheetView sheet, int index, int last) { this.sheet = sheet; Index = index; this.last = Math.Max(index, last); }
         public int Index { get; }
 
-        RowData D { get { sheet.Data(Index, 0, true); return sheet.RowList[Index]; } }
         RowData Peek => Index >= 0 && Index < sheet.RowList.Count ? sheet.RowList[Index] : null;
 
-        public bool Visible { get => Peek?.Visible ?? true; set { D.Visible = value; sheet.FpSpread?.OnLayoutChanged(sheet); } }
-        public float Height { get => Peek == null || Peek.Height < 0 ? 20 : Peek.Height; set { D.Height = value; sheet.FpSpread?.OnLayoutChanged(sheet); } }
-        public bool Locked { get => Peek?.Locked ?? false; set => D.Locked = value; }
-        public Color BackColor { get => Peek?.BackColor ?? Color.Empty; set { D.BackColor = value; sheet.FpSpread?.OnLayoutChanged(sheet); } }
-        public ICellType CellType { get => Peek?.CellType; set => D.CellType = value; }
+        void Each(Action<RowData> set)
+        {
+            if (Index < 0) return;
+            sheet.Data(last, 0, true);
+            for (int r = Index; r <= last; r++) set(sheet.RowList[r]);
+            sheet.FpSpread?.OnLayoutChanged(sheet);
+        }
+
+        public bool Visible { get => Peek?.Visible ?? true; set => Each(d => d.Visible = value); }
+        public float Height { get => Peek == null || Peek.Height < 0 ? 20 : Peek.Height; set => Each(d => d.Height = value); }
+        public bool Locked { get => Peek?.Locked ?? false; set => Each(d => d.Locked = value); }
+        public Color BackColor { get => Peek?.BackColor ?? Color.Empty; set => Each(d => d.BackColor = value); }
+        public ICellType CellType { get => Peek?.CellType; set => Each(d => d.CellType = value); }
 
         /// <summary>The height the row's longest text needs in its column width.</summary>
         public float GetPreferredHeight()
