@@ -36,17 +36,23 @@ namespace Tests.DalbeLix
             string config = exe + ".config";
             File.WriteAllText(config, File.ReadAllText(config).Replace("127.0.0.1:8765", "127.0.0.1:" + server.Port));
 
+            if (Answers()) throw new Exception("Another program already listens on " + Address + ": stop it first");
             var psi = new ProcessStartInfo("mono", $"\"{exe}\"") { UseShellExecute = false, WorkingDirectory = AppFolder };
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
             psi.EnvironmentVariables["XDG_CONFIG_HOME"] = AppData;
             process = Process.Start(psi);
             for (int i = 0; ; i++)
             {
-                try { if (Http.GetAsync("api/Info/GetInfoCert").Result.IsSuccessStatusCode) break; }
-                catch (AggregateException) { }
+                if (Answers()) break;
                 if (process.HasExited || i > 120) throw new Exception("dalbeLix did not start to listen on " + Address);
                 Thread.Sleep(500);
             }
+        }
+
+        bool Answers()
+        {
+            try { return Http.GetAsync("api/Info/GetInfoCert").Result.IsSuccessStatusCode; }
+            catch (AggregateException) { return false; }
         }
 
         static void CopyFolder(string from, string to)
