@@ -1,7 +1,8 @@
 // Stand-in for Patagames.Pdf (a PDF renderer and its viewer control), which can't be had: a plain
 // control that loads the document, lays its pages out one under another at the width of the
-// control (page size from the first /MediaBox, A4 when there is none), draws each as a blank sheet
-// and converts points between the control and the pages (PDF points, Y up).
+// control (page size from the first /MediaBox, A4 when there is none) and scrolls through them,
+// draws each as a blank sheet and converts points between the control and the pages (PDF points,
+// Y up).
 using System;
 using System.Drawing;
 using System.Text;
@@ -41,7 +42,7 @@ namespace Patagames.Pdf.Net.Controls.WinForms
 
     public enum ViewModes { Vertical }
 
-    public class PdfViewer : Control
+    public class PdfViewer : ScrollableControl
     {
         private int pageCount;
         private SizeF pageSize;
@@ -49,6 +50,7 @@ namespace Patagames.Pdf.Net.Controls.WinForms
         public PdfViewer()
         {
             DoubleBuffered = true;
+            AutoScroll = true;
         }
 
         public int CurrentIndex { get; set; }
@@ -86,7 +88,7 @@ namespace Patagames.Pdf.Net.Controls.WinForms
                 : new SizeF(595, 842);
             Document = new PdfDocument();
             CurrentIndex = 0;
-            Invalidate();
+            LayOutPages();
         }
 
         public void CloseDocument()
@@ -94,7 +96,7 @@ namespace Patagames.Pdf.Net.Controls.WinForms
             Document = null;
             pageCount = 0;
             CurrentIndex = -1;
-            Invalidate();
+            LayOutPages();
         }
 
         private float Scale => (ClientSize.Width - Padding.Horizontal - PageMargin.Horizontal) / pageSize.Width;
@@ -102,7 +104,14 @@ namespace Patagames.Pdf.Net.Controls.WinForms
         private RectangleF PageRect(int index)
         {
             float w = pageSize.Width * Scale, h = pageSize.Height * Scale;
-            return new RectangleF(Padding.Left + PageMargin.Left, Padding.Top + PageMargin.Top + index * (h + PageMargin.Vertical), w, h);
+            return new RectangleF(Padding.Left + PageMargin.Left, AutoScrollPosition.Y + Padding.Top + PageMargin.Top + index * (h + PageMargin.Vertical), w, h);
+        }
+
+        private void LayOutPages()
+        {
+            AutoScrollMinSize = pageCount == 0 ? Size.Empty
+                : new Size(0, (int)(pageCount * (pageSize.Height * Scale + PageMargin.Vertical) + Padding.Vertical));
+            Invalidate();
         }
 
         public int PointInPage(Point pt)
@@ -127,6 +136,18 @@ namespace Patagames.Pdf.Net.Controls.WinForms
         protected override void OnResize(EventArgs e)
         {
             base.OnResize(e);
+            LayOutPages();
+        }
+
+        protected override void OnScroll(ScrollEventArgs se)
+        {
+            base.OnScroll(se);
+            Invalidate();
+        }
+
+        protected override void OnMouseWheel(MouseEventArgs e)
+        {
+            base.OnMouseWheel(e);
             Invalidate();
         }
 
