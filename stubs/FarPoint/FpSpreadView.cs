@@ -11,7 +11,19 @@ namespace FarPoint.Win.Spread
 {
     public partial class FpSpread
     {
-        DataGridView grid;
+        SpreadGrid grid;
+
+        /// <summary>The grid raises the spread's CellClick on mouse down, before the active cell moves.</summary>
+        class SpreadGrid : DataGridView
+        {
+            public Action<int, int, MouseButtons> CellDown;
+            protected override void OnMouseDown(MouseEventArgs e)
+            {
+                HitTestInfo hit = HitTest(e.X, e.Y);
+                if (hit.Type == DataGridViewHitTestType.Cell) CellDown?.Invoke(hit.RowIndex, hit.ColumnIndex, e.Button);
+                base.OnMouseDown(e);
+            }
+        }
         ToolStrip tabs;
         SheetView shown;
         bool layoutDirty;
@@ -21,7 +33,7 @@ namespace FarPoint.Win.Spread
 
         void BuildView()
         {
-            grid = new DataGridView
+            grid = new SpreadGrid
             {
                 Dock = DockStyle.Fill,
                 VirtualMode = true,
@@ -66,10 +78,9 @@ namespace FarPoint.Win.Spread
                 e.Control.TextChanged += EditorTextChanged;
                 EditModeOn?.Invoke(this, EventArgs.Empty);
             };
-            grid.CellMouseDown += (s, e) =>
+            grid.CellDown = (r, c, button) =>
             {
-                if (shown == null || e.RowIndex < 0 || e.ColumnIndex < 0) return;
-                CellClick?.Invoke(this, new CellClickEventArgs(this, e.RowIndex, e.ColumnIndex, e.Button));
+                if (shown != null) CellClick?.Invoke(this, new CellClickEventArgs(this, r, c, button));
             };
             grid.CellMouseDoubleClick += (s, e) =>
             {

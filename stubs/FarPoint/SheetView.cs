@@ -124,7 +124,13 @@ namespace FarPoint.Win.Spread
 
         public bool Visible { get; set; } = true;
         public bool Protect { get; set; } = true;
-        public bool AutoCalculation { get; set; } = true;
+        /// <summary>While off, changed cells don't refresh the formula results; turning it on again does.</summary>
+        public bool AutoCalculation
+        {
+            get => autoCalculation;
+            set { autoCalculation = value; if (value && staleResults) { staleResults = false; Recalculated(); } }
+        }
+        bool autoCalculation = true, staleResults;
         public Model.ReferenceStyle ReferenceStyle { get; set; }
 
         public int RowCount
@@ -284,7 +290,17 @@ namespace FarPoint.Win.Spread
                         default: return null;
                     }
                 }
-                catch (Exception) { return null; }
+                catch (Exception)
+                {
+                    // A function the evaluator lacks: the result the workbook was saved with.
+                    switch (nc.CachedFormulaResultType)
+                    {
+                        case NPOI.SS.UserModel.CellType.Numeric: return nc.NumericCellValue;
+                        case NPOI.SS.UserModel.CellType.String: return nc.StringCellValue;
+                        case NPOI.SS.UserModel.CellType.Boolean: return nc.BooleanCellValue;
+                        default: return null;
+                    }
+                }
             }
             return Data(row, column, false)?.Value;
         }
@@ -312,7 +328,7 @@ namespace FarPoint.Win.Spread
                 else if (NumberCellType.TryNumber(value, out double n)) nc.SetCellValue(n);
                 else nc.SetCellValue(Convert.ToString(value, CultureInfo.InvariantCulture));
             }
-            Evaluator.NotifyUpdateCell(nc);
+            if (autoCalculation) Evaluator.NotifyUpdateCell(nc); else staleResults = true;
             FpSpread?.OnCellContentChanged(this, row, column);
         }
 
@@ -357,8 +373,9 @@ namespace FarPoint.Win.Spread
                 }
                 return;
             }
-            nc.SetCellFormula(formula.TrimStart('='));
-            Evaluator.NotifySetFormula(nc);
+            try { nc.SetCellFormula(formula.TrimStart('=')); }
+            catch (NPOI.SS.Formula.FormulaParseException) { return; }
+            if (autoCalculation) Evaluator.NotifySetFormula(nc); else staleResults = true;
             FpSpread?.OnCellContentChanged(this, row, column);
         }
 
@@ -400,7 +417,6 @@ namespace FarPoint.Win.Spread
             int last = Sheet.LastRowNum;
             if (row <= last && Sheet.PhysicalNumberOfRows > 0) Sheet.ShiftRows(row, last, count, true, false);
             for (int i = 0; i < count; i++) RowList.Insert(row, new RowData());
-            ShiftRowBreaks();
             Recalculated();
             FpSpread?.OnLayoutChanged(this);
         }
@@ -425,10 +441,7 @@ namespace FarPoint.Win.Spread
             int last = Sheet.LastRowNum;
             if (row + count <= last) Sheet.ShiftRows(row + count, last, -count, true, false);
             RowList.RemoveRange(row, count);
-            ShiftRowBreaks();
         }
-
-        void ShiftRowBreaks() { }
 
         /// <summary>
         /// Copies a block of cells (rowCount rows, columnCount columns; -1 for all columns) onto another
@@ -517,12 +530,13 @@ namespace FarPoint.Win.Spread
         /// <summary>Forgets every cached formula result; the next read evaluates afresh.</summary>
         internal void Recalculated() => Evaluator.ClearAllCachedResultValues();
 
-        public void Recalculate() { Recalculated(); FpSpread?.OnLayoutChanged(this); }
+        public void Recalculate() { staleResults = false; Recalculated(); FpSpread?.OnCellContentChanged(this, 0, 0); }
         public void RecalculateAll() => Recalculate();
 
         // ---- page breaks ----
 
-        public void SetRowPageBreak(int row, bool pageBreak) => Data(row, 0, true).GetType();
+        /// <summary>A printed page starts at the row.</summary>
+        public void SetRowPageBreak(int row, bool pageBreak) { Data(row, 0, true); RowList[row].PageBreak = pageBreak; }
 
         public void SetRowVisible(int row, bool visible) { Data(row, 0, true); RowList[row].Visible = visible; FpSpread?.OnLayoutChanged(this); }
 

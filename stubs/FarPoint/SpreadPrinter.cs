@@ -50,8 +50,10 @@ namespace FarPoint.Win.Spread
             var visible = Enumerable.Range(0, columns).Where(c => sheet.ColumnList[c].Visible).ToList();
             float total = visible.Sum(c => sheet.ColumnList[c].Width);
             float scale = total > rect.Width ? rect.Width / total : 1f;
+            bool grid = sheet.HorizontalGridLine.Type != GridLineType.None;
             using (var font = new Font("Times New Roman", 8f * Math.Max(scale, 0.6f)))
             using (var pen = new Pen(Color.Gray, 0.5f))
+            using (var border = new Pen(Color.Black, 1f))
             {
                 float y = rect.Top;
                 for (int r = page.First; r <= page.Last; r++)
@@ -62,12 +64,29 @@ namespace FarPoint.Win.Spread
                     foreach (int c in visible)
                     {
                         float w = sheet.ColumnList[c].Width * scale;
-                        var cell = new RectangleF(x, y, w, h);
+                        CellData d = sheet.Data(r, c, false);
                         string text = sheet.GetText(r, c);
+                        var box = new RectangleF(x, y, w, h);
+                        if (d != null && (d.ColumnSpan > 1 || d.RowSpan > 1))
+                            box.Width = visible.Where(k => k >= c && k < c + d.ColumnSpan).Sum(k => sheet.ColumnList[k].Width * scale);
                         if (text.Length > 0)
                         {
-                            g.DrawString(text, font, Brushes.Black, cell);
-                            g.DrawRectangle(pen, x, y, w, h);
+                            bool number = !(sheet.GetValue(r, c) is string) && sheet.GetValue(r, c) != null;
+                            var format = new StringFormat
+                            {
+                                LineAlignment = StringAlignment.Center,
+                                Alignment = d?.HAlign == CellHorizontalAlignment.Center ? StringAlignment.Center
+                                    : d?.HAlign == CellHorizontalAlignment.Right || (d?.HAlign != CellHorizontalAlignment.Left && number) ? StringAlignment.Far : StringAlignment.Near,
+                            };
+                            g.DrawString(text, font, Brushes.Black, RectangleF.Inflate(box, -2, 0), format);
+                            if (grid) g.DrawRectangle(pen, x, y, w, h);
+                        }
+                        if (d?.Border != null)
+                        {
+                            if (d.Border.Left) g.DrawLine(border, x, y, x, y + h);
+                            if (d.Border.Top) g.DrawLine(border, x, y, x + w, y);
+                            if (d.Border.Right) g.DrawLine(border, x + w, y, x + w, y + h);
+                            if (d.Border.Bottom) g.DrawLine(border, x, y + h, x + w, y + h);
                         }
                         x += w;
                     }
