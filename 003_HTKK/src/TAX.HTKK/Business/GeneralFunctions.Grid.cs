@@ -137,8 +137,9 @@ namespace TAX.HTKK.Business
         }
 
         /// <summary>
-        /// Locks every cell of the declaration that has a formula, and unlocks the input cells of
-        /// the templates (static and row cells without one). sheet -1: every sheet.
+        /// Locks the template cells of the declaration that hold a formula (computed), and sets the
+        /// row cells of the tables (rows copied by F5/F7 included) locked when computed, open
+        /// otherwise. sheet / table -1: every one.
         /// </summary>
         public static void checkLockUnLockCells(HTKKCMCToKhaiInfo toKhai, FpSpread spread, int sheet, int table)
         {
@@ -148,20 +149,21 @@ namespace TAX.HTKK.Business
                     continue;
                 SheetView view = spread.Sheets[s];
                 foreach (HTKKCMCCellInfo c in toKhai.SheetInfos[s].StaticCells)
-                    if (c.RowIndex > 0 && c.ColIndex > 0)
-                        view.Cells[c.RowIndex - 1, c.ColIndex - 1].Locked = !string.IsNullOrEmpty(view.Cells[c.RowIndex - 1, c.ColIndex - 1].Formula);
+                    if (c.RowIndex > 0 && c.ColIndex > 0 && !string.IsNullOrEmpty(view.Cells[c.RowIndex - 1, c.ColIndex - 1].Formula))
+                        view.Cells[c.RowIndex - 1, c.ColIndex - 1].Locked = true;
                 for (int t = 0; t < toKhai.SheetInfos[s].Tables.Count; t++)
                 {
                     if (table >= 0 && t != table)
                         continue;
                     HTKKCMCTableInfo info = toKhai.SheetInfos[s].Tables[t];
+                    if (info.Location.DataLocationTemplateRowStart <= 0)
+                        continue;
                     for (int r = 0; r < info.RowsValues.Count; r++)
-                        foreach (HTKKCMCTableCellInfo c in info.RowsInfo.Cells)
-                            if (c.ColIndex > 0 && info.Location.DataLocationTemplateRowStart > 0)
-                            {
-                                int row = info.Location.DataLocationTemplateRowStart + r - 1;
-                                view.Cells[row, c.ColIndex - 1].Locked = !string.IsNullOrEmpty(view.Cells[row, c.ColIndex - 1].Formula);
-                            }
+                        foreach (HTKKCMCTableCellInfo c in info.RowsInfo.Cells.Where(c => c.ColIndex > 0))
+                        {
+                            int row = info.Location.DataLocationTemplateRowStart + r - 1;
+                            view.Cells[row, c.ColIndex - 1].Locked = !string.IsNullOrEmpty(view.Cells[row, c.ColIndex - 1].Formula);
+                        }
                 }
             }
         }

@@ -1,0 +1,72 @@
+using FarPoint.Win.Spread;
+using HTKK;
+using TAX.HTKK.Utilities.Core;
+using TAX.HTKK.Utilities.Entity;
+using Xunit;
+
+namespace Tests.HTKK
+{
+    // Cell ids ("AA_36": column letters and a 1-based row) and the values the template writes
+    // into the grid by control type.
+    public class CellValueTests
+    {
+        [Theory]
+        [InlineData("A_1", 0, 0)]
+        [InlineData("Z_2", 1, 25)]
+        [InlineData("AA_36", 35, 26)]
+        [InlineData("BG_5", 4, 58)]
+        public void A_cell_id_names_its_column_letters_and_row(string cellId, int row, int col)
+        {
+            SheetView view = new SheetView();
+            view.RowCount = 40;
+            view.ColumnCount = 60;
+
+            WinSpreadProcess.WinSetValue(view, cellId, "x");
+
+            Assert.Equal("x", view.Cells[row, col].Text);
+        }
+
+        [Theory]
+        [InlineData("14", "2024-03-05", "05/03/2024")]
+        [InlineData("14", "5/3/2024", "05/03/2024")]
+        [InlineData("14", "ngày sai", "ngày sai")]
+        [InlineData("2", "x", "True")]
+        [InlineData("2", "0", "False")]
+        public void Template_values_are_written_in_the_format_of_their_control_type(string controltype, string value, string shown)
+        {
+            SheetView view = new SheetView();
+            view.RowCount = 5;
+            view.ColumnCount = 5;
+
+            WinSpreadProcess.fpSpBindDataCell(view, 2, 3, controltype, value);
+
+            Assert.Equal(shown, view.Cells[1, 2].Value?.ToString() ?? view.Cells[1, 2].Text);
+        }
+
+        [Theory]
+        [InlineData("1.234,5", 1234.5)]
+        [InlineData("1234.5", 1234.5)]
+        [InlineData("1,234.5", 1234.5)]
+        [InlineData("", null)]
+        public void Amounts_are_read_with_either_decimal_point(string value, double? stored)
+        {
+            SheetView view = new SheetView();
+            view.RowCount = 5;
+            view.ColumnCount = 5;
+
+            WinSpreadProcess.fpSpBindDataCell(view, 1, 1, "33", value);
+
+            Assert.Equal(stored, (double?)(view.Cells[0, 0].Value as double?));
+        }
+
+        [Theory]
+        [InlineData("M", "03", "", "2024", "032024_201")]
+        [InlineData("Q", "", "2", "2024", "Q022024_201")]
+        public void A_period_names_its_saved_file(string kieuKy, string thang, string quy, string nam, string extend)
+        {
+            HTKKPeriodInfo period = new HTKKPeriodInfo { KieuKy = kieuKy, Thang = thang, Quy = quy, Nam = nam, VersionXML = "2.0.1", menuID = "T1" };
+
+            Assert.Equal(extend, WinFnProcess.GetDataFileNameExtend(period));
+        }
+    }
+}
