@@ -16,8 +16,11 @@ namespace HTKK
         /// <summary>The taxpayer (DATAFILES\&lt;mst&gt;\Header.xml); a field, as it is passed by ref.</summary>
         public static HTKKHeaderInfo HTKKHeaderInfo = new HTKKHeaderInfo();
         public static HTKKCMCTTinChungInfo TTinChung = new HTKKCMCTTinChungInfo();
-        /// <summary>Header-sheet cell ("COL_ROW") of each TTinChung property shown on the declaration.</summary>
-        public static Dictionary<string, string> DictTTinChung = new Dictionary<string, string>();
+        /// <summary>
+        /// The cell ("column_row", both 1-based numbers) of the declaration's last (header) sheet
+        /// where each TTinChung property is shown: INTERFACE_INI\TTinChung.xml, /Root/Item[@Name, @Cell].
+        /// </summary>
+        public static Dictionary<string, string> DictTTinChung = LoadDictTTinChung();
         /// <summary>The menu XML (Menu.xml) and the menu entry chosen.</summary>
         public static XmlDataDocument xmlDocMenu = new XmlDataDocument();
         public static XmlNode xmlMenuNode;
@@ -43,6 +46,23 @@ namespace HTKK
         public static Dictionary<string, string> DictMapCotrols = new Dictionary<string, string>();
         public static frmHTKKSystems myHTKKSystems;
         public static frmWinToKhai myWinToKhai;
+
+        private static Dictionary<string, string> LoadDictTTinChung()
+        {
+            Dictionary<string, string> dic = new Dictionary<string, string>();
+            try
+            {
+                string file = HTKKConfig.INTERFACE_INI + "\\TTinChung.xml";
+                if (System.IO.File.Exists(file))
+                    foreach (XmlNode item in new HTKKCMCXML(file).XDocument.SelectNodes("/Root/Item[@Name and @Cell]"))
+                        dic[item.Attributes["Name"].Value] = item.Attributes["Cell"].Value;
+            }
+            catch (Exception ex)
+            {
+                HTKKFile.Log("WinSettings", ex);
+            }
+            return dic;
+        }
 
         private static XmlDocument LoadMessages()
         {
