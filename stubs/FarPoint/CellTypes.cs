@@ -74,7 +74,6 @@ namespace FarPoint.Win.Spread.CellType
         public bool WordWrap { get; set; }
         public bool ReadOnly { get; set; }
         public ScrollBars ScrollBars { get; set; }
-        public CharacterCasing CharacterCasing { get; set; }
         public override string Format(object value) => value == null ? "" : Convert.ToString(value, CultureInfo.CurrentCulture);
     }
 
@@ -87,8 +86,6 @@ namespace FarPoint.Win.Spread.CellType
         public double MaximumValue { get; set; } = 99999999999999;
         public double MinimumValue { get; set; } = -99999999999999;
         public NegativeFormat NegativeFormat { get; set; }
-        public bool FixedPoint { get; set; } = true;
-        public bool LeadingZero { get; set; } = true;
 
         protected NumberFormatInfo Nfi()
         {
@@ -104,10 +101,8 @@ namespace FarPoint.Win.Spread.CellType
             if (value == null || value is string s && s.Length == 0) return "";
             if (!TryNumber(value, out double d)) return Convert.ToString(value, CultureInfo.CurrentCulture);
             string text = Math.Abs(d).ToString((ShowSeparator ? "N" : "F") + DecimalPlaces, Nfi());
-            if (!FixedPoint && text.Contains(Nfi().NumberDecimalSeparator))
-                text = text.TrimEnd('0').TrimEnd(Nfi().NumberDecimalSeparator[0]);
             if (d < 0 && Math.Round(Math.Abs(d), DecimalPlaces) != 0)
-                text = NegativeFormat == NegativeFormat.Parentheses ? "(" + text + ")" : "-" + text;
+                text = "-" + text;
             return text;
         }
 
@@ -115,11 +110,9 @@ namespace FarPoint.Win.Spread.CellType
         {
             if (string.IsNullOrEmpty(text)) return null;
             string t = text.Trim();
-            bool neg = t.StartsWith("(") && t.EndsWith(")");
-            if (neg) t = t.Substring(1, t.Length - 2);
             if (!string.IsNullOrEmpty(Separator)) t = t.Replace(Separator, "");
             if (double.TryParse(t, NumberStyles.Float, Nfi(), out double d))
-                return Math.Round(neg ? -d : d, DecimalPlaces);
+                return Math.Round(d, DecimalPlaces);
             return null;
         }
 
@@ -140,21 +133,12 @@ namespace FarPoint.Win.Spread.CellType
     public class CurrencyCellType : NumberCellType
     {
         public bool ShowCurrencySymbol { get; set; }
-        public string CurrencySymbol { get; set; } = "";
-        public override string Format(object value)
-        {
-            string s = base.Format(value);
-            return ShowCurrencySymbol && s.Length > 0 ? s + CurrencySymbol : s;
-        }
         public override object Parse(string text)
         {
-            if (!string.IsNullOrEmpty(text) && !string.IsNullOrEmpty(CurrencySymbol)) text = text.Replace(CurrencySymbol, "");
             object v = base.Parse(text);
             return v == null ? null : (object)Convert.ToDecimal(v);
         }
     }
-
-    public class PercentCellType : NumberCellType { }
 
     /// <summary>A text cell whose input must fit a mask: 0 a digit, 9 a digit or blank, L a letter, A a letter or digit, others literal.</summary>
     public class MaskCellType : BaseCellType
@@ -193,8 +177,6 @@ namespace FarPoint.Win.Spread.CellType
 
     public class CheckBoxCellType : BaseCellType
     {
-        public string Caption { get; set; } = "";
-        public bool ThreeState { get; set; }
         public override string Format(object value) => IsChecked(value) ? "True" : "False";
         public override object Parse(string text) => IsChecked(text);
         internal static bool IsChecked(object value)
@@ -215,43 +197,13 @@ namespace FarPoint.Win.Spread.CellType
         public override string Format(object value) => value == null ? Text : base.Format(value);
     }
 
-    /// <summary>A drop-down list: Items are shown, ItemData (when set) is the value kept for EditorValue.ItemData.</summary>
+    /// <summary>A drop-down list of Items (ItemData: the code of each); the value is the text picked.</summary>
     public class ComboBoxCellType : BaseCellType
     {
         public string[] Items { get; set; } = new string[0];
-        public string[] ItemData { get; set; }
+        public string[] ItemData { get; set; } = new string[0];
         public bool Editable { get; set; }
         public int MaxDrop { get; set; } = 8;
         public int ListWidth { get; set; }
-        public EditorValue EditorValue { get; set; } = EditorValue.String;
-        public bool AutoSearch { get; set; }
-        public bool AcceptsArrowKeys { get; set; }
-
-        public override string Format(object value)
-        {
-            if (value == null) return "";
-            if (EditorValue == EditorValue.Index && value is IConvertible)
-            {
-                int i = Convert.ToInt32(value, CultureInfo.InvariantCulture);
-                return Items != null && i >= 0 && i < Items.Length ? Items[i] : "";
-            }
-            if (EditorValue == EditorValue.ItemData && ItemData != null)
-            {
-                int i = Array.IndexOf(ItemData, Convert.ToString(value, CultureInfo.InvariantCulture));
-                if (i >= 0 && Items != null && i < Items.Length) return Items[i];
-            }
-            return Convert.ToString(value, CultureInfo.CurrentCulture);
-        }
-
-        public override object Parse(string text)
-        {
-            if (string.IsNullOrEmpty(text)) return null;
-            int i = Items == null ? -1 : Array.IndexOf(Items, text);
-            if (EditorValue == EditorValue.Index) return i < 0 ? null : (object)i;
-            if (EditorValue == EditorValue.ItemData && ItemData != null) return i >= 0 && i < ItemData.Length ? ItemData[i] : text;
-            return text;
-        }
     }
-
-    public enum EditorValue { String, Index, ItemData }
 }

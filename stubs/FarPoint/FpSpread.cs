@@ -132,7 +132,6 @@ namespace FarPoint.Win.Spread
         TabStripPolicy tabPolicy;
         public SplitBoxPolicy ColumnSplitBoxPolicy { get; set; }
         public SplitBoxPolicy RowSplitBoxPolicy { get; set; }
-        public ScrollBarPolicy VerticalScrollBarPolicy { get; set; }
         public ScrollBarPolicy HorizontalScrollBarPolicy { get; set; }
         public ButtonDrawModes ButtonDrawMode { get; set; }
         public FarPoint.Win.VisualStyles VisualStyles { get; set; }
@@ -155,15 +154,10 @@ namespace FarPoint.Win.Spread
         public void SetCursor(CursorType type, Cursor cursor) { }
         public bool EditModeReplace { get; set; }
         public bool AllowDragDrop { get; set; }
-        public bool AllowUserZoom { get; set; }
         public bool AllowCellOverflow { get; set; }
         public bool AllowColumnMove { get; set; }
         public bool AllowRowMove { get; set; }
         public bool AllowSheetMove { get; set; }
-        public bool AutoClipboard { get; set; } = true;
-        public bool MoveActiveOnFocus { get; set; } = true;
-        public bool ScrollBarTrackPolicy { get; set; }
-        public bool ClipboardOptions { get; set; }
         public FpScrollBar VerticalScrollBar { get; } = new FpScrollBar();
         public FpScrollBar HorizontalScrollBar { get; } = new FpScrollBar();
 
@@ -208,7 +202,6 @@ namespace FarPoint.Win.Spread
         public event EditorNotifyEventHandler ComboCloseUp;
         public event EditorNotifyEventHandler ComboDropDown;
         public event CellClickEventHandler CellClick;
-        public event CellClickEventHandler CellDoubleClick;
         public event LeaveCellEventHandler LeaveCell;
         public event SheetTabClickEventHandler SheetTabClick;
         public event EventHandler EditModeOn;
@@ -407,12 +400,7 @@ namespace FarPoint.Win.Spread
                     if (next >= 0 && next < Sheets.Count) ActiveSheetIndex = next;
                     return true;
                 }
-            if (DialogKey != null)
-            {
-                var e = new DialogKeyEventArgs(keyData);
-                DialogKey(this, e);
-                if (e.Handled) return true;
-            }
+            DialogKey?.Invoke(this, new DialogKeyEventArgs());
             return base.ProcessCmdKey(ref msg, keyData);
         }
     }

@@ -66,7 +66,7 @@ namespace FarPoint.Win.Spread
                 string text = Convert.ToString(e.Value);
                 if (text == shown.GetText(e.RowIndex, e.ColumnIndex)) return;
                 shown.SetText(e.RowIndex, e.ColumnIndex, text);
-                Change?.Invoke(this, new ChangeEventArgs(this, e.RowIndex, e.ColumnIndex));
+                Change?.Invoke(this, new ChangeEventArgs(e.RowIndex, e.ColumnIndex));
             };
             grid.CellFormatting += FormatCell;
             grid.CellPainting += PaintCell;
@@ -80,12 +80,7 @@ namespace FarPoint.Win.Spread
             };
             grid.CellDown = (r, c, button) =>
             {
-                if (shown != null) CellClick?.Invoke(this, new CellClickEventArgs(this, r, c, button));
-            };
-            grid.CellMouseDoubleClick += (s, e) =>
-            {
-                if (shown == null || e.RowIndex < 0 || e.ColumnIndex < 0) return;
-                CellDoubleClick?.Invoke(this, new CellClickEventArgs(this, e.RowIndex, e.ColumnIndex, e.Button));
+                if (shown != null) CellClick?.Invoke(this, new CellClickEventArgs(r, c));
             };
             grid.CellClick += (s, e) =>
             {
@@ -94,11 +89,11 @@ namespace FarPoint.Win.Spread
                 if (t is CheckBoxCellType)
                 {
                     shown.SetValue(e.RowIndex, e.ColumnIndex, !CheckBoxCellType.IsChecked(shown.GetValue(e.RowIndex, e.ColumnIndex)));
-                    ButtonClicked?.Invoke(this, new EditorNotifyEventArgs(this, null, e.RowIndex, e.ColumnIndex));
-                    Change?.Invoke(this, new ChangeEventArgs(this, e.RowIndex, e.ColumnIndex));
+                    ButtonClicked?.Invoke(this, new EditorNotifyEventArgs(e.RowIndex, e.ColumnIndex));
+                    Change?.Invoke(this, new ChangeEventArgs(e.RowIndex, e.ColumnIndex));
                 }
                 else if (t is ButtonCellType)
-                    ButtonClicked?.Invoke(this, new EditorNotifyEventArgs(this, null, e.RowIndex, e.ColumnIndex));
+                    ButtonClicked?.Invoke(this, new EditorNotifyEventArgs(e.RowIndex, e.ColumnIndex));
                 else if (t is ComboBoxCellType combo)
                     DropCombo(combo, e.RowIndex, e.ColumnIndex);
             };
@@ -107,7 +102,7 @@ namespace FarPoint.Win.Spread
                 if (shown == null || quiet > 0 || grid.CurrentCell == null) return;
                 int r = grid.CurrentCell.RowIndex, c = grid.CurrentCell.ColumnIndex;
                 if (lastRow >= 0 && (r != lastRow || c != lastColumn))
-                    LeaveCell?.Invoke(this, new LeaveCellEventArgs(this, lastRow, lastColumn, r, c));
+                    LeaveCell?.Invoke(this, new LeaveCellEventArgs(lastRow, lastColumn, r, c));
                 lastRow = r; lastColumn = c;
                 quiet++;
                 shown.SetActiveCell(r, c);
@@ -116,14 +111,14 @@ namespace FarPoint.Win.Spread
             grid.Scroll += (s, e) =>
             {
                 if (e.ScrollOrientation == ScrollOrientation.VerticalScroll && e.OldValue != e.NewValue)
-                    TopChange?.Invoke(this, new TopChangeEventArgs(e.OldValue, e.NewValue));
+                    TopChange?.Invoke(this, new TopChangeEventArgs());
             };
         }
 
         void EditorTextChanged(object sender, EventArgs e)
         {
             if (grid.CurrentCell == null) return;
-            EditChange?.Invoke(this, new EditorNotifyEventArgs(this, (Control)sender, grid.CurrentCell.RowIndex, grid.CurrentCell.ColumnIndex));
+            EditChange?.Invoke(this, new EditorNotifyEventArgs(grid.CurrentCell.RowIndex, grid.CurrentCell.ColumnIndex));
         }
 
         bool IsLocked(int row, int column) => shown.Protect && new Cell(shown, row, column).Locked;
@@ -132,7 +127,7 @@ namespace FarPoint.Win.Spread
         {
             ICellType t = shown?.TypeOf(e.RowIndex, e.ColumnIndex);
             if (shown == null || IsLocked(e.RowIndex, e.ColumnIndex) || !new Cell(shown, e.RowIndex, e.ColumnIndex).CanFocus
-                || t is CheckBoxCellType || t is ButtonCellType || t is ComboBoxCellType)
+                || t is CheckBoxCellType || t is ButtonCellType || t is ComboBoxCellType combo && !combo.Editable)
             {
                 e.Cancel = true;
                 return;
@@ -148,24 +143,21 @@ namespace FarPoint.Win.Spread
             var args = new SubEditorOpeningEventArgs(row, column);
             SubEditorOpening?.Invoke(this, args);
             if (args.Cancel) return;
-            ComboDropDown?.Invoke(this, new EditorNotifyEventArgs(this, null, row, column));
-            var menu = new ContextMenuStrip { MaximumSize = new Size(0, Math.Max(8, combo.MaxDrop) * 24) };
+            ComboDropDown?.Invoke(this, new EditorNotifyEventArgs(row, column));
+            var menu = new ContextMenuStrip { MaximumSize = new Size(0, Math.Max(8, combo.MaxDrop) * 24), MinimumSize = new Size(combo.ListWidth, 0) };
             string[] items = combo.Items ?? new string[0];
             for (int i = 0; i < items.Length; i++)
             {
                 int index = i;
                 menu.Items.Add(items[i], null, (s, e) =>
                 {
-                    object value = combo.EditorValue == EditorValue.Index ? (object)index
-                        : combo.EditorValue == EditorValue.ItemData && combo.ItemData != null && index < combo.ItemData.Length ? combo.ItemData[index]
-                        : items[index];
-                    shown.SetValue(row, column, value);
-                    ComboSelChange?.Invoke(this, new EditorNotifyEventArgs(this, null, row, column));
-                    Change?.Invoke(this, new ChangeEventArgs(this, row, column));
+                    shown.SetValue(row, column, items[index]);
+                    ComboSelChange?.Invoke(this, new EditorNotifyEventArgs(row, column));
+                    Change?.Invoke(this, new ChangeEventArgs(row, column));
                 });
             }
             // The pick is handled after the list closes; the close-up comes after it.
-            menu.Closed += (s, e) => BeginInvoke((Action)(() => ComboCloseUp?.Invoke(this, new EditorNotifyEventArgs(this, null, row, column))));
+            menu.Closed += (s, e) => BeginInvoke((Action)(() => ComboCloseUp?.Invoke(this, new EditorNotifyEventArgs(row, column))));
             Rectangle rect = grid.GetCellDisplayRectangle(column, row, false);
             menu.Show(grid, new Point(rect.Left, rect.Bottom));
         }
