@@ -40,7 +40,7 @@ namespace TAX.HTKK.Utilities.Core
             value = (value ?? "").Trim();
             if (IsYear(value))
                 return "01/01/" + value;
-            if (IsMonth(value))
+            if (IsMonthYear(value))
                 return "01/" + value.PadLeft(7, '0');
             return FormatDdmmyyyy(value);
         }
@@ -62,7 +62,7 @@ namespace TAX.HTKK.Utilities.Core
             DateTime first = DateTime.ParseExact(d, "dd/MM/yyyy", CultureInfo.InvariantCulture);
             if (IsYear(value))
                 return ToNumber(first.AddYears(1).AddDays(-1));
-            if (IsMonth(value))
+            if (IsMonthYear(value))
                 return ToNumber(first.AddMonths(1).AddDays(-1));
             return ToNumber(first);
         }
@@ -93,7 +93,7 @@ namespace TAX.HTKK.Utilities.Core
         public static string toDateMMYYYY(object value, bool withTime)
         {
             string s = value == null ? "" : value.ToString().Trim();
-            if (IsMonth(s))
+            if (IsMonthYear(s))
                 return s.PadLeft(7, '0');
             string d = toDateDDMMYYYY(value, false);
             return d == "" ? "" : d.Substring(3);
@@ -104,8 +104,17 @@ namespace TAX.HTKK.Utilities.Core
             return value != null && Regex.IsMatch(value.Trim(), @"^\d{4}$") && int.Parse(value.Trim()) >= 1900;
         }
 
-        /// <summary>A month of a year, MM/yyyy (or M/yyyy).</summary>
+        /// <summary>A month: 1 to 12 (the period's month field), or a month of a year, MM/yyyy.</summary>
         public static bool IsMonth(string value)
+        {
+            string v = value == null ? "" : value.Trim();
+            if (Regex.IsMatch(v, @"^\d{1,2}$"))
+                return int.Parse(v) >= 1 && int.Parse(v) <= 12;
+            return IsMonthYear(v);
+        }
+
+        /// <summary>A month of a year, MM/yyyy (or M/yyyy).</summary>
+        private static bool IsMonthYear(string value)
         {
             Match m = Regex.Match(value == null ? "" : value.Trim(), @"^(\d{1,2})/(\d{4})$");
             if (!m.Success)
