@@ -817,7 +817,7 @@ namespace HTKK
 
         #region Check
         /// <summary>
-        /// Checks one cell against its rules (required Bang, MaxLen, MinValue, MaxValue, LonHon)
+        /// Checks one cell against its rules (Bang: equal to, MaxLen, MinValue, MaxValue, LonHon: greater than)
         /// and marks it pink with the rule's message; true when it passes.
         /// </summary>
         public static bool ValidateCell(SheetView sView, int iRow, int iCol, HTKKCMCValidate validate)
@@ -828,7 +828,7 @@ namespace HTKK
             object value = sView.Cells[iRow - 1, iCol - 1].Value;
             string strValue = value == null ? "" : (value is double ? ((double)value).ToString(CultureInfo.InvariantCulture) : value.ToString());
             bool ok = true;
-            if (!string.IsNullOrEmpty(validate.Bang) && validate.Bang == "1" && text.Trim() == "")
+            if (!string.IsNullOrEmpty(validate.Bang) && strValue != validate.Bang)
                 ok = false;
             if (ok && !string.IsNullOrEmpty(validate.MaxLen) && text != "" && !ValidateBase.ValidateMaxLen(text, validate.MaxLen))
                 ok = false;

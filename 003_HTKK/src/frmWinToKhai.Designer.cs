@@ -228,12 +228,14 @@ namespace HTKK
             this.btnTongHopKHBS.Size = new System.Drawing.Size(96, 26);
             this.btnTongHopKHBS.Click += new System.EventHandler(this.btnTongHopKHBS_Click);
             this.pnButon.Controls.Add(this.btnTongHopKHBS);
+            this.btnTongHopKHBS.Visible = false;
             this.btnCustom.Name = "btnCustom";
             this.btnCustom.Text = "Kỳ năm";
             this.btnCustom.Location = new System.Drawing.Point(304, 5);
             this.btnCustom.Size = new System.Drawing.Size(96, 26);
             this.btnCustom.Click += new System.EventHandler(this.btn_custom_Click);
             this.pnButon.Controls.Add(this.btnCustom);
+            this.btnCustom.Visible = false;
             this.cmdKiemTra.Name = "cmdKiemTra";
             this.cmdKiemTra.Text = "Kiểm tra";
             this.cmdKiemTra.Location = new System.Drawing.Point(404, 5);
