@@ -39,9 +39,15 @@ namespace Tests.HTKK
   </Section>
 </Sections>";
 
-        static HTKKCMCToKhaiInfo Open(out string root)
+        static HTKKCMCToKhaiInfo Open(out string root, string saved = null)
         {
             root = Suite.NewFolder();
+            if (saved != null)
+            {
+                // Saved as the program names a quarter's file: DATAFILES\<mst>\<DataFile>_Q0<q><yyyy>_<version digits>.xml
+                Directory.CreateDirectory(Path.Combine(root, "DataFiles", "0100231226"));
+                File.WriteAllText(Path.Combine(root, "DataFiles", "0100231226", "01_TEST_Q012024_201.xml"), saved);
+            }
             Directory.CreateDirectory(Path.Combine(root, "InterfaceTemplates", "Xml"));
             File.WriteAllText(Path.Combine(root, "InterfaceTemplates", "Xml", "01_TEST_201.xml"), Template);
             HTKKConfig.INTERFACE_TEMPLATES = Path.Combine(root, "InterfaceTemplates");
@@ -121,6 +127,32 @@ namespace Tests.HTKK
             Assert.Equal(21, sheet.StaticCells[1].CellTemplate.RowIndex);
             Assert.Equal(5, sheet.StaticCells[0].CellTemplate.RowIndex);
             Assert.Equal(31, view.RowCount);
+        }
+
+        [Fact]
+        public void A_saved_declaration_is_read_instead_of_the_template_with_its_table_copies()
+        {
+            // The table and one copy of it (F7), saved as two Sections of the same name: the copy
+            // starts under the first one's two rows.
+            string saved = Template.Replace("<Footer><Cell CellID='AA_13' CellID2='AA_15' Path='tong' Value='' Controltype='16'/></Footer>", "")
+                .Replace("</Sections>", @"<Section Dynamic='1' TableName='BANG_1' TablePath='HSoThueDTu/ChiTiet' TableSTTLocation='A_12'>
+    <Header><Cell CellID='B_12' CellID2='B_14' Path='tieuDe' Value='NA' Controltype='0'/></Header>
+    <Location><TableTemplateRowStart>12</TableTemplateRowStart><DataLocationTemplateRowStart>13</DataLocationTemplateRowStart></Location>
+    <RowInfo><Cell CellID='B_13' Path='ten' Value='' Controltype='0'/></RowInfo>
+    <RowData>Bảng hai</RowData></Section></Sections>");
+            HTKKCMCSheetInfo sheet = Open(out _, saved).SheetInfos[0];
+
+            Assert.True(sheet.IsReadDataFile);
+            Assert.Equal(new[] { "1", "2" }, sheet.Tables.Select(t => t.TableID));
+            Assert.Equal(new[] { "1", "2" }, sheet.Tables.Select(t => t.CellTableSTT.Value));
+            Assert.Equal(1, sheet.GetTableIndex(13, 2));
+
+            // Shown on the grid: the copy's rows (header and one row) are put under the first table's.
+            SheetView view = new SheetView();
+            view.RowCount = 30;
+            view.ColumnCount = 30;
+            WinSpreadProcess.fpSpViewDisplayTemplate(view, sheet);
+            Assert.Equal(33, view.RowCount);
         }
     }
 }

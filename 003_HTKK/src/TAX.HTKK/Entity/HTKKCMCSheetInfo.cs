@@ -76,8 +76,10 @@ namespace TAX.HTKK.Utilities.Entity
                 foreach (XmlNode cell in section.SelectNodes("Cells/Cell"))
                     StaticCells.Add(new HTKKCMCCellInfo(cell));
                 bool isTable = HTKKCMCCellInfo.Attr(section, "Dynamic") == "1" || section.SelectSingleNode("RowInfo") != null;
+                // A table's number (TableID) counts the tables of its name: copies made by F7 are saved as
+                // more Sections of the same TableName and are shown again after the first (TableID "1").
                 if (isTable)
-                    Tables.Add(new HTKKCMCTableInfo(section, Tables.Count));
+                    Tables.Add(new HTKKCMCTableInfo(section, Tables.Count(t => t.TableName == HTKKCMCCellInfo.Attr(section, "TableName"))));
             }
             IsEmptySheet = StaticCells.All(c => string.IsNullOrEmpty(c.Value)) && Tables.All(t => t.RowsValues.All(r => r.RowValue.All(string.IsNullOrEmpty)));
             CoDuLieu = !IsEmptySheet;

@@ -80,7 +80,7 @@ namespace TAX.HTKK.Utilities.Entity
 
         public HTKKCMCTableInfo() { }
 
-        /// <summary>Reads a table Section; index is its position among the sheet's tables.</summary>
+        /// <summary>Reads a table Section; index is its position among the sheet's tables of its name.</summary>
         public HTKKCMCTableInfo(XmlNode section, int index)
         {
             TableName = HTKKCMCCellInfo.Attr(section, "TableName");
