@@ -1,0 +1,187 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using FarPoint.Win.Spread;
+using HTKK;
+using TAX.HTKK.Business;
+using TAX.HTKK.Utilities.Core;
+using TAX.HTKK.Utilities.Entity;
+using Xunit;
+
+namespace Tests.HTKK
+{
+    // The save, export and import of a declaration sheet and the data-file names, through
+    // WinDoWorkEvent as the declaration window calls it, on data folders of their own.
+    public class CoreTests
+    {
+        const string Mst = "0100000001";
+        readonly string root = Suite.NewFolder();
+
+        // A sheet with two static cells above a table (row 5, three columns) and one below it.
+        const string Template =
+            "<Sections tieuMucHachToan=\"\">" +
+            "<Section Dynamic=\"0\"><Cells>" +
+            "<Cell CellID=\"C_2\" CellID2=\"C_2\" Path=\"HSoThueDTu/HSoKhaiThue/CTieuTKhaiChinh/ct21\" Value=\"\" Controltype=\"0\"><Validate MaxLen=\"5\" /></Cell>" +
+            "<Cell CellID=\"D_2\" CellID2=\"D_2\" Path=\"HSoThueDTu/HSoKhaiThue/CTieuTKhaiChinh/ngayLap\" Value=\"\" Controltype=\"14\" />" +
+            "<Cell CellID=\"C_8\" CellID2=\"C_8\" Path=\"HSoThueDTu/HSoKhaiThue/CTieuTKhaiChinh/ct30\" Value=\"\" Controltype=\"0\" />" +
+            "</Cells></Section>" +
+            "<Section Dynamic=\"1\" TableName=\"BK\" TablePath=\"HSoThueDTu/HSoKhaiThue/CTieuTKhaiChinh/BangKe/ChiTiet\">" +
+            "<Location><TableTemplateRowStart>4</TableTemplateRowStart><DataLocationTemplateRowStart>5</DataLocationTemplateRowStart>" +
+            "<TableReportRowStart>4</TableReportRowStart><DataLocationReportRowStart>5</DataLocationReportRowStart></Location>" +
+            "<RowInfo><Cell CellID=\"A_5\" CellID2=\"A_5\" Path=\"stt\" Controltype=\"0\" />" +
+            "<Cell CellID=\"B_5\" CellID2=\"B_5\" Path=\"ten\" Controltype=\"0\" />" +
+            "<Cell CellID=\"C_5\" CellID2=\"C_5\" Path=\"soTien\" Controltype=\"0\"><Validate MinValue=\"0\" /></Cell></RowInfo>" +
+            "<RowData RowDisplay=\"1\">1######</RowData></Section></Sections>";
+
+        const string Skeleton =
+            "<HSoThueDTu><HSoKhaiThue><TTinChung /><CTieuTKhaiChinh><ct21 /><ngayLap /><BangKe><ChiTiet><stt /><ten /><soTien /></ChiTiet></BangKe><ct30 /></CTieuTKhaiChinh><PLuc /></HSoKhaiThue></HSoThueDTu>";
+
+        public CoreTests()
+        {
+            Directory.CreateDirectory(Path.Combine(root, "InterfaceTemplates", "Xml"));
+            Directory.CreateDirectory(Path.Combine(root, "DataFiles", Mst));
+            HTKKConfig.INTERFACE_TEMPLATES = Path.Combine(root, "InterfaceTemplates");
+            HTKKConfig.DATAFILES = Path.Combine(root, "DataFiles");
+            WinSettings.HTKKHeaderInfo = new HTKKHeaderInfo { mst = Mst };
+            WinSettings.TTPeriodInfo = new HTKKPeriodInfo { KieuKy = "M", Thang = "05", Nam = "2024", VersionXML = "2.0.1", menuID = "T1", LoaiToKhai = "C" };
+            WinSettings.ToKhaiInfo = new HTKKCMCToKhaiInfo { MenuID = "T1", VersionXML = "2.0.1", InterfaceTemplateXml = HTKKConfig.INTERFACE_TEMPLATES + "\\Xml\\" };
+            WinSettings.InstanceClass = null;
+        }
+
+        static string Local(string path) => path.Replace('\\', Path.DirectorySeparatorChar);
+
+        HTKKCMCSheetInfo NewSheet()
+        {
+            var sInfo = new HTKKCMCSheetInfo { SheetID = "01", SheetName = "01/TEST", DataFile = "01_TEST" };
+            string template = GeneralFunctions.GetXMLFileName(WinSettings.ToKhaiInfo.InterfaceTemplateXml, sInfo.DataFile, "2.0.1", "xml");
+            File.WriteAllText(Local(template), Template);
+            File.WriteAllText(Local(WinDoWorkEvent.GetExportTemplateFile(sInfo)), Skeleton);
+            sInfo.GetDetailSheetInfo(template);
+            return sInfo;
+        }
+
+        // The grid as the user leaves it: a second table row added with F5 (InsertTableRow moves
+        // ct30 from row 8 to 9), values typed into the cells.
+        static SheetView FillSheet(HTKKCMCSheetInfo sInfo)
+        {
+            var sView = new SheetView { RowCount = 20, ColumnCount = 6 };
+            WinSpreadProcess.InsertTableRow(sView, 5, 0, 5, 0, 6, sInfo, 0);
+            sView.Cells[1, 2].Text = "100";
+            sView.Cells[1, 3].Text = "05/03/2024";
+            sView.Cells[4, 0].Text = "1"; sView.Cells[4, 1].Text = "Hàng A"; sView.Cells[4, 2].Text = "10";
+            sView.Cells[5, 0].Text = "2"; sView.Cells[5, 1].Text = "Hàng B"; sView.Cells[5, 2].Text = "20";
+            sView.Cells[8, 2].Text = "999";
+            return sView;
+        }
+
+        [Fact]
+        public void DataFileNames_OriginalSupplementAndPreviousFiling()
+        {
+            var p = WinSettings.TTPeriodInfo;
+            string folder = "DF\\";
+            Assert.Equal("DF\\01_TEST_052024_201.xml", WinDoWorkEvent.GetFileNameBySheet(p, "01_TEST", folder, "2.0.1"));
+            p.LoaiToKhai = "B"; p.SoLan = "3";
+            Assert.Equal("DF\\bs3_01_TEST_052024_201.xml", WinDoWorkEvent.GetFileNameBySheet(p, "01_TEST", folder, "2.0.1"));
+            Assert.Equal("DF\\01_TEST_052024_201.xml", WinDoWorkEvent.GetFileNameToKhaiCt(p, "01_TEST", folder, "2.0.1"));
+            Assert.Equal("DF\\bs2_01_TEST_052024_201.xml", WinDoWorkEvent.GetFileNameLoadKhbs(p, "01_TEST", folder, true));
+            Assert.Equal("DF\\01_TEST_052024_201.xml", WinDoWorkEvent.GetFileNameLoadKhbs(p, "01_TEST", folder, false));
+            Assert.Equal("DF\\bs2_01_TEST_052024_201.xml", WinDoWorkEvent.GetFileNameLoadKhbsNew(p, "X\\bs3_01_TEST_052024_201.xml", folder, true));
+            p.SoLan = "1";
+            Assert.Equal("DF\\01_TEST_052024_201.xml", WinDoWorkEvent.GetFileNameLoadKhbs(p, "01_TEST", folder, true));
+            // Declarations filed per tax office carry the office in the name.
+            p.LoaiToKhai = "C"; p.maCQTQuanLy = "10100";
+            WinSettings.ToKhaiInfo.NopTheoTinhCQT = "2";
+            Assert.Equal("DF\\01_TEST_CQTQL10100_052024_201.xml", WinDoWorkEvent.GetFileNameBySheet(p, "01_TEST", folder, "2.0.1"));
+        }
+
+        [Fact]
+        public void Save_WritesTheDataFileTheSheetIsReadBackFrom()
+        {
+            HTKKCMCSheetInfo sInfo = NewSheet();
+            SheetView sView = FillSheet(sInfo);
+            WinDoWorkEvent.WinDoWorkSheetSave(sView, sInfo);
+
+            string file = WinDoWorkEvent.GetFileNameBySheet(WinSettings.TTPeriodInfo, "01_TEST", HTKKConfig.DATAFILES + "\\" + Mst + "\\", "2.0.1");
+            Assert.True(File.Exists(Local(file)));
+            var back = new HTKKCMCSheetInfo();
+            back.GetDetailSheetInfo(file);
+            Assert.Equal("100", back.StaticCells.Single(c => c.Path.EndsWith("ct21")).Value);
+            HTKKCMCCellInfo ct30 = back.StaticCells.Single(c => c.Path.EndsWith("ct30"));
+            Assert.Equal("999", ct30.Value);
+            Assert.Equal(9, ct30.CellTemplate.RowIndex);
+            Assert.Equal(new[] { "1", "Hàng A", "10" }, back.Tables[0].RowsValues[0].RowValue.ToArray());
+            Assert.Equal(new[] { "2", "Hàng B", "20" }, back.Tables[0].RowsValues[1].RowValue.ToArray());
+            Assert.Equal(5, back.Tables[0].Location.DataLocationTemplateRowStart);
+        }
+
+        [Fact]
+        public void Export_MapsCellsAndRowsToTheDeclarationXml_AndImportPutsThemBack()
+        {
+            HTKKCMCSheetInfo sInfo = NewSheet();
+            SheetView sView = FillSheet(sInfo);
+            XmlDocument xml = WinDoWorkEvent.WinDoWorkGetExportSheetXML(sView, sInfo);
+
+            XmlNode main = xml.SelectSingleNode("HSoThueDTu/HSoKhaiThue/CTieuTKhaiChinh");
+            Assert.Equal("100", main.SelectSingleNode("ct21").InnerText);
+            Assert.Equal("2024-03-05", main.SelectSingleNode("ngayLap").InnerText);
+            Assert.Equal("999", main.SelectSingleNode("ct30").InnerText);
+            XmlNodeList rows = main.SelectNodes("BangKe/ChiTiet");
+            Assert.Equal(2, rows.Count);
+            Assert.Equal("Hàng B", rows[1].SelectSingleNode("ten").InnerText);
+            Assert.Equal("20", rows[1].SelectSingleNode("soTien").InnerText);
+            Assert.NotNull(xml.SelectSingleNode("HSoThueDTu/HSoKhaiThue/TTinChung"));
+
+            // Import into a blank sheet: the second row is added and the cell under the table moves.
+            HTKKCMCSheetInfo blank = NewSheet();
+            WinDoWorkEvent.ProcessXMLNode(blank, xml.DocumentElement, false);
+            Assert.Equal("100", blank.StaticCells.Single(c => c.Path.EndsWith("ct21")).Value);
+            Assert.Equal("05/03/2024", blank.StaticCells.Single(c => c.Path.EndsWith("ngayLap")).Value);
+            HTKKCMCCellInfo ct30 = blank.StaticCells.Single(c => c.Path.EndsWith("ct30"));
+            Assert.Equal("999", ct30.Value);
+            Assert.Equal(9, ct30.CellTemplate.RowIndex);
+            Assert.Equal(2, blank.Tables[0].RowsValues.Count);
+            Assert.Equal("Hàng A", blank.Tables[0].RowsValues[0].RowValue[1]);
+        }
+
+        [Fact]
+        public void Check_MarksTheCellsThatBreakTheirRules_AndTheSheet()
+        {
+            HTKKCMCSheetInfo sInfo = NewSheet();
+            SheetView sView = FillSheet(sInfo);
+            var spread = new FpSpread();
+            spread.Sheets.Add(sView);
+            WinSettings.ToKhaiInfo.SheetInfos.Add(sInfo);
+            WinSettings.DicSheet = new System.Collections.Generic.Dictionary<string, int> { { sInfo.SheetName, 1 } };
+
+            sView.Cells[1, 2].Text = "1234567";   // ct21 longer than MaxLen 5
+            sView.Cells[5, 2].Text = "-5";        // second row's amount under MinValue 0
+            WinDoWorkEvent.WinDoWorkKiemTra(spread);
+            Assert.False(sInfo.isValidData);
+            Assert.Equal(0, WinDoWorkEvent.firstSheetErr);
+            Assert.Equal(System.Drawing.Color.Pink, sView.Cells[1, 2].BackColor);
+            Assert.Equal(System.Drawing.Color.Pink, sView.Cells[5, 2].BackColor);
+            Assert.NotEqual(System.Drawing.Color.Pink, sView.Cells[4, 2].BackColor);
+            Assert.Equal(System.Drawing.Color.Pink, spread.TabStrip[0].BackColor);
+
+            sView.Cells[1, 2].Text = "12345";
+            sView.Cells[5, 2].Text = "5";
+            WinDoWorkEvent.WinDoWorkKiemTra(spread);
+            Assert.True(sInfo.isValidData);
+            Assert.Equal(-1, WinDoWorkEvent.firstSheetErr);
+            Assert.NotEqual(System.Drawing.Color.Pink, sView.Cells[1, 2].BackColor);
+            Assert.NotEqual(System.Drawing.Color.Pink, spread.TabStrip[0].BackColor);
+        }
+
+        [Theory]
+        [InlineData("5/3/24", "05/03/2024")]
+        [InlineData("05032024", "05/03/2024")]
+        [InlineData("29/02/2023", "")]
+        [InlineData("31/13/2024", "")]
+        [InlineData("abc", "")]
+        public void TypedDates_AreNormalisedOrRefused(string typed, string expected)
+        {
+            Assert.Equal(expected, WinDoWorkEvent.CheckFormatDateOnChange(typed));
+        }
+    }
+}
