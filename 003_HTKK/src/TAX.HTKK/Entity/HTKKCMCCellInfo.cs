@@ -96,19 +96,25 @@ namespace TAX.HTKK.Utilities.Entity
     }
 
     /// <summary>
-    /// The checks a template cell carries in its Validate child.
+    /// The checks a template cell carries in its Validate child; a check the cell does not have
+    /// is null.
     /// </summary>
     public class HTKKCMCValidate
     {
-        public string MaxLen { get; set; } = "";
-        public string MaxValue { get; set; } = "";
-        public string MinValue { get; set; } = "";
-        public string LonHon { get; set; } = "";
-        public string Bang { get; set; } = "";
-        public string MessageID { get; set; } = "";
+        public string MaxLen { get; set; }
+        public string MaxValue { get; set; }
+        public string MinValue { get; set; }
+        public string LonHon { get; set; }
+        public string Bang { get; set; }
+        public string MessageID { get; set; }
         /// <summary>The cell's own colour, kept to restore it after a failed check (Black: not kept yet).</summary>
         public System.Drawing.Color ColorDefault { get; set; } = System.Drawing.Color.Black;
         public bool IsReset { get; set; }
+
+        public HTKKCMCValidate Clone()
+        {
+            return (HTKKCMCValidate)MemberwiseClone();
+        }
     }
 
     /// <summary>
@@ -133,7 +139,7 @@ namespace TAX.HTKK.Utilities.Entity
         public HTKKCMCCellBasicInfo ParentCell { get; set; }
         public HTKKCMCCellBasicInfo ChildCell { get; set; }
         public string HelpContextID { get; set; } = "";
-        public HTKKCMCValidate Validate { get; set; }
+        public HTKKCMCValidate Validate { get; set; } = new HTKKCMCValidate();
 
         public HTKKCMCCellInfo()
         {
@@ -176,8 +182,8 @@ namespace TAX.HTKK.Utilities.Entity
             if (v != null)
                 Validate = new HTKKCMCValidate
                 {
-                    MaxLen = Attr(v, "MaxLen"), MaxValue = Attr(v, "MaxValue"), MinValue = Attr(v, "MinValue"),
-                    LonHon = Attr(v, "LonHon"), Bang = Attr(v, "Bang"), MessageID = Attr(v, "MessageID"),
+                    MaxLen = v.Attributes["MaxLen"]?.Value, MaxValue = v.Attributes["MaxValue"]?.Value, MinValue = v.Attributes["MinValue"]?.Value,
+                    LonHon = v.Attributes["LonHon"]?.Value, Bang = v.Attributes["Bang"]?.Value, MessageID = v.Attributes["MessageID"]?.Value,
                     IsReset = Attr(v, "IsReset") == "1" || Attr(v, "IsReset").ToLower() == "true"
                 };
         }
@@ -199,6 +205,7 @@ namespace TAX.HTKK.Utilities.Entity
             ExCellTemplate = ExCellTemplate?.Clone();
             CellSelectedValue = CellSelectedValue?.Clone();
             CellBangKe = CellBangKe?.Clone();
+            Validate = Validate?.Clone();
         }
 
         /// <summary>Moves the cell by n rows on the input sheet.</summary>
