@@ -35,7 +35,6 @@ namespace TAX.HTKK.Utilities.Entity
             ColIndex = HTKKFile.ColumnLettersToIndex(parts[0]);
             if (parts.Length > 1)
                 RowIndex = ConvertHelpers.ConvertToInt(parts[1], 0);
-            Value = cellId;
         }
 
         public static implicit operator HTKKCMCCellBasicInfo(string cellId)
@@ -124,7 +123,7 @@ namespace TAX.HTKK.Utilities.Entity
     public class HTKKCMCCellInfo : HTKKCMCCellBasicInfo
     {
         public HTKKCMCCellBasicInfo CellReport { get; set; } = new HTKKCMCCellBasicInfo();
-        public HTKKCMCCellBasicInfo ExCellTemplate { get; set; }
+        public HTKKCMCCellBasicInfo ExCellTemplate { get; set; } = new HTKKCMCCellBasicInfo();
         public HTKKCMCCellBasicInfo CellSelectedValue { get; set; }
         public HTKKCMCCellBasicInfo CellBangKe { get; set; }
         /// <summary>The cell's own id (CellID), compared with the ParentCell/ChildCell of others.</summary>
@@ -157,16 +156,21 @@ namespace TAX.HTKK.Utilities.Entity
             CellTemplate = new HTKKCMCCellBasicInfo(Attr(cell, "CellID"));
             CellTemplate.CellTemplateNode = cell;
             CellReport = new HTKKCMCCellBasicInfo(Attr(cell, "CellID2"));
-            if (cell.Attributes["CellID3"] != null)
-                ExCellTemplate = new HTKKCMCCellBasicInfo(Attr(cell, "CellID3"));
+            ExCellTemplate = new HTKKCMCCellBasicInfo(Attr(cell, "CellID3"));
             if (cell.Attributes["CellBangKe"] != null)
                 CellBangKe = new HTKKCMCCellBasicInfo(Attr(cell, "CellBangKe"));
             if (cell.Attributes["SelectedValue"] != null && Attr(cell, "SelectedValue") != "")
                 CellSelectedValue = new HTKKCMCCellBasicInfo(Attr(cell, "SelectedValue"));
             Path = Attr(cell, "Path");
+            Value = Attr(cell, "Value");
             CellTemplate.Path = Path;
             CellTemplate.CellPath = Path;
-            Value = Attr(cell, "Value");
+            CellTemplate.Value = Value;
+            CellTemplate.CellKey = Attr(cell, "CellKey");
+            CellTemplate.MCTSpecial = Attr(cell, "MCTSpecial");
+            CellTemplate.TablePath = Attr(cell, "TablePath");
+            if (cell.Attributes["ColMerge"] != null)
+                CellTemplate.ColMerge = ConvertHelpers.ConvertToInt(Attr(cell, "ColMerge"), 0);
             DefaultValue = cell.Attributes["DefaultValue"] != null ? Attr(cell, "DefaultValue") : Value;
             Controltype = Attr(cell, "Controltype");
             Formula = Attr(cell, "Formula");

@@ -116,6 +116,12 @@ namespace TAX.HTKK.Utilities.Entity
                 foreach (XmlNode cell in rowInfo.SelectNodes("Cell"))
                     RowsInfo.Cells.Add(new HTKKCMCTableCellInfo(cell));
             }
+            // The cells of a table belong to its path unless they name another.
+            foreach (HTKKCMCCellInfo c in RowsInfo.Cells.Cast<HTKKCMCCellInfo>().Concat(Header.StaticCells).Concat(Footer.StaticCells))
+            {
+                if (c.CellTemplate.TablePath == "") c.CellTemplate.TablePath = TablePath;
+                if (c.TablePath == "") c.TablePath = TablePath;
+            }
             foreach (XmlNode row in section.SelectNodes("RowData"))
             {
                 HTKKCMCRowValue value = new HTKKCMCRowValue();
