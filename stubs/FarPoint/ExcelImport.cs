@@ -60,6 +60,8 @@ namespace FarPoint.Win.Spread
                         rd.Cells[cell.ColumnIndex] = d;
                         if (!styled) continue;
                         ICellStyle st = cell.CellStyle;
+                        // The template marks its input cells unlocked (Format Cells, Protection).
+                        d.Locked = st.IsLocked;
                         d.CellType = TypeOf(st);
                         d.Border = BorderOf(book, st);
                         if (st.FillPattern == FillPattern.SolidForeground)

@@ -257,9 +257,11 @@ namespace FarPoint.Win.Spread
                 {
                     DataGridViewColumn gc = grid.Columns[c];
                     gc.HeaderText = SheetView.ColumnName(c);
+                    gc.MinimumWidth = 2;
                     gc.Width = Math.Max(2, (int)sheet.ColumnList[c].Width);
                     gc.Visible = sheet.ColumnList[c].Visible;
                 }
+                grid.BackgroundColor = sheet.GrayAreaBackColor.IsEmpty ? SystemColors.Control : sheet.GrayAreaBackColor;
                 grid.RowHeadersVisible = sheet.RowHeader.Visible;
                 grid.ColumnHeadersVisible = sheet.ColumnHeader.Visible;
                 grid.CellBorderStyle = sheet.HorizontalGridLine.Type == GridLineType.None ? DataGridViewCellBorderStyle.None : DataGridViewCellBorderStyle.Single;
