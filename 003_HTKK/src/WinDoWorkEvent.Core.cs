@@ -697,17 +697,23 @@ namespace HTKK
                 if (doc.DocumentElement.Name != parts[0] || parts.Length < 2) continue;
                 XmlNode parent = EnsurePath(doc.DocumentElement, parts.Take(parts.Length - 1).ToArray(), 1);
                 string rowName = parts[parts.Length - 1];
+                // The rows take the place of the skeleton's row element, so the elements after
+                // it (totals) stay after them as the schema orders them.
                 XmlNode rowTemplate = null;
-                foreach (XmlNode old in parent.ChildNodes.Cast<XmlNode>().Where(n => n.Name == rowName).ToList())
+                XmlNode before = null;
+                List<XmlNode> oldRows = parent.ChildNodes.Cast<XmlNode>().Where(n => n.Name == rowName).ToList();
+                if (oldRows.Count > 0)
                 {
-                    if (rowTemplate == null) rowTemplate = old.CloneNode(true);
-                    parent.RemoveChild(old);
+                    rowTemplate = oldRows[0].CloneNode(true);
+                    before = oldRows[oldRows.Count - 1].NextSibling;
                 }
+                foreach (XmlNode old in oldRows)
+                    parent.RemoveChild(old);
                 foreach (HTKKCMCRowValue row in table.RowsValues)
                 {
                     if (row.RowDisplay == "0" || row.RowValue.All(string.IsNullOrEmpty)) continue;
                     XmlNode rowNode = rowTemplate != null ? rowTemplate.CloneNode(true) : doc.CreateElement(rowName);
-                    parent.AppendChild(rowNode);
+                    parent.InsertBefore(rowNode, before);
                     for (int k = 0; k < table.RowsInfo.Cells.Count && k < row.RowValue.Count; k++)
                     {
                         HTKKCMCTableCellInfo cell = table.RowsInfo.Cells[k];

@@ -35,7 +35,7 @@ namespace Tests.HTKK
             "<RowData RowDisplay=\"1\">1######</RowData></Section></Sections>";
 
         const string Skeleton =
-            "<HSoThueDTu><HSoKhaiThue><TTinChung /><CTieuTKhaiChinh><ct21 /><ngayLap /><BangKe><ChiTiet><stt /><ten /><soTien /></ChiTiet></BangKe><ct30 /></CTieuTKhaiChinh><PLuc /></HSoKhaiThue></HSoThueDTu>";
+            "<HSoThueDTu><HSoKhaiThue><TTinChung /><CTieuTKhaiChinh><ct21 /><ngayLap /><BangKe><ChiTiet><stt /><ten /><soTien /></ChiTiet><tongCong /></BangKe><ct30 /></CTieuTKhaiChinh><PLuc /></HSoKhaiThue></HSoThueDTu>";
 
         public CoreTests()
         {
@@ -130,6 +130,7 @@ namespace Tests.HTKK
             Assert.Equal(2, rows.Count);
             Assert.Equal("Hàng B", rows[1].SelectSingleNode("ten").InnerText);
             Assert.Equal("20", rows[1].SelectSingleNode("soTien").InnerText);
+            Assert.Equal("tongCong", main.SelectSingleNode("BangKe").LastChild.Name);
             Assert.NotNull(xml.SelectSingleNode("HSoThueDTu/HSoKhaiThue/TTinChung"));
 
             // Import into a blank sheet: the second row is added and the cell under the table moves.
