@@ -191,35 +191,46 @@ namespace FarPoint.Win.Spread
         /// <summary>The merged block each covered cell belongs to: its top left cell.</summary>
         readonly System.Collections.Generic.Dictionary<(int, int), (int, int)> spans = new System.Collections.Generic.Dictionary<(int, int), (int, int)>();
 
-        /// <summary>Draws merged blocks as one cell and the cells' own borders.</summary>
+        /// <summary>
+        /// Draws merged blocks as one cell, lets a left-aligned text run on over the empty cells to
+        /// its right (AllowCellOverflow), and adds the cells' own borders, the red corner of a note
+        /// and the arrow of a combo box.
+        /// </summary>
         void PaintCell(object sender, DataGridViewCellPaintingEventArgs e)
         {
             if (shown == null || e.RowIndex < 0 || e.ColumnIndex < 0) return;
-            bool merged = spans.TryGetValue((e.RowIndex, e.ColumnIndex), out var anchor);
-            CellData d = shown.Data(e.RowIndex, e.ColumnIndex, false);
-            if (!merged && d?.Border == null) return;
+            int row = e.RowIndex, column = e.ColumnIndex;
+            bool merged = spans.TryGetValue((row, column), out var anchor);
+            CellData d = shown.Data(row, column, false);
+            bool combo = shown.TypeOf(row, column) is ComboBoxCellType;
+            int owner = !merged && AllowCellOverflow ? OverflowOwner(row, column, e.CellStyle.Font) : -1;
+            if (!merged && owner < 0 && d?.Border == null && string.IsNullOrEmpty(d?.Note) && !combo) return;
+            bool selected = (e.State & DataGridViewElementStates.Selected) != 0;
             if (merged)
             {
-                e.PaintBackground(e.ClipBounds, grid.CurrentCell != null && grid.CurrentCell.RowIndex == anchor.Item1 && grid.CurrentCell.ColumnIndex == anchor.Item2);
                 CellData a = shown.Data(anchor.Item1, anchor.Item2, false);
                 Rectangle block = e.CellBounds;
-                for (int c = anchor.Item2; c < e.ColumnIndex; c++) if (grid.Columns[c].Visible) block.X -= grid.Columns[c].Width;
-                for (int r = anchor.Item1; r < e.RowIndex; r++) if (grid.Rows[r].Visible) block.Y -= grid.Rows[r].Height;
+                for (int c = anchor.Item2; c < column; c++) if (grid.Columns[c].Visible) block.X -= grid.Columns[c].Width;
+                for (int r = anchor.Item1; r < row; r++) if (grid.Rows[r].Visible) block.Y -= grid.Rows[r].Height;
                 block.Width = 0; block.Height = 0;
                 for (int c = anchor.Item2; c < anchor.Item2 + a.ColumnSpan && c < grid.ColumnCount; c++) if (grid.Columns[c].Visible) block.Width += grid.Columns[c].Width;
                 for (int r = anchor.Item1; r < anchor.Item1 + a.RowSpan && r < grid.RowCount; r++) if (grid.Rows[r].Visible) block.Height += grid.Rows[r].Height;
-                var state = e.Graphics.Save();
-                e.Graphics.SetClip(e.CellBounds);
-                using (var back = new SolidBrush(a.BackColor.IsEmpty ? e.CellStyle.BackColor : a.BackColor)) e.Graphics.FillRectangle(back, e.CellBounds);
-                var flags = TextFormatFlags.WordBreak | TextFormatFlags.VerticalCenter
-                    | (a.HAlign == CellHorizontalAlignment.Center ? TextFormatFlags.HorizontalCenter : a.HAlign == CellHorizontalAlignment.Right ? TextFormatFlags.Right : TextFormatFlags.Left);
-                TextRenderer.DrawText(e.Graphics, shown.GetText(anchor.Item1, anchor.Item2), a.Font ?? e.CellStyle.Font, block, a.ForeColor.IsEmpty ? e.CellStyle.ForeColor : a.ForeColor, flags);
-                e.Graphics.Restore(state);
+                DrawText(e, a.BackColor.IsEmpty ? e.CellStyle.BackColor : a.BackColor, shown.GetText(anchor.Item1, anchor.Item2), a.Font ?? e.CellStyle.Font,
+                    a.ForeColor.IsEmpty ? e.CellStyle.ForeColor : a.ForeColor, block, TextFormatFlags.WordBreak
+                    | (a.HAlign == CellHorizontalAlignment.Center ? TextFormatFlags.HorizontalCenter : a.HAlign == CellHorizontalAlignment.Right ? TextFormatFlags.Right : TextFormatFlags.Left));
+            }
+            else if (owner >= 0)
+            {
+                Rectangle run = e.CellBounds;
+                for (int c = owner; c < column; c++) if (grid.Columns[c].Visible) run.X -= grid.Columns[c].Width;
+                run.Width = 4000;
+                CellData o = shown.Data(row, owner, false);
+                DrawText(e, selected && owner == column ? e.CellStyle.SelectionBackColor : e.CellStyle.BackColor, shown.GetText(row, owner), o?.Font ?? e.CellStyle.Font,
+                    selected && owner == column ? e.CellStyle.SelectionForeColor : o != null && !o.ForeColor.IsEmpty ? o.ForeColor : e.CellStyle.ForeColor, run, TextFormatFlags.Left);
             }
             else e.Paint(e.ClipBounds, DataGridViewPaintParts.All);
+            Rectangle b = e.CellBounds;
             if (d?.Border != null)
-            {
-                Rectangle b = e.CellBounds;
                 using (var pen = new Pen(d.Border.Color.IsEmpty ? Color.Black : d.Border.Color, Math.Max(1, d.Border.Thickness)))
                 {
                     if (d.Border.Left) e.Graphics.DrawLine(pen, b.Left, b.Top, b.Left, b.Bottom - 1);
@@ -227,8 +238,64 @@ namespace FarPoint.Win.Spread
                     if (d.Border.Right) e.Graphics.DrawLine(pen, b.Right - 1, b.Top, b.Right - 1, b.Bottom - 1);
                     if (d.Border.Bottom) e.Graphics.DrawLine(pen, b.Left, b.Bottom - 1, b.Right - 1, b.Bottom - 1);
                 }
+            if (!string.IsNullOrEmpty(d?.Note))
+                e.Graphics.FillPolygon(Brushes.Red, new[] { new Point(b.Right - 7, b.Top), new Point(b.Right - 1, b.Top), new Point(b.Right - 1, b.Top + 6) });
+            if (combo && b.Width > 24)
+            {
+                int x = b.Right - 10, y = b.Top + b.Height / 2 - 1;
+                e.Graphics.FillPolygon(Brushes.DimGray, new[] { new Point(x - 4, y - 2), new Point(x + 4, y - 2), new Point(x, y + 3) });
             }
             e.Handled = true;
+        }
+
+        void DrawText(DataGridViewCellPaintingEventArgs e, Color back, string text, Font font, Color fore, Rectangle area, TextFormatFlags align)
+        {
+            var state = e.Graphics.Save();
+            e.Graphics.SetClip(e.CellBounds);
+            // A merged block hides its inner grid lines; a text running on keeps them.
+            if ((align & TextFormatFlags.WordBreak) != 0)
+                using (var brush = new SolidBrush(back)) e.Graphics.FillRectangle(brush, e.CellBounds);
+            else
+            {
+                e.CellStyle.BackColor = back;
+                e.PaintBackground(e.ClipBounds, false);
+            }
+            area.Inflate(-2, 0);
+            TextRenderer.DrawText(e.Graphics, text, font, area, fore, align | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPrefix);
+            e.Graphics.Restore(state);
+        }
+
+        /// <summary>The column whose text runs into this cell (itself when its own text runs on), or -1.</summary>
+        int OverflowOwner(int row, int column, Font font)
+        {
+            string own = shown.GetText(row, column);
+            if (own.Length > 0)
+                return RunsOn(row, column, own, font) && column + 1 < grid.ColumnCount && shown.GetText(row, column + 1).Length == 0
+                    && !spans.ContainsKey((row, column + 1)) && Width(column, column) < TextRenderer.MeasureText(own, font).Width + 4 ? column : -1;
+            for (int c = column - 1; c >= 0 && c >= column - 30; c--)
+            {
+                if (spans.ContainsKey((row, c))) return -1;
+                string text = shown.GetText(row, c);
+                if (text.Length == 0) continue;
+                return RunsOn(row, c, text, font) && TextRenderer.MeasureText(text, font).Width + 4 > Width(c, column - 1) ? c : -1;
+            }
+            return -1;
+        }
+
+        bool RunsOn(int row, int column, string text, Font font)
+        {
+            CellData d = shown.Data(row, column, false);
+            ICellType t = shown.TypeOf(row, column);
+            object v = shown.GetValue(row, column);
+            return (d == null || d.HAlign == CellHorizontalAlignment.General || d.HAlign == CellHorizontalAlignment.Left)
+                && v is string && !(t is TextCellType tt && tt.WordWrap) && !(t is ComboBoxCellType) && !(t is CheckBoxCellType) && !(t is ButtonCellType);
+        }
+
+        int Width(int from, int to)
+        {
+            int w = 0;
+            for (int c = from; c <= to; c++) if (grid.Columns[c].Visible) w += grid.Columns[c].Width;
+            return w;
         }
 
         /// <summary>Shows the active sheet: its columns, rows, sizes and hidden parts, and the tabs.</summary>
