@@ -626,6 +626,15 @@ namespace HTKK
             return node;
         }
 
+        /// <summary>An empty value leaves an empty element (&lt;ct21 /&gt;), not one holding an empty text.</summary>
+        private static void SetText(XmlNode node, string value)
+        {
+            if (string.IsNullOrEmpty(value) && node is XmlElement)
+                ((XmlElement)node).IsEmpty = true;
+            else
+                node.InnerText = value;
+        }
+
         /// <summary>
         /// A cell's value as the declaration XML carries it: dates dd/MM/yyyy become yyyy-MM-dd,
         /// check boxes 1/0, numbers without grouping.
@@ -686,7 +695,7 @@ namespace HTKK
                 string value = cell.Value;
                 if (cell.CellSelectedValue != null && cell.CellSelectedValue.RowIndex > 0)
                     value = GetCellValue(sView, cell.CellSelectedValue.RowIndex, cell.CellSelectedValue.ColIndex, "");
-                EnsurePath(doc.DocumentElement, parts, 1).InnerText = ExportValue(value, cell.Controltype);
+                SetText(EnsurePath(doc.DocumentElement, parts, 1), ExportValue(value, cell.Controltype));
             }
             foreach (HTKKCMCTableInfo table in sInfo.Tables)
             {
@@ -719,7 +728,7 @@ namespace HTKK
                         HTKKCMCTableCellInfo cell = table.RowsInfo.Cells[k];
                         if (string.IsNullOrEmpty(cell.Path)) continue;
                         string relative = cell.Path.StartsWith(table.TablePath + "/") ? cell.Path.Substring(table.TablePath.Length + 1) : cell.Path;
-                        EnsurePath(rowNode, relative.Split('/'), 0).InnerText = ExportValue(row.RowValue[k], cell.Controltype);
+                        SetText(EnsurePath(rowNode, relative.Split('/'), 0), ExportValue(row.RowValue[k], cell.Controltype));
                     }
                 }
             }
