@@ -108,21 +108,29 @@ namespace FarPoint.Win.Spread
             set
             {
                 name = value;
+                FpSpread?.RefreshTabs();
+                // The workbook sheet takes the name too (as far as Excel allows one), so formulas show it.
                 int i = Book.GetSheetIndex(Sheet);
-                if (i < 0 || Sheet.SheetName == value) return;
-                int other = Book.GetSheetIndex(value);
-                if (other >= 0) Book.SetSheetName(other, value + "~" + other);
-                try { Book.SetSheetName(i, SafeSheetName(value)); } catch (ArgumentException) { }
+                string safe = SafeSheetName(value);
+                if (i < 0 || Sheet.SheetName == safe) return;
+                try
+                {
+                    int other = Book.GetSheetIndex(safe);
+                    if (other >= 0) Book.SetSheetName(other, SafeSheetName(safe.Substring(0, Math.Min(safe.Length, 24)) + "~" + other));
+                    Book.SetSheetName(i, safe);
+                }
+                catch (ArgumentException) { }
             }
         }
 
         static string SafeSheetName(string s)
         {
-            s = Regex.Replace(s ?? "Sheet", @"[\\/?*\[\]:]", "_");
+            s = Regex.Replace(string.IsNullOrEmpty(s) ? "Sheet" : s, @"[\\/?*\[\]:']", "_");
             return s.Length > 31 ? s.Substring(0, 31) : s;
         }
 
-        public bool Visible { get; set; } = true;
+        public bool Visible { get => visible; set { visible = value; FpSpread?.RefreshTabs(); } }
+        bool visible = true;
         public bool Protect { get; set; } = true;
         /// <summary>While off, changed cells don't refresh the formula results; turning it on again does.</summary>
         public bool AutoCalculation
@@ -339,10 +347,15 @@ namespace FarPoint.Win.Spread
             if (t != null) return t.Format(v);
             if (v == null)
             {
+                // A formula ending in an error shows the error ("#DIV/0!").
                 ICell nc = NpoiCell(row, column, false);
-                if (nc != null && nc.CellType == NPOI.SS.UserModel.CellType.Formula && nc.CachedFormulaResultType == NPOI.SS.UserModel.CellType.Error)
-                    return "#ERR";
-                return "";
+                if (nc == null || nc.CellType != NPOI.SS.UserModel.CellType.Formula) return "";
+                try
+                {
+                    CellValue e = Evaluator.Evaluate(nc);
+                    return e != null && e.CellType == NPOI.SS.UserModel.CellType.Error ? FormulaError.ForInt(e.ErrorValue).String : "";
+                }
+                catch (Exception) { return ""; }
             }
             if (v is double d) return d.ToString(CultureInfo.CurrentCulture);
             return Convert.ToString(v, CultureInfo.CurrentCulture);
