@@ -3,7 +3,6 @@
 // with sheet tabs below, raising the grid events the tax program handles. OpenExcel reads a
 // workbook through NPOI. Printing draws the cell texts and grid lines page by page.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -37,11 +36,10 @@ namespace FarPoint.Win.Spread
     {
         readonly FpSpread spread;
         readonly int index;
-        Color backColor = Color.Empty;
         internal SheetTab(FpSpread spread, int index) { this.spread = spread; this.index = index; }
         public Color BackColor
         {
-            get => spread.TabColors.TryGetValue(index, out Color c) ? c : backColor;
+            get => spread.TabColors.TryGetValue(index, out Color c) ? c : Color.Empty;
             set { spread.TabColors[index] = value; spread.RefreshTabs(); }
         }
     }
@@ -54,7 +52,7 @@ namespace FarPoint.Win.Spread
         public SheetTab this[int index] => new SheetTab(spread, index);
     }
 
-    public class SheetViewCollection : IEnumerable<SheetView>
+    public class SheetViewCollection
     {
         readonly FpSpread spread;
         internal readonly List<SheetView> List = new List<SheetView>();
@@ -88,10 +86,6 @@ namespace FarPoint.Win.Spread
         public void Add(SheetView sheet) { List.Add(spread.Adopt(sheet)); spread.SheetsChanged(); }
         public void AddRange(SheetView[] sheets) { foreach (var s in sheets) List.Add(spread.Adopt(s)); spread.SheetsChanged(); }
         public void RemoveAt(int index) { List.RemoveAt(index); spread.SheetsChanged(); }
-        public void Remove(SheetView sheet) { List.Remove(sheet); spread.SheetsChanged(); }
-        public void Clear() { List.Clear(); spread.SheetsChanged(); }
-        public IEnumerator<SheetView> GetEnumerator() => List.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => List.GetEnumerator();
     }
 
     public partial class FpSpread : Control, System.ComponentModel.ISupportInitialize
@@ -114,11 +108,7 @@ namespace FarPoint.Win.Spread
         public SheetViewCollection Sheets { get; }
         public TabStrip TabStrip { get; }
 
-        public SheetView ActiveSheet
-        {
-            get => Sheets.Count == 0 ? null : Sheets[Math.Min(activeSheetIndex, Sheets.Count - 1)];
-            set { int i = Sheets.List.IndexOf(value); if (i >= 0) ActiveSheetIndex = i; }
-        }
+        public SheetView ActiveSheet => Sheets.Count == 0 ? null : Sheets[Math.Min(activeSheetIndex, Sheets.Count - 1)];
 
         public int ActiveSheetIndex
         {
@@ -260,7 +250,7 @@ namespace FarPoint.Win.Spread
 
         string UniqueName(string name)
         {
-            name = string.IsNullOrEmpty(name) ? "Sheet" : name;
+            name = SheetView.SafeSheetName(name);
             if (name.Length > 28) name = name.Substring(0, 28);
             string n = name;
             for (int i = 1; Book.GetSheetIndex(n) >= 0; i++) n = name + "~" + i;

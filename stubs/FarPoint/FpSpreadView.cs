@@ -108,10 +108,14 @@ namespace FarPoint.Win.Spread
                 shown.SetActiveCell(r, c);
                 quiet--;
             };
+            var tip = new ToolTip();
             grid.Scroll += (s, e) =>
             {
-                if (e.ScrollOrientation == ScrollOrientation.VerticalScroll && e.OldValue != e.NewValue)
-                    TopChange?.Invoke(this, new TopChangeEventArgs());
+                if (e.ScrollOrientation != ScrollOrientation.VerticalScroll || e.OldValue == e.NewValue) return;
+                TopChange?.Invoke(this, new TopChangeEventArgs());
+                var args = new ScrollTipFetchEventArgs(grid.FirstDisplayedScrollingRowIndex);
+                ScrollTipFetch?.Invoke(this, args);
+                if (args.ShowTip) tip.Show(args.TipText, this, Width - 160, 4, 1000);
             };
         }
 
@@ -270,19 +274,19 @@ namespace FarPoint.Win.Spread
         {
             string own = shown.GetText(row, column);
             if (own.Length > 0)
-                return RunsOn(row, column, own, font) && column + 1 < grid.ColumnCount && shown.GetText(row, column + 1).Length == 0
-                    && !spans.ContainsKey((row, column + 1)) && Width(column, column) < TextRenderer.MeasureText(own, font).Width + 4 ? column : -1;
+                return RunsOn(row, column) && column + 1 < grid.ColumnCount && shown.GetText(row, column + 1).Length == 0
+                    && !spans.ContainsKey((row, column + 1)) && ColumnsWidth(column, column) < TextRenderer.MeasureText(own, font).Width + 4 ? column : -1;
             for (int c = column - 1; c >= 0 && c >= column - 30; c--)
             {
                 if (spans.ContainsKey((row, c))) return -1;
                 string text = shown.GetText(row, c);
                 if (text.Length == 0) continue;
-                return RunsOn(row, c, text, font) && TextRenderer.MeasureText(text, font).Width + 4 > Width(c, column - 1) ? c : -1;
+                return RunsOn(row, c) && TextRenderer.MeasureText(text, font).Width + 4 > ColumnsWidth(c, column - 1) ? c : -1;
             }
             return -1;
         }
 
-        bool RunsOn(int row, int column, string text, Font font)
+        bool RunsOn(int row, int column)
         {
             CellData d = shown.Data(row, column, false);
             ICellType t = shown.TypeOf(row, column);
@@ -291,7 +295,7 @@ namespace FarPoint.Win.Spread
                 && v is string && !(t is TextCellType tt && tt.WordWrap) && !(t is ComboBoxCellType) && !(t is CheckBoxCellType) && !(t is ButtonCellType);
         }
 
-        int Width(int from, int to)
+        int ColumnsWidth(int from, int to)
         {
             int w = 0;
             for (int c = from; c <= to; c++) if (grid.Columns[c].Visible) w += grid.Columns[c].Width;

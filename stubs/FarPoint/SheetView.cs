@@ -123,7 +123,7 @@ namespace FarPoint.Win.Spread
             }
         }
 
-        static string SafeSheetName(string s)
+        internal static string SafeSheetName(string s)
         {
             s = Regex.Replace(string.IsNullOrEmpty(s) ? "Sheet" : s, @"[\\/?*\[\]:']", "_");
             return s.Length > 31 ? s.Substring(0, 31) : s;
