@@ -1,8 +1,6 @@
 // Stands in for the TBarCode 5 COM barcode control (TBARCODE5Lib.TBarCode5Class) that SpreadPrint2
-// draws PDF417 barcodes with: a plain device stand-in that keeps the settings and draws the text in
-// a frame where the barcode would go.
-using System.Drawing;
-
+// draws PDF417 barcodes with: a plain device stand-in that keeps its settings and draws nothing
+// (the device context it is handed arrives cut to 32 bits and can't be drawn on here).
 namespace TBARCODE5Lib
 {
     public enum tag_BarCType { BC_PDF417 = 55 }
@@ -16,16 +14,6 @@ namespace TBARCODE5Lib
 
         public void LicenseMe(string licensee, tag_licKind kind, int count, string key, tag_licProduct product) { }
 
-        /// <summary>Draws onto the device context hdc, in the rectangle (left, top, width, height).</summary>
-        public void BCDraw(int hdc, int left, int top, int width, int height)
-        {
-            using (Graphics g = Graphics.FromHdc(new System.IntPtr(hdc)))
-            using (var font = new Font(FontFamily.GenericMonospace, 6f))
-            {
-                var rect = new Rectangle(left, top, width, height);
-                g.DrawRectangle(Pens.Black, rect);
-                g.DrawString(Text ?? "", font, Brushes.Black, rect);
-            }
-        }
+        public void BCDraw(int hdc, int left, int top, int width, int height) { }
     }
 }
