@@ -692,24 +692,25 @@ namespace FarPoint.Win.Spread
         public Color BackColor { get => Peek?.BackColor ?? Color.Empty; set => Each(d => d.BackColor = value); }
         public ICellType CellType { get => Peek?.CellType; set => Each(d => d.CellType = value); }
 
-        /// <summary>The height the row's longest text needs in its column width.</summary>
+        /// <summary>The height the row's texts need: one line, or more where a wrapping text cell needs them.</summary>
         public float GetPreferredHeight()
         {
             float best = 20;
             RowData data = Peek;
             if (data == null) return best;
-            using (var bmp = new Bitmap(1, 1))
-            using (var g = Graphics.FromImage(bmp))
-                foreach (var p in data.Cells)
-                {
-                    string text = sheet.GetText(Index, p.Key);
-                    if (string.IsNullOrEmpty(text) || p.Key >= sheet.ColumnList.Count) continue;
-                    float w = Math.Max(8, sheet.ColumnList[p.Key].Width - 4);
-                    SizeF size = g.MeasureString(text, p.Value.Font ?? System.Windows.Forms.Control.DefaultFont, (int)w);
-                    best = Math.Max(best, size.Height + 4);
-                }
+            foreach (var p in data.Cells)
+            {
+                if (!(sheet.TypeOf(Index, p.Key) is TextCellType t && (t.WordWrap || t.Multiline)) || p.Key >= sheet.ColumnList.Count) continue;
+                string text = sheet.GetText(Index, p.Key);
+                if (string.IsNullOrEmpty(text)) continue;
+                float w = Math.Max(8, sheet.ColumnList[p.Key].Width - 4);
+                SizeF size = Measure.MeasureString(text, p.Value.Font ?? System.Windows.Forms.Control.DefaultFont, (int)w);
+                best = Math.Max(best, size.Height + 4);
+            }
             return best;
         }
+
+        static readonly Graphics Measure = Graphics.FromImage(new Bitmap(1, 1));
     }
 
     public class Columns
@@ -732,7 +733,7 @@ namespace FarPoint.Win.Spread
         public bool Visible { get => Peek?.Visible ?? true; set { D.Visible = value; sheet.FpSpread?.OnLayoutChanged(sheet); } }
         public float Width { get => Peek?.Width ?? 64; set { D.Width = value; sheet.FpSpread?.OnLayoutChanged(sheet); } }
         public bool Locked { get => Peek?.Locked ?? false; set => D.Locked = value; }
-        public Color BackColor { get => Peek?.BackColor ?? Color.Empty; set => D.BackColor = value; }
+        public Color BackColor { get => Peek?.BackColor ?? Color.Empty; set { D.BackColor = value; sheet.FpSpread?.OnCellContentChanged(sheet, 0, Index); } }
         public ICellType CellType { get => Peek?.CellType; set => D.CellType = value; }
     }
 }
