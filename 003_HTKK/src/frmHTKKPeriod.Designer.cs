@@ -536,7 +536,7 @@ namespace HTKK
             this.mskDay.Name = "mskDay";
             this.mskDay.Location = new System.Drawing.Point(90, 5);
             this.mskDay.Size = new System.Drawing.Size(90, 20);
-            this.mskDay.Mask = "00/00/0000";
+            this.mskDay.Mask = "00";
             this.mskDay.Leave += new System.EventHandler(this.mskDay_Leave);
             //
             // lblMonth
@@ -551,7 +551,7 @@ namespace HTKK
             this.mskMonth.Name = "mskMonth";
             this.mskMonth.Location = new System.Drawing.Point(90, 5);
             this.mskMonth.Size = new System.Drawing.Size(90, 20);
-            this.mskMonth.Mask = "00/0000";
+            this.mskMonth.Mask = "00";
             this.mskMonth.Leave += new System.EventHandler(this.mskMonth_Leave);
             //
             // lblQuy
