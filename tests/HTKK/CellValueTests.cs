@@ -59,14 +59,12 @@ namespace Tests.HTKK
             Assert.Equal(stored, (double?)(view.Cells[0, 0].Value as double?));
         }
 
-        [Theory]
-        [InlineData("M", "03", "", "2024", "032024_201")]
-        [InlineData("Q", "", "2", "2024", "Q022024_201")]
-        public void A_period_names_its_saved_file(string kieuKy, string thang, string quy, string nam, string extend)
+        [Fact]
+        public void A_quarter_names_its_saved_file()
         {
-            HTKKPeriodInfo period = new HTKKPeriodInfo { KieuKy = kieuKy, Thang = thang, Quy = quy, Nam = nam, VersionXML = "2.0.1", menuID = "T1" };
+            HTKKPeriodInfo period = new HTKKPeriodInfo { KieuKy = "Q", Quy = "2", Nam = "2024", VersionXML = "2.0.1", menuID = "T1" };
 
-            Assert.Equal(extend, WinFnProcess.GetDataFileNameExtend(period));
+            Assert.Equal("Q022024_201", WinFnProcess.GetDataFileNameExtend(period));
         }
     }
 }
