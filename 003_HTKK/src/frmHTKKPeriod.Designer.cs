@@ -443,41 +443,41 @@ namespace HTKK
             //
             this.pnNgay.Name = "pnNgay";
             this.pnNgay.Location = new System.Drawing.Point(5, 5);
-            this.pnNgay.Size = new System.Drawing.Size(185, 26);
+            this.pnNgay.Size = new System.Drawing.Size(150, 26);
             this.pnNgay.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblNgay, this.mskDay });
             //
             // pnThang
             //
             this.pnThang.Name = "pnThang";
-            this.pnThang.Location = new System.Drawing.Point(195, 5);
-            this.pnThang.Size = new System.Drawing.Size(185, 26);
+            this.pnThang.Location = new System.Drawing.Point(160, 5);
+            this.pnThang.Size = new System.Drawing.Size(150, 26);
             this.pnThang.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblMonth, this.mskMonth });
             //
             // pnQuy
             //
             this.pnQuy.Name = "pnQuy";
-            this.pnQuy.Location = new System.Drawing.Point(385, 5);
-            this.pnQuy.Size = new System.Drawing.Size(185, 26);
+            this.pnQuy.Location = new System.Drawing.Point(315, 5);
+            this.pnQuy.Size = new System.Drawing.Size(150, 26);
             this.pnQuy.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblQuy, this.cbbQuy });
             //
             // pnNam
             //
             this.pnNam.Name = "pnNam";
-            this.pnNam.Location = new System.Drawing.Point(575, 5);
-            this.pnNam.Size = new System.Drawing.Size(185, 26);
+            this.pnNam.Location = new System.Drawing.Point(470, 5);
+            this.pnNam.Size = new System.Drawing.Size(150, 26);
             this.pnNam.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblYear, this.mskYear });
             //
             // pnKy
             //
             this.pnKy.Name = "pnKy";
-            this.pnKy.Location = new System.Drawing.Point(765, 5);
-            this.pnKy.Size = new System.Drawing.Size(185, 26);
+            this.pnKy.Location = new System.Drawing.Point(625, 5);
+            this.pnKy.Size = new System.Drawing.Size(150, 26);
             this.pnKy.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblKy, this.cbbKy });
             //
             // OptTKThang
             //
             this.OptTKThang.Name = "OptTKThang";
-            this.OptTKThang.Location = new System.Drawing.Point(955, 5);
+            this.OptTKThang.Location = new System.Drawing.Point(780, 5);
             this.OptTKThang.Size = new System.Drawing.Size(150, 20);
             this.OptTKThang.Visible = false;
             this.OptTKThang.Text = "Tháng";
@@ -485,7 +485,7 @@ namespace HTKK
             // OptTKLanPS
             //
             this.OptTKLanPS.Name = "OptTKLanPS";
-            this.OptTKLanPS.Location = new System.Drawing.Point(1110, 5);
+            this.OptTKLanPS.Location = new System.Drawing.Point(935, 5);
             this.OptTKLanPS.Size = new System.Drawing.Size(150, 20);
             this.OptTKLanPS.Visible = false;
             this.OptTKLanPS.Text = "Lần phát sinh";
@@ -493,7 +493,7 @@ namespace HTKK
             // lbNgayPS
             //
             this.lbNgayPS.Name = "lbNgayPS";
-            this.lbNgayPS.Location = new System.Drawing.Point(1265, 5);
+            this.lbNgayPS.Location = new System.Drawing.Point(1090, 5);
             this.lbNgayPS.Size = new System.Drawing.Size(110, 20);
             this.lbNgayPS.Visible = false;
             this.lbNgayPS.Text = "Ngày phát sinh";
@@ -501,7 +501,7 @@ namespace HTKK
             // mskNgayPS
             //
             this.mskNgayPS.Name = "mskNgayPS";
-            this.mskNgayPS.Location = new System.Drawing.Point(1380, 5);
+            this.mskNgayPS.Location = new System.Drawing.Point(1205, 5);
             this.mskNgayPS.Size = new System.Drawing.Size(90, 20);
             this.mskNgayPS.Visible = false;
             this.mskNgayPS.Mask = "00/00/0000";
@@ -510,7 +510,7 @@ namespace HTKK
             // chk_CoSoThanhLap
             //
             this.chk_CoSoThanhLap.Name = "chk_CoSoThanhLap";
-            this.chk_CoSoThanhLap.Location = new System.Drawing.Point(1475, 5);
+            this.chk_CoSoThanhLap.Location = new System.Drawing.Point(1300, 5);
             this.chk_CoSoThanhLap.Size = new System.Drawing.Size(170, 20);
             this.chk_CoSoThanhLap.Visible = false;
             this.chk_CoSoThanhLap.Text = "Cơ sở mới thành lập";
@@ -519,7 +519,7 @@ namespace HTKK
             // chkToChucKhaiThay
             //
             this.chkToChucKhaiThay.Name = "chkToChucKhaiThay";
-            this.chkToChucKhaiThay.Location = new System.Drawing.Point(1650, 5);
+            this.chkToChucKhaiThay.Location = new System.Drawing.Point(1475, 5);
             this.chkToChucKhaiThay.Size = new System.Drawing.Size(170, 20);
             this.chkToChucKhaiThay.Visible = false;
             this.chkToChucKhaiThay.Text = "Tổ chức khai thay";
@@ -528,13 +528,13 @@ namespace HTKK
             //
             this.lblNgay.Name = "lblNgay";
             this.lblNgay.Location = new System.Drawing.Point(5, 5);
-            this.lblNgay.Size = new System.Drawing.Size(80, 20);
+            this.lblNgay.Size = new System.Drawing.Size(50, 20);
             this.lblNgay.Text = "Ngày";
             //
             // mskDay
             //
             this.mskDay.Name = "mskDay";
-            this.mskDay.Location = new System.Drawing.Point(90, 5);
+            this.mskDay.Location = new System.Drawing.Point(60, 5);
             this.mskDay.Size = new System.Drawing.Size(90, 20);
             this.mskDay.Mask = "00";
             this.mskDay.Leave += new System.EventHandler(this.mskDay_Leave);
@@ -543,13 +543,13 @@ namespace HTKK
             //
             this.lblMonth.Name = "lblMonth";
             this.lblMonth.Location = new System.Drawing.Point(5, 5);
-            this.lblMonth.Size = new System.Drawing.Size(80, 20);
+            this.lblMonth.Size = new System.Drawing.Size(50, 20);
             this.lblMonth.Text = "Tháng";
             //
             // mskMonth
             //
             this.mskMonth.Name = "mskMonth";
-            this.mskMonth.Location = new System.Drawing.Point(90, 5);
+            this.mskMonth.Location = new System.Drawing.Point(60, 5);
             this.mskMonth.Size = new System.Drawing.Size(90, 20);
             this.mskMonth.Mask = "00";
             this.mskMonth.Leave += new System.EventHandler(this.mskMonth_Leave);
@@ -558,13 +558,13 @@ namespace HTKK
             //
             this.lblQuy.Name = "lblQuy";
             this.lblQuy.Location = new System.Drawing.Point(5, 5);
-            this.lblQuy.Size = new System.Drawing.Size(80, 20);
+            this.lblQuy.Size = new System.Drawing.Size(50, 20);
             this.lblQuy.Text = "Quý";
             //
             // cbbQuy
             //
             this.cbbQuy.Name = "cbbQuy";
-            this.cbbQuy.Location = new System.Drawing.Point(90, 5);
+            this.cbbQuy.Location = new System.Drawing.Point(60, 5);
             this.cbbQuy.Size = new System.Drawing.Size(200, 21);
             this.cbbQuy.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbbQuy.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.cbbQuy_KeyPress);
@@ -576,13 +576,13 @@ namespace HTKK
             //
             this.lblYear.Name = "lblYear";
             this.lblYear.Location = new System.Drawing.Point(5, 5);
-            this.lblYear.Size = new System.Drawing.Size(80, 20);
+            this.lblYear.Size = new System.Drawing.Size(50, 20);
             this.lblYear.Text = "Năm";
             //
             // mskYear
             //
             this.mskYear.Name = "mskYear";
-            this.mskYear.Location = new System.Drawing.Point(90, 5);
+            this.mskYear.Location = new System.Drawing.Point(60, 5);
             this.mskYear.Size = new System.Drawing.Size(90, 20);
             this.mskYear.Mask = "0000";
             this.mskYear.Leave += new System.EventHandler(this.mskYear_Leave);
@@ -591,13 +591,13 @@ namespace HTKK
             //
             this.lblKy.Name = "lblKy";
             this.lblKy.Location = new System.Drawing.Point(5, 5);
-            this.lblKy.Size = new System.Drawing.Size(80, 20);
+            this.lblKy.Size = new System.Drawing.Size(50, 20);
             this.lblKy.Text = "Kỳ";
             //
             // cbbKy
             //
             this.cbbKy.Name = "cbbKy";
-            this.cbbKy.Location = new System.Drawing.Point(90, 5);
+            this.cbbKy.Location = new System.Drawing.Point(60, 5);
             this.cbbKy.Size = new System.Drawing.Size(200, 21);
             this.cbbKy.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbbKy.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.cbbKy_KeyPress);
@@ -607,48 +607,48 @@ namespace HTKK
             //
             this.pnTuNgay.Name = "pnTuNgay";
             this.pnTuNgay.Location = new System.Drawing.Point(5, 5);
-            this.pnTuNgay.Size = new System.Drawing.Size(185, 26);
+            this.pnTuNgay.Size = new System.Drawing.Size(150, 26);
             this.pnTuNgay.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblTuNgay, this.mskTuNgay });
             //
             // pnDenNgay
             //
             this.pnDenNgay.Name = "pnDenNgay";
-            this.pnDenNgay.Location = new System.Drawing.Point(195, 5);
-            this.pnDenNgay.Size = new System.Drawing.Size(185, 26);
+            this.pnDenNgay.Location = new System.Drawing.Point(160, 5);
+            this.pnDenNgay.Size = new System.Drawing.Size(150, 26);
             this.pnDenNgay.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblDenNgay, this.mskDenNgay });
             //
             // pnTuThang
             //
             this.pnTuThang.Name = "pnTuThang";
-            this.pnTuThang.Location = new System.Drawing.Point(385, 5);
-            this.pnTuThang.Size = new System.Drawing.Size(185, 26);
+            this.pnTuThang.Location = new System.Drawing.Point(315, 5);
+            this.pnTuThang.Size = new System.Drawing.Size(150, 26);
             this.pnTuThang.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblTuThang, this.mskTuThang });
             //
             // pnDenThang
             //
             this.pnDenThang.Name = "pnDenThang";
-            this.pnDenThang.Location = new System.Drawing.Point(575, 5);
-            this.pnDenThang.Size = new System.Drawing.Size(185, 26);
+            this.pnDenThang.Location = new System.Drawing.Point(470, 5);
+            this.pnDenThang.Size = new System.Drawing.Size(150, 26);
             this.pnDenThang.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblDenThang, this.mskDenThang });
             //
             // pnLanXuatBan
             //
             this.pnLanXuatBan.Name = "pnLanXuatBan";
-            this.pnLanXuatBan.Location = new System.Drawing.Point(765, 5);
-            this.pnLanXuatBan.Size = new System.Drawing.Size(185, 26);
+            this.pnLanXuatBan.Location = new System.Drawing.Point(625, 5);
+            this.pnLanXuatBan.Size = new System.Drawing.Size(150, 26);
             this.pnLanXuatBan.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblLanXuat, this.txtLanXuatBan });
             //
             // lblTuNgay
             //
             this.lblTuNgay.Name = "lblTuNgay";
             this.lblTuNgay.Location = new System.Drawing.Point(5, 5);
-            this.lblTuNgay.Size = new System.Drawing.Size(80, 20);
+            this.lblTuNgay.Size = new System.Drawing.Size(50, 20);
             this.lblTuNgay.Text = "Từ ngày";
             //
             // mskTuNgay
             //
             this.mskTuNgay.Name = "mskTuNgay";
-            this.mskTuNgay.Location = new System.Drawing.Point(90, 5);
+            this.mskTuNgay.Location = new System.Drawing.Point(60, 5);
             this.mskTuNgay.Size = new System.Drawing.Size(90, 20);
             this.mskTuNgay.Mask = "00/00/0000";
             this.mskTuNgay.Leave += new System.EventHandler(this.mskTuNgay_Leave);
@@ -657,13 +657,13 @@ namespace HTKK
             //
             this.lblDenNgay.Name = "lblDenNgay";
             this.lblDenNgay.Location = new System.Drawing.Point(5, 5);
-            this.lblDenNgay.Size = new System.Drawing.Size(80, 20);
+            this.lblDenNgay.Size = new System.Drawing.Size(50, 20);
             this.lblDenNgay.Text = "Đến ngày";
             //
             // mskDenNgay
             //
             this.mskDenNgay.Name = "mskDenNgay";
-            this.mskDenNgay.Location = new System.Drawing.Point(90, 5);
+            this.mskDenNgay.Location = new System.Drawing.Point(60, 5);
             this.mskDenNgay.Size = new System.Drawing.Size(90, 20);
             this.mskDenNgay.Mask = "00/00/0000";
             this.mskDenNgay.Leave += new System.EventHandler(this.mskDenNgay_Leave);
@@ -672,13 +672,13 @@ namespace HTKK
             //
             this.lblTuThang.Name = "lblTuThang";
             this.lblTuThang.Location = new System.Drawing.Point(5, 5);
-            this.lblTuThang.Size = new System.Drawing.Size(80, 20);
+            this.lblTuThang.Size = new System.Drawing.Size(50, 20);
             this.lblTuThang.Text = "Từ tháng";
             //
             // mskTuThang
             //
             this.mskTuThang.Name = "mskTuThang";
-            this.mskTuThang.Location = new System.Drawing.Point(90, 5);
+            this.mskTuThang.Location = new System.Drawing.Point(60, 5);
             this.mskTuThang.Size = new System.Drawing.Size(90, 20);
             this.mskTuThang.Mask = "00/0000";
             this.mskTuThang.Leave += new System.EventHandler(this.mskTuThang_Leave);
@@ -688,13 +688,13 @@ namespace HTKK
             //
             this.lblDenThang.Name = "lblDenThang";
             this.lblDenThang.Location = new System.Drawing.Point(5, 5);
-            this.lblDenThang.Size = new System.Drawing.Size(80, 20);
+            this.lblDenThang.Size = new System.Drawing.Size(50, 20);
             this.lblDenThang.Text = "Đến tháng";
             //
             // mskDenThang
             //
             this.mskDenThang.Name = "mskDenThang";
-            this.mskDenThang.Location = new System.Drawing.Point(90, 5);
+            this.mskDenThang.Location = new System.Drawing.Point(60, 5);
             this.mskDenThang.Size = new System.Drawing.Size(90, 20);
             this.mskDenThang.Mask = "00/0000";
             this.mskDenThang.Leave += new System.EventHandler(this.mskDenThang_Leave);
@@ -703,13 +703,13 @@ namespace HTKK
             //
             this.lblLanXuat.Name = "lblLanXuat";
             this.lblLanXuat.Location = new System.Drawing.Point(5, 5);
-            this.lblLanXuat.Size = new System.Drawing.Size(80, 20);
+            this.lblLanXuat.Size = new System.Drawing.Size(50, 20);
             this.lblLanXuat.Text = "Lần xuất bản";
             //
             // txtLanXuatBan
             //
             this.txtLanXuatBan.Name = "txtLanXuatBan";
-            this.txtLanXuatBan.Location = new System.Drawing.Point(90, 5);
+            this.txtLanXuatBan.Location = new System.Drawing.Point(60, 5);
             this.txtLanXuatBan.Size = new System.Drawing.Size(120, 20);
             this.txtLanXuatBan.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.txtLanXuatBan_KeyPress);
             this.txtLanXuatBan.TextChanged += new System.EventHandler(this.txtLanXuatBan_TextChanged);
