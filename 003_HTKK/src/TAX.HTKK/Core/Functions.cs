@@ -34,7 +34,7 @@ namespace TAX.HTKK.Utilities.Core
             return (key ?? "").Split(new[] { KEY_SEPARATOR }, StringSplitOptions.None);
         }
 
-        /// <summary>A catalogue of INTERFACE_INI (&lt;Item Value="code###name"/&gt;) as code -> name.</summary>
+        /// <summary>A catalogue of INTERFACE_INI (&lt;Item Value="code###name"/&gt;) as the name shown -> its code.</summary>
         public static Dictionary<string, string> getDictionary(string file)
         {
             Dictionary<string, string> dic = new Dictionary<string, string>();
@@ -44,8 +44,8 @@ namespace TAX.HTKK.Utilities.Core
             foreach (XmlNode node in new Entity.HTKKCMCXML(path).XDocument.GetElementsByTagName("Item"))
             {
                 string[] parts = (node.Attributes["Value"]?.Value ?? "").Split(new[] { "###" }, StringSplitOptions.None);
-                if (parts.Length > 1 && !dic.ContainsKey(parts[0]))
-                    dic.Add(parts[0], parts[1]);
+                if (parts.Length > 1 && !dic.ContainsKey(parts[1]))
+                    dic.Add(parts[1], parts[0]);
             }
             return dic;
         }

@@ -10,8 +10,8 @@ namespace TAX.HTKK.Utilities.Core
     /// <summary>
     /// The place and tax-office catalogues and the small code lists of the declarations, read
     /// once from INTERFACE_INI\Catalogue_*.xml (&lt;Item Value="code###name[###parent]"/&gt;).
-    /// Lists shown in a combo map the name shown to its code; tax offices, districts and wards
-    /// map code to name.
+    /// Each maps the way its callers look it up: by the text shown (name -> code) or by the code
+    /// (code -> name; districts, wards and managing tax offices).
     /// </summary>
     public static class HTKKWinDictionaryDiaDanh
     {
@@ -70,8 +70,8 @@ namespace TAX.HTKK.Utilities.Core
         // Provinces (name -> code): the old list and the list after the 2025 merger.
         public static Dictionary<string, string> dicTinhTP = NameToCode("Catalogue_Tinh_Thanh.xml");
         public static Dictionary<string, string> dicTinhTPMoi = NameToCode("Catalogue_Tinh_Thanh_Moi.xml");
-        public static Dictionary<string, string> TinhTP = dicTinhTP;
-        public static Dictionary<string, string> TinhTP_VN = NameToCode("Catalogue_Tinh_Thanh_VN.xml");
+        public static Dictionary<string, string> TinhTP = CodeToName("Catalogue_Tinh_Thanh.xml");
+        public static Dictionary<string, string> TinhTP_VN = CodeToName("Catalogue_Tinh_Thanh_VN.xml");
         // Districts and wards (code -> name), also by their province / district.
         public static Dictionary<string, string> dicQuanHuyen = CodeToName("Catalogue_Quan_Huyen.xml");
         public static Dictionary<string, Dictionary<string, string>> dicQuanHuyenByTinhTP = ByParent("Catalogue_Quan_Huyen.xml");
@@ -91,24 +91,25 @@ namespace TAX.HTKK.Utilities.Core
         // Provincial tax departments (name -> code).
         public static List<ThueTinh> thueTinhs = Items("Catalogue_Thue_Tinh.xml").Select(i => new ThueTinh { Ma = i[0], Ten = i[1], Matinhhieulucthue = i[2] }).ToList();
         public static Dictionary<string, string> dicThueTinh = thueTinhs.GroupBy(t => t.Ten).ToDictionary(g => g.Key, g => g.First().Ma);
-        // Code lists of the declarations (name shown -> code).
+        // Code lists of the declarations: those the screens look up by the text shown map it to its
+        // code; those they look up by code map the code to its text (as their callers read them).
         public static Dictionary<string, string> QuocTich = NameToCode("Catalogue_Quoc_Tich.xml");
         public static Dictionary<string, string> QuocTichFull = NameToCode("Catalogue_Quoc_Tich_full.xml");
-        public static Dictionary<string, string> QuocTichLangGieng = NameToCode("Catalogue_Quoc_Gia_Lang_Gieng.xml");
+        public static Dictionary<string, string> QuocTichLangGieng = CodeToName("Catalogue_Quoc_Gia_Lang_Gieng.xml");
         public static Dictionary<string, string> QuocGia = CodeToName("Catalogue_Quoc_Gia_full.xml");
         public static Dictionary<string, string> GioiTinh = NameToCode("Catalogue_Gioi_Tinh.xml");
         public static Dictionary<string, string> QuanHe = NameToCode("Catalogue_Quan_He.xml");
         public static Dictionary<string, string> NoiCap = NameToCode("Catalogue_Noi_Cap.xml");
         public static Dictionary<string, string> LoaiGiayToTuyThan = NameToCode("Catalogue_Loai_Giay_To.xml");
         public static Dictionary<string, string> LinhVucHD = NameToCode("Catalogue_Linh_Vuc_HD.xml");
-        public static Dictionary<string, string> KyPhatSinhHoanThue = NameToCode("Catalogue_Ky_Phat_Sinh_Hoan_Thue.xml");
-        public static Dictionary<string, string> KhoanNopNSSHoanThue = NameToCode("Catalogue_Khoan_Nop_NSNN_Hoan_Thue.xml");
+        public static Dictionary<string, string> KyPhatSinhHoanThue = CodeToName("Catalogue_Ky_Phat_Sinh_Hoan_Thue.xml");
+        public static Dictionary<string, string> KhoanNopNSSHoanThue = CodeToName("Catalogue_Khoan_Nop_NSNN_Hoan_Thue.xml");
         public static Dictionary<string, string> LyDoGiaHan = NameToCode("Catalogue_Ly_Do_Gia_Han.xml");
-        public static Dictionary<string, string> LyDoHoanThue = NameToCode("Catalogue_Ly_Do_Hoan_Thue.xml");
-        public static Dictionary<string, string> LoaiHoanThue = NameToCode("Catalogue_Loai_Hoan_Thue.xml");
-        public static Dictionary<string, string> ThueSuatHoanThue = NameToCode("Catalogue_Thue_Suat_Hoan_Thue.xml");
-        public static Dictionary<string, string> PhuongPhapXacDinhGia = NameToCode("Catalogue_PPDG_TNDN_ND132.xml");
-        public static Dictionary<string, string> DMNganhNgheCoDoanhThuCaoNhat = NameToCode("DM_NganhCoDoanhThuCao.xml");
+        public static Dictionary<string, string> LyDoHoanThue = CodeToName("Catalogue_Ly_Do_Hoan_Thue.xml");
+        public static Dictionary<string, string> LoaiHoanThue = CodeToName("Catalogue_Loai_Hoan_Thue.xml");
+        public static Dictionary<string, string> ThueSuatHoanThue = CodeToName("Catalogue_Thue_Suat_Hoan_Thue.xml");
+        public static Dictionary<string, string> PhuongPhapXacDinhGia = CodeToName("Catalogue_PPDG_TNDN_ND132.xml");
+        public static Dictionary<string, string> DMNganhNgheCoDoanhThuCaoNhat = CodeToName("DM_NganhCoDoanhThuCao.xml");
 
         /// <summary>The provinces of a country (a nationality code): the Vietnamese ones for "VN", else none.</summary>
         public static Dictionary<string, string> getTinhTP(string maQuocGia)
