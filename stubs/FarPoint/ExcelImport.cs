@@ -16,6 +16,7 @@ namespace FarPoint.Win.Spread
         public static void Load(FpSpread spread, IWorkbook book, bool dataOnly)
         {
             var sheets = new List<SheetView>();
+            var styles = new Dictionary<short, CellData>();
             for (int i = 0; i < book.NumberOfSheets; i++)
             {
                 ISheet ns = book.GetSheetAt(i);
@@ -60,19 +61,14 @@ namespace FarPoint.Win.Spread
                         rd.Cells[cell.ColumnIndex] = d;
                         if (!styled) continue;
                         ICellStyle st = cell.CellStyle;
-                        // The template marks its input cells unlocked (Format Cells, Protection).
-                        d.Locked = st.IsLocked;
-                        d.CellType = TypeOf(st);
-                        d.Border = BorderOf(book, st);
-                        if (st.FillPattern == FillPattern.SolidForeground)
-                            d.BackColor = ColorOf(book, st.FillForegroundColor);
-                        IFont font = st.GetFont(book);
-                        if (font != null && (font.IsBold || font.IsItalic))
-                            d.Font = new Font(font.FontName, (float)font.FontHeightInPoints,
-                                (font.IsBold ? FontStyle.Bold : 0) | (font.IsItalic ? FontStyle.Italic : 0));
-                        d.HAlign = st.Alignment == HorizontalAlignment.Center || st.Alignment == HorizontalAlignment.CenterSelection ? CellHorizontalAlignment.Center
-                            : st.Alignment == HorizontalAlignment.Right ? CellHorizontalAlignment.Right
-                            : st.Alignment == HorizontalAlignment.Left ? CellHorizontalAlignment.Left : CellHorizontalAlignment.General;
+                        // Cells of one Excel style share its cell type, border and font.
+                        if (!styles.TryGetValue(st.Index, out CellData look)) styles[st.Index] = look = Look(book, st);
+                        d.Locked = look.Locked;
+                        d.CellType = look.CellType;
+                        d.Border = look.Border;
+                        d.BackColor = look.BackColor;
+                        d.Font = look.Font;
+                        d.HAlign = look.HAlign;
                     }
                 }
                 if (!dataOnly)
@@ -86,6 +82,23 @@ namespace FarPoint.Win.Spread
                 sheets.Add(sv);
             }
             spread.Replace(book, sheets, book.ActiveSheetIndex);
+        }
+
+        /// <summary>What an Excel cell style gives its cells: lock, number format, border, fill, font and alignment.</summary>
+        static CellData Look(IWorkbook book, ICellStyle st)
+        {
+            // The template marks its input cells unlocked (Format Cells, Protection).
+            var d = new CellData { Locked = st.IsLocked, CellType = TypeOf(st), Border = BorderOf(book, st) };
+            if (st.FillPattern == FillPattern.SolidForeground)
+                d.BackColor = ColorOf(book, st.FillForegroundColor);
+            IFont font = st.GetFont(book);
+            if (font != null && (font.IsBold || font.IsItalic))
+                d.Font = new Font(font.FontName, (float)font.FontHeightInPoints,
+                    (font.IsBold ? FontStyle.Bold : 0) | (font.IsItalic ? FontStyle.Italic : 0));
+            d.HAlign = st.Alignment == HorizontalAlignment.Center || st.Alignment == HorizontalAlignment.CenterSelection ? CellHorizontalAlignment.Center
+                : st.Alignment == HorizontalAlignment.Right ? CellHorizontalAlignment.Right
+                : st.Alignment == HorizontalAlignment.Left ? CellHorizontalAlignment.Left : CellHorizontalAlignment.General;
+            return d;
         }
 
         /// <summary>A general cell type carrying the Excel number or date format; null for "General".</summary>
