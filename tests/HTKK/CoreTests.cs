@@ -29,6 +29,7 @@ namespace Tests.HTKK
             "<Section Dynamic=\"1\" TableName=\"BK\" TablePath=\"HSoThueDTu/HSoKhaiThue/CTieuTKhaiChinh/BangKe/ChiTiet\">" +
             "<Location><TableTemplateRowStart>4</TableTemplateRowStart><DataLocationTemplateRowStart>5</DataLocationTemplateRowStart>" +
             "<TableReportRowStart>4</TableReportRowStart><DataLocationReportRowStart>5</DataLocationReportRowStart></Location>" +
+            "<Header><Cell CellID=\"C_4\" CellID2=\"C_4\" Path=\"\" Value=\"Số tiền\" Controltype=\"0\" /></Header>" +
             "<RowInfo><Cell CellID=\"A_5\" CellID2=\"A_5\" Path=\"stt\" Controltype=\"0\" />" +
             "<Cell CellID=\"B_5\" CellID2=\"B_5\" Path=\"ten\" Controltype=\"0\" />" +
             "<Cell CellID=\"C_5\" CellID2=\"C_5\" Path=\"soTien\" Controltype=\"0\"><Validate MinValue=\"0\" /></Cell></RowInfo>" +
@@ -113,6 +114,27 @@ namespace Tests.HTKK
             Assert.Equal(new[] { "1", "Hàng A", "10" }, back.Tables[0].RowsValues[0].RowValue.ToArray());
             Assert.Equal(new[] { "2", "Hàng B", "20" }, back.Tables[0].RowsValues[1].RowValue.ToArray());
             Assert.Equal(5, back.Tables[0].Location.DataLocationTemplateRowStart);
+        }
+
+        [Fact]
+        public void Save_KeepsATableAddedWithF7_AsASectionOfItsOwn()
+        {
+            HTKKCMCSheetInfo sInfo = NewSheet();
+            SheetView sView = FillSheet(sInfo);
+            // F7 on the table: a copy of it (one row) goes under its two rows.
+            WinSpreadProcess.InsertTable(sView, 0, sInfo);
+            HTKKCMCTableInfo copy = sInfo.Tables[1];
+            sView.Cells[copy.Location.DataLocationTemplateRowStart - 1, 1].Text = "Bảng hai";
+            int ct30Row = sInfo.StaticCells.Single(c => c.Path.EndsWith("ct30")).CellTemplate.RowIndex;
+            WinDoWorkEvent.WinDoWorkSheetSave(sView, sInfo);
+
+            var back = new HTKKCMCSheetInfo();
+            back.GetDetailSheetInfo(WinDoWorkEvent.GetFileNameBySheet(WinSettings.TTPeriodInfo, "01_TEST", HTKKConfig.DATAFILES + "\\" + Mst + "\\", "2.0.1"));
+            Assert.Equal(new[] { "BK", "BK" }, back.Tables.Select(t => t.TableName));
+            Assert.Equal(copy.Location.DataLocationTemplateRowStart, back.Tables[1].Location.DataLocationTemplateRowStart);
+            Assert.Equal("Bảng hai", back.Tables[1].RowsValues.Single().RowValue[1]);
+            Assert.Equal(2, back.Tables[0].RowsValues.Count);
+            Assert.Equal(ct30Row, back.StaticCells.Single(c => c.Path.EndsWith("ct30")).CellTemplate.RowIndex);
         }
 
         [Fact]
