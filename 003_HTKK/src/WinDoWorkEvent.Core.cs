@@ -319,7 +319,7 @@ namespace HTKK
 
         #region Catalogues
         /// <summary>
-        /// Code → name list of a catalogue file: Item[@Value="code###name"] or Item[@Ma, @Ten].
+        /// Code → name list of a catalogue file: Item[@Value="code###name"] or Item[@Ma, @Ten]; the first of a repeated code is kept.
         /// When the file holds a block named after nameFunction (element or ID attribute), only
         /// that block is read. A missing file gives an empty list.
         /// </summary>
@@ -342,9 +342,12 @@ namespace HTKK
                     string key, value;
                     if (item.Attributes["Value"] != null)
                     {
+                        // A value without "###" names no code and is skipped, as the other catalogue loaders do.
                         string[] parts = item.Attributes["Value"].Value.Split(new[] { "###" }, StringSplitOptions.None);
+                        if (parts.Length < 2)
+                            continue;
                         key = parts[0];
-                        value = parts.Length > 1 ? parts[1] : parts[0];
+                        value = parts[1];
                     }
                     else if (item.Attributes["Ma"] != null)
                     {

@@ -196,6 +196,23 @@ namespace Tests.HTKK
             Assert.NotEqual(System.Drawing.Color.Pink, spread.TabStrip[0].BackColor);
         }
 
+        [Fact]
+        public void A_catalogue_lists_the_codes_and_names_of_its_items_and_the_taxpayers_copy_wins()
+        {
+            HTKKConfig.INTERFACE_INI = Path.Combine(root, "InterfaceIni");
+            Directory.CreateDirectory(HTKKConfig.INTERFACE_INI);
+            WinSettings.xmlDocMenu = new XmlDataDocument();
+            File.WriteAllText(Path.Combine(HTKKConfig.INTERFACE_INI, "Catalogue_loai_HD.xml"),
+                "<Root><Item Value=\"01GTKT###Hóa đơn GTGT\" /><Item Value=\"02GTTT###Hóa đơn bán hàng\" /><Item Value=\"khong_ma\" /><Item Value=\"01GTKT###Lặp\" /></Root>");
+            var dm = WinSpreadProcess.GetDanhMuc("GetDMHoaDon");
+            Assert.Equal(new[] { "01GTKT", "02GTTT" }, dm.Keys.ToArray());
+            Assert.Equal("Hóa đơn GTGT", dm["01GTKT"]);
+
+            File.WriteAllText(Path.Combine(root, "DataFiles", Mst, "Catalogue_loai_HD.xml"), "<Root><Item Ma=\"03XKNB\" Ten=\"Phiếu xuất kho\" /></Root>");
+            dm = WinSpreadProcess.GetDanhMuc("GetDMHoaDon");
+            Assert.Equal("Phiếu xuất kho", dm.Single().Value);
+        }
+
         [Theory]
         [InlineData("5/3/24", "05/03/2024")]
         [InlineData("05032024", "05/03/2024")]
