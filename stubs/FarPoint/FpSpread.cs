@@ -380,16 +380,23 @@ namespace FarPoint.Win.Spread
         public int[] GetRowPageBreaks(int sheetIndex, bool unused)
             => SpreadPrinter.Pages(Sheets[sheetIndex], new Rectangle(0, 0, 750, 1000)).Skip(1).Select(p => p.First).ToArray();
 
-        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        /// <summary>The action the input maps give a key, if any.</summary>
+        internal SpreadActions? ActionOf(Keys keyData)
         {
             foreach (InputMap map in inputMaps.Values)
-                if (map.Map.TryGetValue(keyData, out object action) && action is SpreadActions a)
-                {
-                    if (a == SpreadActions.None) return true;
-                    int next = ActiveSheetIndex + (a == SpreadActions.MoveToNextSheet ? 1 : -1);
-                    if (next >= 0 && next < Sheets.Count) ActiveSheetIndex = next;
-                    return true;
-                }
+                if (map.Map.TryGetValue(keyData, out object action) && action is SpreadActions a) return a;
+            return null;
+        }
+
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            SpreadActions? a = ActionOf(keyData);
+            if (a == SpreadActions.MoveToNextSheet || a == SpreadActions.MoveToPreviousSheet)
+            {
+                int next = ActiveSheetIndex + (a == SpreadActions.MoveToNextSheet ? 1 : -1);
+                if (next >= 0 && next < Sheets.Count) ActiveSheetIndex = next;
+                return true;
+            }
             DialogKey?.Invoke(this, new DialogKeyEventArgs());
             return base.ProcessCmdKey(ref msg, keyData);
         }

@@ -13,10 +13,16 @@ namespace FarPoint.Win.Spread
     {
         SpreadGrid grid;
 
-        /// <summary>The grid raises the spread's CellClick on mouse down, before the active cell moves.</summary>
+        /// <summary>
+        /// The grid raises the spread's CellClick on mouse down, before the active cell moves, and
+        /// leaves a key mapped to SpreadActions.None to the key events (no move of its own).
+        /// </summary>
         class SpreadGrid : DataGridView
         {
             public Action<int, int, MouseButtons> CellDown;
+            public Func<Keys, bool> Inert = k => false;
+            protected override bool ProcessDialogKey(Keys keyData) => !Inert(keyData) && base.ProcessDialogKey(keyData);
+            protected override bool ProcessDataGridViewKey(KeyEventArgs e) => !Inert(e.KeyData) && base.ProcessDataGridViewKey(e);
             protected override void OnMouseDown(MouseEventArgs e)
             {
                 HitTestInfo hit = HitTest(e.X, e.Y);
@@ -78,6 +84,12 @@ namespace FarPoint.Win.Spread
                 e.Control.TextChanged += EditorTextChanged;
                 EditModeOn?.Invoke(this, EventArgs.Empty);
             };
+            grid.Inert = k => ActionOf(k) == SpreadActions.None;
+            // What happens on the grid happens on the spread for the program's handlers.
+            grid.KeyPress += (s, e) => OnKeyPress(e);
+            grid.MouseMove += (s, e) => OnMouseMove(e);
+            grid.MouseHover += (s, e) => OnMouseHover(e);
+            grid.MouseWheel += (s, e) => OnMouseWheel(e);
             grid.CellDown = (r, c, button) =>
             {
                 if (shown != null) CellClick?.Invoke(this, new CellClickEventArgs(r, c));
@@ -309,7 +321,7 @@ namespace FarPoint.Win.Spread
             if (IsLayoutSuspended || !IsHandleCreated) { layoutDirty = true; return; }
             layoutDirty = false;
             SheetView sheet = ActiveSheet;
-            if (grid.IsCurrentCellInEditMode) grid.CancelEdit();
+            if (grid.IsCurrentCellInEditMode) grid.EndEdit();
             quiet++;
             int top = shown == sheet ? grid.FirstDisplayedScrollingRowIndex : 0;
             try
