@@ -269,22 +269,29 @@ namespace TAX.HTKK.Business
         }
 
         /// <summary>
-        /// The catalogue files (INTERFACE_INI\Catalogue_*.xml) in force on a date, from
-        /// CatalogueVersion.xml (/Root/Catalogue[@StartDate dd/MM/yyyy, @DataFile]); the latest
-        /// one that started on or before the date comes first.
+        /// The catalogue files in force on a date: the menu entry "100_7" of Menu.xml (the
+        /// catalogues, as WinSpreadProcess.GetCatalogueFileNameNew reads it) has a Validity per
+        /// catalogue version (StartDate, EndDate dd/MM/yyyy); the Sheets of the one holding the
+        /// date name the files, INTERFACE_INI\&lt;DataFile&gt;.xml: [0] the general catalogue,
+        /// [1] the excise one.
         /// </summary>
         public static List<string> GetCatalogueFileName(DateTime date)
         {
             List<string> files = new List<string>();
-            string config = HTKKConfig.INTERFACE_INI + "\\CatalogueVersion.xml";
-            if (!File.Exists(config))
+            if (!File.Exists("Menu.xml"))
                 return files;
-            XmlDocument doc = new HTKKCMCXML(config).XDocument;
-            files = doc.SelectNodes("/Root/Catalogue").Cast<XmlNode>()
-                .Select(n => new { start = ConvertHelpers.ConvertToDateTime(n.Attributes["StartDate"]?.Value), file = n.Attributes["DataFile"]?.Value })
-                .Where(x => x.file != null && x.start <= date)
-                .OrderByDescending(x => x.start)
-                .Select(x => HTKKConfig.INTERFACE_INI + "\\" + x.file).ToList();
+            XmlDocument doc = new HTKKCMCXML("Menu.xml").XDocument;
+            foreach (XmlNode validity in doc.SelectNodes("/Root/Menu[@ID='100_7']/*"))
+            {
+                DateTime start = getDateEffectByAttributes(validity, "StartDate");
+                DateTime end = validity.Attributes?["EndDate"] == null || validity.Attributes["EndDate"].Value == "" ? DateTime.MaxValue : getDateEffectByAttributes(validity, "EndDate");
+                if (date < start || date > end)
+                    continue;
+                foreach (XmlNode sheet in validity.ChildNodes)
+                    if (sheet.Attributes?["DataFile"] != null)
+                        files.Add(HTKKConfig.INTERFACE_INI + "\\" + sheet.Attributes["DataFile"].Value + ".xml");
+                break;
+            }
             return files;
         }
 
