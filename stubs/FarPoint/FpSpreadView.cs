@@ -400,7 +400,15 @@ namespace FarPoint.Win.Spread
             int r = sheet.ActiveRowIndex, c = sheet.ActiveColumnIndex;
             if (r >= grid.RowCount || c >= grid.ColumnCount || !grid.Rows[r].Visible || !grid.Columns[c].Visible) return;
             quiet++;
-            try { grid.CurrentCell = grid[c, r]; lastRow = r; lastColumn = c; }
+            // As in the spread, a new active cell does not scroll the view.
+            int top = grid.FirstDisplayedScrollingRowIndex, left = grid.HorizontalScrollingOffset;
+            try
+            {
+                grid.CurrentCell = grid[c, r];
+                lastRow = r; lastColumn = c;
+                if (top >= 0 && grid.FirstDisplayedScrollingRowIndex != top) grid.FirstDisplayedScrollingRowIndex = top;
+                grid.HorizontalScrollingOffset = left;
+            }
             catch (InvalidOperationException) { }
             finally { quiet--; }
         }
