@@ -134,14 +134,22 @@ namespace TAX.HTKK.Business
             return "";
         }
 
-        /// <summary>The sub-item of a goods code, from the catalogue of that kind of goods (INTERFACE_INI\&lt;loaiHangHoa&gt;.xml, a danhmuc).</summary>
+        /// <summary>
+        /// The sub-item (matieumuc) of a goods code: from the goods catalogue of that kind that the
+        /// declaration's business class gives (WinDoWorkEvent.getItemsDm, "GetItemDm_" + kind),
+        /// else from INTERFACE_INI\&lt;kind&gt;.xml (a danhmuc); "" when the code is in neither.
+        /// </summary>
         public static string GetMaTieuMucByMaHH(string maHangHoa, string loaiHangHoa)
         {
-            string path = HTKKConfig.INTERFACE_INI + "\\" + loaiHangHoa + ".xml";
-            if (!File.Exists(path))
-                return "";
-            HTKKDanhmuc.danhmuc dm = new HTKKSerializer.Serializer().Deserialize<HTKKDanhmuc.danhmuc>(File.ReadAllText(path));
-            return dm.items.FirstOrDefault(i => i.ma == maHangHoa)?.matieumuc ?? "";
+            List<HTKKDanhmuc.item> items = WinDoWorkEvent.getItemsDm(loaiHangHoa);
+            if (items == null)
+            {
+                string path = HTKKConfig.INTERFACE_INI + "\\" + loaiHangHoa + ".xml";
+                if (!File.Exists(path))
+                    return "";
+                items = new HTKKSerializer.Serializer().Deserialize<HTKKDanhmuc.danhmuc>(File.ReadAllText(path)).items;
+            }
+            return items.FirstOrDefault(i => i.ma == maHangHoa)?.matieumuc ?? "";
         }
 
         /// <summary>
