@@ -79,9 +79,7 @@ namespace FarPoint.Win.Spread
             Book = book;
             Sheet = sheet;
             name = sheet.SheetName;
-            Cells = new Cells(this);
-            Rows = new Rows(this);
-            Columns = new Columns(this);
+            Handles();
         }
 
         public SheetView(string sheetName)
@@ -91,9 +89,16 @@ namespace FarPoint.Win.Spread
             Sheet = Book.CreateSheet(name);
             RowCount = 500;
             ColumnCount = 26;
+            Handles();
+        }
+
+        void Handles()
+        {
             Cells = new Cells(this);
             Rows = new Rows(this);
             Columns = new Columns(this);
+            RowHeader = new HeaderArea(this) { Visible = RowHeader?.Visible ?? true };
+            ColumnHeader = new HeaderArea(this) { Visible = ColumnHeader?.Visible ?? true };
         }
 
         /// <summary>The spread that shows this sheet, or null while it stands alone.</summary>
@@ -221,12 +226,13 @@ namespace FarPoint.Win.Spread
         public StyleInfo SheetCornerStyle { get; } = new StyleInfo();
         public StyleInfo FilterBarHeaderStyle { get; } = new StyleInfo();
         public StyleInfo ColumnFooterSheetCornerStyle { get; } = new StyleInfo();
-        public HeaderArea RowHeader { get; } = new HeaderArea();
-        public HeaderArea ColumnHeader { get; } = new HeaderArea();
-        public HeaderArea ColumnFooter { get; } = new HeaderArea();
-        public HeaderArea FilterBar { get; } = new HeaderArea();
-        public GridLine HorizontalGridLine { get; set; } = new GridLine(GridLineType.Flat);
+        public HeaderArea RowHeader { get; private set; }
+        public HeaderArea ColumnHeader { get; private set; }
+        public HeaderArea ColumnFooter { get; } = new HeaderArea(null);
+        public HeaderArea FilterBar { get; } = new HeaderArea(null);
+        public GridLine HorizontalGridLine { get => hLine; set { hLine = value; FpSpread?.OnLayoutChanged(this); } }
         public GridLine VerticalGridLine { get; set; } = new GridLine(GridLineType.Flat);
+        GridLine hLine = new GridLine(GridLineType.Flat);
         public Color SelectionBackColor { get; set; }
         public Color SelectionForeColor { get; set; }
         public Color LockBackColor { get; set; }
@@ -566,9 +572,7 @@ namespace FarPoint.Win.Spread
             copy.FpSpread = null;
             copy.RowList = RowList.Select(r => r.Copy()).ToList();
             copy.ColumnList = ColumnList.Select(c => c.Copy()).ToList();
-            copy.Cells = new Cells(copy);
-            copy.Rows = new Rows(copy);
-            copy.Columns = new Columns(copy);
+            copy.Handles();
             copy.PrintInfo = new PrintInfo { Margin = PrintInfo.Margin, Orientation = PrintInfo.Orientation, Header = PrintInfo.Header, Footer = PrintInfo.Footer, Centering = PrintInfo.Centering };
             return copy;
         }
@@ -578,8 +582,11 @@ namespace FarPoint.Win.Spread
 
     public class HeaderArea
     {
+        readonly SheetView sheet;
+        internal HeaderArea(SheetView sheet) { this.sheet = sheet; }
         public StyleInfo DefaultStyle { get; } = new StyleInfo();
-        public bool Visible { get; set; } = true;
+        public bool Visible { get => visible; set { visible = value; sheet?.FpSpread?.OnLayoutChanged(sheet); } }
+        bool visible = true;
         public HeaderColumns Columns { get; } = new HeaderColumns();
     }
 
