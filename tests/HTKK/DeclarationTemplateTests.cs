@@ -130,6 +130,30 @@ namespace Tests.HTKK
         }
 
         [Fact]
+        public void A_table_added_with_F7_starts_under_the_table_with_one_default_row()
+        {
+            HTKKCMCSheetInfo sheet = Open(out _).SheetInfos[0];
+            SheetView view = new SheetView();
+            view.RowCount = 30;
+            view.ColumnCount = 30;
+
+            WinSpreadProcess.InsertTable(view, 0, sheet);
+
+            Assert.Equal(2, sheet.Tables.Count);
+            HTKKCMCTableInfo copy = sheet.Tables[1];
+            // The first table (header row 9, rows 10-11) is copied under itself; the copy keeps one row.
+            Assert.Equal((12, 13), (copy.Location.TableTemplateRowStart, copy.Location.DataLocationTemplateRowStart));
+            Assert.Equal(new[] { "", "", "0" }, Assert.Single(copy.RowsValues).RowValue);
+            Assert.Equal(12, copy.Header.StaticCells[0].CellTemplate.RowIndex);
+            Assert.Equal("2", copy.CellTableSTT.Value);
+            Assert.Equal(10, sheet.Tables[0].Location.DataLocationTemplateRowStart);
+            Assert.Equal(2, sheet.Tables[0].RowsValues.Count);
+            // What lies below moves by the copy's two rows.
+            Assert.Equal(22, sheet.StaticCells[1].CellTemplate.RowIndex);
+            Assert.Equal(32, view.RowCount);
+        }
+
+        [Fact]
         public void A_saved_declaration_is_read_instead_of_the_template_with_its_table_copies()
         {
             // The table and one copy of it (F7), saved as two Sections of the same name: the copy
