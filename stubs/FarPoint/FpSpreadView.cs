@@ -218,7 +218,16 @@ namespace FarPoint.Win.Spread
             int row = e.RowIndex, column = e.ColumnIndex;
             bool merged = spans.TryGetValue((row, column), out var anchor);
             CellData d = shown.Data(row, column, false);
-            bool combo = shown.TypeOf(row, column) is ComboBoxCellType;
+            ICellType type = shown.TypeOf(row, column);
+            if (type is BaseCellType own && own.GetType().Assembly != typeof(BaseCellType).Assembly)
+            {
+                // A cell type of the program's own draws its cells itself.
+                var look = new Appearance { BackColor = e.CellStyle.BackColor, ForeColor = e.CellStyle.ForeColor, Font = e.CellStyle.Font };
+                own.PaintCell(e.Graphics, e.CellBounds, look, shown.GetValue(row, column), (e.State & DataGridViewElementStates.Selected) != 0, IsLocked(row, column), 1f);
+                e.Handled = true;
+                return;
+            }
+            bool combo = type is ComboBoxCellType;
             int owner = !merged && AllowCellOverflow ? OverflowOwner(row, column, e.CellStyle.Font) : -1;
             if (!merged && owner < 0 && d?.Border == null && string.IsNullOrEmpty(d?.Note) && !combo) return;
             bool selected = (e.State & DataGridViewElementStates.Selected) != 0;
