@@ -350,10 +350,11 @@ namespace TAX.HTKK.Business
             WinSpreadProcess.fpSpReindexingTableTemplate(sView, tableInfo);
         }
 
-        /// <summary>Adds a copy of table itable after it (F7): WinSpreadProcess.InsertTable.</summary>
+        /// <summary>Adds a copy of table itable right after it, at itable + 1 (F7): WinSpreadProcess.InsertTable.</summary>
         public static void InsertTableF7(SheetView sView, HTKKCMCSheetInfo sInfo, int itable)
         {
-            WinSpreadProcess.InsertTable(sView, Math.Min(itable, sInfo.Tables.Count) - 1 < 0 ? 0 : Math.Min(itable, sInfo.Tables.Count) - 1, sInfo);
+            if (itable >= 0 && itable < sInfo.Tables.Count)
+                WinSpreadProcess.InsertTable(sView, itable, sInfo);
         }
 
         /// <summary>Removes table itable (F8): WinSpreadProcess.RemoveTable; with keepLast the last table of its name stays. True when removed.</summary>
