@@ -140,16 +140,40 @@ namespace FarPoint.Win.Spread.CellType
         }
     }
 
-    /// <summary>A text cell whose input must fit a mask: 0 a digit, 9 a digit or blank, L a letter, A a letter or digit, others literal.</summary>
+    /// <summary>A text cell whose typed input fills a mask: 0 and 9 take a digit, L a letter, A a letter or digit; other characters stand as written.</summary>
     public class MaskCellType : BaseCellType
     {
         public string Mask { get; set; } = "";
         public char MaskChar { get; set; } = '_';
+
+        /// <summary>A text of nothing but placeholders and the mask's own characters ("../../....") is empty.</summary>
         public override object Parse(string text)
         {
-            if (string.IsNullOrEmpty(text) || text.Replace(MaskChar.ToString(), "").Trim().Length == 0) return null;
-            return text;
+            if (string.IsNullOrEmpty(text)) return null;
+            foreach (char c in text)
+                if (c != MaskChar && !char.IsWhiteSpace(c) && ((Mask ?? "").IndexOf(c) < 0 || "09LA".IndexOf(c) >= 0)) return text;
+            return null;
         }
+
+        /// <summary>What the user typed, put into the mask's places in turn ("01022024" in "00/00/0000" gives "01/02/2024").</summary>
+        internal string Fill(string typed)
+        {
+            if (string.IsNullOrEmpty(typed) || string.IsNullOrEmpty(Mask)) return typed;
+            var sb = new System.Text.StringBuilder();
+            int i = 0, filled = 0;
+            foreach (char m in Mask)
+            {
+                if ("09LA".IndexOf(m) < 0) { sb.Append(m); if (i < typed.Length && typed[i] == m) i++; continue; }
+                while (i < typed.Length && !Fits(m, typed[i])) i++;
+                if (i >= typed.Length) break;
+                sb.Append(typed[i++]);
+                filled = sb.Length;
+            }
+            return sb.ToString(0, filled);
+        }
+
+        static bool Fits(char place, char c)
+            => place == '0' || place == '9' ? char.IsDigit(c) : place == 'L' ? char.IsLetter(c) : char.IsLetterOrDigit(c);
     }
 
     public class DateTimeCellType : BaseCellType

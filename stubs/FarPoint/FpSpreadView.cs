@@ -70,6 +70,7 @@ namespace FarPoint.Win.Spread
             {
                 if (shown == null) return;
                 string text = Convert.ToString(e.Value);
+                if (shown.TypeOf(e.RowIndex, e.ColumnIndex) is MaskCellType mask) text = mask.Fill(text);
                 if (text == shown.GetText(e.RowIndex, e.ColumnIndex)) return;
                 shown.SetText(e.RowIndex, e.ColumnIndex, text);
                 Change?.Invoke(this, new ChangeEventArgs(e.RowIndex, e.ColumnIndex));
