@@ -108,12 +108,12 @@ namespace TAX.HTKK.Business
             return GetDMFromCombobox(sView, iRow, iCol).FirstOrDefault(x => x.Value == text).Key ?? "";
         }
 
-        /// <summary>Locks (or unlocks) a cell (1-based); with a second flag the cell is also shown as read only (grey).</summary>
-        public static void LockUnLockCol(SheetView sView, int iRow, int iCol, bool isLock, bool grey = false)
+        /// <summary>Locks (or unlocks) a cell (1-based); with clear its value is emptied too (a field that no longer applies).</summary>
+        public static void LockUnLockCol(SheetView sView, int iRow, int iCol, bool isLock, bool clear = false)
         {
             sView.Cells[iRow - 1, iCol - 1].Locked = isLock;
-            if (grey)
-                sView.Cells[iRow - 1, iCol - 1].BackColor = isLock ? System.Drawing.Color.LightGray : System.Drawing.Color.Empty;
+            if (clear && string.IsNullOrEmpty(sView.Cells[iRow - 1, iCol - 1].Formula))
+                sView.Cells[iRow - 1, iCol - 1].Value = null;
         }
 
         public static void LockUnLockCols(SheetView sView, int iRow, List<int> cols, bool isLock)
