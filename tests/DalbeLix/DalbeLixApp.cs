@@ -16,7 +16,7 @@ namespace Tests.DalbeLix
     {
         public const string Address = "http://127.0.0.1:32001/";
         public readonly string AppFolder, AppData, Feed;
-        public readonly HttpClient Http = new HttpClient { BaseAddress = new Uri(Address), Timeout = TimeSpan.FromSeconds(30) };
+        public readonly HttpClient Http = new HttpClient(new HttpClientHandler { UseProxy = false }) { BaseAddress = new Uri(Address), Timeout = TimeSpan.FromSeconds(30) };
         readonly UpdateServer server;
         readonly Process process;
 
@@ -64,25 +64,25 @@ namespace Tests.DalbeLix
 
         public string UserFile(string name) => Path.Combine(AppData, "CTSigningHub", name);
 
-        // A self-signed signing certificate with its key, put in the user's My store with Mono's
-        // certmgr, and trusted as a root (Mono's user trust folder), as the README says.
-        public X509Certificate2 ImportCertificate(string commonName)
+        // The test signing certificate with its key (signer.pfx, password "test", self-signed, valid
+        // to 2126), put in the user's My store with Mono's certmgr and trusted as a root (Mono's user
+        // trust folder), as the README says. It is one that Mono's store pairs with its key: for
+        // some made with openssl it does not.
+        public X509Certificate2 ImportCertificate()
         {
-            string dir = Directory.CreateDirectory(Path.Combine(AppData, "made")).FullName;
-            string key = Path.Combine(dir, "key.pem"), pem = Path.Combine(dir, "cert.pem"), pfx = Path.Combine(dir, "cert.pfx");
-            Tool("openssl", $"req -x509 -newkey rsa:2048 -nodes -keyout \"{key}\" -out \"{pem}\" -subj \"/CN={commonName}/O=Suite\" -days 30");
-            Tool("openssl", $"pkcs12 -export -out \"{pfx}\" -inkey \"{key}\" -in \"{pem}\" -passout pass:test -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1");
-            Tool("certmgr", $"-importKey -c -p test My \"{pfx}\"");
+            string pfx = Path.Combine(Path.GetDirectoryName(typeof(DalbeLixApp).Assembly.Location), "DalbeLix", "signer.pfx");
             Tool("certmgr", $"-add -c -p test My \"{pfx}\"");
-            string trust = Directory.CreateDirectory(Path.Combine(AppData, ".mono", "new-certs", "Trust")).FullName;
-            File.Copy(pem, Path.Combine(trust, Tool("openssl", $"x509 -hash -noout -in \"{pem}\"").Trim() + ".0"));
-            return new X509Certificate2(File.ReadAllBytes(pem));
+            var cert = new X509Certificate2(File.ReadAllBytes(pfx), "test");
+            string pem = Path.Combine(Directory.CreateDirectory(Path.Combine(AppData, ".mono", "new-certs", "Trust")).FullName, "signer.pem");
+            File.WriteAllText(pem, "-----BEGIN CERTIFICATE-----\n" + Convert.ToBase64String(cert.RawData, Base64FormattingOptions.InsertLineBreaks) + "\n-----END CERTIFICATE-----\n");
+            File.Move(pem, Path.Combine(Path.GetDirectoryName(pem), Tool("openssl", $"x509 -hash -noout -in \"{pem}\"").Trim() + ".0"));
+            return new X509Certificate2(cert.RawData);
         }
 
         public void RemoveCertificates()
         {
-            foreach (string dir in new[] { Path.Combine(AppData, ".mono"), Path.Combine(AppData, "made") })
-                if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            string dir = Path.Combine(AppData, ".mono");
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
         }
 
         string Tool(string file, string args)

@@ -50,14 +50,14 @@ namespace Tests.DalbeLix
             Assert.Equal(0, (int)none["status"]);
             Assert.Equal(JTokenType.Null, none["data"].Type);
 
-            X509Certificate2 cert = app.ImportCertificate("GetCert Signer");
+            X509Certificate2 cert = app.ImportCertificate();
             try
             {
                 JObject listed = JObject.Parse(await app.Http.GetStringAsync("api/HubClient/GetCert"));
                 Assert.Equal(200, (int)listed["status"]);
                 JToken entry = Assert.Single(listed["data"]);
                 Assert.Equal(cert.SerialNumber, (string)entry["serinumber"]);
-                Assert.Contains("CN=GetCert Signer", (string)entry["subjectDN"]);
+                Assert.Contains("CN=Test Signer", (string)entry["subjectDN"]);
                 Assert.Equal(cert.RawData, Convert.FromBase64String((string)entry["pemCert"]));
                 Assert.Equal(cert.NotAfter.ToString("yyyy-MM-dd HH:mm:ss"), (string)entry["validTo"]);
             }
@@ -70,7 +70,7 @@ namespace Tests.DalbeLix
         [Fact]
         public async Task SignHash_signs_each_hash_with_the_certificate_key_and_answers_404_for_an_unknown_serial_number()
         {
-            X509Certificate2 cert = app.ImportCertificate("SignHash Signer");
+            X509Certificate2 cert = app.ImportCertificate();
             try
             {
                 byte[][] hashes = { SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("to-khai-1")), SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("to-khai-2")) };
