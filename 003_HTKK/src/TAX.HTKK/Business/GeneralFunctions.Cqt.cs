@@ -73,9 +73,10 @@ namespace TAX.HTKK.Business
             }
         }
 
+        /// <summary>The offices (code -> name) as the cell's list: names shown, codes kept as the items' data.</summary>
         private static void SetList(SheetView sView, int row, int col, Dictionary<string, string> items)
         {
-            InsertCombobox(sView, row, col, items.Values.ToArray(), false);
+            Functions.InsertCombobox(sView, row, col, items, false);
             sView.Cells[row - 1, col - 1].Text = items.Count == 1 ? items.Values.First() : "";
         }
 

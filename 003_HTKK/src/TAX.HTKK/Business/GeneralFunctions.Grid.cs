@@ -101,11 +101,21 @@ namespace TAX.HTKK.Business
             return dic;
         }
 
-        /// <summary>The code of the item chosen in a combo cell (1-based); "" when none.</summary>
+        /// <summary>
+        /// The code of the tax office chosen in a combo cell (1-based): the item's data, or, for a
+        /// list of names only, the office of that name in the catalogue; "" when none.
+        /// </summary>
         public static string getMaComboboxSView(SheetView sView, int iRow, int iCol)
         {
             string text = sView.Cells[iRow - 1, iCol - 1].Text;
-            return GetDMFromCombobox(sView, iRow, iCol).FirstOrDefault(x => x.Value == text).Key ?? "";
+            string code = GetDMFromCombobox(sView, iRow, iCol).FirstOrDefault(x => x.Value == text).Key ?? "";
+            if (code == text)
+            {
+                string ma = HTKKWinDictionaryDiaDanh.getMaCqtMoiByTenCqt(text);
+                if (ma != "")
+                    code = ma;
+            }
+            return code;
         }
 
         /// <summary>Locks (or unlocks) a cell (1-based); with clear its value is emptied too (a field that no longer applies).</summary>
