@@ -112,7 +112,7 @@ namespace FarPoint.Win.Spread.CellType
             string t = text.Trim();
             if (!string.IsNullOrEmpty(Separator)) t = t.Replace(Separator, "");
             if (double.TryParse(t, NumberStyles.Float, Nfi(), out double d))
-                return Math.Round(d, DecimalPlaces);
+                return Math.Round(d, DecimalPlaces, MidpointRounding.AwayFromZero);
             return null;
         }
 

@@ -70,7 +70,10 @@ namespace FarPoint.Win.Spread
             {
                 if (shown == null) return;
                 string text = Convert.ToString(e.Value);
-                if (shown.TypeOf(e.RowIndex, e.ColumnIndex) is MaskCellType mask) text = mask.Fill(text);
+                ICellType type = shown.TypeOf(e.RowIndex, e.ColumnIndex);
+                if (type is MaskCellType mask) text = mask.Fill(text);
+                // A number outside the cell's range is not taken.
+                if (type is NumberCellType number && number.Parse(text) is object parsed && NumberCellType.TryNumber(parsed, out double typed) && (typed > number.MaximumValue || typed < number.MinimumValue)) return;
                 if (text == shown.GetText(e.RowIndex, e.ColumnIndex)) return;
                 shown.SetText(e.RowIndex, e.ColumnIndex, text);
                 Change?.Invoke(this, new ChangeEventArgs(e.RowIndex, e.ColumnIndex));
