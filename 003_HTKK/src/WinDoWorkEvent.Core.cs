@@ -509,6 +509,10 @@ namespace HTKK
                 for (int g = 0; g < group.Count; g++)
                 {
                     XmlNode target = g == 0 ? section : section.CloneNode(true);
+                    // A copy holds the table only: the sheet's own cells stay in the first Section.
+                    if (g > 0)
+                        foreach (XmlNode cells in target.SelectNodes("Cells").Cast<XmlNode>().ToList())
+                            target.RemoveChild(cells);
                     WriteTable(target, group[g]);
                     if (g > 0)
                     {
