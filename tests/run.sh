@@ -9,7 +9,7 @@ dotnet build Suite.slnx -nologo -v q
 export MONO_IOMAP=all
 XVFB=(); [ -z "$DISPLAY" ] && XVFB=(xvfb-run -a -s "-screen 0 1280x1024x24")
 set +e
-"${XVFB[@]}" mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe tests/bin/Tests.dll -noshadow -parallel none -xml tests/bin/results.xml
+"${XVFB[@]}" mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe tests/bin/Tests.dll -noshadow -noappdomain -parallel none -xml tests/bin/results.xml
 rc=$?
 set -e
 [ -f tests/bin/results.xml ] && python3 - <<'PY'
