@@ -72,6 +72,7 @@ namespace FarPoint.Win.Spread
                 string text = Convert.ToString(e.Value);
                 ICellType type = shown.TypeOf(e.RowIndex, e.ColumnIndex);
                 if (type is MaskCellType mask) text = mask.Fill(text);
+                if (type is TextCellType textType && textType.MaxLength > 0 && text.Length > textType.MaxLength) text = text.Substring(0, textType.MaxLength);
                 // A number outside the cell's range is not taken.
                 if (type is NumberCellType number && number.Parse(text) is object parsed && NumberCellType.TryNumber(parsed, out double typed) && (typed > number.MaximumValue || typed < number.MinimumValue)) return;
                 if (text == shown.GetText(e.RowIndex, e.ColumnIndex)) return;
