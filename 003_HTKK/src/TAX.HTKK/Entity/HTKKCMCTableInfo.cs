@@ -131,8 +131,11 @@ namespace TAX.HTKK.Utilities.Entity
                 value.RowDisplay = row.Attributes["RowDisplay"] != null ? row.Attributes["RowDisplay"].Value : RowsInfo.RowDefaultDisplay;
                 RowsValues.Add(value);
             }
-            iColumnSTT = RowsInfo.Cells.Count > 0 ? RowsInfo.Cells.Min(c => c.CellTemplate.ColIndex) : 1;
-            iColumnSTTReport = RowsInfo.Cells.Count > 0 ? RowsInfo.Cells.Min(c => c.CellReport.ColIndex) : 1;
+            // The row number (STT) stands left of a row's values (the large-data binding writes it in
+            // the block's first column): the column just before the first row cell, or that cell
+            // itself when it is in column A; TableSTTLocation names it exactly.
+            iColumnSTT = RowsInfo.Cells.Count > 0 ? Math.Max(1, RowsInfo.Cells[0].CellTemplate.ColIndex - 1) : 1;
+            iColumnSTTReport = RowsInfo.Cells.Count > 0 ? Math.Max(1, RowsInfo.Cells[0].CellReport.ColIndex - 1) : 1;
             string stt = HTKKCMCCellInfo.Attr(section, "TableSTTLocation");
             if (stt != "")
             {
