@@ -119,7 +119,22 @@ namespace FarPoint.Win.Spread
                 if (shown == null || quiet > 0 || grid.CurrentCell == null) return;
                 int r = grid.CurrentCell.RowIndex, c = grid.CurrentCell.ColumnIndex;
                 if (lastRow >= 0 && (r != lastRow || c != lastColumn))
-                    LeaveCell?.Invoke(this, new LeaveCellEventArgs(lastRow, lastColumn, r, c));
+                {
+                    var leave = new LeaveCellEventArgs(lastRow, lastColumn, r, c);
+                    LeaveCell?.Invoke(this, leave);
+                    if (leave.Cancel)
+                    {
+                        // The handler keeps the active cell where it was.
+                        int backRow = lastRow, backColumn = lastColumn;
+                        BeginInvoke((Action)(() =>
+                        {
+                            quiet++;
+                            try { grid.CurrentCell = grid[backColumn, backRow]; } catch (InvalidOperationException) { }
+                            quiet--;
+                        }));
+                        return;
+                    }
+                }
                 lastRow = r; lastColumn = c;
                 quiet++;
                 shown.SetActiveCell(r, c);
