@@ -196,6 +196,55 @@ namespace Tests.HTKK
             Assert.NotEqual(System.Drawing.Color.Pink, spread.TabStrip[0].BackColor);
         }
 
+        // The main sheet's part of the schema: ct21 a whole number, ct30 a number.
+        const string Xsd =
+            "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\" targetNamespace=\"http://kekhaithue.gdt.gov.vn/TKhaiThue\" xmlns=\"http://kekhaithue.gdt.gov.vn/TKhaiThue\" elementFormDefault=\"qualified\">" +
+            "<xs:element name=\"HSoThueDTu\"><xs:complexType><xs:sequence><xs:element name=\"HSoKhaiThue\"><xs:complexType><xs:sequence>" +
+            "<xs:element name=\"TTinChung\"><xs:complexType><xs:sequence><xs:any processContents=\"skip\" minOccurs=\"0\" maxOccurs=\"unbounded\" /></xs:sequence></xs:complexType></xs:element>" +
+            "<xs:element name=\"CTieuTKhaiChinh\"><xs:complexType><xs:sequence>" +
+            "<xs:element name=\"ct21\" type=\"xs:integer\" /><xs:element name=\"ngayLap\" type=\"xs:string\" />" +
+            "<xs:element name=\"BangKe\"><xs:complexType><xs:sequence><xs:any processContents=\"skip\" minOccurs=\"0\" maxOccurs=\"unbounded\" /></xs:sequence></xs:complexType></xs:element>" +
+            "<xs:element name=\"ct30\" type=\"xs:decimal\" /></xs:sequence></xs:complexType></xs:element>" +
+            "</xs:sequence></xs:complexType></xs:element></xs:sequence></xs:complexType></xs:element></xs:schema>";
+
+        [Fact]
+        public void Export_WritesWhatTheSchemaAccepts_AndRefusesWithTheReason()
+        {
+            HTKKCMCSheetInfo sInfo = NewSheet();
+            // The main sheet's skeleton with the common block the export fills (TTinChung).
+            File.WriteAllText(Local(WinDoWorkEvent.GetExportTemplateFile(sInfo)), Skeleton.Replace("<TTinChung />",
+                "<TTinChung><TTinDVu><maDVu /><ttinNhaCCapDVu /></TTinDVu><TTinTKhaiThue><TKhaiThue><maTKhai /><soLan /><ngayLapTKhai /></TKhaiThue>" +
+                "<NNT><mst /></NNT><DLyThue><mstDLyThue /><ngayKyHDDLyThue /></DLyThue></TTinTKhaiThue></TTinChung>"));
+            Directory.CreateDirectory(Path.Combine(root, "XMLSchema"));
+            File.WriteAllText(Path.Combine(root, "XMLSchema", "TEST_201.xsd"), Xsd);
+            WinSettings.ToKhaiInfo.XsdFileName = Path.Combine(root, "XMLSchema", "TEST_201.xsd");
+            WinSettings.ToKhaiInfo.SheetInfos.Add(sInfo);
+            WinSettings.DicSheet = new System.Collections.Generic.Dictionary<string, int> { { sInfo.SheetName, 1 } };
+            WinSettings.MenuID = "T1";
+            WinSettings.TTinChung = new HTKKCMCTTinChungInfo { mst = Mst };
+            var spread = new FpSpread();
+            SheetView sView = FillSheet(sInfo);
+            spread.Sheets.Add(sView);
+
+            string file = Path.Combine(root, "ToKhai.xml");
+            Assert.Equal("", WinDoWorkEvent.WinDoWorkExportXML(spread, file));
+            var xml = new XmlDocument();
+            xml.Load(file);
+            var ns = new XmlNamespaceManager(xml.NameTable);
+            ns.AddNamespace("t", "http://kekhaithue.gdt.gov.vn/TKhaiThue");
+            Assert.Equal("100", xml.SelectSingleNode("/t:HSoThueDTu/t:HSoKhaiThue/t:CTieuTKhaiChinh/t:ct21", ns).InnerText);
+            Assert.Equal(Mst, xml.SelectSingleNode("//t:NNT/t:mst", ns).InnerText);
+            // No tax agent: its block is left out.
+            Assert.Null(xml.SelectSingleNode("//t:DLyThue", ns));
+
+            // A value the schema refuses: no file, the reason in log_valid.txt.
+            sView.Cells[1, 2].Text = "một trăm";
+            string refused = Path.Combine(root, "ToKhai2.xml");
+            Assert.Equal("0279", WinDoWorkEvent.WinDoWorkExportXML(spread, refused));
+            Assert.False(File.Exists(refused));
+            Assert.Contains("ct21", File.ReadAllText(Local(HTKKConfig.DATAFILES + "\\" + Mst + "\\log_valid.txt")));
+        }
+
         [Fact]
         public void A_catalogue_lists_the_codes_and_names_of_its_items_and_the_taxpayers_copy_wins()
         {
