@@ -200,7 +200,8 @@ namespace FarPoint.Win.Spread
         public event TopChangeEventHandler TopChange;
         public event ScrollTipFetchEventHandler ScrollTipFetch;
         public event DialogKeyEventHandler DialogKey;
-        public event SubEditorOpeningEventHandler SubEditorOpening;
+        /// <summary>Raised before a calendar or calculator pops up over a cell; this grid has none.</summary>
+        public event SubEditorOpeningEventHandler SubEditorOpening { add { } remove { } }
 
         /// <summary>The control that edits the active cell while the grid is in edit mode.</summary>
         public Control EditingControl => grid?.EditingControl ?? idleEditor;

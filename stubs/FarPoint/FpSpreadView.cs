@@ -176,9 +176,6 @@ namespace FarPoint.Win.Spread
         /// <summary>Shows the combo box's items under the cell; a pick sets the cell and raises the combo events.</summary>
         void DropCombo(ComboBoxCellType combo, int row, int column)
         {
-            var args = new SubEditorOpeningEventArgs(row, column);
-            SubEditorOpening?.Invoke(this, args);
-            if (args.Cancel) return;
             ComboDropDown?.Invoke(this, new EditorNotifyEventArgs(row, column));
             var menu = new ContextMenuStrip { MaximumSize = new Size(0, Math.Max(8, combo.MaxDrop) * 24), MinimumSize = new Size(combo.ListWidth, 0) };
             string[] items = combo.Items ?? new string[0];
