@@ -29,6 +29,7 @@ namespace Tests.DalbeLix
             string exe = Suite.Install(AppFolder, "dalbeLix.exe");
             File.Copy(Path.Combine(Suite.Bin, "libe_sqlite3.so"), Path.Combine(AppFolder, "libe_sqlite3.so"));
             CopyFolder(Path.Combine(Suite.Bin, "CTSigningHub"), Path.Combine(AppFolder, "CTSigningHub"));
+            CopyFolder(Path.Combine(Suite.Bin, "font"), Path.Combine(AppFolder, "font"));
             // the version list names the version that runs: nothing newer, the app starts
             File.WriteAllText(Path.Combine(Feed, "version.xml"),
                 "<UpdateApp><item><VersionApp><number>1.0.0.0</number><linkUrl>http://update.vendor.example/app/update/p.zip</linkUrl></VersionApp></item></UpdateApp>");
@@ -66,7 +67,7 @@ namespace Tests.DalbeLix
 
         // The test signing certificate with its key (signer.pfx, password "test", self-signed, valid
         // to 2126), put in the user's My store with Mono's certmgr and trusted as a root (Mono's user
-        // trust folder), as the README says. It is one that Mono's store pairs with its key: for
+        // trust folder and Trust store), as the README says. It is one that Mono's store pairs with its key: for
         // some made with openssl it does not.
         public X509Certificate2 ImportCertificate()
         {
@@ -76,6 +77,10 @@ namespace Tests.DalbeLix
             string pem = Path.Combine(Directory.CreateDirectory(Path.Combine(AppData, ".mono", "new-certs", "Trust")).FullName, "signer.pem");
             File.WriteAllText(pem, "-----BEGIN CERTIFICATE-----\n" + Convert.ToBase64String(cert.RawData, Base64FormattingOptions.InsertLineBreaks) + "\n-----END CERTIFICATE-----\n");
             File.Move(pem, Path.Combine(Path.GetDirectoryName(pem), Tool("openssl", $"x509 -hash -noout -in \"{pem}\"").Trim() + ".0"));
+            // X509Chain (the status check before signing) trusts the roots of Mono's Trust store
+            string cer = Path.Combine(AppData, "signer.cer");
+            File.WriteAllBytes(cer, cert.RawData);
+            Tool("certmgr", $"-add -c Trust \"{cer}\"");
             return new X509Certificate2(cert.RawData);
         }
 

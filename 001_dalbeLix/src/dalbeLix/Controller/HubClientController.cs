@@ -305,7 +305,9 @@ namespace dalbeLix.Controller
                 var cks = signXmlRequest.cks.Split('/');
                 string ckssignature_guid = cks[0];
                 string v_sMaThoiGianKyHoaDon = cks[1];
-                var v_sThoiGianKyNBan = v_dDateSign.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
+                // SignXmlTT78 reads the signing time as dd-MM-yyyy HH:mm:ss and writes it into
+                // SigningTime as yyyy-MM-ddTHH:mm:ss.
+                var v_sThoiGianKyNBan = v_dDateSign.ToString("dd-MM-yyyy HH:mm:ss", CultureInfo.InvariantCulture);
                 XmlService xmlService = new XmlService();
                 if (signXmlRequest.filePath != null && signXmlRequest.filePath != "")
                 {

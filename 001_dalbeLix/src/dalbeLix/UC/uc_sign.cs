@@ -232,7 +232,9 @@ namespace dalbeLix.UC
                     string[] arrayPath = "HSoThueDTu/CKyDTu".Split('/');
                     string nodeSigned = arrayPath[0];
                     string tagSigned = arrayPath[1];
-                    string signTimeXML = signTime.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
+                    // SignXmlTT78 reads the signing time as dd-MM-yyyy HH:mm:ss and writes it into
+                    // SigningTime as yyyy-MM-ddTHH:mm:ss.
+                    string signTimeXML = signTime.ToString("dd-MM-yyyy HH:mm:ss", CultureInfo.InvariantCulture);
                     string certificateInfo = "";
                     string remark = string.Empty;
 
