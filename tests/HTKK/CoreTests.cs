@@ -117,6 +117,23 @@ namespace Tests.HTKK
         }
 
         [Fact]
+        public void A_row_deleted_with_F6_is_gone_from_the_saved_file_and_what_lay_below_moves_back()
+        {
+            HTKKCMCSheetInfo sInfo = NewSheet();
+            SheetView sView = FillSheet(sInfo);
+            // F6 on the first row (0-based grid row 4), as frmWinToKhai.ProcessCmdKey does it.
+            sInfo.Tables[0].RowsValues.RemoveAt(4 + 1 - sInfo.Tables[0].Location.DataLocationTemplateRowStart);
+            WinSpreadProcess.RemoveDataRows(sView, 4, 1, sInfo);
+            WinDoWorkEvent.WinDoWorkSheetSave(sView, sInfo);
+
+            var back = new HTKKCMCSheetInfo();
+            back.GetDetailSheetInfo(WinDoWorkEvent.GetFileNameBySheet(WinSettings.TTPeriodInfo, "01_TEST", HTKKConfig.DATAFILES + "\\" + Mst + "\\", "2.0.1"));
+            Assert.Equal(new[] { "2", "Hàng B", "20" }, back.Tables[0].RowsValues.Single().RowValue.ToArray());
+            HTKKCMCCellInfo ct30 = back.StaticCells.Single(c => c.Path.EndsWith("ct30"));
+            Assert.Equal((8, "999"), (ct30.CellTemplate.RowIndex, ct30.Value));
+        }
+
+        [Fact]
         public void Save_KeepsATableAddedWithF7_AsASectionOfItsOwn()
         {
             HTKKCMCSheetInfo sInfo = NewSheet();
