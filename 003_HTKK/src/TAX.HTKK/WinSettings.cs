@@ -42,8 +42,8 @@ namespace HTKK
         public static string ExportingData = "";
         /// <summary>Message.xml (/Message/Infor[@ID, Msg]).</summary>
         public static XmlDocument XmlMessage = LoadMessages();
-        /// <summary>Period user control type names of the search screen by period type.</summary>
-        public static Dictionary<string, string> DictMapCotrols = new Dictionary<string, string>();
+        /// <summary>Period user control type names of the search screen by period type (Map.xml LoaiTK; "Y" also for all types).</summary>
+        public static Dictionary<string, string> DictMapCotrols = new Dictionary<string, string> { { "Y", "UcKyNam" }, { "M", "UcKyThang" } };
         public static frmHTKKSystems myHTKKSystems;
         public static frmWinToKhai myWinToKhai;
 
