@@ -25,6 +25,7 @@ namespace dalbeLix
                 {
                     new MenuItem("Ký số điện tử", OpenSigning),
                     new MenuItem("Xem Log", ViewLog),
+                    new MenuItem("Kiểm tra chữ ký tự động", KiemTraCksTuDong),
                     new MenuItem("Đóng", Exit),
                 }),
                 Visible = true

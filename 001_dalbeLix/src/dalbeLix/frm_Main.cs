@@ -285,14 +285,14 @@ namespace dalbeLix
         }
 
         /// <summary>
-        /// Same view swap as opening a file. The relative "huongdan.pdf" resolves against the
-        /// process's current directory, not the install folder.
+        /// Same view swap as opening a file. huongdan.pdf ships in the install folder (as a bare
+        /// name it was looked for in the current folder, which need not be that one).
         /// </summary>
         private void btnSupport_Click(object sender, EventArgs e)
         {
             if (!paneMain.Controls.Contains(uc_sign.Instance))
             {
-                uc_sign.filePath = "huongdan.pdf";
+                uc_sign.filePath = Path.Combine(Application.StartupPath, "huongdan.pdf");
                 paneMain.Controls.Add(uc_sign.Instance);
                 uc_sign.Instance.Dock = DockStyle.Fill;
                 uc_sign.Instance.BringToFront();
@@ -303,7 +303,7 @@ namespace dalbeLix
                 paneMain.Controls.Remove(uc_sign.Instance);
                 paneMain.Controls.Clear();
                 uc_sign._instance = null;
-                uc_sign.filePath = "huongdan.pdf";
+                uc_sign.filePath = Path.Combine(Application.StartupPath, "huongdan.pdf");
                 paneMain.Controls.Add(uc_sign.Instance);
                 uc_sign.Instance.Dock = DockStyle.Fill;
                 uc_sign.Instance.BringToFront();

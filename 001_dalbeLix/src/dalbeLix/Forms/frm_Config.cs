@@ -14,6 +14,10 @@ using System.Xml.Linq;
 using System.Xml.XPath;
 using System.Xml.Serialization;
 using MessageBox = System.Windows.Forms.MessageBox;
+// vrs.xml has the one shape that autoUpd writes and AutoUpdate reads (UpdateAppLocal/VersionAppLocal);
+// dalbeLix.Helpers' classes of the same names read and wrote another (<item><version>).
+using UpdateAppLocal = LorveRo.Sign.Common.UpdateAppLocal;
+using VersionAppLocal = LorveRo.Sign.Common.VersionAppLocal;
 
 namespace dalbeLix.Forms
 {
@@ -622,10 +626,10 @@ namespace dalbeLix.Forms
                                  .First();
                             eleDefault.Attribute("DefaultTemplate").Value = indexTemplate.ToString();
                         }
-                        else
+                        else if (doc.Descendants("Template").ToList().IndexOf(ele).ToString() == doc.Descendants("SignerProfile").Single().Attribute("DefaultTemplate").Value)
                         {
-                            // If the box is unticked while editing, the default is cleared for the
-                            // whole profile, even when another template was the default.
+                            // Unticking the box of the default template clears the default; another
+                            // template that is the default stays so.
                             doc.Descendants("SignerProfile").Single().Attribute("DefaultTemplate").Value = "-1";
                         }
 
@@ -939,11 +943,11 @@ namespace dalbeLix.Forms
 
         private void loadConfigUpdate()
         {
-            // The setting is read from this assembly's own .config file. Only the value "1" ticks
-            // auto-update.
+            // The setting is read from this assembly's own .config file. Only the value "0" ticks
+            // auto-update: Main checks for updates at start for "0" alone.
             Configuration appConfig = ConfigurationManager.OpenExeConfiguration(Assembly.GetExecutingAssembly().Location);
             string isUpd = appConfig.AppSettings.Settings["isUpd"].Value;
-            if (!string.IsNullOrEmpty(isUpd) && isUpd == "1")
+            if (!string.IsNullOrEmpty(isUpd) && isUpd == "0")
             {
                 this.checkAutoUpdate.Checked = true;
             }
@@ -981,7 +985,8 @@ namespace dalbeLix.Forms
                 VersionAppLocal vera = new VersionAppLocal()
                 {
                     number = ver.ToString(),
-                    dateModified = System.Windows.Forms.Application.ExecutablePath
+                    // the date the program was installed, as the label shows it (not its path)
+                    dateModified = File.GetLastWriteTime(System.Windows.Forms.Application.ExecutablePath).ToShortDateString()
                 };
                 UpdateAppLocal update = new UpdateAppLocal()
                 {
@@ -996,13 +1001,14 @@ namespace dalbeLix.Forms
             try
             {
                 Configuration appConfig = ConfigurationManager.OpenExeConfiguration(Assembly.GetExecutingAssembly().Location);
+                // "0" is the value for which Main checks for updates at start.
                 if (this.checkAutoUpdate.Checked)
                 {
-                    appConfig.AppSettings.Settings["isUpd"].Value = "1";
+                    appConfig.AppSettings.Settings["isUpd"].Value = "0";
                 }
                 else
                 {
-                    appConfig.AppSettings.Settings["isUpd"].Value = "0";
+                    appConfig.AppSettings.Settings["isUpd"].Value = "1";
                 }
                 // Modified mode writes only the changed setting back to the .config file.
                 appConfig.Save(ConfigurationSaveMode.Modified);
@@ -1107,7 +1113,14 @@ namespace dalbeLix.Forms
                 XDocument doc = XDocument.Load(nameFile);
                 // Removes only the first Template with this name. First() throws if none matches,
                 // and the catch reports it.
-                doc.Descendants("Template").Where(x => x.Attribute("Name").Value == nameTemplate).First().Remove();
+                XElement removed = doc.Descendants("Template").Where(x => x.Attribute("Name").Value == nameTemplate).First();
+                // DefaultTemplate is the default's position: a delete before it moves it up by one,
+                // deleting the default itself leaves none ("-1").
+                XAttribute eleDefault = doc.Descendants("SignerProfile").Single().Attribute("DefaultTemplate");
+                int indexRemoved = removed.ElementsBeforeSelf("Template").Count();
+                int indexDefault = int.Parse(eleDefault.Value);
+                eleDefault.Value = (indexDefault == indexRemoved ? -1 : indexDefault > indexRemoved ? indexDefault - 1 : indexDefault).ToString();
+                removed.Remove();
 
                 doc.Save(nameFile);
                 this.txtNameTemplate.Text = string.Empty;

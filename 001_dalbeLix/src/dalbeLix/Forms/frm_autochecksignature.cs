@@ -41,7 +41,8 @@ namespace dalbeLix.Forms
 
         private void button1_Click(object sender, EventArgs e)
         {
-            string folderPath = @"D:\LanlaDor\HSMduan\KDTTCT\TCTCLIENT\testfolder";
+            // the folder the user typed in "Thư mục kiểm tra" (it was a fixed D:\ path)
+            string folderPath = textBox1.Text.Trim();
 
             // Each click starts another watcher on the same folder. The shared lastProcessed map
             // still lets only the first event per path within a second through.

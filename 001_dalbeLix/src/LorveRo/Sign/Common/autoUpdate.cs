@@ -84,7 +84,8 @@ namespace LorveRo.Sign.Common
                     if (File.Exists(Application.StartupPath + "\\" + nConst.UpdateFile))
                     {
                         _logger.Info("START UPDATE");
-                        process.StartInfo.FileName = nConst.UpdateFile;
+                        // the updater that was found in the program folder, whatever the current folder is
+                        process.StartInfo.FileName = Path.Combine(Application.StartupPath, nConst.UpdateFile);
                         process.Start();
                         return true;
                     }
@@ -263,7 +264,8 @@ namespace LorveRo.Sign.Common
                     _logger.Info("GetLocalVersionNumber NOT vrs.xml");
                     Version versionCurrent = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
 
-                    var newLocalApp = new VersionAppLocal { number = versionCurrent.ToString(), dateModified = Application.ExecutablePath };
+                    // dateModified: the program's date (autoUpd writes dates there), not its path
+                    var newLocalApp = new VersionAppLocal { number = versionCurrent.ToString(), dateModified = File.GetLastWriteTime(Application.ExecutablePath).ToShortDateString() };
                     UpdateAppLocal vAppLocals = new UpdateAppLocal() { item = new List<VersionAppLocal>() { newLocalApp } };
 
                     Func.WriteDataToXML(vAppLocals, Path.GetDirectoryName(Environment.GetCommandLineArgs()[0]) + "\\" + nConst.LocalVersionApp);
