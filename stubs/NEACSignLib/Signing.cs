@@ -1,10 +1,14 @@
 // Stand-in for the signing parts of NEACSignLib (PDF, XML and Office signatures), which can't be
 // had: the members the program calls. PDF signatures are made and read with iText
 // (iTextSharp.LGPLv2.Core) and BouncyCastle, timestamps asked of an RFC 3161 server; XML ones with
-// System.Security.Cryptography.Xml.
+// System.Security.Cryptography.Xml; Office package signatures with System.IO.Compression and
+// System.Security.Cryptography.Xml (the package signing of Mono's System.IO.Packaging is not
+// implemented).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
@@ -243,20 +247,195 @@ namespace NEACSignLib.Xml
 
 namespace NEACSignLib.Office
 {
+    // Package signatures of .docx/.xlsx/.pptx files, laid out as Open Packaging Conventions lay
+    // them out (ECMA-376 part 2): an xmldsig part _xmlsignatures/sigN.xml, named by the origin part's
+    // relationships, whose signed Object holds a Manifest with the SHA-256 digest of each part and
+    // the signing time. Signed are all parts but [Content_Types].xml, the package relationships and
+    // the signature parts, which a later signature changes; each digest is of the part's bytes
+    // (relationship parts without OPC's relationship transform).
     public class OfficeSignature
     {
+        private const string Ds = SignedXml.XmlDsigNamespaceUrl;
+        private const string Mdssi = "http://schemas.openxmlformats.org/package/2006/digital-signature";
+        private const string Rels = "http://schemas.openxmlformats.org/package/2006/relationships";
+        private const string Types = "http://schemas.openxmlformats.org/package/2006/content-types";
+        private const string Sha256 = "http://www.w3.org/2001/04/xmlenc#sha256";
+
         public X509Certificate2 DigitalSignatureCertificate { get; set; }
 
-        public byte[] ApplyDigitalSignature(byte[] document) => throw new NotSupportedException("Office signing is not in this stand-in yet");
+        public void ApplyDigitalSignature(string inputPath, string outputPath) =>
+            File.WriteAllBytes(outputPath, ApplyDigitalSignature(File.ReadAllBytes(inputPath)));
 
-        public void ApplyDigitalSignature(string inputPath, string outputPath) => throw new NotSupportedException("Office signing is not in this stand-in yet");
+        public byte[] ApplyDigitalSignature(byte[] document)
+        {
+            var output = new MemoryStream();
+            output.Write(document, 0, document.Length);
+            using (var zip = new ZipArchive(output, ZipArchiveMode.Update, true))
+            {
+                XmlDocument types = Read(zip, "[Content_Types].xml");
+                var doc = new XmlDocument { PreserveWhitespace = true };
+                var signedXml = new SignedXml(doc) { SigningKey = DigitalSignatureCertificate.PrivateKey };
+                signedXml.Signature.Id = "idPackageSignature";
+                signedXml.SignedInfo.SignatureMethod = "http://www.w3.org/2001/04/xmldsig-more#rsa-sha256";
+                XmlElement manifest = doc.CreateElement("Manifest", Ds);
+                foreach (ZipArchiveEntry part in zip.Entries.Where(e => IsSigned(e.FullName)).ToList())
+                {
+                    XmlElement reference = Add(manifest, "Reference", Ds, null);
+                    reference.SetAttribute("URI", "/" + part.FullName + "?ContentType=" + ContentType(types, part.FullName));
+                    Add(reference, "DigestMethod", Ds, null).SetAttribute("Algorithm", Sha256);
+                    Add(reference, "DigestValue", Ds, Digest(part));
+                }
+                XmlElement properties = doc.CreateElement("SignatureProperties", Ds);
+                XmlElement property = Add(properties, "SignatureProperty", Ds, null);
+                property.SetAttribute("Id", "idSignatureTime");
+                property.SetAttribute("Target", "#idPackageSignature");
+                XmlElement time = Add(property, "mdssi:SignatureTime", Mdssi, null);
+                Add(time, "mdssi:Format", Mdssi, "YYYY-MM-DDThh:mm:ssTZD");
+                Add(time, "mdssi:Value", Mdssi, DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'"));
+                var content = doc.CreateDocumentFragment();
+                content.AppendChild(manifest);
+                content.AppendChild(properties);
+                signedXml.AddObject(new DataObject { Id = "idPackageObject", Data = content.ChildNodes });
+                signedXml.AddReference(new Reference("#idPackageObject") { Type = "http://www.w3.org/2000/09/xmldsig#Object", DigestMethod = Sha256 });
+                signedXml.KeyInfo = new KeyInfo();
+                signedXml.KeyInfo.AddClause(new KeyInfoX509Data(DigitalSignatureCertificate));
+                signedXml.ComputeSignature();
+                doc.AppendChild(doc.ImportNode(signedXml.GetXml(), true));
 
-        public int GetNumberOfSignatures(string path) => throw new NotSupportedException("Office signatures are not read by this stand-in yet");
+                string name = "sig" + (SignatureParts(zip).Count + 1) + ".xml";
+                Write(zip, "_xmlsignatures/" + name, doc);
+                if (zip.GetEntry("_xmlsignatures/origin.sigs") == null)
+                {
+                    zip.CreateEntry("_xmlsignatures/origin.sigs");
+                    AddRelationship(zip, "_rels/.rels", "origin", "_xmlsignatures/origin.sigs");
+                    XmlElement origin = Add(types.DocumentElement, "Default", Types, null);
+                    origin.SetAttribute("Extension", "sigs");
+                    origin.SetAttribute("ContentType", "application/vnd.openxmlformats-package.digital-signature-origin");
+                }
+                AddRelationship(zip, "_xmlsignatures/_rels/origin.sigs.rels", "signature", name);
+                XmlElement type = Add(types.DocumentElement, "Override", Types, null);
+                type.SetAttribute("PartName", "/_xmlsignatures/" + name);
+                type.SetAttribute("ContentType", "application/vnd.openxmlformats-package.digital-signature-xmlsignature+xml");
+                Write(zip, "[Content_Types].xml", types);
+            }
+            return output.ToArray();
+        }
 
-        public X509Certificate2 GetDigitalSignatureCertificate(string path, int index) => throw new NotSupportedException("Office signatures are not read by this stand-in yet");
+        public int GetNumberOfSignatures(string path)
+        {
+            using (ZipArchive zip = ZipFile.OpenRead(path)) return SignatureParts(zip).Count;
+        }
 
-        public string VerifyDigitalSignature(string path, int index) => throw new NotSupportedException("Office signatures are not read by this stand-in yet");
+        public X509Certificate2 GetDigitalSignatureCertificate(string path, int index)
+        {
+            using (ZipArchive zip = ZipFile.OpenRead(path)) return Certificate(Load(Part(zip, index)));
+        }
 
-        public string GetDateSign(string path, int index) => throw new NotSupportedException("Office signatures are not read by this stand-in yet");
+        // "Success" when the signature value checks out with its certificate and every part of its
+        // manifest still has the digest it had.
+        public string VerifyDigitalSignature(string path, int index)
+        {
+            using (ZipArchive zip = ZipFile.OpenRead(path))
+            {
+                XmlDocument doc = Part(zip, index);
+                SignedXml signedXml = Load(doc);
+                if (!signedXml.CheckSignature(Certificate(signedXml), true)) return "InvalidSignature";
+                foreach (XmlElement reference in doc.GetElementsByTagName("Reference", Ds).Cast<XmlElement>().Where(r => r.ParentNode.LocalName == "Manifest"))
+                {
+                    ZipArchiveEntry part = zip.GetEntry(reference.GetAttribute("URI").Split('?')[0].TrimStart('/'));
+                    if (part == null || Digest(part) != reference["DigestValue", Ds].InnerText) return "InvalidDigest";
+                }
+                return "Success";
+            }
+        }
+
+        public string GetDateSign(string path, int index)
+        {
+            using (ZipArchive zip = ZipFile.OpenRead(path))
+            {
+                string value = Part(zip, index).GetElementsByTagName("Value", Mdssi)[0].InnerText;
+                return DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal).ToLocalTime().ToString();
+            }
+        }
+
+        private static bool IsSigned(string name) =>
+            name != "[Content_Types].xml" && name != "_rels/.rels" && !name.StartsWith("_xmlsignatures/") && !name.EndsWith("/");
+
+        // The signature parts in the order of the origin part's relationships (1-based index).
+        private static List<string> SignatureParts(ZipArchive zip)
+        {
+            if (zip.GetEntry("_xmlsignatures/_rels/origin.sigs.rels") == null) return new List<string>();
+            return Read(zip, "_xmlsignatures/_rels/origin.sigs.rels").GetElementsByTagName("Relationship", Rels).Cast<XmlElement>()
+                .Where(r => r.GetAttribute("Type").EndsWith("/digital-signature/signature"))
+                .Select(r => "_xmlsignatures/" + r.GetAttribute("Target").TrimStart('/').Replace("_xmlsignatures/", "")).ToList();
+        }
+
+        private static XmlDocument Part(ZipArchive zip, int index) => Read(zip, SignatureParts(zip)[index - 1]);
+
+        private static SignedXml Load(XmlDocument doc)
+        {
+            var signedXml = new SignedXml(doc);
+            signedXml.LoadXml(doc.DocumentElement);
+            return signedXml;
+        }
+
+        private static X509Certificate2 Certificate(SignedXml signedXml) =>
+            signedXml.KeyInfo.OfType<KeyInfoX509Data>().SelectMany(d => d.Certificates.Cast<System.Security.Cryptography.X509Certificates.X509Certificate>())
+                .Select(c => new X509Certificate2(c)).First();
+
+        private static string ContentType(XmlDocument types, string part)
+        {
+            var entries = types.DocumentElement.ChildNodes.OfType<XmlElement>().ToList();
+            XmlElement over = entries.FirstOrDefault(e => e.LocalName == "Override" && string.Equals(e.GetAttribute("PartName"), "/" + part, StringComparison.OrdinalIgnoreCase));
+            XmlElement dflt = entries.FirstOrDefault(e => e.LocalName == "Default" && string.Equals(e.GetAttribute("Extension"), Path.GetExtension(part).TrimStart('.'), StringComparison.OrdinalIgnoreCase));
+            return (over ?? dflt)?.GetAttribute("ContentType");
+        }
+
+        private static string Digest(ZipArchiveEntry part)
+        {
+            using (Stream stream = part.Open())
+            using (var sha = System.Security.Cryptography.SHA256.Create())
+                return Convert.ToBase64String(sha.ComputeHash(stream));
+        }
+
+        private static void AddRelationship(ZipArchive zip, string relsPart, string type, string target)
+        {
+            XmlDocument rels;
+            if (zip.GetEntry(relsPart) != null) rels = Read(zip, relsPart);
+            else
+            {
+                rels = new XmlDocument { PreserveWhitespace = true };
+                rels.AppendChild(rels.CreateElement("Relationships", Rels));
+            }
+            var ids = rels.DocumentElement.ChildNodes.OfType<XmlElement>().Select(e => e.GetAttribute("Id")).ToList();
+            int n = 1;
+            while (ids.Contains("rId" + n)) n++;
+            XmlElement relationship = Add(rels.DocumentElement, "Relationship", Rels, null);
+            relationship.SetAttribute("Id", "rId" + n);
+            relationship.SetAttribute("Type", "http://schemas.openxmlformats.org/package/2006/relationships/digital-signature/" + type);
+            relationship.SetAttribute("Target", target);
+            Write(zip, relsPart, rels);
+        }
+
+        private static XmlElement Add(XmlNode parent, string name, string ns, string text)
+        {
+            XmlElement element = (parent.OwnerDocument ?? (XmlDocument)parent).CreateElement(name, ns);
+            if (text != null) element.InnerText = text;
+            parent.AppendChild(element);
+            return element;
+        }
+
+        private static XmlDocument Read(ZipArchive zip, string name)
+        {
+            var doc = new XmlDocument { PreserveWhitespace = true };
+            using (Stream stream = zip.GetEntry(name).Open()) doc.Load(stream);
+            return doc;
+        }
+
+        private static void Write(ZipArchive zip, string name, XmlDocument doc)
+        {
+            zip.GetEntry(name)?.Delete();
+            using (Stream stream = zip.CreateEntry(name).Open()) doc.Save(stream);
+        }
     }
 }

@@ -1,11 +1,13 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Text;
@@ -20,7 +22,7 @@ using Xunit;
 
 namespace Tests.DalbeLix
 {
-    // The signing routes of SignHost (signpdf, signxml) as Main starts dalbeLix, with the PDF
+    // The signing routes of SignHost (signpdf, signxml, signooxml) as Main starts dalbeLix, with the PDF
     // timestamp from the stand-in TSA that tsa.xml names, and uc_sign's check of what they signed.
     public class SigningTests : IClassFixture<DalbeLixApp>
     {
@@ -60,6 +62,27 @@ namespace Tests.DalbeLix
             foreach (int at in offsets) pdf.Append($"{at:D10} 00000 n \n");
             pdf.Append($"trailer\n<< /Size {objects.Length + 1} /Root 1 0 R >>\nstartxref\n{xref}\n%%EOF\n");
             return Encoding.ASCII.GetBytes(pdf.ToString());
+        }
+
+        // A Word document of one paragraph: content types, package relationships and the body part.
+        static byte[] Docx(string text)
+        {
+            var docx = new MemoryStream();
+            using (var zip = new ZipArchive(docx, ZipArchiveMode.Create))
+            {
+                void Part(string name, string xml) { using (var w = new StreamWriter(zip.CreateEntry(name).Open())) w.Write(xml); }
+                Part("[Content_Types].xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/><Override PartName=\"/word/document.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml\"/></Types>");
+                Part("_rels/.rels", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument\" Target=\"word/document.xml\"/></Relationships>");
+                Part("word/document.xml", $"<?xml version=\"1.0\" encoding=\"UTF-8\"?><w:document xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\"><w:body><w:p><w:r><w:t>{text}</w:t></w:r></w:p></w:body></w:document>");
+            }
+            return docx.ToArray();
+        }
+
+        async Task<byte[]> SignOffice(X509Certificate2 cert, byte[] document)
+        {
+            JObject signed = await Post("api/HubClient/signooxml", new { serinumber = cert.SerialNumber, dataFile = Convert.ToBase64String(document) });
+            Assert.Equal(200, (int)signed["status"]);
+            return Convert.FromBase64String((string)signed["data"]);
         }
 
         const string Declaration = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<HSoThueDTu xmlns=\"http://kekhaithue.gdt.gov.vn/TKhaiThue\"><HSoKhaiThue><TTinChung><MST>0100000001</MST></TTinChung></HSoKhaiThue></HSoThueDTu>";
@@ -176,6 +199,36 @@ namespace Tests.DalbeLix
             }
         }
 
+        [Fact]
+        public async Task signooxml_adds_a_package_signature_over_the_parts_of_the_office_file()
+        {
+            X509Certificate2 cert = app.ImportCertificate();
+            try
+            {
+                byte[] document = Docx("Báo cáo");
+                using (var zip = new ZipArchive(new MemoryStream(await SignOffice(cert, document))))
+                {
+                    var origin = new XmlDocument();
+                    origin.Load(zip.GetEntry("_xmlsignatures/_rels/origin.sigs.rels").Open());
+                    Assert.Equal("sig1.xml", origin.DocumentElement.FirstChild.Attributes["Target"].Value);
+                    var signature = new XmlDocument { PreserveWhitespace = true };
+                    signature.Load(zip.GetEntry("_xmlsignatures/sig1.xml").Open());
+                    var signedXml = new SignedXml(signature);
+                    signedXml.LoadXml(signature.DocumentElement);
+                    Assert.True(signedXml.CheckSignature(cert, true));
+                    var ns = new XmlNamespaceManager(signature.NameTable);
+                    ns.AddNamespace("ds", SignedXml.XmlDsigNamespaceUrl);
+                    XmlNode body = signature.SelectSingleNode("//ds:Manifest/ds:Reference[starts-with(@URI, '/word/document.xml?')]/ds:DigestValue", ns);
+                    using (Stream part = new ZipArchive(new MemoryStream(document)).GetEntry("word/document.xml").Open())
+                        Assert.Equal(Convert.ToBase64String(SHA256.Create().ComputeHash(part)), body.InnerText);
+                }
+            }
+            finally
+            {
+                app.RemoveCertificates();
+            }
+        }
+
         // uc_sign's check (the "Kiểm tra chữ ký" button) of the file it shows, as its tree lists it.
         static string[] Verify(string file)
         {
@@ -186,6 +239,7 @@ namespace Tests.DalbeLix
                 form.Show();
                 uc_sign.filePath = file;
                 view.verifySignature();
+                uc_sign.filePath = string.Empty;
                 var tree = (TreeView)typeof(uc_sign).GetField("treeView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
                 return Lines(tree.Nodes).ToArray();
             }
@@ -195,7 +249,7 @@ namespace Tests.DalbeLix
             nodes.Cast<TreeNode>().SelectMany(n => new[] { n.Text }.Concat(Lines(n.Nodes)));
 
         [Fact]
-        public async Task uc_sign_lists_the_signatures_of_a_signed_pdf_and_xml_and_none_of_an_unsigned_file()
+        public async Task uc_sign_lists_the_signatures_of_signed_pdf_xml_and_office_files_and_none_of_an_unsigned_file()
         {
             X509Certificate2 cert = app.ImportCertificate();
             try
@@ -206,6 +260,15 @@ namespace Tests.DalbeLix
                     File.WriteAllBytes(pdf, await SignPdf(cert, "1", tsa.Url));
                 File.WriteAllText(xml, await SignXml(cert));
                 File.WriteAllBytes(plain, Pdf());
+
+                string docx = Path.Combine(folder, "signed.docx"), altered = Path.Combine(folder, "altered.docx");
+                File.WriteAllBytes(docx, await SignOffice(cert, Docx("Báo cáo")));
+                File.Copy(docx, altered);
+                using (var zip = new ZipArchive(File.Open(altered, FileMode.Open), ZipArchiveMode.Update))
+                {
+                    zip.GetEntry("word/document.xml").Delete();
+                    using (var w = new StreamWriter(zip.CreateEntry("word/document.xml").Open())) w.Write("<w:document xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\"/>");
+                }
 
                 string[] pdfTree = Verify(pdf);
                 Assert.Equal("Kiểm tra chữ ký (1)", pdfTree[0]);
@@ -218,6 +281,10 @@ namespace Tests.DalbeLix
                 Assert.Equal(new[] { "Kiểm tra chữ ký (1)", "Chữ ký 1: Ký bởi Test Signer", "Chữ ký số hợp lệ." }, xmlTree.Take(3));
                 File.WriteAllText(xml, File.ReadAllText(xml).Replace("0100000001", "0100000002"));
                 Assert.Contains("Chữ ký số không hợp lệ.", Verify(xml));
+
+                string[] docxTree = Verify(docx);
+                Assert.Equal(new[] { "Kiểm tra chữ ký (1)", "Chữ ký 1: Ký bởi Test Signer", "Chữ ký số hợp lệ." }, docxTree.Take(3));
+                Assert.Contains("Chữ ký số không hợp lệ.", Verify(altered));
 
                 Assert.Equal(new[] { "Kiểm tra chữ ký (0)" }, Verify(plain));
             }
