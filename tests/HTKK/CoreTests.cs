@@ -134,6 +134,24 @@ namespace Tests.HTKK
         }
 
         [Fact]
+        public void Deleting_the_declaration_removes_its_saved_files()
+        {
+            HTKKCMCSheetInfo sInfo = NewSheet();
+            SheetView sView = FillSheet(sInfo);
+            var spread = new FpSpread();
+            spread.Sheets.Add(sView);
+            WinSettings.ToKhaiInfo.SheetInfos.Add(sInfo);
+            WinSettings.DicSheet = new System.Collections.Generic.Dictionary<string, int> { { sInfo.SheetName, 1 } };
+            WinDoWorkEvent.WinDoWorkSave(spread);
+            string file = Local(WinDoWorkEvent.GetFileNameBySheet(WinSettings.TTPeriodInfo, "01_TEST", HTKKConfig.DATAFILES + "\\" + Mst + "\\", "2.0.1"));
+            Assert.True(File.Exists(file));
+
+            WinDoWorkEvent.WinDoWorkDelete(spread, WinSettings.DicSheet, 0);
+            Assert.False(File.Exists(file));
+            Assert.Null(WinSettings.ToKhaiInfo.SheetInfos[0]);
+        }
+
+        [Fact]
         public void Save_KeepsATableAddedWithF7_AsASectionOfItsOwn()
         {
             HTKKCMCSheetInfo sInfo = NewSheet();
