@@ -234,6 +234,8 @@ namespace Tests.DalbeLix
         {
             using (var form = new Form())
             {
+                // no file for the view's own loading when it shows (an Office file would open its preview)
+                uc_sign.filePath = string.Empty;
                 var view = new uc_sign();
                 form.Controls.Add(view);
                 form.Show();
