@@ -112,9 +112,9 @@ namespace NEACSignLib.Pdf
         // A detached CMS signature (CAdES for the PAdES standards) of SHA-256, added as an
         // incremental update so earlier signatures stay valid: in the named field, else in a new
         // one at SignatureAdvancedPosition (PDF points, origin bottom left) of SignaturePage,
-        // showing SignatureText in FontFile and SignatureImage beside it (or alone for the image
-        // types); a timestamp from TimeStamping.ServerUrl when it is set ("TSAE01" when it answers
-        // no token).
+        // showing SignatureText in FontFile and SignatureImage beside it (left, or right for the
+        // right-side types; alone for the image-only types); a timestamp from
+        // TimeStamping.ServerUrl when it is set ("TSAE01" when it answers no token).
         public byte[] ApplyDigitalSignature(string fieldName)
         {
             var reader = new PdfReader(document);
@@ -139,7 +139,23 @@ namespace NEACSignLib.Pdf
                 if (SignatureImageType == SignatureImageType.OnlyImage || SignatureImageType == SignatureImageType.OnlyFakeImage || SignatureImageType == SignatureImageType.FullPage)
                 {
                     appearance.Image = image;
+                    appearance.ImageScale = -1;
                     appearance.Layer2Text = "";
+                }
+                else if (SignatureImageType == SignatureImageType.RightLogo || SignatureImageType == SignatureImageType.RightSide)
+                {
+                    // the text on the left half and the image on the right (iText puts its graphic on the left only)
+                    iTextSharp.text.Rectangle box = appearance.Rect;
+                    float half = box.Width / 2;
+                    PdfTemplate layer = appearance.GetLayer(2);
+                    image.ScaleToFit(half, box.Height);
+                    image.SetAbsolutePosition(half + (half - image.ScaledWidth) / 2, (box.Height - image.ScaledHeight) / 2);
+                    layer.AddImage(image);
+                    Font font = appearance.Layer2Font ?? new Font();
+                    if (FontSize <= 0) font.Size = PdfSignatureAppearance.FitText(font, appearance.Layer2Text, new iTextSharp.text.Rectangle(half - 4, box.Height - 4), 12, PdfWriter.RUN_DIRECTION_DEFAULT);
+                    var column = new ColumnText(layer);
+                    column.SetSimpleColumn(new Phrase(appearance.Layer2Text, font), 2, 2, half - 2, box.Height - 2, font.Size, Element.ALIGN_LEFT);
+                    column.Go();
                 }
                 else
                 {
