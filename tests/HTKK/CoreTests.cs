@@ -281,6 +281,34 @@ namespace Tests.HTKK
         }
 
         [Fact]
+        public void An_exported_declaration_imports_back_into_a_blank_one()
+        {
+            HTKKCMCSheetInfo sInfo = NewSheet();
+            File.WriteAllText(Local(WinDoWorkEvent.GetExportTemplateFile(sInfo)), Skeleton.Replace("<TTinChung />",
+                "<TTinChung><TTinTKhaiThue><TKhaiThue><maTKhai /><loaiTKhai /><KyKKhaiThue><kieuKy /><kyKKhai /><kyKKhaiTuNgay /><kyKKhaiDenNgay />" +
+                "<kyKKhaiTuThang /><kyKKhaiDenThang /></KyKKhaiThue></TKhaiThue><NNT><mst /></NNT><DLyThue><mstDLyThue /><ngayKyHDDLyThue /></DLyThue></TTinTKhaiThue></TTinChung>"));
+            WinSettings.ToKhaiInfo.SheetInfos.Add(sInfo);
+            WinSettings.DicSheet = new System.Collections.Generic.Dictionary<string, int> { { sInfo.SheetName, 1 } };
+            WinSettings.MenuID = "T1";
+            WinSettings.xmlMenuNode = new XmlDocument().CreateElement("Menu");
+            WinSettings.TTinChung = new HTKKCMCTTinChungInfo { mst = Mst, maTKhai = "01", loaiTKhai = "C", kieuKy = "M", kyKKhai = "05/2024",
+                kyKKhaiTuNgay = "01/05/2024", kyKKhaiDenNgay = "31/05/2024", kyKKhaiTuThang = "", kyKKhaiDenThang = "" };
+            var spread = new FpSpread();
+            spread.Sheets.Add(FillSheet(sInfo));
+            string file = Path.Combine(root, "ToKhai.xml");
+            Assert.Equal("", WinDoWorkEvent.WinDoWorkExportXML(spread, file));
+
+            // Nhập từ XML into the blank declaration, as cmdImportXML does after the XSD check.
+            WinSettings.ToKhaiInfo.SheetInfos[0] = NewSheet();
+            Assert.True(WinDoWorkEvent.WinDoWorkImportFormXml(spread, file));
+            HTKKCMCSheetInfo back = WinSettings.ToKhaiInfo.SheetInfos[0];
+            Assert.True(back.IsReadDataFile);
+            Assert.Equal("100", back.StaticCells.Single(c => c.Path.EndsWith("ct21")).Value);
+            Assert.Equal("05/03/2024", back.StaticCells.Single(c => c.Path.EndsWith("ngayLap")).Value);
+            Assert.Equal(new[] { "Hàng A", "Hàng B" }, back.Tables[0].RowsValues.Select(r => r.RowValue[1]));
+        }
+
+        [Fact]
         public void A_catalogue_lists_the_codes_and_names_of_its_items_and_the_taxpayers_copy_wins()
         {
             HTKKConfig.INTERFACE_INI = Path.Combine(root, "InterfaceIni");
