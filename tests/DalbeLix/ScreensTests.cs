@@ -39,6 +39,16 @@ namespace Tests.DalbeLix
             }
         }
 
+        // On the test's thread with the Windows Forms synchronization context that the program's
+        // window thread has (xunit's own is current otherwise): frm_Waiting closes itself through it.
+        static void WithWindowContext(Action action)
+        {
+            SynchronizationContext before = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            try { action(); }
+            finally { SynchronizationContext.SetSynchronizationContext(before); }
+        }
+
         static void AsUser(string appData, Action action)
         {
             string before = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
@@ -133,6 +143,30 @@ namespace Tests.DalbeLix
                     Assert.Equal("-1", Default()); // the default itself deleted: none
                 }
             });
+        }
+
+        [Fact]
+        public void Opening_an_Office_file_previews_the_PDF_that_Office_exports_while_frm_Waiting_runs()
+        {
+            string appData = Suite.NewFolder();
+            string temp = Directory.CreateDirectory(Path.Combine(appData, "CTSigningHub", "temp")).FullName;
+            string docx = Path.Combine(appData, "hop-dong.docx");
+            File.WriteAllText(docx, "a document");
+            AsUser(appData, () => WithWindowContext(() =>
+            {
+                // as frm_Main's "Mở tệp" puts the sign view in its window
+                global::dalbeLix.UC.uc_sign.filePath = docx;
+                global::dalbeLix.UC.uc_sign._instance = null;
+                using (var window = new Form())
+                {
+                    window.Controls.Add(global::dalbeLix.UC.uc_sign.Instance);
+                    window.Show();
+                    string preview = global::dalbeLix.UC.uc_sign.filePathTemp;
+                    Assert.Equal(temp, Path.GetDirectoryName(preview.Replace('\\', '/')));
+                    Assert.StartsWith("%PDF", File.ReadAllText(preview));
+                    Assert.Equal("Tài liệu đã chọn: " + docx, Field<Label>(global::dalbeLix.UC.uc_sign.Instance, "lblPathFile").Text);
+                }
+            }));
         }
 
         [Fact]
