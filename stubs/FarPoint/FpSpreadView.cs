@@ -420,6 +420,16 @@ namespace FarPoint.Win.Spread
             }
         }
 
+        /// <summary>Selects a block of the shown sheet's cells (no rows: clears the selection).</summary>
+        internal void OnSelection(SheetView sheet, int row, int column, int rowCount, int columnCount)
+        {
+            if (sheet != shown || grid == null) return;
+            if (rowCount <= 0) { grid.ClearSelection(); return; }
+            for (int r = Math.Max(0, row); r < Math.Min(grid.RowCount, row + rowCount); r++)
+                for (int c = Math.Max(0, column); c < Math.Min(grid.ColumnCount, column + columnCount); c++)
+                    grid[c, r].Selected = true;
+        }
+
         internal void OnActiveCellMoved(SheetView sheet)
         {
             if (quiet > 0 || sheet != shown || grid == null) return;

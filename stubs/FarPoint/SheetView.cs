@@ -217,8 +217,8 @@ namespace FarPoint.Win.Spread
             FpSpread?.OnActiveCellMoved(this);
         }
 
-        public void ClearSelection() { }
-        public void AddSelection(int row, int column, int rowCount, int columnCount) { }
+        public void ClearSelection() => FpSpread?.OnSelection(this, -1, -1, 0, 0);
+        public void AddSelection(int row, int column, int rowCount, int columnCount) => FpSpread?.OnSelection(this, row, column, rowCount, columnCount);
 
         // ---- styles kept for the designer parts ----
 

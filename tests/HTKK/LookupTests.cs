@@ -136,7 +136,7 @@ namespace Tests.HTKK
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                frmMessage msg = Application.OpenForms.OfType<frmMessage>().FirstOrDefault();
+                frmMessage msg = Application.OpenForms.OfType<frmMessage>().FirstOrDefault(m => m.Visible);
                 if (msg == null) return;
                 timer.Stop();
                 ((Button)msg.Controls[button]).PerformClick();

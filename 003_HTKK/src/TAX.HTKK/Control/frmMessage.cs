@@ -7,8 +7,9 @@ namespace TAX.HTKK.Utilities.Control
 {
     /// <summary>
     /// The program's message box. The text is message code of Message.xml (or given as is);
-    /// type "3" informs, "5"/"6" ask; buttons "2" are Yes/No, any other one OK.
-    /// Yes tells that the user agreed, Cancel that he refused or closed the box.
+    /// type "3" informs, "5"/"6" ask; buttons "2" are Yes/No (type "6": Yes/No/Cancel, as the
+    /// save-before-closing questions read it), any other one OK.
+    /// Yes tells that the user agreed, Cancel that he refused (type "6": went back) or closed the box.
     /// </summary>
     public class frmMessage : Form
     {
@@ -16,6 +17,7 @@ namespace TAX.HTKK.Utilities.Control
         public bool Cancel = true;
         private readonly Button btnYes = new Button();
         private readonly Button btnNo = new Button();
+        private readonly Button btnCancel = new Button();
         private readonly Label lblMessage = new Label();
 
         public frmMessage(string code, string type, string buttons)
@@ -39,20 +41,27 @@ namespace TAX.HTKK.Utilities.Control
                 lblMessage.Text = code;
             lblMessage.SetBounds(15, 15, 390, 85);
             bool ask = buttons == "2";
+            bool three = ask && type == "6";
             btnYes.Name = "btnYes";
             btnYes.Text = ask ? "Có" : "Đồng ý";
-            btnYes.SetBounds(ask ? 120 : 170, 110, 80, 27);
+            btnYes.SetBounds(three ? 70 : ask ? 120 : 170, 110, 80, 27);
             btnYes.Click += (s, e) => { Yes = true; Cancel = false; Close(); };
             btnNo.Name = "btnNo";
             btnNo.Text = "Không";
-            btnNo.SetBounds(220, 110, 80, 27);
+            btnNo.SetBounds(three ? 170 : 220, 110, 80, 27);
             btnNo.Visible = ask;
-            btnNo.Click += (s, e) => { Yes = false; Cancel = true; Close(); };
+            btnNo.Click += (s, e) => { Yes = false; Cancel = !three; Close(); };
+            btnCancel.Name = "btnCancel";
+            btnCancel.Text = "Hủy";
+            btnCancel.SetBounds(270, 110, 80, 27);
+            btnCancel.Visible = three;
+            btnCancel.Click += (s, e) => { Yes = false; Cancel = true; Close(); };
             Controls.Add(lblMessage);
             Controls.Add(btnYes);
             Controls.Add(btnNo);
+            Controls.Add(btnCancel);
             AcceptButton = btnYes;
-            CancelButton = ask ? btnNo : btnYes;
+            CancelButton = three ? btnCancel : ask ? btnNo : btnYes;
         }
 
         /// <summary>Labels the two buttons as a choice to go on (Yes) or go back (No).</summary>

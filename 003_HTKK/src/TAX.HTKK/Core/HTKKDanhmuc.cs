@@ -20,6 +20,8 @@ namespace HTKKDanhmuc
         [XmlAttribute] public string dvt { get; set; }
         [XmlAttribute] public string thuesuat { get; set; }
         [XmlAttribute] public string matieumuc { get; set; }
+        /// <summary>The lowest price of an environmental fee item (the BVMT catalogue's column, ConvertCatalogue_BVMT_CF).</summary>
+        [XmlAttribute] public string giatoithieu { get; set; }
         [XmlAttribute] public string bold { get; set; }
         [XmlAttribute] public string check { get; set; }
     }
