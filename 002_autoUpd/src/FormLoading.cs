@@ -416,7 +416,7 @@ namespace autoUpd
             try
             {
                 Process pc = new Process();
-                pc.StartInfo.FileName = Application.StartupPath + "\\" + CONST.CapBuFileStart;
+                pc.StartInfo.FileName = Path.Combine(Application.StartupPath, CONST.CapBuFileStart);
                 pc.Start();
             }
             catch (Exception ex)

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.AutoUpd
 {
     // autoUpd.exe run as dalbeLix starts it, against the stand-in update server: the feed URL in
-    // CONST.linkXML stays as written and http_proxy points the requests at the server.
+    // CONST.linkXML stays as written and the proxy of autoUpd.exe.config points the requests at the server.
     public class UpdaterTests : IDisposable
     {
         readonly string app, feed, exe;
@@ -27,6 +27,8 @@ namespace Tests.AutoUpd
             File.WriteAllText(Path.Combine(feed, "version.xml"),
                 "<UpdateApp><item>" + Item("1.0.0.1", "p1.zip") + Item("1.0.0.2", "p2.zip") + "</item></UpdateApp>");
             server = new UpdateServer(Path.Combine(root, "feed"));
+            string config = exe + ".config";
+            File.WriteAllText(config, File.ReadAllText(config).Replace("127.0.0.1:8765", $"127.0.0.1:{server.Port}"));
         }
 
         void Package(string zip, string file, string text)
@@ -44,7 +46,7 @@ namespace Tests.AutoUpd
 
         string[] Recorded() => XDocument.Load(Path.Combine(app, "vrs.xml")).Descendants("number").Select(n => n.Value).ToArray();
 
-        void RunUpdate() => Suite.Run(exe, "", 60000, ("http_proxy", $"http://127.0.0.1:{server.Port}"));
+        void RunUpdate() => Suite.Run(exe, "", 60000);
 
         [Fact]
         public void First_update_downloads_every_package_extracts_it_records_it_and_starts_dalbeLix()
