@@ -94,6 +94,52 @@ namespace Tests.HTKK
             }
         }
 
+        // Mở: the chosen declaration (the shipped one, saved for 11/2025) opens in the declaration
+        // window on its template, with that period.
+        [Fact]
+        public void LookUp_OpensTheChosenDeclaration()
+        {
+            string shipped = Path.Combine(Suite.Bin, "HTKK");
+            foreach (string d in new[] { "InterfaceTemplates", "InterfaceIni" })
+                foreach (string f in Directory.GetFiles(Path.Combine(shipped, d), "*", SearchOption.AllDirectories))
+                {
+                    string target = Path.Combine(root, d, f.Substring(Path.Combine(shipped, d).Length + 1));
+                    Directory.CreateDirectory(Path.GetDirectoryName(target));
+                    File.Copy(f, target, true);
+                }
+            File.Copy(Path.Combine(shipped, "Project", "Button.XML"), "Button.XML");
+            WinSettings.xmlDocMenu = new XmlDataDocument();
+            WinSettings.xmlDocMenu.Load(Path.Combine(shipped, "Project", "Menu.xml"));
+            File.Copy(Path.Combine(root, "InterfaceTemplates", "Xml", "01_TEST_201.xml"), Path.Combine(Data, "01_TEST_112025_201.xml"));
+            using (var main = new frmHTKKSystems())
+            using (var frm = new frmTraCuuToKhai(null))
+            {
+                frm.Show();
+                Find<ComboBox>(frm, "DropLoaiToKhai").SelectedValue = "T1";
+                Control period = Find<Panel>(frm, "panelLoadControls").Controls[0];
+                Find<MaskedTextBox>(period, "txtBegin").Text = "01/2025";
+                Find<MaskedTextBox>(period, "txtEnd").Text = "12/2025";
+                Find<Button>(frm, "btnTraCuu").PerformClick();
+                var grid = Find<DataGridView>(frm, "grv_listTable");
+                grid.Rows[0].Selected = true;
+                string opened = null;
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    frmWinToKhai win = Application.OpenForms.OfType<frmWinToKhai>().FirstOrDefault(w => w.Visible);
+                    if (win == null) return;
+                    timer.Stop();
+                    opened = WinSettings.MenuID + " " + WinSettings.TTPeriodInfo.Thang + "/" + WinSettings.TTPeriodInfo.Nam;
+                    win.Close();
+                };
+                timer.Start();
+                Find<Button>(frm, "btnOpen").PerformClick();
+                Assert.Equal("T1 11/2025", opened);
+                frm.Close();
+            }
+            WinSettings.myHTKKSystems = null;
+        }
+
         // Opening the screen upgrades the data as InterfaceIni\ConvertVersion.xml and
         // ReplaceDataFile.xml say: a file of version 200 is renamed to 201, takes the new template's
         // cell and keeps its values (the old file goes to BK); the table text is replaced in files of
