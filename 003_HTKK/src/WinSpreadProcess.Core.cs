@@ -14,6 +14,18 @@ namespace HTKK
 {
     public partial class WinSpreadProcess
     {
+        /// <summary>The drop-down of the cell (1-based): items shown, item data kept, typing allowed or not.</summary>
+        private static void SetComboCell(SheetView sView, int iRow, int iCol, string[] items, string[] itemData, bool editable)
+        {
+            ComboBoxCellType cellType = new ComboBoxCellType();
+            cellType.Items = items;
+            cellType.ItemData = itemData;
+            cellType.Editable = editable;
+            cellType.MaxDrop = 10;
+            cellType.ListWidth = 500;
+            sView.Cells[iRow - 1, iCol - 1].CellType = cellType;
+        }
+
         /// <summary>
         /// Puts a drop-down list in the cell (1-based): it shows the names (values) and keeps the
         /// codes (keys) as item data. The list is registered under controltype + "_" + 0-based
@@ -28,12 +40,7 @@ namespace HTKK
                     return;
                 if (dicValues == null)
                     dicValues = new Dictionary<string, string>();
-                ComboBoxCellType cellType = new ComboBoxCellType();
-                cellType.Items = dicValues.Values.ToArray();
-                cellType.ItemData = dicValues.Keys.ToArray();
-                cellType.MaxDrop = 10;
-                cellType.ListWidth = 500;
-                sView.Cells[iRow - 1, iCol - 1].CellType = cellType;
+                SetComboCell(sView, iRow, iCol, dicValues.Values.ToArray(), dicValues.Keys.ToArray(), false);
                 string maDanhMuc = controltype + "_" + (iCol - 1).ToString();
                 if (!GeneralFunctions.dicDms.ContainsKey(maDanhMuc))
                     GeneralFunctions.dicDms.Add(maDanhMuc, dicValues);
@@ -69,12 +76,7 @@ namespace HTKK
                     return;
                 if (dicValues == null)
                     dicValues = new Dictionary<string, string>();
-                ComboBoxCellType cellType = new ComboBoxCellType();
-                cellType.Items = dicValues.Keys.ToArray();
-                cellType.ItemData = dicValues.Values.ToArray();
-                cellType.MaxDrop = 10;
-                cellType.ListWidth = 500;
-                sView.Cells[iRow - 1, iCol - 1].CellType = cellType;
+                SetComboCell(sView, iRow, iCol, dicValues.Keys.ToArray(), dicValues.Values.ToArray(), false);
             }
             catch (Exception ex)
             {
@@ -91,13 +93,7 @@ namespace HTKK
                     return;
                 if (dicValues == null)
                     dicValues = new Dictionary<string, string>();
-                ComboBoxCellType cellType = new ComboBoxCellType();
-                cellType.Items = dicValues.Values.ToArray();
-                cellType.ItemData = dicValues.Keys.ToArray();
-                cellType.Editable = true;
-                cellType.MaxDrop = 10;
-                cellType.ListWidth = 500;
-                sView.Cells[iRow - 1, iCol - 1].CellType = cellType;
+                SetComboCell(sView, iRow, iCol, dicValues.Values.ToArray(), dicValues.Keys.ToArray(), true);
             }
             catch (Exception ex)
             {
