@@ -1098,12 +1098,16 @@ namespace HTKK
                 if (!WinFnProcess.WinLoadFromFile(report, WinSettings.ToKhaiInfo.ReportTemplates))
                     WinFnProcess.WinLoadFromFile(report, WinSettings.ToKhaiInfo.InterfaceTemplateExcel);
                 WinSpreadProcess.fpSpDisplayReport(report, WinSettings.ToKhaiInfo.SheetInfos);
+                SpreadPrint2.inThongTinDL(report);
+                SpreadPrint2.SetupPageBreak(report);
 
                 string[] barcodes = null;
                 HTKKCMCSheetInfo main = WinSettings.ToKhaiInfo.SheetInfos.Count > 0 ? WinSettings.ToKhaiInfo.SheetInfos[0] : null;
                 if (main != null && main.strPrintBarcode == "1")
                 {
-                    string data = WinDoWorkGetExportSheetXML(winFpSpread.Sheets[0], main).OuterXml;
+                    XmlDocument sheetXml = WinDoWorkGetExportSheetXML(winFpSpread.Sheets[0], main);
+                    xmlExportTTinChung(sheetXml);
+                    string data = sheetXml.OuterXml;
                     List<string> parts = getListBarcode(data, "");
                     barcodes = new string[parts.Count];
                     for (int i = 0; i < parts.Count; i++)

@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using FarPoint.Win.Spread;
 using TAX.HTKK.Utilities.Core;
+using TAX.HTKK.Utilities.Entity;
 
 namespace HTKK
 {
@@ -71,11 +72,16 @@ namespace HTKK
         {
             try
             {
+                // The pages SpreadPrint2 prints: sheets with data, not the trailing Header sheet.
                 int totalPage = 0;
-                for (int i = 0; i < reportSpread.Sheets.Count; i++)
-                    if (reportSpread.Sheets[i].Visible)
+                List<HTKKCMCSheetInfo> infos = WinSettings.ToKhaiInfo.SheetInfos;
+                for (int i = 0; i < reportSpread.Sheets.Count && i < infos.Count; i++)
+                    if (reportSpread.Sheets[i].Visible && infos[i] != null && !infos[i].IsEmptySheet && reportSpread.Sheets[i].SheetName.ToLower() != "header")
                         totalPage += reportSpread.GetPrintPageCount(i);
-                SpreadPrint2 print = new SpreadPrint2(reportSpread, new PrintDocument(), cboPrinter.Text, arrBarcode,
+                PrintDocument printDoc = new PrintDocument();
+                printDoc.PrinterSettings.PrinterName = cboPrinter.Text;
+                SpreadPrint2.setMlNs(reportSpread, printDoc);
+                SpreadPrint2 print = new SpreadPrint2(reportSpread, printDoc, cboPrinter.Text, arrBarcode,
                     Math.Max(totalPage, 1), ParsePages(txtTrang.Text), rdIn.Checked);
                 print.PrintPreview(this);
                 this.Close();

@@ -1,0 +1,131 @@
+using System;
+using System.Drawing.Printing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using FarPoint.Win.Spread;
+using HTKK;
+using TAX.HTKK.Utilities.Control;
+using TAX.HTKK.Utilities.Core;
+using TAX.HTKK.Utilities.Entity;
+using TAX.HTKK.Utilities.Implement;
+using Xunit;
+
+namespace Tests.HTKK
+{
+    // "In" of the declaration window on the shipped declaration T1, through the print option
+    // screen and the preview of the installed printer.
+    public class PrintTests : IDisposable
+    {
+        const string Mst = "0100231226";
+        readonly string root = Suite.NewFolder();
+        readonly string cwd = Directory.GetCurrentDirectory();
+
+        public PrintTests()
+        {
+            string shipped = Path.Combine(Suite.Bin, "HTKK");
+            foreach (string f in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+            {
+                string rel = f.Substring(shipped.Length + 1);
+                if (rel.StartsWith("DataFiles") || rel.StartsWith("Project") && !rel.EndsWith(".xml", StringComparison.OrdinalIgnoreCase))
+                    continue;
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(root, rel)));
+                File.Copy(f, Path.Combine(root, rel));
+            }
+            Directory.CreateDirectory(Path.Combine(root, "DataFiles", Mst));
+            File.WriteAllText(Path.Combine(root, "DataFiles", Mst, "Header.xml"),
+                "<Sections><Section Dynamic=\"0\"><Cells>" +
+                "<Cell CellID=\"B_3\" Path=\"Header/tenNNT\" Value=\"Công ty Thử Nghiệm\" Controltype=\"0\" />" +
+                "<Cell CellID=\"B_6\" Path=\"Header/tenCQTCapCuc\" Value=\"Cục Thuế TP Hà Nội\" Controltype=\"0\" />" +
+                "</Cells></Section></Sections>");
+            Directory.SetCurrentDirectory(Path.Combine(root, "Project"));
+            HTKKConfig.DATAFILES = "..\\DataFiles";
+            HTKKConfig.INTERFACE_INI = "..\\InterfaceIni";
+            HTKKConfig.INTERFACE_TEMPLATES = "..\\InterfaceTemplates";
+            HTKKConfig.REPORT_TEMPLATES = "..\\ReportTemplates";
+            HTKKConfig.XMLSCHEMA = "..\\XMLSchema";
+            typeof(HTKKFile).GetField("message", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)?.SetValue(null, null);
+            WinSettings.xmlDocMenu = new XmlDataDocument();
+            WinSettings.HTKKHeaderInfo = new HTKKHeaderInfo();
+            WinSettings.TTPeriodInfo = new HTKKPeriodInfo();
+            WinSettings.ToKhaiInfo = new HTKKCMCToKhaiInfo();
+        }
+
+        public void Dispose()
+        {
+            Directory.SetCurrentDirectory(cwd);
+        }
+
+        static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
+
+        // In on the declaration as typed: the print option screen (preview), then the preview of
+        // the installed printer's pages. One page with the report's rows and "Trang 1/1"; the
+        // barcodes (their texts in the run log; the barcode control draws here nothing) carry the
+        // declaration's XML with the taxpayer and the typed values.
+        [Fact]
+        public void In_PrintsTheDeclarationAsTyped_WithItsBarcodes()
+        {
+            HTKKFactory.GetInstanceHTKKHeader().SetPropertyHeader(ref WinSettings.HTKKHeaderInfo, Mst);
+            using (var main = new frmHTKKSystems())
+            {
+                main.Show();
+                main.OpenPeriod(Find<TreeView>(main, "treeMenu").Nodes.Find("T1", true).Single());
+                Form period = main.panelPeriod.Controls.OfType<frmHTKKPeriod>().Single();
+                PreviewPageInfo[] pages = null;
+                // The dialogs open one inside the other: each is answered after its own loop has started.
+                var dialogs = new Timer { Interval = 200 };
+                dialogs.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().LastOrDefault(o => o.Visible);
+                    if (f is frmMessage)
+                        f.BeginInvoke((Action)((Button)f.Controls["btnNo"] ?? (Button)f.Controls["btnYes"]).PerformClick);
+                    else if (f is frmHTKKPrintOption)
+                        f.BeginInvoke((Action)Find<Button>(f, "btnDongY").PerformClick);
+                    else if (f is CoolPrintPreview.CoolPrintPreviewDialog preview)
+                    {
+                        pages = ((PreviewPrintController)preview.Document.PrintController).GetPreviewPageInfo();
+                        preview.Close();
+                    }
+                };
+                dialogs.Start();
+                var timer = new Timer { Interval = 200 };
+                timer.Tick += (s, e) =>
+                {
+                    frmWinToKhai tk = Application.OpenForms.OfType<frmWinToKhai>().FirstOrDefault();
+                    if (tk == null || !tk.Visible) return;
+                    timer.Stop();
+                    SheetView sv = Find<FpSpread>(tk, "winFpSpread").Sheets[0];
+                    sv.Cells[1, 2].Text = "1000";
+                    sv.Cells[5, 1].Text = "Hàng A";
+                    sv.Cells[5, 2].Text = "250";
+                    Find<Button>(tk, "cmdPrint").PerformClick();
+                    tk.Close();
+                };
+                timer.Start();
+                Find<MaskedTextBox>(period, "mskMonth").Text = "05";
+                Find<MaskedTextBox>(period, "mskYear").Text = "2024";
+                Find<Button>(period, "btnDongY").PerformClick();
+                timer.Stop();
+                dialogs.Stop();
+                main.Close();
+
+                Assert.Single(pages);
+                var page = (System.Drawing.Bitmap)pages[0].Image;
+                int ink = 0;
+                for (int y = 0; y < page.Height / 3; y++)
+                    for (int x = 0; x < page.Width; x++)
+                        if (page.GetPixel(x, y).GetBrightness() < 0.5f) ink++;
+                Assert.True(ink > 2000, ink + " dark pixels in the rows of the page");
+                // Each barcode's text: a header of the declaration, period and number, then its part of the XML.
+                string barcodes = string.Concat(File.ReadAllLines("HTKK_LogRun.txt").Where(l => l.Contains("arrBarcode: aa"))
+                    .Select(l => l.Substring(l.IndexOf("01/01/2020") + 10)));
+                Assert.StartsWith("<HSoThueDTu>", barcodes);
+                Assert.Contains("<NNT><mst>" + Mst + "</mst><tenNNT>Công ty Thử Nghiệm</tenNNT>", barcodes);
+                Assert.Contains("<ct21>1000</ct21>", barcodes);
+                Assert.Contains("<ten>Hàng A</ten><soTien>250</soTien>", barcodes);
+                Assert.Contains("<ct24>1250</ct24>", barcodes);
+            }
+        }
+    }
+}
