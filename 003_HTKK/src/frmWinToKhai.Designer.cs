@@ -203,6 +203,7 @@ namespace HTKK
             this.panelChild.Name = "panelChild";
             this.panelChild.Location = new System.Drawing.Point(0, 0);
             this.panelChild.Size = new System.Drawing.Size(1, 1);
+            this.panelChild.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.panelChild.Visible = false;
             //
             // pnButon

@@ -23,6 +23,9 @@ namespace FarPoint.Win.Spread
             public Func<Keys, bool> Inert = k => false;
             protected override bool ProcessDialogKey(Keys keyData) => !Inert(keyData) && base.ProcessDialogKey(keyData);
             protected override bool ProcessDataGridViewKey(KeyEventArgs e) => !Inert(e.KeyData) && base.ProcessDataGridViewKey(e);
+            // Mono's grid edits a new current cell at once (EditOnEnter) and gives its editor the focus, even
+            // while another control of the window has it; the spread edits only where the user is.
+            public override bool BeginEdit(bool selectAll) => (ContainsFocus || TopLevelControl?.ContainsFocus != true) && base.BeginEdit(selectAll);
             protected override void OnMouseDown(MouseEventArgs e)
             {
                 HitTestInfo hit = HitTest(e.X, e.Y);

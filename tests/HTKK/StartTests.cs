@@ -114,6 +114,9 @@ namespace Tests.HTKK
                 var year = Find<MaskedTextBox>(period, "mskYear");
                 Assert.True(month.Visible && year.Visible);
                 Assert.False(Find<Control>(period, "mskDay").Visible);
+                // A click selects the box: it takes the keys (the hidden appendix list took no focus).
+                month.Select();
+                Assert.True(month.Focused);
 
                 var cases = new[]
                 {
