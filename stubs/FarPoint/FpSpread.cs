@@ -394,7 +394,9 @@ namespace FarPoint.Win.Spread
             SpreadActions? a = ActionOf(keyData);
             if (a == SpreadActions.MoveToNextSheet || a == SpreadActions.MoveToPreviousSheet)
             {
-                int next = ActiveSheetIndex + (a == SpreadActions.MoveToNextSheet ? 1 : -1);
+                int step = a == SpreadActions.MoveToNextSheet ? 1 : -1, next = ActiveSheetIndex + step;
+                // Hidden sheets are passed over.
+                while (next >= 0 && next < Sheets.Count && !Sheets[next].Visible) next += step;
                 if (next >= 0 && next < Sheets.Count) ActiveSheetIndex = next;
                 return true;
             }

@@ -166,23 +166,27 @@ namespace FarPoint.Win.Spread
             }
         }
 
-        /// <summary>One past the last row holding a value, formula or note.</summary>
+        /// <summary>One past the last row holding a value, formula or note, or styled as a row (colour, lock).</summary>
         public int NonEmptyRowCount
         {
             get
             {
                 for (int r = Math.Max(RowList.Count - 1, Sheet.LastRowNum); r >= 0; r--)
-                    if (HasNpoiContent(r) || r < RowList.Count && RowList[r].Cells.Values.Any(d => d.Note != null)) return r + 1;
+                    if (HasNpoiContent(r) || r < RowList.Count && (RowList[r].Cells.Values.Any(d => d.Note != null) || Styled(RowList[r].BackColor, RowList[r].Locked))) return r + 1;
                 return 0;
             }
         }
 
-        /// <summary>One past the last column holding a value or formula.</summary>
+        static bool Styled(Color back, bool? locked) => !back.IsEmpty || locked != null;
+
+        /// <summary>One past the last column holding a value or formula, or styled as a column (colour, lock).</summary>
         public int NonEmptyColumnCount
         {
             get
             {
                 int max = 0;
+                for (int c = 0; c < ColumnList.Count; c++)
+                    if (Styled(ColumnList[c].BackColor, ColumnList[c].Locked)) max = c + 1;
                 for (int r = 0; r <= Sheet.LastRowNum; r++)
                 {
                     IRow row = Sheet.GetRow(r);

@@ -1,0 +1,248 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using FarPoint.Win.Spread;
+using HTKK;
+using TAX.HTKK.Utilities.Control;
+using TAX.HTKK.Utilities.Core;
+using TAX.HTKK.Utilities.Entity;
+using TAX.HTKK.Utilities.Implement;
+using Xunit;
+
+namespace Tests.HTKK
+{
+    // The declaration window's sheet jobs on the declaration HTKK ships (01/TEST, menu T1, with its
+    // appendix PL-TEST), opened from the main window and the period screen in a copy of the data.
+    public class SheetTests : IDisposable
+    {
+        const string Mst = "0100231226";
+        readonly string root = Suite.NewFolder();
+        readonly string cwd = Directory.GetCurrentDirectory();
+
+        public SheetTests()
+        {
+            string shipped = Path.Combine(Suite.Bin, "HTKK");
+            foreach (string f in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+            {
+                string rel = f.Substring(shipped.Length + 1);
+                if (rel.StartsWith("DataFiles") || rel.StartsWith("Project") && !rel.EndsWith(".xml", StringComparison.OrdinalIgnoreCase))
+                    continue;
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(root, rel)));
+                File.Copy(f, Path.Combine(root, rel));
+            }
+            Directory.CreateDirectory(Path.Combine(root, "DataFiles", Mst));
+            File.WriteAllText(Path.Combine(root, "DataFiles", Mst, "Header.xml"),
+                "<Sections><Section Dynamic=\"0\"><Cells><Cell CellID=\"B_6\" Path=\"Header/tenCQTCapCuc\" Value=\"Cục Thuế TP Hà Nội\" Controltype=\"0\" /></Cells></Section></Sections>");
+            Directory.SetCurrentDirectory(Path.Combine(root, "Project"));
+            HTKKConfig.DATAFILES = "..\\DataFiles";
+            HTKKConfig.INTERFACE_INI = "..\\InterfaceIni";
+            HTKKConfig.INTERFACE_TEMPLATES = "..\\InterfaceTemplates";
+            HTKKConfig.REPORT_TEMPLATES = "..\\ReportTemplates";
+            HTKKConfig.XMLSCHEMA = "..\\XMLSchema";
+            typeof(HTKKFile).GetField("message", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, null);
+            WinSettings.xmlDocMenu = new XmlDataDocument();
+            WinSettings.HTKKHeaderInfo = new HTKKHeaderInfo();
+            WinSettings.TTPeriodInfo = new HTKKPeriodInfo();
+            WinSettings.ToKhaiInfo = new HTKKCMCToKhaiInfo();
+        }
+
+        public void Dispose() => Directory.SetCurrentDirectory(cwd);
+
+        static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
+
+        // Opens the T1 declaration for 05/2024 from the main window, runs body in it, then closes it
+        // (not saving) and the main window; an exception of body is thrown here.
+        static void InDeclaration(Action<frmWinToKhai, FpSpread> body)
+        {
+            HTKKFactory.GetInstanceHTKKHeader().SetPropertyHeader(ref WinSettings.HTKKHeaderInfo, Mst);
+            Exception failure = null;
+            using (var main = new frmHTKKSystems())
+            {
+                main.Show();
+                main.OpenPeriod(Find<TreeView>(main, "treeMenu").Nodes.Find("T1", true).Single());
+                Form period = main.panelPeriod.Controls.OfType<frmHTKKPeriod>().Single();
+                var timer = new Timer { Interval = 200 };
+                timer.Tick += (s, e) =>
+                {
+                    frmWinToKhai tk = Application.OpenForms.OfType<frmWinToKhai>().FirstOrDefault();
+                    if (tk == null || !tk.Visible) return;
+                    timer.Stop();
+                    try { body(tk, Find<FpSpread>(tk, "winFpSpread")); }
+                    catch (Exception ex) { failure = ex; }
+                    Answer("btnNo", tk.Close);
+                };
+                timer.Start();
+                Find<MaskedTextBox>(period, "mskMonth").Text = "05";
+                Find<MaskedTextBox>(period, "mskYear").Text = "2024";
+                Find<Button>(period, "btnDongY").PerformClick();
+                timer.Stop();
+                main.Close();
+            }
+            if (failure != null) throw new Exception(failure.Message, failure);
+        }
+
+        // Runs act and answers the program's message it shows with the button named; returns the
+        // message's text ("" when none showed).
+        static string Answer(string button, Action act)
+        {
+            string shown = "";
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                frmMessage msg = Application.OpenForms.OfType<frmMessage>().FirstOrDefault();
+                if (msg == null) return;
+                timer.Stop();
+                shown = msg.Controls["lblMessage"].Text;
+                ((Button)msg.Controls[button]).PerformClick();
+            };
+            timer.Start();
+            act();
+            timer.Stop();
+            return shown;
+        }
+
+        static void Click(frmWinToKhai tk, string handler) =>
+            typeof(frmWinToKhai).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tk, new object[] { tk, EventArgs.Empty });
+
+        // Nhập lại (cmdClear), answered Có: the typed amount, name and table row are gone, the
+        // sheet keeps its rows and columns (the end strip stays where it was) and the total
+        // still adds up what is typed after.
+        [Fact]
+        public void Clear_EmptiesTheInputs_AndKeepsTheSheetsSize()
+        {
+            InDeclaration((tk, spread) =>
+            {
+                SheetView sv = spread.Sheets[0];
+                int rows = sv.RowCount, columns = sv.ColumnCount;
+                sv.Cells[1, 2].Text = "1000";
+                sv.Cells[5, 1].Text = "Hàng A";
+                sv.Cells[5, 2].Text = "250";
+                Assert.Equal("1.250", sv.Cells[7, 2].Text);
+
+                Assert.Contains("xóa dữ liệu", Answer("btnYes", () => Click(tk, "cmdClear_Click")));
+                Assert.Equal((rows, columns), (sv.RowCount, sv.ColumnCount));
+                Assert.Equal(new[] { "0", "", "0", "0" }, new[] { sv.Cells[1, 2].Text, sv.Cells[5, 1].Text, sv.Cells[5, 2].Text, sv.Cells[7, 2].Text });
+                Assert.Equal(1F, sv.Columns[columns - 1].Width);
+                Assert.Equal(1F, sv.Rows[rows - 1].Height);
+                sv.Cells[5, 2].Text = "40";
+                Assert.Equal("40", sv.Cells[7, 2].Text);
+            });
+        }
+
+        static void Key(FpSpread spread, Keys keys)
+        {
+            var msg = new Message();
+            typeof(Control).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(spread, new object[] { msg, keys });
+        }
+
+        static string[] Shown(FpSpread spread)
+        {
+            DataGridView grid = spread.Controls.OfType<DataGridView>().Single();
+            return Enumerable.Range(0, grid.RowCount).SelectMany(r => Enumerable.Range(0, grid.ColumnCount).Select(c => Convert.ToString(grid[c, r].FormattedValue))).Where(t => t != "").ToArray();
+        }
+
+        // Ctrl+PgUp / Ctrl+PgDn (the keys frmWinToKhai maps to the next and previous sheet) pass over
+        // the hidden appendix and header; "Thêm phụ lục" adds the appendix, shows it with its cells,
+        // and the keys then move between the two sheets; Xóa on the appendix removes only it.
+        [Fact]
+        public void SheetKeysSkipHiddenSheets_AndAnAppendixIsAddedShownAndDeleted()
+        {
+            InDeclaration((tk, spread) =>
+            {
+                Assert.False(spread.Sheets[1].Visible);
+                Key(spread, Keys.Control | Keys.PageUp);
+                Assert.Equal(0, spread.ActiveSheetIndex);
+
+                Find<Button>(tk, "btnThemPhuLuc").PerformClick();
+                Form pick = tk.panelChild.Controls.OfType<Form>().Single();
+                Find<CheckedListBox>(pick, "lstPhuLuc").SetItemChecked(0, true);
+                Find<Button>(pick, "btnDongY").PerformClick();
+                Application.DoEvents();
+                Assert.Equal(1, spread.ActiveSheetIndex);
+                Assert.Contains(spread.Sheets[1].Cells[0, 0].Text, Shown(spread));
+
+                Key(spread, Keys.Control | Keys.PageDown);
+                Assert.Equal(0, spread.ActiveSheetIndex);
+                Key(spread, Keys.Control | Keys.PageUp);
+                Assert.Equal(1, spread.ActiveSheetIndex);
+                Key(spread, Keys.Control | Keys.PageUp);
+                Assert.Equal(1, spread.ActiveSheetIndex);
+
+                // Xóa on the appendix asks (0032) and, answered Có, removes it alone.
+                Assert.Contains("phụ lục", Answer("btnYes", () => Click(tk, "cmdDelete_Click")));
+                Assert.Equal(0, spread.ActiveSheetIndex);
+                Assert.False(spread.Sheets[1].Visible);
+                Assert.Null(WinSettings.ToKhaiInfo.SheetInfos[1]);
+                Assert.True(tk.Visible);
+            });
+        }
+
+        // A table of two rows (F5), saved and opened again: fpSpViewDisplayTemplate adds the second
+        // row back and the total and [24] stand under it, summing both.
+        [Fact]
+        public void ASavedTableOfTwoRows_OpensWithTheFooterBelowIt()
+        {
+            InDeclaration((tk, spread) =>
+            {
+                SheetView sv = spread.Sheets[0];
+                F5(tk, sv, 1);
+                sv.Cells[5, 1].Text = "Hàng A"; sv.Cells[5, 2].Text = "250";
+                sv.Cells[6, 1].Text = "Hàng B"; sv.Cells[6, 2].Text = "100";
+                Assert.Equal("350", sv.Cells[7, 2].Text);
+                Answer("btnYes", () => Click(tk, "cmdSave_Click"));
+            });
+            InDeclaration((tk, spread) =>
+            {
+                SheetView sv = spread.Sheets[0];
+                Assert.Equal(new[] { "Hàng A", "250", "Hàng B", "100", "350", "350" },
+                    new[] { sv.Cells[5, 1].Text, sv.Cells[5, 2].Text, sv.Cells[6, 1].Text, sv.Cells[6, 2].Text, sv.Cells[7, 2].Text, sv.Cells[8, 2].Text });
+            });
+        }
+
+        // F5 on the table's first row, count times, as frmWinToKhai.ProcessCmdKey takes it.
+        static void F5(frmWinToKhai tk, SheetView sv, int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                sv.SetActiveCell(5, 1);
+                typeof(frmWinToKhai).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tk, new object[] { new Message(), Keys.F5 });
+            }
+            sv.SetActiveCell(0, 0);
+        }
+
+        // The search bar (pnTimKiem) shows only for menus 57 and G2 (and sheets 1-3 of 33/57/B9), so
+        // not on 01/TEST. Its button searches the first field's column (D) from row 22 down: a hit
+        // becomes the active cell and its row is selected; the next search from below the hit
+        // finds nothing, asks (0459) and, answered Có, starts again from the top and finds it
+        // again; an empty text is refused (0160).
+        [Fact]
+        public void Search_FindsAndMarksTheCell_ThenStartsAgainFromTheTop()
+        {
+            InDeclaration((tk, spread) =>
+            {
+                Assert.False(Find<Panel>(tk, "pnTimKiem").Visible);
+                SheetView sv = spread.Sheets[0];
+                F5(tk, sv, 17);
+                sv.Cells[22, 3].Text = "Nguyễn Văn An";
+                Application.DoEvents();
+                var text = Find<TextBox>(tk, "txtTimKiem");
+                DataGridView grid = spread.Controls.OfType<DataGridView>().Single();
+
+                text.Text = "văn an";
+                Assert.Equal("", Answer("btnYes", () => Click(tk, "btnTimKiem_Click")));
+                Assert.Equal(22, sv.ActiveRowIndex);
+                Assert.Equal(new[] { 0, 1, 2 }, grid.SelectedCells.Cast<DataGridViewCell>().Where(c => c.RowIndex == 22).Select(c => c.ColumnIndex).OrderBy(c => c));
+
+                sv.SetActiveCell(0, 0);
+                Assert.Contains("cuối", Answer("btnYes", () => Click(tk, "btnTimKiem_Click")));
+                Assert.Equal(22, sv.ActiveRowIndex);
+
+                text.Text = "";
+                Assert.Contains("chưa nhập", Answer("btnYes", () => Click(tk, "btnTimKiem_Click")));
+            });
+        }
+    }
+}
