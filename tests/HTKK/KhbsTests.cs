@@ -1,0 +1,183 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using FarPoint.Win.Spread;
+using HTKK;
+using TAX.HTKK.Utilities.Control;
+using TAX.HTKK.Utilities.Core;
+using TAX.HTKK.Utilities.Entity;
+using TAX.HTKK.Utilities.Implement;
+using Xunit;
+
+namespace Tests.HTKK
+{
+    // The supplementary declaration (bổ sung) of T1 on the shipped data, in a folder of its own
+    // (Project being the working folder): the period 05/2024 is saved, then opened again as
+    // "Tờ khai bổ sung", changed and summarised with "Tổng hợp KHBS" into the KHBS sheet.
+    public class KhbsTests : IDisposable
+    {
+        const string Mst = "0100231226";
+        readonly string root = Suite.NewFolder();
+        readonly string cwd = Directory.GetCurrentDirectory();
+
+        public KhbsTests()
+        {
+            string shipped = Path.Combine(Suite.Bin, "HTKK");
+            foreach (string f in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+            {
+                string rel = f.Substring(shipped.Length + 1);
+                if (rel.StartsWith("DataFiles") || rel.StartsWith("Project") && !rel.EndsWith(".xml", StringComparison.OrdinalIgnoreCase))
+                    continue;
+                string target = Path.Combine(root, rel);
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(f, target);
+            }
+            Directory.CreateDirectory(Path.Combine(root, "DataFiles", Mst));
+            File.WriteAllText(Path.Combine(root, "DataFiles", Mst, "Header.xml"),
+                "<Sections><Section Dynamic=\"0\"><Cells>" +
+                "<Cell CellID=\"B_3\" Path=\"Header/tenNNT\" Value=\"Công ty Thử Nghiệm\" Controltype=\"0\" />" +
+                "<Cell CellID=\"B_5\" Path=\"Header/maCQTCapCuc\" Value=\"10100\" Controltype=\"0\" />" +
+                "<Cell CellID=\"B_6\" Path=\"Header/tenCQTCapCuc\" Value=\"Cục Thuế TP Hà Nội\" Controltype=\"0\" />" +
+                "</Cells></Section></Sections>");
+            Directory.SetCurrentDirectory(Path.Combine(root, "Project"));
+            HTKKConfig.DATAFILES = "..\\DataFiles";
+            HTKKConfig.INTERFACE_INI = "..\\InterfaceIni";
+            HTKKConfig.INTERFACE_TEMPLATES = "..\\InterfaceTemplates";
+            HTKKConfig.REPORT_TEMPLATES = "..\\ReportTemplates";
+            HTKKConfig.XMLSCHEMA = "..\\XMLSchema";
+            typeof(HTKKFile).GetField("message", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)?.SetValue(null, null);
+            WinSettings.xmlDocMenu = new XmlDataDocument();
+            WinSettings.HTKKHeaderInfo = new HTKKHeaderInfo();
+            WinSettings.TTPeriodInfo = new HTKKPeriodInfo();
+            WinSettings.ToKhaiInfo = new HTKKCMCToKhaiInfo();
+        }
+
+        public void Dispose()
+        {
+            Directory.SetCurrentDirectory(cwd);
+        }
+
+        static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
+
+        // Answers each message the program shows with its first button (Đồng ý / Có).
+        static Timer Answer()
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                frmMessage msg = Application.OpenForms.OfType<frmMessage>().FirstOrDefault(m => m.Visible);
+                if (msg != null) ((Button)msg.Controls["btnYes"]).PerformClick();
+            };
+            timer.Start();
+            return timer;
+        }
+
+        // Opens T1 for 05/2024 from the main window's period screen (bổ sung or not) and runs work
+        // on the declaration window once it shows, then closes it without saving again.
+        static void Declaration(frmHTKKSystems main, bool boSung, Action<frmWinToKhai, FpSpread> work)
+        {
+            main.OpenPeriod(Find<TreeView>(main, "treeMenu").Nodes.Find("T1", true).Single());
+            Form period = main.panelPeriod.Controls.OfType<frmHTKKPeriod>().Single();
+            Find<MaskedTextBox>(period, "mskMonth").Text = "05";
+            Find<MaskedTextBox>(period, "mskYear").Text = "2024";
+            if (boSung)
+                Find<RadioButton>(period, "OptBosung").Checked = true;
+            Exception failed = null;
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                frmWinToKhai tk = Application.OpenForms.OfType<frmWinToKhai>().FirstOrDefault();
+                if (tk == null || !tk.Visible || Application.OpenForms.OfType<frmMessage>().Any()) return;
+                timer.Stop();
+                Timer answer = Answer();
+                try { work(tk, Find<FpSpread>(tk, "winFpSpread")); }
+                catch (Exception ex) { failed = ex; }
+                finally
+                {
+                    WinSettings.DicSheet.Clear();
+                    tk.Close();
+                    answer.Stop();
+                }
+            };
+            timer.Start();
+            Find<Button>(period, "btnDongY").PerformClick();
+            timer.Stop();
+            if (failed != null) throw new Exception("on the declaration", failed);
+        }
+
+        // The rows of one KHBS table as the summary writes them: STT, name, code, saved, new, difference.
+        static string[][] Rows(SheetView khbs, HTKKCMCTableInfo table)
+        {
+            int first = table.Location.DataLocationTemplateRowStart - 1;
+            return Enumerable.Range(first, Math.Max(table.RowsValues.Count, 1))
+                .Select(r => Enumerable.Range(0, 6).Select(c => khbs.Cells[r, c].Text).ToArray()).ToArray();
+        }
+
+        // Saves [21] = 1.000 for 05/2024, opens the period as bổ sung (lần 1), lets change alter the
+        // declaration and clicks Tổng hợp KHBS; returns the rows of the KHBS sheet's two tables.
+        string[][][] Supplement(Action<SheetView> change)
+        {
+            HTKKFactory.GetInstanceHTKKHeader().SetPropertyHeader(ref WinSettings.HTKKHeaderInfo, Mst);
+            string[][][] tables = null;
+            string loaiToKhai = null, lan = null, sheet0 = null, saved = null;
+            using (var main = new frmHTKKSystems())
+            {
+                main.Show();
+                Declaration(main, false, (tk, spread) =>
+                {
+                    spread.Sheets[0].Cells[1, 2].Text = "1000";
+                    Find<Button>(tk, "cmdSave").PerformClick();
+                });
+                saved = Directory.GetFiles(Path.Combine("..", "DataFiles", Mst), "01_TEST_*.xml").Select(Path.GetFileName).SingleOrDefault();
+                Declaration(main, true, (tk, spread) =>
+                {
+                    loaiToKhai = WinSettings.TTPeriodInfo.LoaiToKhai;
+                    lan = WinSettings.TTPeriodInfo.SoLan;
+                    sheet0 = spread.Sheets[0].Cells[1, 2].Text;
+                    change(spread.Sheets[0]);
+                    Button tongHop = Find<Button>(tk, "btnTongHopKHBS");
+                    Assert.True(tongHop.Visible);
+                    tongHop.PerformClick();
+                    int k = WinSettings.ToKhaiInfo.SheetInfos.Count - 1;
+                    HTKKCMCSheetInfo info = WinSettings.ToKhaiInfo.SheetInfos[k];
+                    Assert.Equal("KHBS", spread.Sheets[k].SheetName);
+                    tables = info.Tables.Select(t => Rows(spread.Sheets[k], t)).ToArray();
+                });
+                main.Close();
+            }
+            Assert.Equal("01_TEST_052024_201.xml", saved);
+            Assert.Equal(("B", "1", "1.000"), (loaiToKhai, lan, sheet0));
+            return tables;
+        }
+
+        // [21] raised from 1.000 to 1.500 raises [24] too: both are listed under I (increase of the
+        // tax due) with the saved value, the new one and the difference; II keeps its empty row.
+        [Fact]
+        public void ABoSungOfASavedPeriod_ListsTheChangedIndicatorsInTheKhbsSheet()
+        {
+            string[][][] tables = Supplement(sheet => sheet.Cells[1, 2].Text = "1500");
+            Assert.Equal(new[]
+            {
+                new[] { "1", "Doanh thu hàng hoá, dịch vụ", "[21]", "1.000", "1.500", "500" },
+                new[] { "2", "Tổng doanh thu", "[24]", "1.000", "1.500", "500" },
+            }, tables[0]);
+            Assert.Equal(new[] { new[] { "", "", "", "0", "0", "0" } }, tables[1]);
+        }
+
+        // An indicator goes to I (increase of the tax due) when it rises, to II when it falls, and
+        // the other way round when MapMCT marks it DieuChinhTang="1" (a rise lowers the tax); the
+        // difference is new minus saved either way.
+        [Fact]
+        public void TheKhbsTables_FollowTheSignOfTheDifference_ReversedByDieuChinhTang()
+        {
+            File.WriteAllText("MapMCT.xml", "<Root><Map ID=\"01_TEST\">" +
+                "<Cell CellID=\"C_2\" MCT=\"[21]\" Caption=\"Doanh thu\" DieuChinhTang=\"1\" />" +
+                "<Cell CellID=\"C_8\" MCT=\"[24]\" Caption=\"Tổng\" DieuChinhTang=\"0\" /></Map></Root>");
+            string[][][] tables = Supplement(sheet => sheet.Cells[1, 2].Text = "800");
+            Assert.Equal(new[] { new[] { "1", "Doanh thu", "[21]", "1.000", "800", "-200" } }, tables[0]);
+            Assert.Equal(new[] { new[] { "1", "Tổng", "[24]", "1.000", "800", "-200" } }, tables[1]);
+        }
+    }
+}
