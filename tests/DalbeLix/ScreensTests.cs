@@ -145,7 +145,7 @@ namespace Tests.DalbeLix
             });
         }
 
-        [Fact(Skip = "Sometimes hangs under Mono: frm_Waiting's modal dialog stays open (seen in a CI run); to be made reliable")]
+        [Fact]
         public void Opening_an_Office_file_previews_the_PDF_that_Office_exports_while_frm_Waiting_runs()
         {
             string appData = Suite.NewFolder();
@@ -156,15 +156,31 @@ namespace Tests.DalbeLix
             {
                 // as frm_Main's "Mở tệp" puts the sign view in its window
                 global::dalbeLix.UC.uc_sign.filePath = docx;
+                global::dalbeLix.UC.uc_sign.filePathTemp = string.Empty;
                 global::dalbeLix.UC.uc_sign._instance = null;
+                // frm_Waiting closes itself through the Windows Forms context; Mono's one posts to the
+                // thread that made the process's first control, which in this runner may be another
+                // test's: once the export is done (or after 30 s) the dialog still open is closed here.
+                DateTime deadline = DateTime.Now.AddSeconds(30);
+                using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
                 using (var window = new Form())
                 {
-                    window.Controls.Add(global::dalbeLix.UC.uc_sign.Instance);
-                    window.Show();
-                    string preview = global::dalbeLix.UC.uc_sign.filePathTemp;
-                    Assert.Equal(temp, Path.GetDirectoryName(preview.Replace('\\', '/')));
-                    Assert.StartsWith("%PDF", File.ReadAllText(preview));
-                    Assert.Equal("Tài liệu đã chọn: " + docx, Field<Label>(global::dalbeLix.UC.uc_sign.Instance, "lblPathFile").Text);
+                    timer.Tick += (s, e) =>
+                    {
+                        if (global::dalbeLix.UC.uc_sign.filePathTemp == string.Empty && DateTime.Now < deadline) return;
+                        foreach (Form open in Application.OpenForms.OfType<global::dalbeLix.Forms.frm_Waiting>().ToArray()) open.Close();
+                    };
+                    timer.Start();
+                    try
+                    {
+                        window.Controls.Add(global::dalbeLix.UC.uc_sign.Instance);
+                        window.Show();
+                        string preview = global::dalbeLix.UC.uc_sign.filePathTemp;
+                        Assert.Equal(temp, Path.GetDirectoryName(preview.Replace('\\', '/')));
+                        Assert.StartsWith("%PDF", File.ReadAllText(preview));
+                        Assert.Equal("Tài liệu đã chọn: " + docx, Field<Label>(global::dalbeLix.UC.uc_sign.Instance, "lblPathFile").Text);
+                    }
+                    finally { global::dalbeLix.UC.uc_sign.filePath = global::dalbeLix.UC.uc_sign.filePathTemp = string.Empty; }
                 }
             }));
         }
