@@ -146,6 +146,44 @@ namespace Tests.DalbeLix
         }
 
         [Fact]
+        public void Ticking_auto_update_saves_the_isUpd_for_which_Main_checks_at_start()
+        {
+            string config = Program.Location + ".config";
+            string before = File.ReadAllText(config);
+            string IsUpd() => XDocument.Load(config).Descendants("add").Single(a => (string)a.Attribute("key") == "isUpd").Attribute("value").Value;
+            try
+            {
+                using (var form = (Form)Activator.CreateInstance(Program.GetType("dalbeLix.Forms.frm_Config")))
+                {
+                    Field<CheckBox>(form, "checkAutoUpdate").Checked = false;
+                    Click(form, "btnSaveUpdate_Click");
+                    Assert.Equal("1", IsUpd());
+                    Field<CheckBox>(form, "checkAutoUpdate").Checked = true;
+                    Click(form, "btnSaveUpdate_Click");
+                    Assert.Equal("0", IsUpd()); // Program.cs checks for updates for "0" alone
+                }
+            }
+            finally { File.WriteAllText(config, before); }
+        }
+
+        [Fact]
+        public void Thong_tin_opens_frm_About()
+        {
+            Form shown = null;
+            using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    shown = Application.OpenForms.OfType<frm_About>().FirstOrDefault();
+                    shown?.Close();
+                };
+                timer.Start();
+                Call(FormatterServices.GetUninitializedObject(typeof(global::dalbeLix.frm_Main)), "menuAbout_Click", null, EventArgs.Empty);
+            }
+            Assert.NotNull(shown);
+        }
+
+        [Fact]
         public void Opening_an_Office_file_previews_the_PDF_that_Office_exports_while_frm_Waiting_runs()
         {
             string appData = Suite.NewFolder();
