@@ -61,21 +61,21 @@ namespace Tests.HTKK
 
         static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
 
-        // Answers each message the program shows with its first button (Đồng ý / Có).
-        static Timer Answer()
+        // Answers each message the program shows with the given button (btnYes: Đồng ý / Có).
+        static Timer Answer(string button)
         {
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
                 frmMessage msg = Application.OpenForms.OfType<frmMessage>().FirstOrDefault(m => m.Visible);
-                if (msg != null) ((Button)msg.Controls["btnYes"]).PerformClick();
+                if (msg != null) ((Button)msg.Controls[button]).PerformClick();
             };
             timer.Start();
             return timer;
         }
 
         // Opens T1 for 05/2024 from the main window's period screen (bổ sung or not) and runs work
-        // on the declaration window once it shows, then closes it without saving again.
+        // on the declaration window once it shows, then closes it without saving.
         static void Declaration(frmHTKKSystems main, bool boSung, Action<frmWinToKhai, FpSpread> work)
         {
             main.OpenPeriod(Find<TreeView>(main, "treeMenu").Nodes.Find("T1", true).Single());
@@ -91,12 +91,14 @@ namespace Tests.HTKK
                 frmWinToKhai tk = Application.OpenForms.OfType<frmWinToKhai>().FirstOrDefault();
                 if (tk == null || !tk.Visible || Application.OpenForms.OfType<frmMessage>().Any()) return;
                 timer.Stop();
-                Timer answer = Answer();
+                Timer answer = Answer("btnYes");
                 try { work(tk, Find<FpSpread>(tk, "winFpSpread")); }
                 catch (Exception ex) { failed = ex; }
                 finally
                 {
-                    WinSettings.DicSheet.Clear();
+                    answer.Stop();
+                    // (Không: not saved on closing)
+                    answer = Answer("btnNo");
                     tk.Close();
                     answer.Stop();
                 }
@@ -117,8 +119,11 @@ namespace Tests.HTKK
 
         // Saves [21] = 1.000 for 05/2024, opens the period as bổ sung (lần 1), lets change alter the
         // declaration and clicks Tổng hợp KHBS; returns the rows of the KHBS sheet's two tables.
-        string[][][] Supplement(Action<SheetView> change)
+        string[][][] Supplement(Action<SheetView> change) => Supplement(change, out _, out _);
+
+        string[][][] Supplement(Action<SheetView> change, out double lateDays, out double interest)
         {
+            double days = -1, amount = -1;
             HTKKFactory.GetInstanceHTKKHeader().SetPropertyHeader(ref WinSettings.HTKKHeaderInfo, Mst);
             string[][][] tables = null;
             string loaiToKhai = null, lan = null, sheet0 = null, saved = null;
@@ -142,22 +147,33 @@ namespace Tests.HTKK
                     tongHop.PerformClick();
                     int k = WinSettings.ToKhaiInfo.SheetInfos.Count - 1;
                     HTKKCMCSheetInfo info = WinSettings.ToKhaiInfo.SheetInfos[k];
-                    Assert.Equal("KHBS", spread.Sheets[k].SheetName);
+                    Assert.Equal(("KHBS", true), (spread.Sheets[k].SheetName, spread.Sheets[k].Visible));
                     tables = info.Tables.Select(t => Rows(spread.Sheets[k], t)).ToArray();
+                    SheetView khbs = spread.Sheets[k];
+                    int r = Enumerable.Range(0, khbs.RowCount).First(i => khbs.Cells[i, 1].Text == "1. Số ngày chậm nộp");
+                    days = Convert.ToDouble(khbs.Cells[r, 5].Value);
+                    amount = Convert.ToDouble(khbs.Cells[r + 1, 5].Value);
                 });
                 main.Close();
             }
             Assert.Equal("01_TEST_052024_201.xml", saved);
             Assert.Equal(("B", "1", "1.000"), (loaiToKhai, lan, sheet0));
+            lateDays = days;
+            interest = amount;
             return tables;
         }
 
         // [21] raised from 1.000 to 1.500 raises [24] too: both are listed under I (increase of the
         // tax due) with the saved value, the new one and the difference; II keeps its empty row.
+        // The supplement is dated today, late since the deadline 20/06/2024: the late days and the
+        // late interest (0.03 % a day on the increases) follow.
         [Fact]
         public void ABoSungOfASavedPeriod_ListsTheChangedIndicatorsInTheKhbsSheet()
         {
-            string[][][] tables = Supplement(sheet => sheet.Cells[1, 2].Text = "1500");
+            string[][][] tables = Supplement(sheet => sheet.Cells[1, 2].Text = "1500", out double lateDays, out double interest);
+            int days = (DateTime.Today - new DateTime(2024, 6, 20)).Days;
+            Assert.Equal(days, lateDays);
+            Assert.Equal(Math.Round(days * 1000 * 0.03 / 100, MidpointRounding.AwayFromZero), interest);
             Assert.Equal(new[]
             {
                 new[] { "1", "Doanh thu hàng hoá, dịch vụ", "[21]", "1.000", "1.500", "500" },
