@@ -145,7 +145,45 @@ namespace Tests.DalbeLix
             });
         }
 
-        [Fact(Skip = "Sometimes hangs under Mono: frm_Waiting's modal dialog stays open (seen in a CI run); to be made reliable")]
+        [Fact]
+        public void Ticking_auto_update_saves_the_isUpd_for_which_Main_checks_at_start()
+        {
+            string config = Program.Location + ".config";
+            string before = File.ReadAllText(config);
+            string IsUpd() => XDocument.Load(config).Descendants("add").Single(a => (string)a.Attribute("key") == "isUpd").Attribute("value").Value;
+            try
+            {
+                using (var form = (Form)Activator.CreateInstance(Program.GetType("dalbeLix.Forms.frm_Config")))
+                {
+                    Field<CheckBox>(form, "checkAutoUpdate").Checked = false;
+                    Click(form, "btnSaveUpdate_Click");
+                    Assert.Equal("1", IsUpd());
+                    Field<CheckBox>(form, "checkAutoUpdate").Checked = true;
+                    Click(form, "btnSaveUpdate_Click");
+                    Assert.Equal("0", IsUpd()); // Program.cs checks for updates for "0" alone
+                }
+            }
+            finally { File.WriteAllText(config, before); }
+        }
+
+        [Fact]
+        public void Thong_tin_opens_frm_About()
+        {
+            Form shown = null;
+            using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    shown = Application.OpenForms.OfType<frm_About>().FirstOrDefault();
+                    shown?.Close();
+                };
+                timer.Start();
+                Call(FormatterServices.GetUninitializedObject(typeof(global::dalbeLix.frm_Main)), "menuAbout_Click", null, EventArgs.Empty);
+            }
+            Assert.NotNull(shown);
+        }
+
+        [Fact]
         public void Opening_an_Office_file_previews_the_PDF_that_Office_exports_while_frm_Waiting_runs()
         {
             string appData = Suite.NewFolder();
@@ -156,17 +194,40 @@ namespace Tests.DalbeLix
             {
                 // as frm_Main's "Mở tệp" puts the sign view in its window
                 global::dalbeLix.UC.uc_sign.filePath = docx;
+                global::dalbeLix.UC.uc_sign.filePathTemp = string.Empty;
                 global::dalbeLix.UC.uc_sign._instance = null;
+                // frm_Waiting closes itself through the Windows Forms context; Mono's one posts to the
+                // thread that made the process's first control, which in this runner may be another
+                // test's: once the export is done (or after 30 s) the dialog still open is closed here.
+                DateTime deadline = DateTime.Now.AddSeconds(30);
+                using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
                 using (var window = new Form())
                 {
-                    window.Controls.Add(global::dalbeLix.UC.uc_sign.Instance);
-                    window.Show();
-                    string preview = global::dalbeLix.UC.uc_sign.filePathTemp;
-                    Assert.Equal(temp, Path.GetDirectoryName(preview.Replace('\\', '/')));
-                    Assert.StartsWith("%PDF", File.ReadAllText(preview));
-                    Assert.Equal("Tài liệu đã chọn: " + docx, Field<Label>(global::dalbeLix.UC.uc_sign.Instance, "lblPathFile").Text);
+                    timer.Tick += (s, e) =>
+                    {
+                        if (global::dalbeLix.UC.uc_sign.filePathTemp == string.Empty && DateTime.Now < deadline) return;
+                        foreach (Form open in Application.OpenForms.OfType<global::dalbeLix.Forms.frm_Waiting>().ToArray()) open.Close();
+                    };
+                    timer.Start();
+                    try
+                    {
+                        window.Controls.Add(global::dalbeLix.UC.uc_sign.Instance);
+                        window.Show();
+                        string preview = global::dalbeLix.UC.uc_sign.filePathTemp;
+                        Assert.Equal(temp, Path.GetDirectoryName(preview.Replace('\\', '/')));
+                        Assert.StartsWith("%PDF", File.ReadAllText(preview));
+                        Assert.Equal("Tài liệu đã chọn: " + docx, Field<Label>(global::dalbeLix.UC.uc_sign.Instance, "lblPathFile").Text);
+                    }
+                    finally { global::dalbeLix.UC.uc_sign.filePath = global::dalbeLix.UC.uc_sign.filePathTemp = string.Empty; }
                 }
             }));
+        }
+
+        [Fact]
+        public void File_properties_asks_the_shell_for_the_open_file()
+        {
+            // what "Thuộc tính tệp" calls with the file the sign view shows
+            Assert.True(global::dalbeLix.frm_Main.ShowFileProperties(Path.Combine(Suite.Bin, "huongdan.pdf")));
         }
 
         [Fact]
