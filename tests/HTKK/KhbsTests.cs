@@ -119,11 +119,13 @@ namespace Tests.HTKK
 
         // Saves [21] = 1.000 for 05/2024, opens the period as bổ sung (lần 1), lets change alter the
         // declaration and clicks Tổng hợp KHBS; returns the rows of the KHBS sheet's two tables.
-        string[][][] Supplement(Action<SheetView> change) => Supplement(change, out _, out _);
+        string[][][] Supplement(Action<SheetView> change) => Supplement(change, out _, out _, out _);
 
-        string[][][] Supplement(Action<SheetView> change, out double lateDays, out double interest)
+        // (also the late days and interest the summary computes, and the supplement as Kết xuất writes it)
+        string[][][] Supplement(Action<SheetView> change, out double lateDays, out double interest, out string exported)
         {
             double days = -1, amount = -1;
+            string export = Path.Combine("..", "export.xml"), flag = null;
             HTKKFactory.GetInstanceHTKKHeader().SetPropertyHeader(ref WinSettings.HTKKHeaderInfo, Mst);
             string[][][] tables = null;
             string loaiToKhai = null, lan = null, sheet0 = null, saved = null;
@@ -153,24 +155,30 @@ namespace Tests.HTKK
                     int r = Enumerable.Range(0, khbs.RowCount).First(i => khbs.Cells[i, 1].Text == "1. Số ngày chậm nộp");
                     days = Convert.ToDouble(khbs.Cells[r, 5].Value);
                     amount = Convert.ToDouble(khbs.Cells[r + 1, 5].Value);
+                    flag = WinDoWorkEvent.WinDoWorkExportXML(spread, export);
                 });
                 main.Close();
             }
             Assert.Equal("01_TEST_052024_201.xml", saved);
             Assert.Equal(("B", "1", "1.000"), (loaiToKhai, lan, sheet0));
+            Assert.Equal("", flag);
             lateDays = days;
             interest = amount;
+            exported = File.ReadAllText(export);
             return tables;
         }
 
         // [21] raised from 1.000 to 1.500 raises [24] too: both are listed under I (increase of the
         // tax due) with the saved value, the new one and the difference; II keeps its empty row.
         // The supplement is dated today, late since the deadline 20/06/2024: the late days and the
-        // late interest (0.03 % a day on the increases) follow.
+        // late interest (0.03 % a day on the increases) follow. The export (loaiTKhai B) carries the
+        // KHBS sheet in PLuc and passes the supplement's XSD (KHBS_01_TEST_201.xsd).
         [Fact]
         public void ABoSungOfASavedPeriod_ListsTheChangedIndicatorsInTheKhbsSheet()
         {
-            string[][][] tables = Supplement(sheet => sheet.Cells[1, 2].Text = "1500", out double lateDays, out double interest);
+            string[][][] tables = Supplement(sheet => sheet.Cells[1, 2].Text = "1500", out double lateDays, out double interest, out string exported);
+            Assert.Contains("<loaiTKhai>B</loaiTKhai>", exported);
+            Assert.Contains("<PL01_KHBS>", exported);
             int days = (DateTime.Today - new DateTime(2024, 6, 20)).Days;
             Assert.Equal(days, lateDays);
             Assert.Equal(Math.Round(days * 1000 * 0.03 / 100, MidpointRounding.AwayFromZero), interest);
