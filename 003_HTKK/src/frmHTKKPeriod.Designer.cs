@@ -511,7 +511,7 @@ namespace HTKK
             //
             this.chk_CoSoThanhLap.Name = "chk_CoSoThanhLap";
             this.chk_CoSoThanhLap.Location = new System.Drawing.Point(1300, 5);
-            this.chk_CoSoThanhLap.Size = new System.Drawing.Size(170, 20);
+            this.chk_CoSoThanhLap.Size = new System.Drawing.Size(150, 20);
             this.chk_CoSoThanhLap.Visible = false;
             this.chk_CoSoThanhLap.Text = "Cơ sở mới thành lập";
             this.chk_CoSoThanhLap.CheckedChanged += new System.EventHandler(this.chk_CoSoThanhLap_CheckedChanged);
@@ -520,7 +520,7 @@ namespace HTKK
             //
             this.chkToChucKhaiThay.Name = "chkToChucKhaiThay";
             this.chkToChucKhaiThay.Location = new System.Drawing.Point(1475, 5);
-            this.chkToChucKhaiThay.Size = new System.Drawing.Size(170, 20);
+            this.chkToChucKhaiThay.Size = new System.Drawing.Size(150, 20);
             this.chkToChucKhaiThay.Visible = false;
             this.chkToChucKhaiThay.Text = "Tổ chức khai thay";
             //
