@@ -338,7 +338,8 @@ namespace FarPoint.Win.Spread
                 else if (value is string str)
                 {
                     ICellType t = TypeOf(row, column);
-                    if ((t == null || t is NumberCellType || t is GeneralCellType)
+                    // A text-formatted ("@") cell keeps digits as text, its leading zeros too.
+                    if ((t == null || t is NumberCellType || t is GeneralCellType g && g.FormatString != "@")
                         && double.TryParse(str, NumberStyles.Float, CultureInfo.InvariantCulture, out double num))
                         nc.SetCellValue(num);
                     else nc.SetCellValue(str);

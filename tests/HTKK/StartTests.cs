@@ -201,5 +201,32 @@ namespace Tests.HTKK
                 main.Close();
             }
         }
+
+        // The taxpayer form (100_1, no period) shows the tax code that the program writes into its
+        // text cell T2 through the formula of B2, leading zero and all.
+        [Fact]
+        public void TheTaxpayerForm_ShowsTheTaxCodeWithItsLeadingZero()
+        {
+            HTKKFactory.GetInstanceHTKKHeader().SetPropertyHeader(ref WinSettings.HTKKHeaderInfo, Mst);
+            using (var main = new frmHTKKSystems())
+            {
+                main.Show();
+                string shown = null;
+                var timer = new Timer { Interval = 200 };
+                timer.Tick += (s, e) =>
+                {
+                    frmWinToKhai tk = Application.OpenForms.OfType<frmWinToKhai>().FirstOrDefault();
+                    if (tk == null || !tk.Visible) return;
+                    timer.Stop();
+                    shown = Find<FpSpread>(tk, "winFpSpread").Sheets[0].Cells[1, 1].Text;
+                    tk.Close();
+                };
+                timer.Start();
+                main.OpenPeriod(Find<TreeView>(main, "treeMenu").Nodes.Find("100_1", true).Single());
+                timer.Stop();
+                Assert.Equal(Mst, shown);
+                main.Close();
+            }
+        }
     }
 }
