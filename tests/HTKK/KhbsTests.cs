@@ -203,5 +203,18 @@ namespace Tests.HTKK
             Assert.Equal(new[] { new[] { "1", "Doanh thu", "[21]", "1.000", "800", "-200" } }, tables[0]);
             Assert.Equal(new[] { new[] { "1", "Tổng", "[24]", "1.000", "800", "-200" } }, tables[1]);
         }
+
+        // The period screen proposes the latest supplement of the period ("Lần"): the highest
+        // bs<n>_ file beside the original, 0 (shown as 1) when there is none.
+        [Fact]
+        public void TheSupplementNumber_IsTheLatestSavedSupplementOfThePeriod()
+        {
+            string folder = "..\\DataFiles\\" + Mst;
+            string original = folder + "\\01_TEST_052024_201.xml";
+            Assert.Equal("0", WinFnProcess.GetSoLanKeKhai(original, "052024"));
+            foreach (string name in new[] { "01_TEST_052024_201.xml", "bs1_01_TEST_052024_201.xml", "bs2_01_TEST_052024_201.xml", "bs3_01_TEST_062024_201.xml" })
+                File.WriteAllText(Path.Combine("..", "DataFiles", Mst, name), "<Sections />");
+            Assert.Equal("2", WinFnProcess.GetSoLanKeKhai(original, "052024"));
+        }
     }
 }
