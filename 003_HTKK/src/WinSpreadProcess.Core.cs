@@ -121,7 +121,12 @@ namespace HTKK
                 }
                 sView.RowCount = Math.Max(elemList.Count - 1, 0);
                 if (sView.ColumnCount < 2)
+                {
+                    // The tick in a narrow first column, the caption beside it in the width the list gave the first.
                     sView.ColumnCount = 2;
+                    sView.Columns[1].Width = sView.Columns[0].Width;
+                    sView.Columns[0].Width = 25;
+                }
                 bool all = true;
                 bool any = false;
                 for (int i = 1; i < elemList.Count; i++)

@@ -1213,8 +1213,8 @@ namespace HTKK
             // axfpsPhuLuc
             //
             this.axfpsPhuLuc.Name = "axfpsPhuLuc";
-            this.axfpsPhuLuc.Location = new System.Drawing.Point(180, 5);
-            this.axfpsPhuLuc.Size = new System.Drawing.Size(510, 110);
+            this.axfpsPhuLuc.Location = new System.Drawing.Point(5, 28);
+            this.axfpsPhuLuc.Size = new System.Drawing.Size(300, 105);
             this.axfpsPhuLuc.Sheets.AddRange(new FarPoint.Win.Spread.SheetView[] { this.axfpsPhuLuc_Sheet1 });
             this.axfpsPhuLuc_Sheet1.SheetName = "Sheet1";
             this.axfpsPhuLuc_Sheet1.ColumnCount = 2;
