@@ -511,7 +511,7 @@ namespace HTKK
             //
             this.chk_CoSoThanhLap.Name = "chk_CoSoThanhLap";
             this.chk_CoSoThanhLap.Location = new System.Drawing.Point(1300, 5);
-            this.chk_CoSoThanhLap.Size = new System.Drawing.Size(170, 20);
+            this.chk_CoSoThanhLap.Size = new System.Drawing.Size(150, 20);
             this.chk_CoSoThanhLap.Visible = false;
             this.chk_CoSoThanhLap.Text = "Cơ sở mới thành lập";
             this.chk_CoSoThanhLap.CheckedChanged += new System.EventHandler(this.chk_CoSoThanhLap_CheckedChanged);
@@ -520,7 +520,7 @@ namespace HTKK
             //
             this.chkToChucKhaiThay.Name = "chkToChucKhaiThay";
             this.chkToChucKhaiThay.Location = new System.Drawing.Point(1475, 5);
-            this.chkToChucKhaiThay.Size = new System.Drawing.Size(170, 20);
+            this.chkToChucKhaiThay.Size = new System.Drawing.Size(150, 20);
             this.chkToChucKhaiThay.Visible = false;
             this.chkToChucKhaiThay.Text = "Tổ chức khai thay";
             //
@@ -1213,8 +1213,8 @@ namespace HTKK
             // axfpsPhuLuc
             //
             this.axfpsPhuLuc.Name = "axfpsPhuLuc";
-            this.axfpsPhuLuc.Location = new System.Drawing.Point(180, 5);
-            this.axfpsPhuLuc.Size = new System.Drawing.Size(510, 110);
+            this.axfpsPhuLuc.Location = new System.Drawing.Point(5, 28);
+            this.axfpsPhuLuc.Size = new System.Drawing.Size(300, 105);
             this.axfpsPhuLuc.Sheets.AddRange(new FarPoint.Win.Spread.SheetView[] { this.axfpsPhuLuc_Sheet1 });
             this.axfpsPhuLuc_Sheet1.SheetName = "Sheet1";
             this.axfpsPhuLuc_Sheet1.ColumnCount = 2;
