@@ -762,6 +762,7 @@ namespace HTKK
                 // the tables that start further down move.
                 if (tb.Location.DataLocationTemplateRowStart > frRow)
                     tb.Increment(rowCount);
+                tb.IncrementFooter(frRow, rowCount);
             }
         }
 

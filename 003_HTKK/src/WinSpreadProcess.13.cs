@@ -370,6 +370,7 @@ namespace HTKK
             // The template holds one data row, so sheet positions shift by Count - 1. Reading 5
             // rows shifts static cells and later tables by 4, and reading 0 rows gives -1.
             sheetInfos.IncrementStaticCell(Table.Location.DataLocationTemplateRowStart, rowsValues.Count - 1);
+            Table.IncrementFooter(Table.Location.DataLocationTemplateRowStart, rowsValues.Count - 1);
             foreach (HTKKCMCTableInfo table in sheetInfos.Tables)
             {
                 // Strict comparison keeps the table just loaded from shifting itself. Only tables

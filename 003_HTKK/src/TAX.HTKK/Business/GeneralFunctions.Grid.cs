@@ -32,10 +32,10 @@ namespace TAX.HTKK.Business
             return sView.Cells[c[1], c[0]].Value;
         }
 
-        /// <summary>A value read from an imported sheet for a template cell (0-based row and column), or its default when empty.</summary>
+        /// <summary>A value read from an imported sheet for a template cell (1-based row and column, as the template gives them), or its default when empty.</summary>
         public static string GetValueImport(SheetView sView, string controltype, int iRow, int iCol, string defaultValue)
         {
-            string value = ConvertHelpers.GetValueImportExcel(sView, iRow, iCol, controltype);
+            string value = ConvertHelpers.GetValueImportExcel(sView, iRow - 1, iCol - 1, controltype);
             return string.IsNullOrEmpty(value) ? defaultValue : value;
         }
 

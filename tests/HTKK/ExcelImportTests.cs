@@ -1,0 +1,323 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using FarPoint.Win.Spread;
+using HTKK;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using TAX.HTKK.Utilities.Control;
+using TAX.HTKK.Utilities.Core;
+using TAX.HTKK.Utilities.Entity;
+using TAX.HTKK.Utilities.Implement;
+using Xunit;
+
+namespace Tests.HTKK
+{
+    // The Excel imports of the declaration window, on the declaration 01/TEST that HTKK ships
+    // (copied with its folder layout into a folder of its own): a schedule added to or put in
+    // place of the table (Tải bảng kê), the declaration read from a filled-in copy of its template
+    // (Tải tờ khai).
+    public class ExcelImportTests : IDisposable
+    {
+        const string Mst = "0100231226";
+        readonly string root = Suite.NewFolder();
+        readonly string cwd = Directory.GetCurrentDirectory();
+        // The texts of the program's messages, in the order they were shown (each answered at once).
+        readonly List<string> shown = new List<string>();
+
+        public ExcelImportTests()
+        {
+            string shipped = Path.Combine(Suite.Bin, "HTKK");
+            foreach (string f in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+            {
+                string rel = f.Substring(shipped.Length + 1);
+                if (rel.StartsWith("DataFiles") || rel.StartsWith("Project") && !rel.EndsWith(".xml", StringComparison.OrdinalIgnoreCase))
+                    continue;
+                string target = Path.Combine(root, rel);
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(f, target);
+            }
+            Directory.CreateDirectory(Path.Combine(root, "DataFiles", Mst));
+            File.WriteAllText(Path.Combine(root, "DataFiles", Mst, "Header.xml"),
+                "<Sections><Section Dynamic=\"0\"><Cells>" +
+                "<Cell CellID=\"B_3\" Path=\"Header/tenNNT\" Value=\"Công ty Thử Nghiệm\" Controltype=\"0\" />" +
+                "<Cell CellID=\"B_6\" Path=\"Header/tenCQTCapCuc\" Value=\"Cục Thuế TP Hà Nội\" Controltype=\"0\" />" +
+                "</Cells></Section></Sections>");
+            Directory.SetCurrentDirectory(Path.Combine(root, "Project"));
+            HTKKConfig.DATAFILES = "..\\DataFiles";
+            HTKKConfig.INTERFACE_INI = "..\\InterfaceIni";
+            HTKKConfig.INTERFACE_TEMPLATES = "..\\InterfaceTemplates";
+            HTKKConfig.REPORT_TEMPLATES = "..\\ReportTemplates";
+            HTKKConfig.XMLSCHEMA = "..\\XMLSchema";
+            typeof(HTKKFile).GetField("message", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)?.SetValue(null, null);
+            WinSettings.xmlDocMenu = new System.Xml.XmlDataDocument();
+            WinSettings.HTKKHeaderInfo = new HTKKHeaderInfo();
+            WinSettings.TTPeriodInfo = new HTKKPeriodInfo();
+            WinSettings.ToKhaiInfo = new HTKKCMCToKhaiInfo();
+        }
+
+        public void Dispose()
+        {
+            Directory.SetCurrentDirectory(cwd);
+        }
+
+        // The text of the program's message id.
+        string Msg(string id)
+        {
+            var messages = new System.Xml.XmlDocument();
+            messages.Load(Path.Combine(root, "Project", "Message.xml"));
+            return messages.SelectSingleNode("/Message/Infor[@ID='" + id + "']/@Msg").Value;
+        }
+
+        static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
+
+        // A workbook of one sheet with the given rows from row 1 (numbers stay numbers).
+        string Workbook(string name, params object[][] rows)
+        {
+            var book = new HSSFWorkbook();
+            ISheet sheet = book.CreateSheet("BK");
+            for (int r = 0; r < rows.Length; r++)
+            {
+                IRow row = sheet.CreateRow(r);
+                for (int c = 0; c < rows[r].Length; c++)
+                {
+                    if (rows[r][c] is double d) row.CreateCell(c).SetCellValue(d);
+                    else if (rows[r][c] != null) row.CreateCell(c).SetCellValue((string)rows[r][c]);
+                }
+            }
+            string file = Path.Combine(root, name);
+            using (var fs = File.Create(file)) book.Write(fs);
+            return file;
+        }
+
+        // Answers every message the program shows with its first button, noting its text.
+        Timer Answering()
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                frmMessage msg = Application.OpenForms.OfType<frmMessage>().FirstOrDefault(m => m.Visible);
+                if (msg == null) return;
+                shown.Add(msg.Controls["lblMessage"].Text);
+                ((Button)msg.Controls["btnYes"]).PerformClick();
+            };
+            timer.Start();
+            return timer;
+        }
+
+        // Opens T1 for 05/2024 from the main window as a user does, runs act in the declaration
+        // window and closes it without saving.
+        void InDeclaration(Action<frmWinToKhai, SheetView> act)
+        {
+            HTKKFactory.GetInstanceHTKKHeader().SetPropertyHeader(ref WinSettings.HTKKHeaderInfo, Mst);
+            using (var main = new frmHTKKSystems())
+            {
+                main.Show();
+                main.OpenPeriod(Find<TreeView>(main, "treeMenu").Nodes.Find("T1", true).Single());
+                Form period = main.panelPeriod.Controls.OfType<frmHTKKPeriod>().Single();
+                Exception failed = null;
+                var timer = new Timer { Interval = 200 };
+                timer.Tick += (s, e) =>
+                {
+                    frmWinToKhai tk = Application.OpenForms.OfType<frmWinToKhai>().FirstOrDefault();
+                    if (tk == null || !tk.Visible) return;
+                    timer.Stop();
+                    Timer answer = Answering();
+                    try { act(tk, Find<FpSpread>(tk, "winFpSpread").Sheets[0]); }
+                    catch (Exception ex) { failed = ex; }
+                    finally
+                    {
+                        answer.Stop();
+                        var no = new Timer { Interval = 100 };
+                        no.Tick += (s2, e2) =>
+                        {
+                            frmMessage msg = Application.OpenForms.OfType<frmMessage>().FirstOrDefault(m => m.Visible);
+                            if (msg == null) return;
+                            no.Stop();
+                            ((Button)msg.Controls["btnNo"]).PerformClick();
+                        };
+                        no.Start();
+                        tk.Close();
+                        no.Stop();
+                    }
+                };
+                timer.Start();
+                Find<MaskedTextBox>(period, "mskMonth").Text = "05";
+                Find<MaskedTextBox>(period, "mskYear").Text = "2024";
+                Find<Button>(period, "btnDongY").PerformClick();
+                timer.Stop();
+                main.Close();
+                if (failed != null) throw new Exception("in the declaration window", failed);
+            }
+        }
+
+        // Tải bảng kê: the window it opens in the declaration, the file and the choice typed in,
+        // Tải dữ liệu.
+        static void LoadSchedule(frmWinToKhai tk, string file, bool append)
+        {
+            Button button = Find<Button>(tk, "btnTaiBangKe");
+            Assert.True(button.Visible);
+            button.PerformClick();
+            frmWinHTKKOpenFile open = tk.panelChild.Controls.OfType<frmWinHTKKOpenFile>().Single();
+            Find<TextBox>(open, "txtFileNameLoading").Text = file;
+            Find<RadioButton>(open, append ? "rdThemDuLieu" : "rdThemXoaDuLieuDaCo").Checked = true;
+            Find<Button>(open, "btnTaiDuLieu").PerformClick();
+        }
+
+        // The rows of the table of 01-TEST (from row 6: A stt, B name, C amount), then its total.
+        static string[] Table(SheetView sv)
+        {
+            var rows = new List<string>();
+            int r = 5;
+            for (; sv.Cells[r, 0].Text != ""; r++)
+                rows.Add(sv.Cells[r, 0].Text + "|" + sv.Cells[r, 1].Text + "|" + sv.Cells[r, 2].Text);
+            rows.Add(sv.Cells[r, 2].Text);
+            return rows.ToArray();
+        }
+
+        // A schedule (header row, then rows until the first empty name) is added below the row the
+        // user typed, or replaces the rows; the rows are numbered again and the totals follow.
+        [Fact]
+        public void ASchedule_IsAppendedToOrReplacesTheTableRows()
+        {
+            string file = Workbook("bangke.xls",
+                new object[] { "STT", "Tên hàng hoá, dịch vụ", "Số tiền" },
+                new object[] { 1d, "Hàng A", 100d },
+                new object[] { 2d, "Hàng B", 250d },
+                new object[] { null, null, null },
+                new object[] { 9d, "Ngoài bảng kê", 1000d });
+            string[] appended = null, replaced = null;
+            int footerRow = 0;
+            InDeclaration((tk, sv) =>
+            {
+                sv.Cells[5, 1].Text = "Hàng X";
+                sv.Cells[5, 2].Text = "50";
+                LoadSchedule(tk, file, true);
+                appended = Table(sv);
+                LoadSchedule(tk, file, false);
+                replaced = Table(sv);
+                // where the total is kept for saving: below the two rows
+                footerRow = WinSettings.ToKhaiInfo.SheetInfos[0].Tables[0].Footer.StaticCells[0].CellTemplate.RowIndex;
+            });
+            Assert.Empty(shown);
+            Assert.Equal(new[] { "1|Hàng X|50", "2|Hàng A|100", "3|Hàng B|250", "400" }, appended);
+            Assert.Equal(new[] { "1|Hàng A|100", "2|Hàng B|250", "350" }, replaced);
+            Assert.Equal(8, footerRow);
+        }
+
+        // No file, a file that is no workbook, and an amount with a decimal separator (the amount
+        // column takes whole numbers) are refused with the program's message; the table keeps
+        // its rows.
+        [Fact]
+        public void AWrongSchedule_IsRefusedWithTheProgramsMessage_AndTheTableStays()
+        {
+            string text = Path.Combine(root, "bangke.xls");
+            File.WriteAllText(text, "STT;Tên;Số tiền");
+            string decimals = Workbook("thapphan.xls",
+                new object[] { "STT", "Tên hàng hoá, dịch vụ", "Số tiền" },
+                new object[] { 1d, "Hàng A", 100d },
+                new object[] { 2d, "Hàng B", "12,5" });
+            var tables = new List<string[]>();
+            InDeclaration((tk, sv) =>
+            {
+                sv.Cells[5, 1].Text = "Hàng X";
+                sv.Cells[5, 2].Text = "50";
+                foreach (string file in new[] { "", text, decimals })
+                {
+                    LoadSchedule(tk, file, false);
+                    tables.Add(Table(sv));
+                }
+            });
+            Assert.Equal(new[] { Msg("0023"), Msg("0105"), "Dữ liệu bảng kê không đúng định dạng tại cell C3" }, shown);
+            Assert.All(tables, t => Assert.Equal(new[] { "1|Hàng X|50", "50" }, t));
+        }
+
+        // Chooses the file in the open-file dialog the program shows next (types its name, Open).
+        static Timer Choosing(string file)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "DialogForm");
+                if (dialog == null) return;
+                timer.Stop();
+                Control[] all = dialog.Controls.Cast<Control>().ToArray();
+                all.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                all.OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+            };
+            timer.Start();
+            return timer;
+        }
+
+        // The declaration filled in a copy of its own template (the table's rows end at the row
+        // marked "aa" in column B): Tải tờ khai shows its values in the cells, with the totals.
+        [Fact]
+        public void ADeclarationFilledInItsExcelTemplate_LoadsIntoTheCells()
+        {
+            HSSFWorkbook book;
+            using (var fs = File.OpenRead(Path.Combine(root, "InterfaceTemplates", "Excel", "TEST_201.xls")))
+                book = new HSSFWorkbook(fs);
+            ISheet sheet = book.GetSheetAt(0);
+            sheet.ShiftRows(6, sheet.LastRowNum, 2);
+            sheet.GetRow(1).GetCell(2).SetCellValue(1000d);
+            sheet.GetRow(3).CreateCell(2).SetCellValue("x");
+            sheet.GetRow(5).CreateCell(1).SetCellValue("Hàng A");
+            sheet.GetRow(5).GetCell(2).SetCellValue(100d);
+            IRow second = sheet.CreateRow(6);
+            second.CreateCell(0).SetCellValue(2d);
+            second.CreateCell(1).SetCellValue("Hàng B");
+            second.CreateCell(2).SetCellValue(250d);
+            sheet.CreateRow(7).CreateCell(1).SetCellValue("aa");
+            book.GetSheetAt(1).GetRow(1).GetCell(2).SetCellValue(70d);
+            string file = Path.Combine(root, "tokhai.xls");
+            using (var fs = File.Create(file)) book.Write(fs);
+
+            string[] table = null, cells = null;
+            InDeclaration((tk, sv) =>
+            {
+                Timer choosing = Choosing(file);
+                Find<Button>(tk, "cmdLoadToKhai").PerformClick();
+                choosing.Stop();
+                // (the window builds its sheets again from the template)
+                sv = Find<FpSpread>(tk, "winFpSpread").Sheets[0];
+                SheetView appendix = Find<FpSpread>(tk, "winFpSpread").Sheets[1];
+                table = Table(sv);
+                cells = new[] { sv.Cells[1, 2].Text, Convert.ToString(sv.Cells[3, 2].Value), sv.Cells[8, 2].Text, appendix.Visible + " " + appendix.Cells[1, 2].Text };
+            });
+            Assert.Equal(new[] { Msg("0432") }, shown);
+            Assert.Equal(new[] { "1|Hàng A|100", "2|Hàng B|250", "350" }, table);
+            Assert.Equal(new[] { "1.000", "True", "1.350", "True 70" }, cells);
+        }
+
+        // A file another program holds open is refused with the program's message; a file that is
+        // no workbook is passed over; the declaration stays as typed.
+        [Fact]
+        public void ALockedOrNonExcelDeclarationFile_LeavesTheDeclarationAsItWas()
+        {
+            string file = Path.Combine(root, "tokhai.xls");
+            File.Copy(Path.Combine(root, "InterfaceTemplates", "Excel", "TEST_201.xls"), file);
+            string text = Path.Combine(root, "tokhai.txt");
+            File.WriteAllText(text, "[21];1000");
+            var values = new List<string>();
+            InDeclaration((tk, sv) =>
+            {
+                sv.Cells[1, 2].Text = "500";
+                using (File.Open(file, FileMode.Open, FileAccess.Read, FileShare.None))
+                {
+                    Timer choosing = Choosing(file);
+                    Find<Button>(tk, "cmdLoadToKhai").PerformClick();
+                    choosing.Stop();
+                }
+                values.Add(sv.Cells[1, 2].Text);
+                Timer choosingText = Choosing(text);
+                Find<Button>(tk, "cmdLoadToKhai").PerformClick();
+                choosingText.Stop();
+                values.Add(sv.Cells[1, 2].Text);
+            });
+            Assert.Equal(new[] { Msg("0105") }, shown);
+            Assert.Equal(new[] { "500", "500" }, values);
+        }
+    }
+}
