@@ -271,6 +271,8 @@ namespace Tests.HTKK
             second.CreateCell(2).SetCellValue(250d);
             sheet.CreateRow(7).CreateCell(1).SetCellValue("aa");
             book.GetSheetAt(1).GetRow(1).GetCell(2).SetCellValue(70d);
+            // an original declaration: its supplementary sheet stays hidden
+            book.SetSheetHidden(book.GetSheetIndex("KHBS"), true);
             string file = Path.Combine(root, "tokhai.xls");
             using (var fs = File.Create(file)) book.Write(fs);
 
