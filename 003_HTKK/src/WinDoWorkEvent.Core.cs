@@ -462,6 +462,8 @@ namespace HTKK
         private static void WriteCell(XmlNode node, HTKKCMCCellInfo cell)
         {
             SetAttribute(node, "CellID", CellId(cell.CellTemplate));
+            if (cell.CellReport != null && cell.CellReport.RowIndex > 0 && node.Attributes["CellID2"] != null)
+                SetAttribute(node, "CellID2", CellId(cell.CellReport));
             if (cell.ExCellTemplate != null && cell.ExCellTemplate.RowIndex > 0 && node.Attributes["CellID3"] != null)
                 SetAttribute(node, "CellID3", CellId(cell.ExCellTemplate));
             if (cell.CellSelectedValue != null && cell.CellSelectedValue.RowIndex > 0)

@@ -2,6 +2,7 @@ using System;
 using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using FarPoint.Win.Spread;
@@ -59,10 +60,11 @@ namespace Tests.HTKK
 
         static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
 
-        // In on the declaration as typed: the print option screen (preview), then the preview of
-        // the installed printer's pages. One page with the report's rows and "Trang 1/1"; the
-        // barcodes (their texts in the run log; the barcode control draws here nothing) carry the
-        // declaration's XML with the taxpayer and the typed values.
+        // In on the declaration as typed, its table grown by a row (F5): the print option screen
+        // holds the report filled from it (the total and [24] under the added row), its preview
+        // (Xem trước) the installed printer's page of it, "Trang 1/1"; the barcodes (their texts in
+        // the run log; the barcode control draws here nothing) carry the declaration's XML with
+        // the taxpayer and the typed values.
         [Fact]
         public void In_PrintsTheDeclarationAsTyped_WithItsBarcodes()
         {
@@ -72,6 +74,7 @@ namespace Tests.HTKK
                 main.Show();
                 main.OpenPeriod(Find<TreeView>(main, "treeMenu").Nodes.Find("T1", true).Single());
                 Form period = main.panelPeriod.Controls.OfType<frmHTKKPeriod>().Single();
+                string[] report = null;
                 PreviewPageInfo[] pages = null;
                 // The dialogs open one inside the other: each is answered after its own loop has started.
                 var dialogs = new Timer { Interval = 200 };
@@ -80,8 +83,12 @@ namespace Tests.HTKK
                     Form f = Application.OpenForms.Cast<Form>().LastOrDefault(o => o.Visible);
                     if (f is frmMessage)
                         f.BeginInvoke((Action)((Button)f.Controls["btnNo"] ?? (Button)f.Controls["btnYes"]).PerformClick);
-                    else if (f is frmHTKKPrintOption)
+                    else if (f is frmHTKKPrintOption && report == null)
+                    {
+                        var rs = (FpSpread)typeof(frmHTKKPrintOption).GetField("reportSpread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+                        report = new[] { 1, 5, 6, 7, 8 }.Select(r => rs.Sheets[0].Cells[r, 1].Text + " " + rs.Sheets[0].Cells[r, 2].Text).ToArray();
                         f.BeginInvoke((Action)Find<Button>(f, "btnDongY").PerformClick);
+                    }
                     else if (f is CoolPrintPreview.CoolPrintPreviewDialog preview)
                     {
                         pages = ((PreviewPrintController)preview.Document.PrintController).GetPreviewPageInfo();
@@ -96,9 +103,11 @@ namespace Tests.HTKK
                     if (tk == null || !tk.Visible) return;
                     timer.Stop();
                     SheetView sv = Find<FpSpread>(tk, "winFpSpread").Sheets[0];
+                    sv.SetActiveCell(5, 1);
+                    typeof(frmWinToKhai).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tk, new object[] { new Message(), Keys.F5 });
                     sv.Cells[1, 2].Text = "1000";
-                    sv.Cells[5, 1].Text = "Hàng A";
-                    sv.Cells[5, 2].Text = "250";
+                    sv.Cells[5, 1].Text = "Hàng A"; sv.Cells[5, 2].Text = "250";
+                    sv.Cells[6, 1].Text = "Hàng B"; sv.Cells[6, 2].Text = "100";
                     Find<Button>(tk, "cmdPrint").PerformClick();
                     tk.Close();
                 };
@@ -110,6 +119,8 @@ namespace Tests.HTKK
                 dialogs.Stop();
                 main.Close();
 
+                Assert.Equal(new[] { "Doanh thu hàng hoá, dịch vụ 1000", "Hàng A 250", "Hàng B 100", "Tổng cộng bảng kê 350",
+                    "Tổng doanh thu ([21] + tổng cộng bảng kê) 1350" }, report);
                 Assert.Single(pages);
                 var page = (System.Drawing.Bitmap)pages[0].Image;
                 int ink = 0;
@@ -123,8 +134,8 @@ namespace Tests.HTKK
                 Assert.StartsWith("<HSoThueDTu>", barcodes);
                 Assert.Contains("<NNT><mst>" + Mst + "</mst><tenNNT>Công ty Thử Nghiệm</tenNNT>", barcodes);
                 Assert.Contains("<ct21>1000</ct21>", barcodes);
-                Assert.Contains("<ten>Hàng A</ten><soTien>250</soTien>", barcodes);
-                Assert.Contains("<ct24>1250</ct24>", barcodes);
+                Assert.Contains("<ten>Hàng A</ten><soTien>250</soTien></ChiTiet><ChiTiet><stt>2</stt><ten>Hàng B</ten><soTien>100</soTien>", barcodes);
+                Assert.Contains("<ct24>1350</ct24>", barcodes);
             }
         }
     }

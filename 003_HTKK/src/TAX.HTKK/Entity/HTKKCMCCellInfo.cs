@@ -212,10 +212,11 @@ namespace TAX.HTKK.Utilities.Entity
             Validate = Validate?.Clone();
         }
 
-        /// <summary>Moves the cell by n rows on the input sheet.</summary>
+        /// <summary>Moves the cell by n rows on the input sheet and on the report (its rows grow alike).</summary>
         public void Shift(int n)
         {
             CellTemplate.RowIndex += n;
+            if (CellReport != null && CellReport.RowIndex > 0) CellReport.RowIndex += n;
             if (ExCellTemplate != null && ExCellTemplate.RowIndex > 0) ExCellTemplate.RowIndex += n;
             if (CellSelectedValue != null && CellSelectedValue.RowIndex > 0) CellSelectedValue.RowIndex += n;
         }

@@ -198,14 +198,17 @@ namespace TAX.HTKK.Utilities.Entity
             return new List<string>(text.Split(new[] { "###" }, StringSplitOptions.None));
         }
 
-        /// <summary>Moves the table (template rows, header, row template, data start) by n rows; the footer moves with IncrementFooter.</summary>
+        /// <summary>Moves the table (template rows, header, row template, data start, on the input sheet and the report) by n rows; the footer moves with IncrementFooter.</summary>
         public void Increment(int n)
         {
             if (Location.TableTemplateRowStart > 0) Location.TableTemplateRowStart += n;
             if (Location.DataLocationTemplateRowStart > 0) Location.DataLocationTemplateRowStart += n;
+            if (Location.TableReportRowStart > 0) Location.TableReportRowStart += n;
+            if (Location.DataLocationReportRowStart > 0) Location.DataLocationReportRowStart += n;
             foreach (HTKKCMCCellInfo c in Header.StaticCells) c.Shift(n);
             foreach (HTKKCMCTableCellInfo c in RowsInfo.Cells) c.Shift(n);
             if (CellTableSTT != null) CellTableSTT.CellTemplate.RowIndex += n;
+            if (CellTableReportSTT != null) CellTableReportSTT.CellReport.RowIndex += n;
         }
 
         /// <summary>Moves every footer cell by n rows.</summary>
