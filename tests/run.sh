@@ -8,7 +8,7 @@ rm -f tests/bin/results.xml
 dotnet build Suite.slnx -nologo -v q
 export MONO_IOMAP=all
 # HTKK's printing needs the CUPS scheduler (its PDF printer, see .ci/run)
-if command -v cupsd >/dev/null && ! pgrep -x cupsd >/dev/null; then cupsd; fi
+if command -v cupsd >/dev/null && ! pgrep -x cupsd >/dev/null; then cupsd || true; fi
 XVFB=(); [ -z "$DISPLAY" ] && XVFB=(xvfb-run -a -s "-screen 0 1280x1024x24")
 set +e
 "${XVFB[@]}" mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe tests/bin/Tests.dll -noshadow -noappdomain -parallel none -xml tests/bin/results.xml

@@ -428,7 +428,10 @@ namespace HTKK
                     else
                         e.HasMorePages = false;
 
-                    e.Cancel = true;
+                    // The next page is drawn in its place (cancelling here ended the whole print at
+                    // the first page not chosen: pages "2" printed one blank page).
+                    if (e.HasMorePages)
+                        printDoc_PrintPage(sender, e);
 
                 }
             }

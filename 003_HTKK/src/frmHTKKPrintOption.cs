@@ -72,14 +72,20 @@ namespace HTKK
         {
             try
             {
-                // The pages SpreadPrint2 prints: sheets with data, not the trailing Header sheet.
-                int totalPage = 0;
-                List<HTKKCMCSheetInfo> infos = WinSettings.ToKhaiInfo.SheetInfos;
-                for (int i = 0; i < reportSpread.Sheets.Count && i < infos.Count; i++)
-                    if (reportSpread.Sheets[i].Visible && infos[i] != null && !infos[i].IsEmptySheet && reportSpread.Sheets[i].SheetName.ToLower() != "header")
-                        totalPage += reportSpread.GetPrintPageCount(i);
                 PrintDocument printDoc = new PrintDocument();
                 printDoc.PrinterSettings.PrinterName = cboPrinter.Text;
+                // The pages SpreadPrint2 prints: sheets with data, not the trailing Header sheet,
+                // counted in the part of the printer's page it draws them into.
+                Rectangle page = printDoc.PrinterSettings.DefaultPageSettings.Bounds;
+                SpreadPrint2.PortraitWidth = SpreadPrint2.LandscapeHeight = page.Width;
+                SpreadPrint2.PortraitHeight = SpreadPrint2.LandscapeWidth = page.Height;
+                int totalPage = 0;
+                List<HTKKCMCSheetInfo> infos = WinSettings.ToKhaiInfo.SheetInfos;
+                using (Graphics g = CreateGraphics())
+                    for (int i = 0; i < reportSpread.Sheets.Count && i < infos.Count; i++)
+                        if (reportSpread.Sheets[i].Visible && infos[i] != null && !infos[i].IsEmptySheet && reportSpread.Sheets[i].SheetName.ToLower() != "header")
+                            totalPage += reportSpread.GetOwnerPrintPageCount(g, reportSpread.Sheets[i].PrintInfo.Orientation == PrintOrientation.Landscape
+                                ? SpreadPrint2.rectLandscape : SpreadPrint2.rectPortrait, i);
                 SpreadPrint2.setMlNs(reportSpread, printDoc);
                 SpreadPrint2 print = new SpreadPrint2(reportSpread, printDoc, cboPrinter.Text, arrBarcode,
                     Math.Max(totalPage, 1), ParsePages(txtTrang.Text), rdIn.Checked);

@@ -60,11 +60,11 @@ namespace Tests.HTKK
 
         static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
 
-        // In on the declaration as typed, its table grown by a row (F5): the print option screen
-        // holds the report filled from it (the total and [24] under the added row), its preview
-        // (Xem trước) the installed printer's page of it, "Trang 1/1"; the barcodes (their texts in
-        // the run log; the barcode control draws here nothing) carry the declaration's XML with
-        // the taxpayer and the typed values.
+        // In on the declaration as typed, its table grown to two pages (F5): the print option
+        // screen holds the report filled from it (the total and [24] under the added rows); its
+        // preview (Xem trước) of the page chosen, "2", is that page of the installed printer; the
+        // barcodes (their texts in the run log; the barcode control draws here nothing) carry the
+        // declaration's XML with the taxpayer and the typed values.
         [Fact]
         public void In_PrintsTheDeclarationAsTyped_WithItsBarcodes()
         {
@@ -83,10 +83,13 @@ namespace Tests.HTKK
                     Form f = Application.OpenForms.Cast<Form>().LastOrDefault(o => o.Visible);
                     if (f is frmMessage)
                         f.BeginInvoke((Action)((Button)f.Controls["btnNo"] ?? (Button)f.Controls["btnYes"]).PerformClick);
-                    else if (f is frmHTKKPrintOption && report == null)
+                    else if (f is frmHTKKPrintOption && report != null)
+                        f.Close(); // Đồng ý failed
+                    else if (f is frmHTKKPrintOption)
                     {
                         var rs = (FpSpread)typeof(frmHTKKPrintOption).GetField("reportSpread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
-                        report = new[] { 1, 5, 6, 7, 8 }.Select(r => rs.Sheets[0].Cells[r, 1].Text + " " + rs.Sheets[0].Cells[r, 2].Text).ToArray();
+                        report = new[] { 1, 5, 6, 51, 52 }.Select(r => rs.Sheets[0].Cells[r, 1].Text + " " + rs.Sheets[0].Cells[r, 2].Text).ToArray();
+                        Find<TextBox>(f, "txtTrang").Text = "2";
                         f.BeginInvoke((Action)Find<Button>(f, "btnDongY").PerformClick);
                     }
                     else if (f is CoolPrintPreview.CoolPrintPreviewDialog preview)
@@ -103,8 +106,11 @@ namespace Tests.HTKK
                     if (tk == null || !tk.Visible) return;
                     timer.Stop();
                     SheetView sv = Find<FpSpread>(tk, "winFpSpread").Sheets[0];
-                    sv.SetActiveCell(5, 1);
-                    typeof(frmWinToKhai).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tk, new object[] { new Message(), Keys.F5 });
+                    for (int i = 0; i < 45; i++)
+                    {
+                        sv.SetActiveCell(5, 1);
+                        typeof(frmWinToKhai).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tk, new object[] { new Message(), Keys.F5 });
+                    }
                     sv.Cells[1, 2].Text = "1000";
                     sv.Cells[5, 1].Text = "Hàng A"; sv.Cells[5, 2].Text = "250";
                     sv.Cells[6, 1].Text = "Hàng B"; sv.Cells[6, 2].Text = "100";
