@@ -8,9 +8,6 @@ using HTKK;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using TAX.HTKK.Utilities.Control;
-using TAX.HTKK.Utilities.Core;
-using TAX.HTKK.Utilities.Entity;
-using TAX.HTKK.Utilities.Implement;
 using Xunit;
 
 namespace Tests.HTKK
@@ -19,59 +16,18 @@ namespace Tests.HTKK
     // (copied with its folder layout into a folder of its own): a schedule added to or put in
     // place of the table (Tải bảng kê), the declaration read from a filled-in copy of its template
     // (Tải tờ khai).
-    public class ExcelImportTests : IDisposable
+    public class ExcelImportTests : HtkkInstall
     {
-        const string Mst = "0100231226";
-        readonly string root = Suite.NewFolder();
-        readonly string cwd = Directory.GetCurrentDirectory();
         // The texts of the program's messages, in the order they were shown (each answered at once).
         readonly List<string> shown = new List<string>();
 
         public ExcelImportTests()
+            : base(("B_3", "Header/tenNNT", "Công ty Thử Nghiệm"), ("B_6", "Header/tenCQTCapCuc", "Cục Thuế TP Hà Nội"))
         {
-            string shipped = Path.Combine(Suite.Bin, "HTKK");
-            foreach (string f in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
-            {
-                string rel = f.Substring(shipped.Length + 1);
-                if (rel.StartsWith("DataFiles") || rel.StartsWith("Project") && !rel.EndsWith(".xml", StringComparison.OrdinalIgnoreCase))
-                    continue;
-                string target = Path.Combine(root, rel);
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(f, target);
-            }
-            Directory.CreateDirectory(Path.Combine(root, "DataFiles", Mst));
-            File.WriteAllText(Path.Combine(root, "DataFiles", Mst, "Header.xml"),
-                "<Sections><Section Dynamic=\"0\"><Cells>" +
-                "<Cell CellID=\"B_3\" Path=\"Header/tenNNT\" Value=\"Công ty Thử Nghiệm\" Controltype=\"0\" />" +
-                "<Cell CellID=\"B_6\" Path=\"Header/tenCQTCapCuc\" Value=\"Cục Thuế TP Hà Nội\" Controltype=\"0\" />" +
-                "</Cells></Section></Sections>");
-            Directory.SetCurrentDirectory(Path.Combine(root, "Project"));
-            HTKKConfig.DATAFILES = "..\\DataFiles";
-            HTKKConfig.INTERFACE_INI = "..\\InterfaceIni";
-            HTKKConfig.INTERFACE_TEMPLATES = "..\\InterfaceTemplates";
-            HTKKConfig.REPORT_TEMPLATES = "..\\ReportTemplates";
-            HTKKConfig.XMLSCHEMA = "..\\XMLSchema";
-            typeof(HTKKFile).GetField("message", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)?.SetValue(null, null);
-            WinSettings.xmlDocMenu = new System.Xml.XmlDataDocument();
-            WinSettings.HTKKHeaderInfo = new HTKKHeaderInfo();
-            WinSettings.TTPeriodInfo = new HTKKPeriodInfo();
-            WinSettings.ToKhaiInfo = new HTKKCMCToKhaiInfo();
-        }
-
-        public void Dispose()
-        {
-            Directory.SetCurrentDirectory(cwd);
         }
 
         // The text of the program's message id.
-        string Msg(string id)
-        {
-            var messages = new System.Xml.XmlDocument();
-            messages.Load(Path.Combine(root, "Project", "Message.xml"));
-            return messages.SelectSingleNode("/Message/Infor[@ID='" + id + "']/@Msg").Value;
-        }
-
-        static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
+        string Msg(string id) => Messages()[id];
 
         // A workbook of one sheet with the given rows from row 1 (numbers stay numbers).
         string Workbook(string name, params object[][] rows)
@@ -111,43 +67,20 @@ namespace Tests.HTKK
         // window and closes it without saving.
         void InDeclaration(Action<frmWinToKhai, SheetView> act)
         {
-            HTKKFactory.GetInstanceHTKKHeader().SetPropertyHeader(ref WinSettings.HTKKHeaderInfo, Mst);
-            using (var main = new frmHTKKSystems())
+            using (frmHTKKSystems main = MainWindow())
             {
-                main.Show();
-                main.OpenPeriod(Find<TreeView>(main, "treeMenu").Nodes.Find("T1", true).Single());
-                Form period = main.panelPeriod.Controls.OfType<frmHTKKPeriod>().Single();
                 Exception failed = null;
-                var timer = new Timer { Interval = 200 };
-                timer.Tick += (s, e) =>
+                OpenDeclaration(Period(main), tk =>
                 {
-                    frmWinToKhai tk = Application.OpenForms.OfType<frmWinToKhai>().FirstOrDefault();
-                    if (tk == null || !tk.Visible) return;
-                    timer.Stop();
                     Timer answer = Answering();
                     try { act(tk, Find<FpSpread>(tk, "winFpSpread").Sheets[0]); }
                     catch (Exception ex) { failed = ex; }
                     finally
                     {
                         answer.Stop();
-                        var no = new Timer { Interval = 100 };
-                        no.Tick += (s2, e2) =>
-                        {
-                            frmMessage msg = Application.OpenForms.OfType<frmMessage>().FirstOrDefault(m => m.Visible);
-                            if (msg == null) return;
-                            no.Stop();
-                            ((Button)msg.Controls["btnNo"]).PerformClick();
-                        };
-                        no.Start();
-                        tk.Close();
-                        no.Stop();
+                        Answer("btnNo", tk.Close);
                     }
-                };
-                timer.Start();
-                Find<MaskedTextBox>(period, "mskMonth").Text = "05";
-                Find<MaskedTextBox>(period, "mskYear").Text = "2024";
-                Find<Button>(period, "btnDongY").PerformClick();
-                timer.Stop();
+                });
                 main.Close();
                 if (failed != null) throw new Exception("in the declaration window", failed);
             }

@@ -2,13 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using System.Xml;
 using FarPoint.Win.Spread;
 using HTKK;
 using TAX.HTKK.Utilities.Control;
-using TAX.HTKK.Utilities.Core;
 using TAX.HTKK.Utilities.Entity;
-using TAX.HTKK.Utilities.Implement;
 using Xunit;
 
 namespace Tests.HTKK
@@ -16,50 +13,12 @@ namespace Tests.HTKK
     // The supplementary declaration (bổ sung) of T1 on the shipped data, in a folder of its own
     // (Project being the working folder): the period 05/2024 is saved, then opened again as
     // "Tờ khai bổ sung", changed and summarised with "Tổng hợp KHBS" into the KHBS sheet.
-    public class KhbsTests : IDisposable
+    public class KhbsTests : HtkkInstall
     {
-        const string Mst = "0100231226";
-        readonly string root = Suite.NewFolder();
-        readonly string cwd = Directory.GetCurrentDirectory();
-
         public KhbsTests()
+            : base(("B_3", "Header/tenNNT", "Công ty Thử Nghiệm"), ("B_5", "Header/maCQTCapCuc", "10100"), ("B_6", "Header/tenCQTCapCuc", "Cục Thuế TP Hà Nội"))
         {
-            string shipped = Path.Combine(Suite.Bin, "HTKK");
-            foreach (string f in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
-            {
-                string rel = f.Substring(shipped.Length + 1);
-                if (rel.StartsWith("DataFiles") || rel.StartsWith("Project") && !rel.EndsWith(".xml", StringComparison.OrdinalIgnoreCase))
-                    continue;
-                string target = Path.Combine(root, rel);
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(f, target);
-            }
-            Directory.CreateDirectory(Path.Combine(root, "DataFiles", Mst));
-            File.WriteAllText(Path.Combine(root, "DataFiles", Mst, "Header.xml"),
-                "<Sections><Section Dynamic=\"0\"><Cells>" +
-                "<Cell CellID=\"B_3\" Path=\"Header/tenNNT\" Value=\"Công ty Thử Nghiệm\" Controltype=\"0\" />" +
-                "<Cell CellID=\"B_5\" Path=\"Header/maCQTCapCuc\" Value=\"10100\" Controltype=\"0\" />" +
-                "<Cell CellID=\"B_6\" Path=\"Header/tenCQTCapCuc\" Value=\"Cục Thuế TP Hà Nội\" Controltype=\"0\" />" +
-                "</Cells></Section></Sections>");
-            Directory.SetCurrentDirectory(Path.Combine(root, "Project"));
-            HTKKConfig.DATAFILES = "..\\DataFiles";
-            HTKKConfig.INTERFACE_INI = "..\\InterfaceIni";
-            HTKKConfig.INTERFACE_TEMPLATES = "..\\InterfaceTemplates";
-            HTKKConfig.REPORT_TEMPLATES = "..\\ReportTemplates";
-            HTKKConfig.XMLSCHEMA = "..\\XMLSchema";
-            typeof(HTKKFile).GetField("message", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)?.SetValue(null, null);
-            WinSettings.xmlDocMenu = new XmlDataDocument();
-            WinSettings.HTKKHeaderInfo = new HTKKHeaderInfo();
-            WinSettings.TTPeriodInfo = new HTKKPeriodInfo();
-            WinSettings.ToKhaiInfo = new HTKKCMCToKhaiInfo();
         }
-
-        public void Dispose()
-        {
-            Directory.SetCurrentDirectory(cwd);
-        }
-
-        static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
 
         // Answers each message the program shows with the given button (btnYes: Đồng ý / Có).
         static Timer Answer(string button)
@@ -78,19 +37,9 @@ namespace Tests.HTKK
         // on the declaration window once it shows, then closes it without saving.
         static void Declaration(frmHTKKSystems main, bool boSung, Action<frmWinToKhai, FpSpread> work)
         {
-            main.OpenPeriod(Find<TreeView>(main, "treeMenu").Nodes.Find("T1", true).Single());
-            Form period = main.panelPeriod.Controls.OfType<frmHTKKPeriod>().Single();
-            Find<MaskedTextBox>(period, "mskMonth").Text = "05";
-            Find<MaskedTextBox>(period, "mskYear").Text = "2024";
-            if (boSung)
-                Find<RadioButton>(period, "OptBosung").Checked = true;
             Exception failed = null;
-            var timer = new Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
+            OpenDeclaration(Period(main), tk =>
             {
-                frmWinToKhai tk = Application.OpenForms.OfType<frmWinToKhai>().FirstOrDefault();
-                if (tk == null || !tk.Visible || Application.OpenForms.OfType<frmMessage>().Any()) return;
-                timer.Stop();
                 Timer answer = Answer("btnYes");
                 try { work(tk, Find<FpSpread>(tk, "winFpSpread")); }
                 catch (Exception ex) { failed = ex; }
@@ -102,10 +51,7 @@ namespace Tests.HTKK
                     tk.Close();
                     answer.Stop();
                 }
-            };
-            timer.Start();
-            Find<Button>(period, "btnDongY").PerformClick();
-            timer.Stop();
+            }, boSung, noMessageOpen: true);
             if (failed != null) throw new Exception("on the declaration", failed);
         }
 
@@ -126,12 +72,10 @@ namespace Tests.HTKK
         {
             double days = -1, amount = -1;
             string export = Path.Combine("..", "export.xml"), flag = null;
-            HTKKFactory.GetInstanceHTKKHeader().SetPropertyHeader(ref WinSettings.HTKKHeaderInfo, Mst);
             string[][][] tables = null;
             string loaiToKhai = null, lan = null, sheet0 = null, saved = null;
-            using (var main = new frmHTKKSystems())
+            using (frmHTKKSystems main = MainWindow())
             {
-                main.Show();
                 Declaration(main, false, (tk, spread) =>
                 {
                     spread.Sheets[0].Cells[1, 2].Text = "1000";

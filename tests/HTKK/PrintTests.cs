@@ -4,61 +4,21 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Xml;
 using FarPoint.Win.Spread;
 using HTKK;
 using TAX.HTKK.Utilities.Control;
-using TAX.HTKK.Utilities.Core;
-using TAX.HTKK.Utilities.Entity;
-using TAX.HTKK.Utilities.Implement;
 using Xunit;
 
 namespace Tests.HTKK
 {
     // "In" of the declaration window on the shipped declaration T1, through the print option
     // screen and the preview of the installed printer.
-    public class PrintTests : IDisposable
+    public class PrintTests : HtkkInstall
     {
-        const string Mst = "0100231226";
-        readonly string root = Suite.NewFolder();
-        readonly string cwd = Directory.GetCurrentDirectory();
-
         public PrintTests()
+            : base(("B_3", "Header/tenNNT", "Công ty Thử Nghiệm"), ("B_6", "Header/tenCQTCapCuc", "Cục Thuế TP Hà Nội"))
         {
-            string shipped = Path.Combine(Suite.Bin, "HTKK");
-            foreach (string f in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
-            {
-                string rel = f.Substring(shipped.Length + 1);
-                if (rel.StartsWith("DataFiles") || rel.StartsWith("Project") && !rel.EndsWith(".xml", StringComparison.OrdinalIgnoreCase))
-                    continue;
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(root, rel)));
-                File.Copy(f, Path.Combine(root, rel));
-            }
-            Directory.CreateDirectory(Path.Combine(root, "DataFiles", Mst));
-            File.WriteAllText(Path.Combine(root, "DataFiles", Mst, "Header.xml"),
-                "<Sections><Section Dynamic=\"0\"><Cells>" +
-                "<Cell CellID=\"B_3\" Path=\"Header/tenNNT\" Value=\"Công ty Thử Nghiệm\" Controltype=\"0\" />" +
-                "<Cell CellID=\"B_6\" Path=\"Header/tenCQTCapCuc\" Value=\"Cục Thuế TP Hà Nội\" Controltype=\"0\" />" +
-                "</Cells></Section></Sections>");
-            Directory.SetCurrentDirectory(Path.Combine(root, "Project"));
-            HTKKConfig.DATAFILES = "..\\DataFiles";
-            HTKKConfig.INTERFACE_INI = "..\\InterfaceIni";
-            HTKKConfig.INTERFACE_TEMPLATES = "..\\InterfaceTemplates";
-            HTKKConfig.REPORT_TEMPLATES = "..\\ReportTemplates";
-            HTKKConfig.XMLSCHEMA = "..\\XMLSchema";
-            typeof(HTKKFile).GetField("message", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)?.SetValue(null, null);
-            WinSettings.xmlDocMenu = new XmlDataDocument();
-            WinSettings.HTKKHeaderInfo = new HTKKHeaderInfo();
-            WinSettings.TTPeriodInfo = new HTKKPeriodInfo();
-            WinSettings.ToKhaiInfo = new HTKKCMCToKhaiInfo();
         }
-
-        public void Dispose()
-        {
-            Directory.SetCurrentDirectory(cwd);
-        }
-
-        static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
 
         // In on the declaration as typed, its table grown to two pages (F5): the print option
         // screen holds the report filled from it (the total and [24] under the added rows); its
@@ -68,12 +28,9 @@ namespace Tests.HTKK
         [Fact]
         public void In_PrintsTheDeclarationAsTyped_WithItsBarcodes()
         {
-            HTKKFactory.GetInstanceHTKKHeader().SetPropertyHeader(ref WinSettings.HTKKHeaderInfo, Mst);
-            using (var main = new frmHTKKSystems())
+            using (frmHTKKSystems main = MainWindow())
             {
-                main.Show();
-                main.OpenPeriod(Find<TreeView>(main, "treeMenu").Nodes.Find("T1", true).Single());
-                Form period = main.panelPeriod.Controls.OfType<frmHTKKPeriod>().Single();
+                Form period = Period(main);
                 string[] report = null;
                 PreviewPageInfo[] pages = null;
                 // The dialogs open one inside the other: each is answered after its own loop has started.
@@ -99,12 +56,8 @@ namespace Tests.HTKK
                     }
                 };
                 dialogs.Start();
-                var timer = new Timer { Interval = 200 };
-                timer.Tick += (s, e) =>
+                OpenDeclaration(period, tk =>
                 {
-                    frmWinToKhai tk = Application.OpenForms.OfType<frmWinToKhai>().FirstOrDefault();
-                    if (tk == null || !tk.Visible) return;
-                    timer.Stop();
                     SheetView sv = Find<FpSpread>(tk, "winFpSpread").Sheets[0];
                     for (int i = 0; i < 45; i++)
                     {
@@ -116,12 +69,7 @@ namespace Tests.HTKK
                     sv.Cells[6, 1].Text = "Hàng B"; sv.Cells[6, 2].Text = "100";
                     Find<Button>(tk, "cmdPrint").PerformClick();
                     tk.Close();
-                };
-                timer.Start();
-                Find<MaskedTextBox>(period, "mskMonth").Text = "05";
-                Find<MaskedTextBox>(period, "mskYear").Text = "2024";
-                Find<Button>(period, "btnDongY").PerformClick();
-                timer.Stop();
+                });
                 dialogs.Stop();
                 main.Close();
 

@@ -1,107 +1,38 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Xml;
 using FarPoint.Win.Spread;
 using HTKK;
-using TAX.HTKK.Utilities.Control;
-using TAX.HTKK.Utilities.Core;
-using TAX.HTKK.Utilities.Entity;
-using TAX.HTKK.Utilities.Implement;
 using Xunit;
 
 namespace Tests.HTKK
 {
     // The declaration window's sheet jobs on the declaration HTKK ships (01/TEST, menu T1, with its
     // appendix PL-TEST), opened from the main window and the period screen in a copy of the data.
-    public class SheetTests : IDisposable
+    public class SheetTests : HtkkInstall
     {
-        const string Mst = "0100231226";
-        readonly string root = Suite.NewFolder();
-        readonly string cwd = Directory.GetCurrentDirectory();
-
         public SheetTests()
+            : base(("B_6", "Header/tenCQTCapCuc", "Cục Thuế TP Hà Nội"))
         {
-            string shipped = Path.Combine(Suite.Bin, "HTKK");
-            foreach (string f in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
-            {
-                string rel = f.Substring(shipped.Length + 1);
-                if (rel.StartsWith("DataFiles") || rel.StartsWith("Project") && !rel.EndsWith(".xml", StringComparison.OrdinalIgnoreCase))
-                    continue;
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(root, rel)));
-                File.Copy(f, Path.Combine(root, rel));
-            }
-            Directory.CreateDirectory(Path.Combine(root, "DataFiles", Mst));
-            File.WriteAllText(Path.Combine(root, "DataFiles", Mst, "Header.xml"),
-                "<Sections><Section Dynamic=\"0\"><Cells><Cell CellID=\"B_6\" Path=\"Header/tenCQTCapCuc\" Value=\"Cục Thuế TP Hà Nội\" Controltype=\"0\" /></Cells></Section></Sections>");
-            Directory.SetCurrentDirectory(Path.Combine(root, "Project"));
-            HTKKConfig.DATAFILES = "..\\DataFiles";
-            HTKKConfig.INTERFACE_INI = "..\\InterfaceIni";
-            HTKKConfig.INTERFACE_TEMPLATES = "..\\InterfaceTemplates";
-            HTKKConfig.REPORT_TEMPLATES = "..\\ReportTemplates";
-            HTKKConfig.XMLSCHEMA = "..\\XMLSchema";
-            typeof(HTKKFile).GetField("message", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, null);
-            WinSettings.xmlDocMenu = new XmlDataDocument();
-            WinSettings.HTKKHeaderInfo = new HTKKHeaderInfo();
-            WinSettings.TTPeriodInfo = new HTKKPeriodInfo();
-            WinSettings.ToKhaiInfo = new HTKKCMCToKhaiInfo();
         }
-
-        public void Dispose() => Directory.SetCurrentDirectory(cwd);
-
-        static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
 
         // Opens the T1 declaration for 05/2024 from the main window, runs body in it, then closes it
         // (not saving) and the main window; an exception of body is thrown here.
         static void InDeclaration(Action<frmWinToKhai, FpSpread> body)
         {
-            HTKKFactory.GetInstanceHTKKHeader().SetPropertyHeader(ref WinSettings.HTKKHeaderInfo, Mst);
             Exception failure = null;
-            using (var main = new frmHTKKSystems())
+            using (frmHTKKSystems main = MainWindow())
             {
-                main.Show();
-                main.OpenPeriod(Find<TreeView>(main, "treeMenu").Nodes.Find("T1", true).Single());
-                Form period = main.panelPeriod.Controls.OfType<frmHTKKPeriod>().Single();
-                var timer = new Timer { Interval = 200 };
-                timer.Tick += (s, e) =>
+                OpenDeclaration(Period(main), tk =>
                 {
-                    frmWinToKhai tk = Application.OpenForms.OfType<frmWinToKhai>().FirstOrDefault();
-                    if (tk == null || !tk.Visible) return;
-                    timer.Stop();
                     try { body(tk, Find<FpSpread>(tk, "winFpSpread")); }
                     catch (Exception ex) { failure = ex; }
                     Answer("btnNo", tk.Close);
-                };
-                timer.Start();
-                Find<MaskedTextBox>(period, "mskMonth").Text = "05";
-                Find<MaskedTextBox>(period, "mskYear").Text = "2024";
-                Find<Button>(period, "btnDongY").PerformClick();
-                timer.Stop();
+                });
                 main.Close();
             }
             if (failure != null) throw new Exception(failure.Message, failure);
-        }
-
-        // Runs act and answers the program's message it shows with the button named; returns the
-        // message's text ("" when none showed).
-        static string Answer(string button, Action act)
-        {
-            string shown = "";
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                frmMessage msg = Application.OpenForms.OfType<frmMessage>().FirstOrDefault();
-                if (msg == null) return;
-                timer.Stop();
-                shown = msg.Controls["lblMessage"].Text;
-                ((Button)msg.Controls[button]).PerformClick();
-            };
-            timer.Start();
-            act();
-            timer.Stop();
-            return shown;
         }
 
         static void Click(frmWinToKhai tk, string handler) =>

@@ -1,15 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using System.Xml;
 using FarPoint.Win.Spread;
 using HTKK;
-using TAX.HTKK.Utilities.Control;
-using TAX.HTKK.Utilities.Core;
-using TAX.HTKK.Utilities.Entity;
-using TAX.HTKK.Utilities.Implement;
 using Xunit;
 
 namespace Tests.HTKK
@@ -17,91 +11,28 @@ namespace Tests.HTKK
     // HTKK as it starts on the data it ships (copied with its folder layout into a folder of its
     // own, Project being the working folder): the main window, the period screen of the monthly
     // declaration T1 and the declaration window it opens.
-    public class StartTests : IDisposable
+    public class StartTests : HtkkInstall
     {
-        const string Mst = "0100231226";
-        readonly string root = Suite.NewFolder();
-        readonly string cwd = Directory.GetCurrentDirectory();
-        readonly Dictionary<string, string> messages = new Dictionary<string, string>();
+        readonly Dictionary<string, string> messages;
 
+        // The taxpayer as the general-information form saves him.
         public StartTests()
+            : base(("B_3", "Header/tenNNT", "Công ty Thử Nghiệm"), ("B_6", "Header/tenCQTCapCuc", "Cục Thuế TP Hà Nội"))
         {
-            string shipped = Path.Combine(Suite.Bin, "HTKK");
-            foreach (string f in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
-            {
-                string rel = f.Substring(shipped.Length + 1);
-                if (rel.StartsWith("DataFiles") || rel.StartsWith("Project") && !rel.EndsWith(".xml", StringComparison.OrdinalIgnoreCase))
-                    continue;
-                string target = Path.Combine(root, rel);
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(f, target);
-            }
-            // The taxpayer as the general-information form saves him.
-            Directory.CreateDirectory(Path.Combine(root, "DataFiles", Mst));
-            File.WriteAllText(Path.Combine(root, "DataFiles", Mst, "Header.xml"),
-                "<Sections><Section Dynamic=\"0\"><Cells>" +
-                "<Cell CellID=\"B_3\" Path=\"Header/tenNNT\" Value=\"Công ty Thử Nghiệm\" Controltype=\"0\" />" +
-                "<Cell CellID=\"B_6\" Path=\"Header/tenCQTCapCuc\" Value=\"Cục Thuế TP Hà Nội\" Controltype=\"0\" />" +
-                "</Cells></Section></Sections>");
-            Directory.SetCurrentDirectory(Path.Combine(root, "Project"));
-            HTKKConfig.DATAFILES = "..\\DataFiles";
-            HTKKConfig.INTERFACE_INI = "..\\InterfaceIni";
-            HTKKConfig.INTERFACE_TEMPLATES = "..\\InterfaceTemplates";
-            HTKKConfig.REPORT_TEMPLATES = "..\\ReportTemplates";
-            HTKKConfig.XMLSCHEMA = "..\\XMLSchema";
-            typeof(HTKKFile).GetField("message", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)?.SetValue(null, null);
-            WinSettings.xmlDocMenu = new XmlDataDocument();
-            WinSettings.HTKKHeaderInfo = new HTKKHeaderInfo();
-            WinSettings.TTPeriodInfo = new HTKKPeriodInfo();
-            WinSettings.ToKhaiInfo = new HTKKCMCToKhaiInfo();
-            foreach (XmlNode m in Xml(Path.Combine(root, "Project", "Message.xml")).SelectNodes("/Message/Infor"))
-                messages[m.Attributes["ID"].Value] = m.Attributes["Msg"].Value;
+            messages = Messages();
         }
-
-        public void Dispose()
-        {
-            Directory.SetCurrentDirectory(cwd);
-        }
-
-        static XmlDocument Xml(string file)
-        {
-            var doc = new XmlDocument();
-            doc.Load(file);
-            return doc;
-        }
-
-        static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
 
         // The main window as Main opens it for the taxpayer of DataFiles, and the period screen of T1.
         static frmHTKKSystems Start(out Form period)
         {
-            HTKKFactory.GetInstanceHTKKHeader().SetPropertyHeader(ref WinSettings.HTKKHeaderInfo, Mst);
-            var main = new frmHTKKSystems();
-            main.Show();
-            main.OpenPeriod(Find<TreeView>(main, "treeMenu").Nodes.Find("T1", true).Single());
-            period = main.panelPeriod.Controls.OfType<frmHTKKPeriod>().Single();
+            frmHTKKSystems main = MainWindow();
+            period = Period(main);
             return main;
         }
 
         // Clicks Đồng ý on the period screen; returns the text of the message it shows (answered
         // at once), "" if none.
-        static string Ok(Form period)
-        {
-            string shown = "";
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                frmMessage msg = Application.OpenForms.OfType<frmMessage>().FirstOrDefault();
-                if (msg == null) return;
-                timer.Stop();
-                shown = msg.Controls["lblMessage"].Text;
-                ((Button)msg.Controls["btnYes"]).PerformClick();
-            };
-            timer.Start();
-            Find<Button>(period, "btnDongY").PerformClick();
-            timer.Stop();
-            return shown;
-        }
+        static string Ok(Form period) => Answer("btnYes", Find<Button>(period, "btnDongY").PerformClick);
 
         // An empty month, a month or year that is none, a year before 2000 and a month still to
         // come are refused with the program's message; the period stays to be corrected.
@@ -149,12 +80,8 @@ namespace Tests.HTKK
                 string[] sheets = null, row = null;
                 string menu = null, total = null, checkedBox = null;
                 bool comboCell = false;
-                var timer = new Timer { Interval = 200 };
-                timer.Tick += (s, e) =>
+                OpenDeclaration(period, tk =>
                 {
-                    frmWinToKhai tk = Application.OpenForms.OfType<frmWinToKhai>().FirstOrDefault();
-                    if (tk == null || !tk.Visible) return;
-                    timer.Stop();
                     try
                     {
                         menu = WinSettings.ToKhaiInfo.MenuID;
@@ -173,24 +100,9 @@ namespace Tests.HTKK
                     }
                     finally
                     {
-                        var answer = new Timer { Interval = 100 };
-                        answer.Tick += (s2, e2) =>
-                        {
-                            frmMessage msg = Application.OpenForms.OfType<frmMessage>().FirstOrDefault();
-                            if (msg == null) return;
-                            answer.Stop();
-                            ((Button)msg.Controls["btnNo"]).PerformClick();
-                        };
-                        answer.Start();
-                        tk.Close();
-                        answer.Stop();
+                        Answer("btnNo", tk.Close);
                     }
-                };
-                timer.Start();
-                Find<MaskedTextBox>(period, "mskMonth").Text = "05";
-                Find<MaskedTextBox>(period, "mskYear").Text = "2024";
-                Find<Button>(period, "btnDongY").PerformClick();
-                timer.Stop();
+                });
 
                 Assert.Equal("T1", menu);
                 Assert.Equal(new[] { "01-TEST" }, sheets);
@@ -207,23 +119,14 @@ namespace Tests.HTKK
         [Fact]
         public void TheTaxpayerForm_ShowsTheTaxCodeWithItsLeadingZero()
         {
-            HTKKFactory.GetInstanceHTKKHeader().SetPropertyHeader(ref WinSettings.HTKKHeaderInfo, Mst);
-            using (var main = new frmHTKKSystems())
+            using (frmHTKKSystems main = MainWindow())
             {
-                main.Show();
                 string shown = null;
-                var timer = new Timer { Interval = 200 };
-                timer.Tick += (s, e) =>
+                WhenDeclarationShows(() => main.OpenPeriod(Find<TreeView>(main, "treeMenu").Nodes.Find("100_1", true).Single()), tk =>
                 {
-                    frmWinToKhai tk = Application.OpenForms.OfType<frmWinToKhai>().FirstOrDefault();
-                    if (tk == null || !tk.Visible) return;
-                    timer.Stop();
                     shown = Find<FpSpread>(tk, "winFpSpread").Sheets[0].Cells[1, 1].Text;
                     tk.Close();
-                };
-                timer.Start();
-                main.OpenPeriod(Find<TreeView>(main, "treeMenu").Nodes.Find("100_1", true).Single());
-                timer.Stop();
+                });
                 Assert.Equal(Mst, shown);
                 main.Close();
             }
