@@ -79,6 +79,18 @@ namespace HTKK
             }
         }
 
+        /// <summary>The page sizes of the chosen printer, which rectPortrait and rectLandscape draw into.</summary>
+        public static void SetPageSizes(PrintDocument printDoc, string printerName)
+        {
+            printDoc.PrinterSettings.PrinterName = printerName;
+            // Landscape sizes are the default page bounds with width and height swapped, so
+            // LandscapeHeight equals PortraitWidth and LandscapeWidth equals PortraitHeight.
+            SpreadPrint2.LandscapeHeight = printDoc.PrinterSettings.DefaultPageSettings.Bounds.Width;
+            SpreadPrint2.PortraitWidth = SpreadPrint2.LandscapeHeight;
+            SpreadPrint2.LandscapeWidth = printDoc.PrinterSettings.DefaultPageSettings.Bounds.Height;
+            SpreadPrint2.PortraitHeight = SpreadPrint2.LandscapeWidth;
+        }
+
         public SpreadPrint2(FarPoint.Win.Spread.FpSpread _winFpSpread, PrintDocument _printDoc, string _printerName,
             string[] _arrBarcode, int _totalPage, List<int> _lstPagePrint, bool _isPrint)
         {
@@ -87,13 +99,7 @@ namespace HTKK
                 this.totalPage = _totalPage;
                 this.currentPage = 1;
                 this.printDoc = _printDoc;
-                this.printDoc.PrinterSettings.PrinterName = _printerName;
-                // Landscape sizes are the default page bounds with width and height swapped, so
-                // LandscapeHeight equals PortraitWidth and LandscapeWidth equals PortraitHeight.
-                SpreadPrint2.LandscapeHeight = this.printDoc.PrinterSettings.DefaultPageSettings.Bounds.Width;
-                SpreadPrint2.PortraitWidth = SpreadPrint2.LandscapeHeight;
-                SpreadPrint2.LandscapeWidth = this.printDoc.PrinterSettings.DefaultPageSettings.Bounds.Height;
-                SpreadPrint2.PortraitHeight = SpreadPrint2.LandscapeWidth;
+                SetPageSizes(this.printDoc, _printerName);
 
                 //Fix lỗi Sheet Info = null
                 List<int> indexSheetRemove = new List<int>();

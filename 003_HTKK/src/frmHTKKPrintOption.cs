@@ -73,12 +73,9 @@ namespace HTKK
             try
             {
                 PrintDocument printDoc = new PrintDocument();
-                printDoc.PrinterSettings.PrinterName = cboPrinter.Text;
                 // The pages SpreadPrint2 prints: sheets with data, not the trailing Header sheet,
                 // counted in the part of the printer's page it draws them into.
-                Rectangle page = printDoc.PrinterSettings.DefaultPageSettings.Bounds;
-                SpreadPrint2.PortraitWidth = SpreadPrint2.LandscapeHeight = page.Width;
-                SpreadPrint2.PortraitHeight = SpreadPrint2.LandscapeWidth = page.Height;
+                SpreadPrint2.SetPageSizes(printDoc, cboPrinter.Text);
                 int totalPage = 0;
                 List<HTKKCMCSheetInfo> infos = WinSettings.ToKhaiInfo.SheetInfos;
                 using (Graphics g = CreateGraphics())
