@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using FarPoint.Win.Spread;
 using HTKK;
@@ -8,7 +9,8 @@ using Xunit;
 
 namespace Tests.HTKK
 {
-    // Kiểm tra and Ghi against the rules of the shipped templates (their Validate cells).
+    // Kiểm tra and Ghi against the rules of the shipped templates (their Validate cells), and the
+    // messages of the declaration's jobs.
     public class CheckTests : HtkkInstall
     {
         public CheckTests()
@@ -16,13 +18,40 @@ namespace Tests.HTKK
         {
         }
 
+        // The mouse over the grid, as before a click on a button (Kết xuất takes the active cell
+        // from the last mouse move).
+        static void Hover(frmWinToKhai tk) => typeof(Control).GetMethod("OnMouseMove", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(Find<FpSpread>(tk, "winFpSpread"), new object[] { new MouseEventArgs(MouseButtons.None, 0, 5, 5, 0) });
+
+        // Nhập từ XML with the file typed into the file dialog; returns the message it shows.
+        static string ImportXml(frmWinToKhai tk, string file)
+        {
+            var dialog = new Timer { Interval = 100 };
+            dialog.Tick += (s, e) =>
+            {
+                Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "DialogForm");
+                if (d == null) return;
+                dialog.Stop();
+                try
+                {
+                    d.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                    d.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick();
+                }
+                finally { if (d.Visible) d.Close(); }
+            };
+            dialog.Start();
+            string shown = Answer("btnYes", Find<Button>(tk, "cmdImportXML").PerformClick);
+            dialog.Stop();
+            return shown;
+        }
+
         // Kiểm tra on T1: a cleared [21] and a negative amount in the table (the cell refuses a typed
-        // one, a schedule or file can bring it) fail it, each cell marked with its message; right
-        // values then pass.
+        // one, a schedule or file can bring it) fail it, each cell marked with its message, and
+        // Kết xuất and In refuse with theirs; right values then pass.
         [Fact]
         public void KiemTra_ReportsAMissingOrNegativeAmount_AndPassesRightValues()
         {
-            string passed = null, failed = null, note21 = null, noteRow = null;
+            string passed = null, failed = null, note21 = null, noteRow = null, export = null, print = null;
             using (frmHTKKSystems main = MainWindow())
             {
                 OpenDeclaration(Period(main), tk =>
@@ -34,6 +63,9 @@ namespace Tests.HTKK
                     failed = Answer("btnYes", check.PerformClick);
                     note21 = sv.Cells[1, 2].Note;
                     noteRow = sv.Cells[5, 2].Note;
+                    Hover(tk);
+                    export = Answer("btnYes", Find<Button>(tk, "cmdExport").PerformClick);
+                    print = Answer("btnYes", Find<Button>(tk, "cmdPrint").PerformClick);
                     sv.Cells[1, 2].Text = "1000";
                     sv.Cells[5, 2].Text = "250";
                     passed = Answer("btnYes", check.PerformClick);
@@ -46,6 +78,42 @@ namespace Tests.HTKK
             Assert.Equal(msg["0158"], failed);
             Assert.Equal(msg["0596"], note21);
             Assert.Equal(msg["0700"], noteRow);
+            Assert.Equal(msg["0016"], export);
+            Assert.Equal(msg["0005"], print);
+        }
+
+        // Nhập từ XML of the declaration as Kết xuất wrote it: the file of another period and the
+        // one of another form are refused, each with the message that says so; its own is taken.
+        [Fact]
+        public void NhapTuXml_RefusesAnotherPeriodOrForm_AndTakesItsOwn_WithTheirMessages()
+        {
+            string file = Path.Combine(root, "tk.xml"), exported = null, period = null, form = null, taken = null;
+            using (frmHTKKSystems main = MainWindow())
+            {
+                OpenDeclaration(Period(main), tk =>
+                {
+                    Find<FpSpread>(tk, "winFpSpread").Sheets[0].Cells[1, 2].Text = "1000";
+                    Hover(tk);
+                    Find<Button>(tk, "cmdExport").PerformClick();
+                    Find<TextBox>(tk, "txtFileName").Text = file;
+                    exported = Answer("btnYes", Find<Button>(tk, "btnKetXuat").PerformClick);
+                    string xml = File.ReadAllText(file);
+                    File.WriteAllText(Path.Combine(root, "ky.xml"), xml.Replace("<kyKKhai>05/2024</kyKKhai>", "<kyKKhai>06/2024</kyKKhai>"));
+                    File.WriteAllText(Path.Combine(root, "mau.xml"), xml.Replace("<maTKhai>01</maTKhai>", "<maTKhai>02</maTKhai>"));
+                    period = ImportXml(tk, Path.Combine(root, "ky.xml"));
+                    form = ImportXml(tk, Path.Combine(root, "mau.xml"));
+                    taken = ImportXml(tk, file);
+                    Answer("btnNo", tk.Close);
+                });
+                main.Close();
+            }
+            var msg = Messages();
+            Assert.Equal(msg["0280"], exported);
+            Assert.Equal(msg["0437"], period);
+            Assert.Contains("kỳ kê khai", period);
+            Assert.Equal(msg["0350"], form);
+            Assert.Contains("Mẫu tờ khai", form);
+            Assert.Equal(msg["0291"], taken);
         }
 
         // Ghi on the taxpayer form (100_1) as the first start leaves it (no Header.xml yet) asks

@@ -50,6 +50,7 @@ namespace Tests.HTKK
             HTKKConfig.REPORT_TEMPLATES = "..\\ReportTemplates";
             HTKKConfig.XMLSCHEMA = "..\\XMLSchema";
             typeof(HTKKFile).GetField("message", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, null);
+            WinSettings.XmlMessage.Load(HTKKFile.MESSAGE_FILE);
             WinSettings.xmlDocMenu = new XmlDataDocument();
             WinSettings.HTKKHeaderInfo = new HTKKHeaderInfo();
             WinSettings.TTPeriodInfo = new HTKKPeriodInfo();

@@ -34,8 +34,9 @@ namespace Tests.HTKK
         // at once), "" if none.
         static string Ok(Form period) => Answer("btnYes", Find<Button>(period, "btnDongY").PerformClick);
 
-        // An empty month, a month or year that is none, a year before 2000 and a month still to
-        // come are refused with the program's message; the period stays to be corrected.
+        // An empty month, a month or year that is none, a year before 2000, a month still to come
+        // and one before the form's start (01/01/2020, its date added) are refused with the
+        // program's message; the period stays to be corrected.
         [Fact]
         public void ThePeriodScreen_RefusesAnEmptyOrInvalidPeriod_WithItsMessage()
         {
@@ -61,6 +62,11 @@ namespace Tests.HTKK
                     Assert.Equal(messages[id], Ok(period));
                     Assert.Null(Application.OpenForms.OfType<frmWinToKhai>().FirstOrDefault());
                 }
+                string shown = null;
+                bool opened = false;
+                WhenDeclarationShows(() => { month.Text = "12"; year.Text = "2019"; shown = Ok(period); }, tk => { opened = true; tk.Close(); });
+                Assert.False(opened);
+                Assert.Equal(messages["0441"] + " 01/01/2020", shown);
                 main.Close();
             }
         }
