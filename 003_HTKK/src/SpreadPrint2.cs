@@ -434,8 +434,7 @@ namespace HTKK
                     else
                         e.HasMorePages = false;
 
-                    // The next page is drawn in its place (cancelling here ended the whole print at
-                    // the first page not chosen: pages "2" printed one blank page).
+                    // The next page is drawn in its place.
                     if (e.HasMorePages)
                         printDoc_PrintPage(sender, e);
 

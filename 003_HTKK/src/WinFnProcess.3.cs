@@ -201,7 +201,6 @@ namespace HTKK
                 string[] arrFiles = Directory.GetFiles(strFolder, "*.xml");
                 for (int i = 0; i < arrFiles.Length; i++)
                 {
-                    // (GetFileName: under Mono the files come back as "..\DataFiles\<mst>/bs1_...")
                     fileName = Path.GetFileName(arrFiles[i]);
                     // IndexOf > 0 requires the key to appear after the start, and the name must
                     // begin with "BS" in any case. This leaves the base file out.

@@ -37,8 +37,6 @@ namespace dalbeLix
             // Per-user folders live under roaming AppData. Each one is seeded from the install
             // folder only when it is missing, so an existing folder is never refreshed by a newer
             // install.
-            // The install-folder source is joined with Path.Combine: written as appRoot + the
-            // relative name it lacked the separator and named a folder that does not exist.
             string tmpFolderCache = Path.Combine(APPDAT, nFolder.foCache);
             string tmpFolderConfig = Path.Combine(APPDAT, nFolder.foConfig);
             string tmpFolderTmp = Path.Combine(APPDAT, nFolder.foTemp);

@@ -285,8 +285,7 @@ namespace dalbeLix
         }
 
         /// <summary>
-        /// Same view swap as opening a file. huongdan.pdf ships in the install folder (as a bare
-        /// name it was looked for in the current folder, which need not be that one).
+        /// Same view swap as opening a file. huongdan.pdf ships in the install folder.
         /// </summary>
         private void btnSupport_Click(object sender, EventArgs e)
         {

@@ -41,7 +41,7 @@ namespace dalbeLix.Forms
 
         private void button1_Click(object sender, EventArgs e)
         {
-            // the folder the user typed in "Thư mục kiểm tra" (it was a fixed D:\ path)
+            // the folder the user typed in "Thư mục kiểm tra"
             string folderPath = textBox1.Text.Trim();
 
             // Each click starts another watcher on the same folder. The shared lastProcessed map

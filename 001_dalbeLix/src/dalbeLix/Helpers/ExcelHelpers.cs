@@ -15,8 +15,8 @@ namespace dalbeLix.Helpers
         /// </summary>
         public static void AddRowToExcel(List<ListSignatureForExcel> listSignatureForExcels)
         {
-            // EPPlus 4.5 (LGPL), the version served here, has no license context to set (EPPlus 5
-            // and newer ask for one before a package is opened).
+            // Needs EPPlus 4.x (LGPL), which has no license context to set (EPPlus 5 and newer
+            // ask for one before a package is opened).
             var filetest = @"D:\Vendor\HSMduan\Project\AppClient\testfolder\test.xlsx";
             using (ExcelPackage excelPackage = new ExcelPackage(new FileInfo(filetest)))
             {
