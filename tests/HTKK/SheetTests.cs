@@ -18,20 +18,24 @@ namespace Tests.HTKK
         }
 
         // Opens the T1 declaration for 05/2024 from the main window, runs body in it, then closes it
-        // (not saving) and the main window; an exception of body is thrown here.
+        // (not saving) and the main window; an exception of body is thrown here, and so is the
+        // window's not opening.
         static void InDeclaration(Action<frmWinToKhai, FpSpread> body)
         {
             Exception failure = null;
+            bool opened = false;
             using (frmHTKKSystems main = MainWindow())
             {
                 OpenDeclaration(Period(main), tk =>
                 {
+                    opened = true;
                     try { body(tk, Find<FpSpread>(tk, "winFpSpread")); }
                     catch (Exception ex) { failure = ex; }
                     Answer("btnNo", tk.Close);
                 });
                 main.Close();
             }
+            Assert.True(opened, "the declaration window did not open");
             if (failure != null) throw new Exception(failure.Message, failure);
         }
 
