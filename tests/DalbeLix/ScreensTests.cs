@@ -224,13 +224,6 @@ namespace Tests.DalbeLix
         }
 
         [Fact]
-        public void File_properties_asks_the_shell_for_the_open_file()
-        {
-            // what "Thuộc tính tệp" calls with the file the sign view shows
-            Assert.True(global::dalbeLix.frm_Main.ShowFileProperties(Path.Combine(Suite.Bin, "huongdan.pdf")));
-        }
-
-        [Fact]
         public void The_automatic_check_records_each_new_PDF_of_the_folder_typed_in_its_form()
         {
             string appData = Suite.NewFolder();

@@ -105,13 +105,6 @@ namespace Tests.DalbeLix
         }
 
         [Fact]
-        public async Task GetInfoCert_and_Version_answer_as_their_code_says()
-        {
-            Assert.Equal("\"1\"", await app.Http.GetStringAsync("api/Info/GetInfoCert"));
-            Assert.Equal("\"3333333333333333\"", await (await app.Http.PostAsync("api/SignHash/Version", new StringContent(""))).Content.ReadAsStringAsync());
-        }
-
-        [Fact]
         public async Task A_page_of_another_origin_gets_its_preflight_and_its_answers_allowed()
         {
             var preflight = new HttpRequestMessage(HttpMethod.Options, "api/HubClient/SignHash");

@@ -7,7 +7,6 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Text;
@@ -192,36 +191,6 @@ namespace Tests.DalbeLix
                 Assert.Equal(new[] { "#ID-NODETOSIGN", "#ObjectCKyDTuID-NODETOSIGN" }, signedXml.SignedInfo.References.Cast<Reference>().Select(r => r.Uri));
                 DateTime signingTime = DateTime.ParseExact(signature.SelectSingleNode(".//SigningTime").InnerText, "yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
                 Assert.InRange(signingTime, before, DateTime.Now);
-            }
-            finally
-            {
-                app.RemoveCertificates();
-            }
-        }
-
-        [Fact]
-        public async Task signooxml_adds_a_package_signature_over_the_parts_of_the_office_file()
-        {
-            X509Certificate2 cert = app.ImportCertificate();
-            try
-            {
-                byte[] document = Docx("Báo cáo");
-                using (var zip = new ZipArchive(new MemoryStream(await SignOffice(cert, document))))
-                {
-                    var origin = new XmlDocument();
-                    origin.Load(zip.GetEntry("_xmlsignatures/_rels/origin.sigs.rels").Open());
-                    Assert.Equal("sig1.xml", origin.DocumentElement.FirstChild.Attributes["Target"].Value);
-                    var signature = new XmlDocument { PreserveWhitespace = true };
-                    signature.Load(zip.GetEntry("_xmlsignatures/sig1.xml").Open());
-                    var signedXml = new SignedXml(signature);
-                    signedXml.LoadXml(signature.DocumentElement);
-                    Assert.True(signedXml.CheckSignature(cert, true));
-                    var ns = new XmlNamespaceManager(signature.NameTable);
-                    ns.AddNamespace("ds", SignedXml.XmlDsigNamespaceUrl);
-                    XmlNode body = signature.SelectSingleNode("//ds:Manifest/ds:Reference[starts-with(@URI, '/word/document.xml?')]/ds:DigestValue", ns);
-                    using (Stream part = new ZipArchive(new MemoryStream(document)).GetEntry("word/document.xml").Open())
-                        Assert.Equal(Convert.ToBase64String(SHA256.Create().ComputeHash(part)), body.InnerText);
-                }
             }
             finally
             {

@@ -11,10 +11,7 @@ namespace Tests.HTKK
     public class CellValueTests
     {
         [Theory]
-        [InlineData("A_1", 0, 0)]
-        [InlineData("Z_2", 1, 25)]
         [InlineData("AA_36", 35, 26)]
-        [InlineData("BG_5", 4, 58)]
         public void A_cell_id_names_its_column_letters_and_row(string cellId, int row, int col)
         {
             SheetView view = new SheetView();

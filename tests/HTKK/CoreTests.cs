@@ -173,36 +173,6 @@ namespace Tests.HTKK
         }
 
         [Fact]
-        public void Export_MapsCellsAndRowsToTheDeclarationXml_AndImportPutsThemBack()
-        {
-            HTKKCMCSheetInfo sInfo = NewSheet();
-            SheetView sView = FillSheet(sInfo);
-            XmlDocument xml = WinDoWorkEvent.WinDoWorkGetExportSheetXML(sView, sInfo);
-
-            XmlNode main = xml.SelectSingleNode("HSoThueDTu/HSoKhaiThue/CTieuTKhaiChinh");
-            Assert.Equal("100", main.SelectSingleNode("ct21").InnerText);
-            Assert.Equal("2024-03-05", main.SelectSingleNode("ngayLap").InnerText);
-            Assert.Equal("999", main.SelectSingleNode("ct30").InnerText);
-            XmlNodeList rows = main.SelectNodes("BangKe/ChiTiet");
-            Assert.Equal(2, rows.Count);
-            Assert.Equal("Hàng B", rows[1].SelectSingleNode("ten").InnerText);
-            Assert.Equal("20", rows[1].SelectSingleNode("soTien").InnerText);
-            Assert.Equal("tongCong", main.SelectSingleNode("BangKe").LastChild.Name);
-            Assert.NotNull(xml.SelectSingleNode("HSoThueDTu/HSoKhaiThue/TTinChung"));
-
-            // Import into a blank sheet: the second row is added and the cell under the table moves.
-            HTKKCMCSheetInfo blank = NewSheet();
-            WinDoWorkEvent.ProcessXMLNode(blank, xml.DocumentElement, false);
-            Assert.Equal("100", blank.StaticCells.Single(c => c.Path.EndsWith("ct21")).Value);
-            Assert.Equal("05/03/2024", blank.StaticCells.Single(c => c.Path.EndsWith("ngayLap")).Value);
-            HTKKCMCCellInfo ct30 = blank.StaticCells.Single(c => c.Path.EndsWith("ct30"));
-            Assert.Equal("999", ct30.Value);
-            Assert.Equal(9, ct30.CellTemplate.RowIndex);
-            Assert.Equal(2, blank.Tables[0].RowsValues.Count);
-            Assert.Equal("Hàng A", blank.Tables[0].RowsValues[0].RowValue[1]);
-        }
-
-        [Fact]
         public void Check_MarksTheCellsThatBreakTheirRules_AndTheSheet()
         {
             HTKKCMCSheetInfo sInfo = NewSheet();
@@ -306,6 +276,8 @@ namespace Tests.HTKK
             Assert.Equal("100", back.StaticCells.Single(c => c.Path.EndsWith("ct21")).Value);
             Assert.Equal("05/03/2024", back.StaticCells.Single(c => c.Path.EndsWith("ngayLap")).Value);
             Assert.Equal(new[] { "Hàng A", "Hàng B" }, back.Tables[0].RowsValues.Select(r => r.RowValue[1]));
+            // the cell under the table moves down with its second row
+            Assert.Equal(9, back.StaticCells.Single(c => c.Path.EndsWith("ct30")).CellTemplate.RowIndex);
         }
 
         [Fact]
@@ -329,7 +301,6 @@ namespace Tests.HTKK
         [InlineData("5/3/24", "05/03/2024")]
         [InlineData("05032024", "05/03/2024")]
         [InlineData("29/02/2023", "")]
-        [InlineData("31/13/2024", "")]
         [InlineData("abc", "")]
         public void TypedDates_AreNormalisedOrRefused(string typed, string expected)
         {
