@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 
 namespace Tests
 {
@@ -38,10 +39,27 @@ namespace Tests
             }
         }
 
-        // A stand-in for a program that is started by another: it records that it ran.
+        // Chooses the file in the file dialog a program shows next (types its name, Open or Save).
+        public static Timer Choosing(string file)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "DialogForm");
+                if (dialog == null) return;
+                timer.Stop();
+                Control[] all = dialog.Controls.Cast<Control>().ToArray();
+                all.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                all.OfType<Button>().First(b => b.Text.Replace("&", "") == "Open" || b.Text.Replace("&", "") == "Save").PerformClick();
+            };
+            timer.Start();
+            return timer;
+        }
+
+        // A stand-in for a program that is started by another: it records that it ran (and with what).
         public static void FakeProgram(string path)
         {
-            File.WriteAllText(path, "#!/bin/sh\ntouch \"$0.started\"\n");
+            File.WriteAllText(path, "#!/bin/sh\necho \"$*\" > \"$0.started\"\n");
             Process.Start("chmod", $"+x \"{path}\"").WaitForExit();
         }
     }

@@ -7,11 +7,13 @@ exec 9>obj.lock; flock 9
 rm -f tests/bin/results.xml
 dotnet build Suite.slnx -nologo -v q
 export MONO_IOMAP=all
+# the tests' user: a new folder of its own (roaming AppData, the certificate store under Mono)
+export XDG_CONFIG_HOME="$(mktemp -d)"
 # HTKK's printing needs the CUPS scheduler (its PDF printer, see .ci/run)
 if command -v cupsd >/dev/null && ! pgrep -x cupsd >/dev/null; then cupsd || true; fi
 XVFB=(); [ -z "$DISPLAY" ] && XVFB=(xvfb-run -a -s "-screen 0 1280x1024x24")
 set +e
-"${XVFB[@]}" mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe tests/bin/Tests.dll -noshadow -noappdomain -parallel none -xml tests/bin/results.xml
+"${XVFB[@]}" mono tests/bin/xunit.console.exe tests/bin/Tests.dll -noshadow -noappdomain -parallel none -xml tests/bin/results.xml
 rc=$?
 set -e
 [ -f tests/bin/results.xml ] && python3 - <<'PY'

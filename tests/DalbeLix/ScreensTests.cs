@@ -1,9 +1,11 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -12,9 +14,10 @@ using Xunit;
 
 namespace Tests.DalbeLix
 {
-    // dalbeLix's other screens: the update check that Main runs at start, and the forms of the
-    // window and the tray (frm_Config, frm_autochecksignature) as the program builds them, for a
-    // user whose roaming AppData (XDG_CONFIG_HOME) is a new folder.
+    // dalbeLix's other screens: the update check that Main runs at start, the forms of the window
+    // and the tray (frm_Config, frm_autochecksignature) as the program builds them, and the jobs of
+    // the window (frm_Main) from its menus, for a user whose roaming AppData (XDG_CONFIG_HOME) is a
+    // new folder.
     public class ScreensTests
     {
         static readonly Assembly Program = typeof(global::dalbeLix.Forms.frm_Config).Assembly;
@@ -26,7 +29,10 @@ namespace Tests.DalbeLix
             (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 
         // Runs the code as the user's click does, answering the message box it ends with.
-        static void Click(object form, string handler)
+        static void Click(object form, string handler) => Answering(() => Call(form, handler, null, EventArgs.Empty));
+
+        // Runs act, closing each message box it shows.
+        static void Answering(Action act)
         {
             using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
             {
@@ -35,7 +41,95 @@ namespace Tests.DalbeLix
                     foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToArray()) box.Close();
                 };
                 timer.Start();
-                Call(form, handler, null, EventArgs.Empty);
+                act();
+            }
+        }
+
+        // Runs open and, once a form of type T shows, work on it, then closes it; an exception of
+        // work is thrown here, and so is the form's not showing.
+        static void WhenShown<T>(Action open, Action<T> work) where T : Form
+        {
+            Exception failed = null;
+            bool shown = false;
+            using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                    if (form == null) return;
+                    timer.Stop();
+                    shown = true;
+                    try { work(form); }
+                    catch (Exception ex) { failed = ex; }
+                    finally { form.Close(); }
+                };
+                timer.Start();
+                open();
+            }
+            Assert.True(shown, typeof(T).Name + " did not show");
+            if (failed != null) throw new Exception("in " + typeof(T).Name, failed);
+        }
+
+        // The main window ("Ký số điện tử" of the tray) shown for the user of appData.
+        static void InMainWindow(string appData, Action<global::dalbeLix.frm_Main> work) => AsUser(appData, () => WithWindowContext(() =>
+        {
+            global::dalbeLix.UC.uc_sign.filePath = string.Empty;
+            using (var main = new global::dalbeLix.frm_Main())
+            {
+                main.Show();
+                try { work(main); }
+                finally { global::dalbeLix.UC.uc_sign.filePath = string.Empty; }
+            }
+        }));
+
+        static void Menu(global::dalbeLix.frm_Main main, string item) => Field<ToolStripMenuItem>(main, item).PerformClick();
+
+        // "Mở tệp": the file chosen in its dialog.
+        static void Open(global::dalbeLix.frm_Main main, string file)
+        {
+            using (Suite.Choosing(file)) Menu(main, "menuFileOpen");
+        }
+
+        // The test certificate with its key (signer.pfx) in this process's user store, trusted as a
+        // root, put there with certmgr as the README says; Dispose takes it out. Mono keeps for the
+        // whole process the store folder of the user at its first use, so this runs outside AsUser
+        // and opens the store once there (as the other tests use it, outside AsUser).
+        sealed class UserCertificate : IDisposable
+        {
+            public readonly X509Certificate2 Cert;
+
+            public UserCertificate()
+            {
+                string pfx = Path.Combine(Path.GetDirectoryName(typeof(UserCertificate).Assembly.Location), "DalbeLix", "signer.pfx");
+                Cert = new X509Certificate2(File.ReadAllBytes(pfx), "test");
+                string cer = Path.Combine(Suite.NewFolder(), "signer.cer");
+                File.WriteAllBytes(cer, Cert.RawData);
+                foreach (string args in new[] { $"-add -c -p test My \"{pfx}\"", $"-add -c Trust \"{cer}\"" })
+                    using (Process p = Process.Start(new ProcessStartInfo("certmgr", args) { UseShellExecute = false, RedirectStandardOutput = true }))
+                    {
+                        p.StandardOutput.ReadToEnd();
+                        p.WaitForExit();
+                    }
+                Assert.True(Stored(StoreName.My).HasPrivateKey, "the user's store holds the certificate with its key");
+            }
+
+            X509Certificate2 Stored(StoreName name)
+            {
+                using (var store = new X509Store(name, StoreLocation.CurrentUser))
+                {
+                    store.Open(OpenFlags.ReadOnly);
+                    return store.Certificates.Find(X509FindType.FindByThumbprint, Cert.Thumbprint, false).Cast<X509Certificate2>().Single();
+                }
+            }
+
+            public void Dispose()
+            {
+                foreach (StoreName name in new[] { StoreName.My, StoreName.Root })
+                    using (var store = new X509Store(name, StoreLocation.CurrentUser))
+                    {
+                        store.Open(OpenFlags.ReadWrite);
+                        store.Remove(Cert);
+                    }
             }
         }
 
@@ -246,6 +340,145 @@ namespace Tests.DalbeLix
             Assert.Contains("to-khai.pdf", rows);
             Assert.Contains("File toàn vẹn", rows); // an unsigned PDF: nothing changed after signing
             Assert.DoesNotContain("note.txt", rows);
+        }
+
+        // A user folder as Main seeds it (CTSigningHub from the program's).
+        static string Seeded()
+        {
+            string appData = Suite.NewFolder(), seed = Path.Combine(Suite.Bin, "CTSigningHub");
+            foreach (string f in Directory.GetFiles(seed, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(appData, "CTSigningHub", f.Substring(seed.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(f, target);
+            }
+            return appData;
+        }
+
+        // "Mở tệp" a PDF, "Ký số", a box drawn on its page: frm_SignPDFOptions, the certificate
+        // chosen and checked, the signed file's name typed, "Ký số": the file is signed by it.
+        [Fact]
+        public void Signing_a_PDF_in_the_window_writes_it_signed_with_the_chosen_certificate()
+        {
+            string appData = Seeded();
+            string pdf = Path.Combine(appData, "to-khai.pdf"), signed = Path.Combine(appData, "to-khai-da-ky.pdf");
+            File.Copy(Path.Combine(Suite.Bin, "huongdan.pdf"), pdf);
+            string shown = null;
+            using (var user = new UserCertificate())
+            {
+                InMainWindow(appData, main =>
+                {
+                    Open(main, pdf);
+                    var view = global::dalbeLix.UC.uc_sign.Instance;
+                    view.btnSign.PerformClick();
+                    void Mouse(string on, Point at) =>
+                        typeof(Control).GetMethod(on, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view.pdfViewer, new object[] { new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0) });
+                    WhenShown<global::dalbeLix.Forms.frm_SignPDFOptions>(() =>
+                    {
+                        Mouse("OnMouseDown", new Point(40, 40));
+                        Mouse("OnMouseMove", new Point(200, 100));
+                        Mouse("OnMouseUp", new Point(200, 100));
+                    }, options =>
+                    {
+                        var certificates = Field<ComboBox>(options, "comboBoxCertificates");
+                        certificates.SelectedIndex = certificates.Items.IndexOf("Test Signer");
+                        var sign = Field<Button>(options, "btnAproove");
+                        for (int i = 0; i < 100 && !sign.Enabled; i++) { Application.DoEvents(); Thread.Sleep(100); }
+                        Field<TextBox>(options, "txtPathSave").Text = signed;
+                        Answering(() =>
+                        {
+                            sign.PerformClick();
+                            for (int i = 0; i < 300 && options.Visible; i++) { Application.DoEvents(); Thread.Sleep(100); }
+                        });
+                    });
+                    shown = Field<Label>(view, "lblPathFile").Text;
+                });
+                Assert.Equal(signed, shown);
+                var reader = new iTextSharp.text.pdf.PdfReader(signed);
+                var signature = reader.AcroFields.VerifySignature(Assert.Single(reader.AcroFields.GetSignatureNames()));
+                Assert.True(signature.Verify());
+                Assert.Equal(user.Cert.RawData, signature.SigningCertificate.GetEncoded());
+            }
+        }
+
+        // "Ký nhiều tệp" (frm_MultiSign): the certificate chosen, two XML files added, the output
+        // folder typed, "Ký số": both are written there, each signed by the certificate.
+        [Fact]
+        public void Ky_nhieu_tep_signs_each_XML_file_into_the_output_folder()
+        {
+            string appData = Seeded();
+            string output = Path.Combine(appData, "da-ky");
+            string[] files = { Path.Combine(appData, "a.xml"), Path.Combine(appData, "b.xml") };
+            foreach (string f in files)
+                File.WriteAllText(f, "<?xml version=\"1.0\" encoding=\"UTF-8\"?><HSoThueDTu><HSoKhaiThue><MST>" + Path.GetFileNameWithoutExtension(f) + "</MST></HSoKhaiThue></HSoThueDTu>");
+            using (var user = new UserCertificate())
+            {
+                InMainWindow(appData, main => WhenShown<frm_MultiSign>(() => Menu(main, "menuMultiSign"), form =>
+                {
+                    var certificates = Field<ComboBox>(form, "_CbCertificates");
+                    certificates.SelectedIndex = certificates.Items.IndexOf("Test Signer");
+                    foreach (string f in files)
+                        using (Suite.Choosing(f)) Field<Button>(form, "_BtnBrowse").PerformClick();
+                    Field<TextBox>(form, "_TbOutFolder").Text = output;
+                    Answering(() => Field<Button>(form, "_BtnSignature").PerformClick());
+                }));
+                foreach (string f in files)
+                {
+                    var doc = new System.Xml.XmlDocument { PreserveWhitespace = true };
+                    doc.Load(Path.Combine(output, Path.GetFileName(f)));
+                    var signedXml = new System.Security.Cryptography.Xml.SignedXml(doc);
+                    signedXml.LoadXml((System.Xml.XmlElement)doc.GetElementsByTagName("Signature", System.Security.Cryptography.Xml.SignedXml.XmlDsigNamespaceUrl)[0]);
+                    Assert.True(signedXml.CheckSignature(user.Cert, true));
+                }
+            }
+        }
+
+        // "Lưu thành": the open file, saved under the name typed in its dialog.
+        [Fact]
+        public void Luu_thanh_writes_the_open_file_under_the_name_chosen()
+        {
+            string appData = Seeded();
+            string pdf = Path.Combine(appData, "to-khai.pdf"), copy = Path.Combine(appData, "ban-sao.pdf");
+            File.Copy(Path.Combine(Suite.Bin, "huongdan.pdf"), pdf);
+            InMainWindow(appData, main =>
+            {
+                Open(main, pdf);
+                using (Suite.Choosing(copy)) Answering(() => Menu(main, "menuSaveAs"));
+            });
+            Assert.Equal(File.ReadAllBytes(pdf), File.ReadAllBytes(copy));
+        }
+
+        // "Nhật ký hệ thống": Notepad (a stand-in on PATH that records its arguments) with the user's Log.txt.
+        [Fact]
+        public void Nhat_ky_he_thong_opens_the_users_Log_txt_in_Notepad()
+        {
+            string appData = Suite.NewFolder(), bin = Suite.NewFolder();
+            Suite.FakeProgram(Path.Combine(bin, "notepad.exe"));
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+            try { InMainWindow(appData, main => Menu(main, "menuHistory")); }
+            finally { Environment.SetEnvironmentVariable("PATH", path); }
+            string started = Path.Combine(bin, "notepad.exe.started");
+            for (int i = 0; i < 40 && !File.Exists(started); i++) Thread.Sleep(250);
+            Assert.Equal(Path.Combine(appData, "CTSigningHub") + "Log.txt", File.ReadAllText(started).Trim()); // (Mono drops the backslash)
+        }
+
+        // "Hướng dẫn": the sign view shows huongdan.pdf of the program's folder.
+        [Fact]
+        public void Huong_dan_shows_the_guide_of_the_program_folder()
+        {
+            string shown = null;
+            bool loaded = false;
+            InMainWindow(Suite.NewFolder(), main =>
+            {
+                Answering(() => Menu(main, "btnSupport"));
+                var view = global::dalbeLix.UC.uc_sign.Instance;
+                Assert.Contains(view, Field<Panel>(main, "paneMain").Controls.Cast<Control>());
+                shown = Field<Label>(view, "lblPathFile").Text;
+                loaded = view.pdfViewer.Document != null;
+            });
+            Assert.Equal("Tài liệu đã chọn: " + Path.Combine(Path.GetDirectoryName(typeof(ScreensTests).Assembly.Location), "huongdan.pdf"), shown);
+            Assert.True(loaded);
         }
     }
 }

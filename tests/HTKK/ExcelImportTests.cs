@@ -167,23 +167,6 @@ namespace Tests.HTKK
             Assert.All(tables, t => Assert.Equal(new[] { "1|Hàng X|50", "50" }, t));
         }
 
-        // Chooses the file in the open-file dialog the program shows next (types its name, Open).
-        static Timer Choosing(string file)
-        {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "DialogForm");
-                if (dialog == null) return;
-                timer.Stop();
-                Control[] all = dialog.Controls.Cast<Control>().ToArray();
-                all.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                all.OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
-            };
-            timer.Start();
-            return timer;
-        }
-
         // The declaration filled in a copy of its own template (the table's rows end at the row
         // marked "aa" in column B): Tải tờ khai shows its values in the cells, with the totals.
         [Fact]
@@ -212,7 +195,7 @@ namespace Tests.HTKK
             string[] table = null, cells = null;
             InDeclaration((tk, sv) =>
             {
-                Timer choosing = Choosing(file);
+                Timer choosing = Suite.Choosing(file);
                 Find<Button>(tk, "cmdLoadToKhai").PerformClick();
                 choosing.Stop();
                 // (the window builds its sheets again from the template)
@@ -241,12 +224,12 @@ namespace Tests.HTKK
                 sv.Cells[1, 2].Text = "500";
                 using (File.Open(file, FileMode.Open, FileAccess.Read, FileShare.None))
                 {
-                    Timer choosing = Choosing(file);
+                    Timer choosing = Suite.Choosing(file);
                     Find<Button>(tk, "cmdLoadToKhai").PerformClick();
                     choosing.Stop();
                 }
                 values.Add(sv.Cells[1, 2].Text);
-                Timer choosingText = Choosing(text);
+                Timer choosingText = Suite.Choosing(text);
                 Find<Button>(tk, "cmdLoadToKhai").PerformClick();
                 choosingText.Stop();
                 values.Add(sv.Cells[1, 2].Text);
