@@ -445,9 +445,10 @@ namespace FarPoint.Win.Spread
             FpSpread?.OnLayoutChanged(this);
         }
 
-        /// <summary>Removes count rows from row on; formulas below move up.</summary>
+        /// <summary>Removes count rows from row on (an edit under way ends first, in its own cell); formulas below move up.</summary>
         public void RemoveRows(int row, int count)
         {
+            FpSpread?.StopCellEditing();
             RemoveRowsCore(row, count);
             Recalculated();
             FpSpread?.OnLayoutChanged(this);
@@ -457,6 +458,19 @@ namespace FarPoint.Win.Spread
         {
             if (count <= 0 || row >= RowList.Count) return;
             count = Math.Min(count, RowList.Count - row);
+            // As in the control, a reference into the removed rows then points at the row that takes
+            // their place: it is moved to the row after them first (the shift below makes it #REF!).
+            for (int r = 0; r <= Sheet.LastRowNum; r++)
+                foreach (ICell c in Sheet.GetRow(r)?.Cells ?? new List<ICell>())
+                    if ((r < row || r >= row + count) && c.CellType == NPOI.SS.UserModel.CellType.Formula)
+                    {
+                        string f = c.CellFormula, g = RefPattern.Replace(f, m =>
+                        {
+                            int n = m.Groups[1].Success || m.Index > 0 && f[m.Index - 1] == '!' ? 0 : int.Parse(m.Groups[5].Value, CultureInfo.InvariantCulture);
+                            return n <= row || n > row + count ? m.Value : m.Groups[2].Value + m.Groups[3].Value + m.Groups[4].Value + (row + count + 1).ToString(CultureInfo.InvariantCulture);
+                        });
+                        if (g != f) c.SetCellFormula(g);
+                    }
             for (int r = row; r < row + count; r++)
             {
                 IRow nr = Sheet.GetRow(r);
