@@ -77,18 +77,29 @@ namespace Tests.HTKK
             return Enumerable.Range(3, s.RowCount - 3).Select(r => s.Cells[r, 1].Text).Where(t => t != "").ToArray();
         }
 
-        static void Click(Form frm, string button, string answer)
+        // Runs the action, answering each message it shows with the button given.
+        static void Answering(string answer, Action action)
         {
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
                 frmMessage msg = Application.OpenForms.OfType<frmMessage>().FirstOrDefault(m => m.Visible);
-                if (msg == null) return;
-                timer.Stop();
-                ((Button)msg.Controls[answer]).PerformClick();
+                if (msg != null) ((Button)msg.Controls[answer]).PerformClick();
             };
             timer.Start();
-            ((Button)frm.Controls.Find(button, true).Single()).PerformClick();
+            action();
+            timer.Stop();
+        }
+
+        static void Click(Form frm, string button, string answer) =>
+            Answering(answer, ((Button)frm.Controls.Find(button, true).Single()).PerformClick);
+
+        // A mouse click on the tick of a sheet row (column B), as the user gives it.
+        static void Tick(Form frm, int row)
+        {
+            DataGridView grid = ((FpSpread)frm.Controls.Find("winFpSpread", true).Single()).Controls.OfType<DataGridView>().Single();
+            typeof(DataGridView).GetMethod("OnCellClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(1, row) });
         }
 
         // Goods catalogue (100_9): every entry that can be ticked starts ticked, the groups have no
@@ -111,6 +122,26 @@ namespace Tests.HTKK
             {
                 frm.Show();
                 Assert.Equal(new[] { "False", "True", "True", "True" }, Ticks(frm));
+                frm.Close();
+            }
+        }
+
+        // Non-state revenue catalogue (100_10, fixed rows of its template): a row unticked with a
+        // click and saved (Ghi) comes back unticked.
+        [Fact]
+        public void Registration_TicksTheFixedRowsOfItsTemplate()
+        {
+            using (var frm = Open("100_10"))
+            {
+                frm.Show();
+                Tick(frm, 4);
+                Click(frm, "btnGhi", "btnYes");
+                frm.Close();
+            }
+            using (var frm = Open("100_10"))
+            {
+                frm.Show();
+                Assert.Equal(new[] { "True", "False", "True" }, Ticks(frm));
                 frm.Close();
             }
         }
