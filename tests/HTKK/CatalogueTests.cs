@@ -146,6 +146,28 @@ namespace Tests.HTKK
             }
         }
 
+        // Land prices (100_14): ticks saved for the tax office's province (on closing) are not the
+        // ticks of another province, whose list stands under the headings of the land prices.
+        [Fact]
+        public void LandPrices_EachProvinceHasItsOwnTicks()
+        {
+            using (var frm = Open("100_14"))
+            {
+                frm.Show();
+                Tick(frm, 3);
+                Answering("btnYes", frm.Close);
+            }
+            using (var frm = Open("100_14"))
+            {
+                frm.Show();
+                Assert.Equal(new[] { "False", "True" }, Ticks(frm));
+                ((ComboBox)frm.Controls.Find("cbbTinh", true).Single()).SelectedItem = "Hồ Chí Minh";
+                Assert.Equal(new[] { "True", "True" }, Ticks(frm));
+                Assert.Equal("Tên đường", Sheet(frm).Cells[1, 6].Text);
+                frm.Close();
+            }
+        }
+
         // Versions and places: the environmental fee list (100_13) opens on the version in force and
         // shows an earlier one when it is chosen; the land prices (100_14) are those of the tax
         // office's province until another province is chosen.
