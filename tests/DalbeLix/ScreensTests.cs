@@ -133,14 +133,36 @@ namespace Tests.DalbeLix
             }
         }
 
-        // On the test's thread with the Windows Forms synchronization context that the program's
-        // window thread has (xunit's own is current otherwise): frm_Waiting closes itself through it.
+        // On the test's thread with a synchronization context that posts to it, as the program's
+        // window thread has one (xunit's own is current otherwise): frm_Waiting and the background
+        // work of the forms end through it. Mono's WindowsFormsSynchronizationContext posts to the
+        // thread that first used it in the process, which in this runner may be another test's, and
+        // each new control puts one in place unless AutoInstall is off.
         static void WithWindowContext(Action action)
         {
             SynchronizationContext before = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            try { action(); }
-            finally { SynchronizationContext.SetSynchronizationContext(before); }
+            bool autoInstall = WindowsFormsSynchronizationContext.AutoInstall;
+            using (var thread = new Control())
+            {
+                thread.CreateControl();
+                WindowsFormsSynchronizationContext.AutoInstall = false;
+                SynchronizationContext.SetSynchronizationContext(new ThreadContext(thread));
+                try { action(); }
+                finally
+                {
+                    SynchronizationContext.SetSynchronizationContext(before);
+                    WindowsFormsSynchronizationContext.AutoInstall = autoInstall;
+                }
+            }
+        }
+
+        sealed class ThreadContext : SynchronizationContext
+        {
+            readonly Control thread;
+            public ThreadContext(Control thread) { this.thread = thread; }
+            public override void Post(SendOrPostCallback d, object state) => thread.BeginInvoke(d, state);
+            public override void Send(SendOrPostCallback d, object state) => thread.Invoke(d, state);
+            public override SynchronizationContext CreateCopy() => this;
         }
 
         static void AsUser(string appData, Action action)
@@ -290,19 +312,8 @@ namespace Tests.DalbeLix
                 global::dalbeLix.UC.uc_sign.filePath = docx;
                 global::dalbeLix.UC.uc_sign.filePathTemp = string.Empty;
                 global::dalbeLix.UC.uc_sign._instance = null;
-                // frm_Waiting closes itself through the Windows Forms context; Mono's one posts to the
-                // thread that made the process's first control, which in this runner may be another
-                // test's: once the export is done (or after 30 s) the dialog still open is closed here.
-                DateTime deadline = DateTime.Now.AddSeconds(30);
-                using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
                 using (var window = new Form())
                 {
-                    timer.Tick += (s, e) =>
-                    {
-                        if (global::dalbeLix.UC.uc_sign.filePathTemp == string.Empty && DateTime.Now < deadline) return;
-                        foreach (Form open in Application.OpenForms.OfType<global::dalbeLix.Forms.frm_Waiting>().ToArray()) open.Close();
-                    };
-                    timer.Start();
                     try
                     {
                         window.Controls.Add(global::dalbeLix.UC.uc_sign.Instance);
