@@ -542,6 +542,10 @@ namespace HTKK
                
                 // This blocks until the declaration form closes.
                 frm.ShowDialog();
+                // The main window hidden above is shown again as the declaration closes; under Mono it
+                // is not activated anew, so none of its controls has the focus and a click selects a
+                // control without focusing it (the next period screen took no typed keys).
+                WinSettings.myHTKKSystems.Focus();
 
             }
             catch (Exception ex)

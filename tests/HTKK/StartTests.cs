@@ -65,6 +65,21 @@ namespace Tests.HTKK
             }
         }
 
+        // The period screen opened again after a declaration was closed takes the focus a click
+        // gives its month box, as the first one does.
+        [Fact]
+        public void ThePeriodScreen_AfterADeclarationClosed_TakesTheFocusOfAClick()
+        {
+            using (frmHTKKSystems main = Start(out Form period))
+            {
+                OpenDeclaration(period, tk => Answer("btnNo", tk.Close));
+                var month = Find<MaskedTextBox>(Period(main), "mskMonth");
+                month.Select();
+                Assert.True(month.Focused);
+                main.Close();
+            }
+        }
+
         // Main shows the declarations of Menu.xml and the taxpayer; a good period opens the
         // declaration window on the template's sheets, static cells and table; a value typed into
         // [21] or the table recomputes the total [24]; [23] is a check box that takes its tick, [22]
