@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using TAX.HTKK.Utilities.Control;
 using TAX.HTKK.Utilities.Core;
 
 namespace HTKK.Forms
@@ -29,8 +30,13 @@ namespace HTKK.Forms
             try
             {
                 string mst = txtMst.Text.Trim().Replace("-", "");
-                if (mst.Length != 10 && mst.Length != 13)
+                if (!ValidateBase.CheckMaSoThue(mst))
+                {
+                    frmMessage v_frmMsg = new frmMessage("0047", "3", "1", "Thông báo");
+                    v_frmMsg.ShowDialog();
+                    this.txtMst.Focus();
                     return;
+                }
                 WinSettings.HTKKHeaderInfo.mst = mst;
                 Directory.CreateDirectory(HTKKConfig.DATAFILES + "\\" + mst);
                 this.Hide();

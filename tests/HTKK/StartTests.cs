@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using FarPoint.Win.Spread;
 using HTKK;
+using HTKK.Forms;
 using Xunit;
 
 namespace Tests.HTKK
@@ -76,6 +78,29 @@ namespace Tests.HTKK
                 var month = Find<MaskedTextBox>(Period(main), "mskMonth");
                 month.Select();
                 Assert.True(month.Focused);
+                main.Close();
+            }
+        }
+
+        // The tax code asked at the start is checked: a wrong check digit or a code of 8 digits is
+        // refused with the program's message, and no folder is made for it. (The main window is
+        // open, as when the start screen comes back after the taxpayer's folder was emptied, so a
+        // code taken shows it, not a modal one.)
+        [Fact]
+        public void TheStartScreen_RefusesAWrongTaxCode_WithItsMessage()
+        {
+            using (frmHTKKSystems main = MainWindow())
+            using (var start = new frmFormStart())
+            {
+                start.Show();
+                foreach (string mst in new[] { "0100231227", "01002312" })
+                {
+                    Find<TextBox>(start, "txtMst").Text = mst;
+                    Assert.Equal(messages["0047"], Answer("btnYes", Find<Button>(start, "btnDongY").PerformClick));
+                    Assert.False(Directory.Exists(Path.Combine(root, "DataFiles", mst)));
+                }
+                Assert.True(start.Visible);
+                start.Close();
                 main.Close();
             }
         }
