@@ -103,7 +103,7 @@ namespace Tests.HTKK
         static string[] Table(SheetView sv)
         {
             var rows = new List<string>();
-            int r = 5;
+            int r = 6;
             for (; sv.Cells[r, 0].Text != ""; r++)
                 rows.Add(sv.Cells[r, 0].Text + "|" + sv.Cells[r, 1].Text + "|" + sv.Cells[r, 2].Text);
             rows.Add(sv.Cells[r, 2].Text);
@@ -125,8 +125,8 @@ namespace Tests.HTKK
             int footerRow = 0;
             InDeclaration((tk, sv) =>
             {
-                sv.Cells[5, 1].Text = "Hàng X";
-                sv.Cells[5, 2].Text = "50";
+                sv.Cells[6, 1].Text = "Hàng X";
+                sv.Cells[6, 2].Text = "50";
                 LoadSchedule(tk, file, true);
                 appended = Table(sv);
                 LoadSchedule(tk, file, false);
@@ -137,7 +137,7 @@ namespace Tests.HTKK
             Assert.Empty(shown);
             Assert.Equal(new[] { "1|Hàng X|50", "2|Hàng A|100", "3|Hàng B|250", "400" }, appended);
             Assert.Equal(new[] { "1|Hàng A|100", "2|Hàng B|250", "350" }, replaced);
-            Assert.Equal(8, footerRow);
+            Assert.Equal(9, footerRow);
         }
 
         // No file, a file that is no workbook, and an amount with a decimal separator (the amount
@@ -155,8 +155,8 @@ namespace Tests.HTKK
             var tables = new List<string[]>();
             InDeclaration((tk, sv) =>
             {
-                sv.Cells[5, 1].Text = "Hàng X";
-                sv.Cells[5, 2].Text = "50";
+                sv.Cells[6, 1].Text = "Hàng X";
+                sv.Cells[6, 2].Text = "50";
                 foreach (string file in new[] { "", text, decimals })
                 {
                     LoadSchedule(tk, file, false);
@@ -193,16 +193,16 @@ namespace Tests.HTKK
             using (var fs = File.OpenRead(Path.Combine(root, "InterfaceTemplates", "Excel", "TEST_201.xls")))
                 book = new HSSFWorkbook(fs);
             ISheet sheet = book.GetSheetAt(0);
-            sheet.ShiftRows(6, sheet.LastRowNum, 2);
+            sheet.ShiftRows(7, sheet.LastRowNum, 2);
             sheet.GetRow(1).GetCell(2).SetCellValue(1000d);
             sheet.GetRow(3).CreateCell(2).SetCellValue("x");
-            sheet.GetRow(5).CreateCell(1).SetCellValue("Hàng A");
-            sheet.GetRow(5).GetCell(2).SetCellValue(100d);
-            IRow second = sheet.CreateRow(6);
+            sheet.GetRow(6).CreateCell(1).SetCellValue("Hàng A");
+            sheet.GetRow(6).GetCell(2).SetCellValue(100d);
+            IRow second = sheet.CreateRow(7);
             second.CreateCell(0).SetCellValue(2d);
             second.CreateCell(1).SetCellValue("Hàng B");
             second.CreateCell(2).SetCellValue(250d);
-            sheet.CreateRow(7).CreateCell(1).SetCellValue("aa");
+            sheet.CreateRow(8).CreateCell(1).SetCellValue("aa");
             book.GetSheetAt(1).GetRow(1).GetCell(2).SetCellValue(70d);
             // an original declaration: its supplementary sheet stays hidden
             book.SetSheetHidden(book.GetSheetIndex("KHBS"), true);
@@ -219,7 +219,7 @@ namespace Tests.HTKK
                 sv = Find<FpSpread>(tk, "winFpSpread").Sheets[0];
                 SheetView appendix = Find<FpSpread>(tk, "winFpSpread").Sheets[1];
                 table = Table(sv);
-                cells = new[] { sv.Cells[1, 2].Text, Convert.ToString(sv.Cells[3, 2].Value), sv.Cells[8, 2].Text, appendix.Visible + " " + appendix.Cells[1, 2].Text };
+                cells = new[] { sv.Cells[1, 2].Text, Convert.ToString(sv.Cells[3, 2].Value), sv.Cells[4, 2].Text, appendix.Visible + " " + appendix.Cells[1, 2].Text };
             });
             Assert.Equal(new[] { Msg("0432") }, shown);
             Assert.Equal(new[] { "1|Hàng A|100", "2|Hàng B|250", "350" }, table);

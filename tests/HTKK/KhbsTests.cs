@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using FarPoint.Win.Spread;
 using HTKK;
@@ -63,7 +64,7 @@ namespace Tests.HTKK
                 .Select(r => Enumerable.Range(0, 6).Select(c => khbs.Cells[r, c].Text).ToArray()).ToArray();
         }
 
-        // Saves [21] = 1.000 for 05/2024, opens the period as bổ sung (lần 1), lets change alter the
+        // Saves [21] = 1.000 for 05/2024 (the table grown to five rows), opens the period as bổ sung (lần 1), lets change alter the
         // declaration and clicks Tổng hợp KHBS; returns the rows of the KHBS sheet's two tables.
         string[][][] Supplement(Action<SheetView> change) => Supplement(change, out _, out _, out _);
 
@@ -78,6 +79,12 @@ namespace Tests.HTKK
             {
                 Declaration(main, false, (tk, spread) =>
                 {
+                    // (its table grown to five rows with F5)
+                    for (int i = 0; i < 4; i++)
+                    {
+                        spread.Sheets[0].SetActiveCell(6, 1);
+                        typeof(frmWinToKhai).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tk, new object[] { new Message(), Keys.F5 });
+                    }
                     spread.Sheets[0].Cells[1, 2].Text = "1000";
                     Find<Button>(tk, "cmdSave").PerformClick();
                 });
@@ -112,8 +119,9 @@ namespace Tests.HTKK
             return tables;
         }
 
-        // [21] raised from 1.000 to 1.500 raises [24] too: both are listed under I (increase of the
-        // tax due) with the saved value, the new one and the difference; II keeps its empty row.
+        // [21] raised from 1.000 to 1.500 raises [24] too (above the table, which grew before the
+        // save): both are listed under I (increase of the tax due) with the saved value, the new
+        // one and the difference; II keeps its empty row.
         // The supplement is dated today, late since the deadline 20/06/2024: the late days and the
         // late interest (0.03 % a day on the increases) follow. The export (loaiTKhai B) carries the
         // KHBS sheet in PLuc and passes the supplement's XSD (KHBS_01_TEST_201.xsd).
@@ -142,7 +150,7 @@ namespace Tests.HTKK
         {
             File.WriteAllText("MapMCT.xml", "<Root><Map ID=\"01_TEST\">" +
                 "<Cell CellID=\"C_2\" MCT=\"[21]\" Caption=\"Doanh thu\" DieuChinhTang=\"1\" />" +
-                "<Cell CellID=\"C_8\" MCT=\"[24]\" Caption=\"Tổng\" DieuChinhTang=\"0\" /></Map></Root>");
+                "<Cell CellID=\"C_5\" MCT=\"[24]\" Caption=\"Tổng\" DieuChinhTang=\"0\" /></Map></Root>");
             string[][][] tables = Supplement(sheet => sheet.Cells[1, 2].Text = "800");
             Assert.Equal(new[] { new[] { "1", "Doanh thu", "[21]", "1.000", "800", "-200" } }, tables[0]);
             Assert.Equal(new[] { new[] { "1", "Tổng", "[24]", "1.000", "800", "-200" } }, tables[1]);

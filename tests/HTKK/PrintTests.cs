@@ -21,7 +21,7 @@ namespace Tests.HTKK
         }
 
         // In on the declaration as typed, its table grown to two pages (F5): the print option
-        // screen holds the report filled from it (the total and [24] under the added rows); its
+        // screen holds the report filled from it (the total under the added rows); its
         // preview (Xem trước) of the page chosen, "2", is that page of the installed printer; the
         // barcodes (their texts in the run log; the barcode control draws here nothing) carry the
         // declaration's XML with the taxpayer and the typed values.
@@ -45,7 +45,7 @@ namespace Tests.HTKK
                     else if (f is frmHTKKPrintOption)
                     {
                         var rs = (FpSpread)typeof(frmHTKKPrintOption).GetField("reportSpread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
-                        report = new[] { 1, 5, 6, 51, 52 }.Select(r => rs.Sheets[0].Cells[r, 1].Text + " " + rs.Sheets[0].Cells[r, 2].Text).ToArray();
+                        report = new[] { 1, 6, 7, 52, 4 }.Select(r => rs.Sheets[0].Cells[r, 1].Text + " " + rs.Sheets[0].Cells[r, 2].Text).ToArray();
                         Find<TextBox>(f, "txtTrang").Text = "2";
                         f.BeginInvoke((Action)Find<Button>(f, "btnDongY").PerformClick);
                     }
@@ -61,12 +61,12 @@ namespace Tests.HTKK
                     SheetView sv = Find<FpSpread>(tk, "winFpSpread").Sheets[0];
                     for (int i = 0; i < 45; i++)
                     {
-                        sv.SetActiveCell(5, 1);
+                        sv.SetActiveCell(6, 1);
                         typeof(frmWinToKhai).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tk, new object[] { new Message(), Keys.F5 });
                     }
                     sv.Cells[1, 2].Text = "1000";
-                    sv.Cells[5, 1].Text = "Hàng A"; sv.Cells[5, 2].Text = "250";
-                    sv.Cells[6, 1].Text = "Hàng B"; sv.Cells[6, 2].Text = "100";
+                    sv.Cells[6, 1].Text = "Hàng A"; sv.Cells[6, 2].Text = "250";
+                    sv.Cells[7, 1].Text = "Hàng B"; sv.Cells[7, 2].Text = "100";
                     Find<Button>(tk, "cmdPrint").PerformClick();
                     tk.Close();
                 });

@@ -49,17 +49,17 @@ namespace Tests.HTKK
                 SheetView sv = spread.Sheets[0];
                 int rows = sv.RowCount, columns = sv.ColumnCount;
                 sv.Cells[1, 2].Text = "1000";
-                sv.Cells[5, 1].Text = "Hàng A";
-                sv.Cells[5, 2].Text = "250";
-                Assert.Equal("1.250", sv.Cells[7, 2].Text);
+                sv.Cells[6, 1].Text = "Hàng A";
+                sv.Cells[6, 2].Text = "250";
+                Assert.Equal("1.250", sv.Cells[4, 2].Text);
 
                 Assert.Contains("xóa dữ liệu", Answer("btnYes", () => Click(tk, "cmdClear_Click")));
                 Assert.Equal((rows, columns), (sv.RowCount, sv.ColumnCount));
-                Assert.Equal(new[] { "0", "", "0", "0" }, new[] { sv.Cells[1, 2].Text, sv.Cells[5, 1].Text, sv.Cells[5, 2].Text, sv.Cells[7, 2].Text });
+                Assert.Equal(new[] { "0", "", "0", "0" }, new[] { sv.Cells[1, 2].Text, sv.Cells[6, 1].Text, sv.Cells[6, 2].Text, sv.Cells[4, 2].Text });
                 Assert.Equal(1F, sv.Columns[columns - 1].Width);
                 Assert.Equal(1F, sv.Rows[rows - 1].Height);
-                sv.Cells[5, 2].Text = "40";
-                Assert.Equal("40", sv.Cells[7, 2].Text);
+                sv.Cells[6, 2].Text = "40";
+                Assert.Equal("40", sv.Cells[4, 2].Text);
             });
         }
 
@@ -112,7 +112,7 @@ namespace Tests.HTKK
         }
 
         // A table of two rows (F5), saved and opened again: fpSpViewDisplayTemplate adds the second
-        // row back and the total and [24] stand under it, summing both.
+        // row back and the total stands under it; [24] adds it.
         [Fact]
         public void ASavedTableOfTwoRows_OpensWithTheFooterBelowIt()
         {
@@ -120,16 +120,16 @@ namespace Tests.HTKK
             {
                 SheetView sv = spread.Sheets[0];
                 F5(tk, sv, 1);
-                sv.Cells[5, 1].Text = "Hàng A"; sv.Cells[5, 2].Text = "250";
-                sv.Cells[6, 1].Text = "Hàng B"; sv.Cells[6, 2].Text = "100";
-                Assert.Equal("350", sv.Cells[7, 2].Text);
+                sv.Cells[6, 1].Text = "Hàng A"; sv.Cells[6, 2].Text = "250";
+                sv.Cells[7, 1].Text = "Hàng B"; sv.Cells[7, 2].Text = "100";
+                Assert.Equal("350", sv.Cells[8, 2].Text);
                 Answer("btnYes", () => Click(tk, "cmdSave_Click"));
             });
             InDeclaration((tk, spread) =>
             {
                 SheetView sv = spread.Sheets[0];
                 Assert.Equal(new[] { "Hàng A", "250", "Hàng B", "100", "350", "350" },
-                    new[] { sv.Cells[5, 1].Text, sv.Cells[5, 2].Text, sv.Cells[6, 1].Text, sv.Cells[6, 2].Text, sv.Cells[7, 2].Text, sv.Cells[8, 2].Text });
+                    new[] { sv.Cells[6, 1].Text, sv.Cells[6, 2].Text, sv.Cells[7, 1].Text, sv.Cells[7, 2].Text, sv.Cells[8, 2].Text, sv.Cells[4, 2].Text });
             });
         }
 
@@ -138,7 +138,7 @@ namespace Tests.HTKK
         {
             for (int i = 0; i < count; i++)
             {
-                sv.SetActiveCell(5, 1);
+                sv.SetActiveCell(6, 1);
                 typeof(frmWinToKhai).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tk, new object[] { new Message(), Keys.F5 });
             }
             sv.SetActiveCell(0, 0);

@@ -88,11 +88,11 @@ namespace Tests.HTKK
                         var spread = Find<FpSpread>(tk, "winFpSpread");
                         sheets = Enumerable.Range(0, spread.Sheets.Count).Where(i => spread.Sheets[i].Visible).Select(i => spread.Sheets[i].SheetName).ToArray();
                         SheetView sv = spread.Sheets[0];
-                        row = new[] { sv.Cells[4, 0].Text, sv.Cells[4, 1].Text, sv.Cells[4, 2].Text, sv.Cells[5, 0].Text };
+                        row = new[] { sv.Cells[5, 0].Text, sv.Cells[5, 1].Text, sv.Cells[5, 2].Text, sv.Cells[6, 0].Text };
                         sv.Cells[1, 2].Text = "1000";
-                        sv.Cells[5, 1].Text = "Hàng A";
-                        sv.Cells[5, 2].Text = "250";
-                        total = sv.Cells[7, 2].Text;
+                        sv.Cells[6, 1].Text = "Hàng A";
+                        sv.Cells[6, 2].Text = "250";
+                        total = sv.Cells[4, 2].Text;
                         sv.Cells[3, 2].Value = true;
                         checkedBox = Convert.ToString(sv.Cells[3, 2].Value);
                         // (its items are the province catalogue, read once per process)
