@@ -1065,7 +1065,7 @@ namespace HTKK
         #region Report and print
         /// <summary>
         /// Writes a value into a report cell (1-based): a check box prints "x", an empty value
-        /// takes the default, a number cell gets a number.
+        /// takes the default, a number cell gets a number, shown as on the input sheet (1.500.000).
         /// </summary>
         public static void SetCellExport(SheetView sView, int iRow, int iCol, string controltype, string value, string defaultValue, short sheetIndex, HTKKCMCTableInfo tableInfo)
         {
@@ -1079,6 +1079,8 @@ namespace HTKK
                     cell.Value = (value.ToUpper() == "TRUE" || value == "1" || value.ToUpper() == "X") ? "x" : "";
                     return;
                 }
+                if (controltype == "16")
+                    WinSpreadProcess.InsertNumberCell(sView, iRow, iCol, value, new HTKKCMCValidate(), defaultValue);
                 if (cell.CellType != null && (cell.CellType.GetType().Name == "NumberCellType" || cell.CellType.GetType().Name == "CurrencyCellType") && value != "")
                     cell.Value = ConvertHelpers.ConvertToDouble(value);
                 else

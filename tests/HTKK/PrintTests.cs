@@ -21,7 +21,8 @@ namespace Tests.HTKK
         }
 
         // In on the declaration as typed, its table grown to two pages (F5): the print option
-        // screen holds the report filled from it (the total under the added rows); its
+        // screen holds the report filled from it (amounts shown as typed, 1.000, the total under the
+        // added rows); its
         // preview (Xem trước) of the page chosen, "2", is that page of the installed printer; the
         // barcodes (their texts in the run log; the barcode control draws here nothing) carry the
         // declaration's XML with the taxpayer and the typed values.
@@ -73,8 +74,8 @@ namespace Tests.HTKK
                 dialogs.Stop();
                 main.Close();
 
-                Assert.Equal(new[] { "Doanh thu hàng hoá, dịch vụ 1000", "Hàng A 250", "Hàng B 100", "Tổng cộng bảng kê 350",
-                    "Tổng doanh thu ([21] + tổng cộng bảng kê) 1350" }, report);
+                Assert.Equal(new[] { "Doanh thu hàng hoá, dịch vụ 1.000", "Hàng A 250", "Hàng B 100", "Tổng cộng bảng kê 350",
+                    "Tổng doanh thu ([21] + tổng cộng bảng kê) 1.350" }, report);
                 Assert.Single(pages);
                 var page = (System.Drawing.Bitmap)pages[0].Image;
                 int ink = 0;
