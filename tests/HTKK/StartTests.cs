@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using FarPoint.Win.Spread;
@@ -130,6 +131,38 @@ namespace Tests.HTKK
                 Assert.Equal(Mst, shown);
                 main.Close();
             }
+        }
+
+        // The taxpayer form, filled at the first start (no Header.xml yet), takes the tax office the
+        // declarations are filed with: saved (Ghi), it is the office (maCQTNoiNop, tenCQTNoiNop)
+        // of T1's export.
+        [Fact]
+        public void TheFilingOfficeOfTheTaxpayerForm_ReachesTheExport()
+        {
+            File.Delete(Path.Combine("..", "DataFiles", Mst, "Header.xml"));
+            string export = Path.Combine("..", "export.xml"), flag = null;
+            using (frmHTKKSystems main = MainWindow())
+            {
+                WhenDeclarationShows(() => main.OpenPeriod(Find<TreeView>(main, "treeMenu").Nodes.Find("100_1", true).Single()), tk =>
+                {
+                    SheetView sv = Find<FpSpread>(tk, "winFpSpread").Sheets[0];
+                    sv.Cells[2, 1].Text = "Công ty Thử Nghiệm";
+                    sv.Cells[5, 1].Text = "Cục Thuế TP Hà Nội";
+                    sv.Cells[6, 1].Text = "10101";
+                    sv.Cells[7, 1].Text = "Chi cục Thuế Ba Đình";
+                    Answer("btnYes", Find<Button>(tk, "cmdSave").PerformClick);
+                    Answer("btnNo", tk.Close);
+                });
+                OpenDeclaration(Period(main), tk =>
+                {
+                    flag = WinDoWorkEvent.WinDoWorkExportXML(Find<FpSpread>(tk, "winFpSpread"), export);
+                    Answer("btnNo", tk.Close);
+                });
+                main.Close();
+            }
+            Assert.Equal("", flag);
+            Assert.Contains("<maCQTNoiNop>10101</maCQTNoiNop>", File.ReadAllText(export));
+            Assert.Contains("<tenCQTNoiNop>Chi cục Thuế Ba Đình</tenCQTNoiNop>", File.ReadAllText(export));
         }
     }
 }
