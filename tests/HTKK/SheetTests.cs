@@ -188,11 +188,11 @@ namespace Tests.HTKK
                 SheetView sv = spread.Sheets[0];
                 F5(tk, sv, 2);
                 sv.Cells[1, 2].Text = "1000";
-                sv.Cells[5, 1].Text = "Hàng A"; sv.Cells[5, 2].Text = "250";
-                sv.Cells[6, 1].Text = "Hàng B"; sv.Cells[6, 2].Text = "100";
-                sv.Cells[7, 1].Text = "Hàng C"; sv.Cells[7, 2].Text = "75";
+                sv.Cells[6, 1].Text = "Hàng A"; sv.Cells[6, 2].Text = "250";
+                sv.Cells[7, 1].Text = "Hàng B"; sv.Cells[7, 2].Text = "100";
+                sv.Cells[8, 1].Text = "Hàng C"; sv.Cells[8, 2].Text = "75";
                 DataGridView grid = spread.Controls.OfType<DataGridView>().Single();
-                // Rows 6-7 (STT, name, amount), then the amounts of rows 8 and 9.
+                // Rows 7-8 (STT, name, amount), then the amounts of row 9 and of [24] (row 5).
                 string[] F6(int row, int column, string typed)
                 {
                     sv.SetActiveCell(row, column);
@@ -201,14 +201,14 @@ namespace Tests.HTKK
                     grid.EditingControl.Text = typed;
                     typeof(frmWinToKhai).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tk, new object[] { new Message(), Keys.F6 });
                     Application.DoEvents();
-                    return Enumerable.Range(5, 2).SelectMany(r => new[] { sv.Cells[r, 0].Text, sv.Cells[r, 1].Text, sv.Cells[r, 2].Text })
-                        .Concat(new[] { sv.Cells[7, 2].Text, sv.Cells[8, 2].Text }).ToArray();
+                    return Enumerable.Range(6, 2).SelectMany(r => new[] { sv.Cells[r, 0].Text, sv.Cells[r, 1].Text, sv.Cells[r, 2].Text })
+                        .Concat(new[] { sv.Cells[8, 2].Text, sv.Cells[4, 2].Text }).ToArray();
                 }
-                afterFirst = F6(5, 1, "Hàng X");
-                afterLast = F6(6, 0, "2");
+                afterFirst = F6(6, 1, "Hàng X");
+                afterLast = F6(7, 0, "2");
             });
             Assert.Equal(new[] { "1", "Hàng B", "100", "2", "Hàng C", "75", "175", "1.175" }, afterFirst);
-            Assert.Equal(new[] { "1", "Hàng B", "100", "", "Tổng cộng bảng kê", "100", "1.100", "" }, afterLast);
+            Assert.Equal(new[] { "1", "Hàng B", "100", "", "Tổng cộng bảng kê", "100", "", "1.100" }, afterLast);
         }
     }
 }
