@@ -103,7 +103,8 @@ namespace Tests.HTKK
         }
 
         // Goods catalogue (100_9): every entry that can be ticked starts ticked, the groups have no
-        // box; an entry unticked and saved (Ghi) is kept in the taxpayer's folder and comes back so.
+        // box; an entry unticked and saved (Ghi) is kept in the taxpayer's folder and comes back so;
+        // a click on the tick-all box (B2) then ticks every entry again.
         [Fact]
         public void Registration_SavesTheTicksToTheTaxpayersFolder()
         {
@@ -122,7 +123,9 @@ namespace Tests.HTKK
             {
                 frm.Show();
                 Assert.Equal(new[] { "False", "True", "True", "True" }, Ticks(frm));
-                frm.Close();
+                Tick(frm, 1);
+                Assert.Equal(new[] { "True", "True", "True", "True" }, Ticks(frm));
+                Answering("btnNo", frm.Close);
             }
         }
 
