@@ -64,7 +64,7 @@ namespace Tests.DalbeLix
         }
 
         // A Word document of one paragraph: content types, package relationships and the body part.
-        static byte[] Docx(string text)
+        internal static byte[] Docx(string text)
         {
             var docx = new MemoryStream();
             using (var zip = new ZipArchive(docx, ZipArchiveMode.Create))
@@ -84,7 +84,7 @@ namespace Tests.DalbeLix
             return Convert.FromBase64String((string)signed["data"]);
         }
 
-        const string Declaration = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<HSoThueDTu xmlns=\"http://kekhaithue.gdt.gov.vn/TKhaiThue\"><HSoKhaiThue><TTinChung><MST>0100000001</MST></TTinChung></HSoKhaiThue></HSoThueDTu>";
+        internal const string Declaration = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<HSoThueDTu xmlns=\"http://kekhaithue.gdt.gov.vn/TKhaiThue\"><HSoKhaiThue><TTinChung><MST>0100000001</MST></TTinChung></HSoKhaiThue></HSoThueDTu>";
 
         async Task<byte[]> SignPdf(X509Certificate2 cert, string tsaUse, string tsaUrl, string filePath = null)
         {
@@ -216,7 +216,7 @@ namespace Tests.DalbeLix
             }
         }
 
-        static System.Collections.Generic.IEnumerable<string> Lines(TreeNodeCollection nodes) =>
+        internal static System.Collections.Generic.IEnumerable<string> Lines(TreeNodeCollection nodes) =>
             nodes.Cast<TreeNode>().SelectMany(n => new[] { n.Text }.Concat(Lines(n.Nodes)));
 
         [Fact]
