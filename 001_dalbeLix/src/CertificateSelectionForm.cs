@@ -306,6 +306,10 @@ public sealed class frm_ConfigSignFile : MetroForm
                 {
                     saveFileDialog.Filter = "power Files (*.pptx*)|*.pptx";
                 }
+                else if (fileExtension.ToUpper() == ".XML")
+                {
+                    saveFileDialog.Filter = "XML Files (*.xml*)|*.xml";
+                }
 
                 saveFileDialog.Title = "Detach Digital Siganture";
 

@@ -413,8 +413,9 @@ namespace Tests.DalbeLix
         }
 
         // "Mở tệp" an XML declaration, then a Word document, "Ký số": frm_ConfigSignFile, the
-        // certificate chosen and checked, the signed file's name chosen, OK: the view shows the file
-        // written and its check ("Kiểm tra chữ ký") lists it signed by the certificate.
+        // certificate chosen and checked, the name its save dialog proposes taken, OK: the view shows
+        // the file written, with the file's extension, and its check ("Kiểm tra chữ ký") lists it
+        // signed by the certificate.
         [Fact]
         public void Signing_an_XML_or_Office_file_in_the_window_writes_it_signed_with_the_chosen_certificate()
         {
@@ -426,7 +427,7 @@ namespace Tests.DalbeLix
             using (new UserCertificate())
                 InMainWindow(appData, main =>
                 {
-                    string[] Sign(string file, string signed)
+                    string[] Sign(string file)
                     {
                         Open(main, file);
                         var view = global::dalbeLix.UC.uc_sign.Instance;
@@ -436,16 +437,17 @@ namespace Tests.DalbeLix
                             certificates.SelectedIndex = certificates.Items.IndexOf("Test Signer");
                             var ok = Field<Button>(dialog, "btnCertOk");
                             for (int i = 0; i < 100 && !ok.Enabled; i++) { Application.DoEvents(); Thread.Sleep(100); }
-                            using (Suite.Choosing(signed)) Field<Button>(dialog, "btnOpenBorwse").PerformClick();
+                            using (Suite.Choosing(Path.Combine(appData, Path.GetFileNameWithoutExtension(file) + "[signed]")))
+                                Field<Button>(dialog, "btnOpenBorwse").PerformClick();
                             ok.PerformClick();
                         });
                         Answering(view.verifySignature);
                         return new[] { Field<Label>(view, "lblPathFile").Text }.Concat(SigningTests.Lines(Field<TreeView>(view, "treeView").Nodes)).Take(4).ToArray();
                     }
-                    xmlShown = Sign(xml, Path.Combine(appData, "to-khai-da-ky.xml"));
-                    docxShown = Sign(docx, Path.Combine(appData, "hop-dong-da-ky.docx"));
+                    xmlShown = Sign(xml);
+                    docxShown = Sign(docx);
                 });
-            foreach (var (shown, signed) in new[] { (xmlShown, "to-khai-da-ky.xml"), (docxShown, "hop-dong-da-ky.docx") })
+            foreach (var (shown, signed) in new[] { (xmlShown, "to-khai[signed].xml"), (docxShown, "hop-dong[signed].docx") })
                 Assert.Equal(new[] { "Tài liệu đã chọn: " + Path.Combine(appData, signed), "Kiểm tra chữ ký (1)", "Chữ ký 1: Ký bởi Test Signer", "Chữ ký số hợp lệ." }, shown);
         }
 
