@@ -66,12 +66,14 @@ namespace Tests.HTKK
 
         // Saves [21] = 1.000 for 05/2024 (the table grown to five rows), opens the period as bổ sung (lần 1), lets change alter the
         // declaration and clicks Tổng hợp KHBS; returns the rows of the KHBS sheet's two tables.
-        string[][][] Supplement(Action<SheetView> change) => Supplement(change, out _, out _, out _);
+        string[][][] Supplement(Action<SheetView> change) => Supplement(change, out _, out _, out _, out _);
 
-        // (also the late days and interest the summary computes, and the supplement as Kết xuất writes it)
-        string[][][] Supplement(Action<SheetView> change, out double lateDays, out double interest, out string exported)
+        // (also the late days and interest the summary computes, the supplement as Kết xuất writes it
+        // and the late days and interest of the KHBS sheet of the report In fills)
+        string[][][] Supplement(Action<SheetView> change, out double lateDays, out double interest, out string exported, out (double, double) printed)
         {
             double days = -1, amount = -1;
+            (double, double) report = (-1, -1);
             string export = Path.Combine("..", "export.xml"), flag = null;
             string[][][] tables = null;
             string loaiToKhai = null, lan = null, sheet0 = null, saved = null;
@@ -107,6 +109,19 @@ namespace Tests.HTKK
                     days = Convert.ToDouble(khbs.Cells[r, 5].Value);
                     amount = Convert.ToDouble(khbs.Cells[r + 1, 5].Value);
                     flag = WinDoWorkEvent.WinDoWorkExportXML(spread, export);
+                    var print = new Timer { Interval = 200 };
+                    print.Tick += (s, e) =>
+                    {
+                        frmHTKKPrintOption f = Application.OpenForms.OfType<frmHTKKPrintOption>().FirstOrDefault(o => o.Visible);
+                        if (f == null) return;
+                        print.Stop();
+                        var rs = ((FpSpread)typeof(frmHTKKPrintOption).GetField("reportSpread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).Sheets[k];
+                        report = (Convert.ToDouble(rs.Cells[r, 5].Value), Convert.ToDouble(rs.Cells[r + 1, 5].Value));
+                        f.Close();
+                    };
+                    print.Start();
+                    Find<Button>(tk, "cmdPrint").PerformClick();
+                    print.Stop();
                 });
                 main.Close();
             }
@@ -115,6 +130,7 @@ namespace Tests.HTKK
             Assert.Equal("", flag);
             lateDays = days;
             interest = amount;
+            printed = report;
             exported = File.ReadAllText(export);
             return tables;
         }
@@ -124,16 +140,17 @@ namespace Tests.HTKK
         // one and the difference; II keeps its empty row.
         // The supplement is dated today, late since the deadline 20/06/2024: the late days and the
         // late interest (0.03 % a day on the increases) follow. The export (loaiTKhai B) carries the
-        // KHBS sheet in PLuc and passes the supplement's XSD (KHBS_01_TEST_201.xsd).
+        // KHBS sheet in PLuc and passes the supplement's XSD (KHBS_01_TEST_201.xsd); In prints them.
         [Fact]
         public void ABoSungOfASavedPeriod_ListsTheChangedIndicatorsInTheKhbsSheet()
         {
-            string[][][] tables = Supplement(sheet => sheet.Cells[1, 2].Text = "1500", out double lateDays, out double interest, out string exported);
+            string[][][] tables = Supplement(sheet => sheet.Cells[1, 2].Text = "1500", out double lateDays, out double interest, out string exported, out var printed);
             Assert.Contains("<loaiTKhai>B</loaiTKhai>", exported);
             Assert.Contains("<PL01_KHBS>", exported);
             int days = (DateTime.Today - new DateTime(2024, 6, 20)).Days;
             Assert.Equal(days, lateDays);
             Assert.Equal(Math.Round(days * 1000 * 0.03 / 100, MidpointRounding.AwayFromZero), interest);
+            Assert.Equal((lateDays, interest), printed);
             Assert.Equal(new[]
             {
                 new[] { "1", "Doanh thu hàng hoá, dịch vụ", "[21]", "1.000", "1.500", "500" },
