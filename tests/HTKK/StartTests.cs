@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using FarPoint.Win.Spread;
 using HTKK;
+using HTKK.Forms;
 using Xunit;
 
 namespace Tests.HTKK
@@ -62,6 +63,44 @@ namespace Tests.HTKK
                     Assert.Equal(messages[id], Ok(period));
                     Assert.Null(Application.OpenForms.OfType<frmWinToKhai>().FirstOrDefault());
                 }
+                main.Close();
+            }
+        }
+
+        // The period screen opened again after a declaration was closed takes the focus a click
+        // gives its month box, as the first one does.
+        [Fact]
+        public void ThePeriodScreen_AfterADeclarationClosed_TakesTheFocusOfAClick()
+        {
+            using (frmHTKKSystems main = Start(out Form period))
+            {
+                OpenDeclaration(period, tk => Answer("btnNo", tk.Close));
+                var month = Find<MaskedTextBox>(Period(main), "mskMonth");
+                month.Select();
+                Assert.True(month.Focused);
+                main.Close();
+            }
+        }
+
+        // The tax code asked at the start is checked: a wrong check digit or a code of 8 digits is
+        // refused with the program's message, and no folder is made for it. (The main window is
+        // open, as when the start screen comes back after the taxpayer's folder was emptied, so a
+        // code taken shows it, not a modal one.)
+        [Fact]
+        public void TheStartScreen_RefusesAWrongTaxCode_WithItsMessage()
+        {
+            using (frmHTKKSystems main = MainWindow())
+            using (var start = new frmFormStart())
+            {
+                start.Show();
+                foreach (string mst in new[] { "0100231227", "01002312" })
+                {
+                    Find<TextBox>(start, "txtMst").Text = mst;
+                    Assert.Equal(messages["0047"], Answer("btnYes", Find<Button>(start, "btnDongY").PerformClick));
+                    Assert.False(Directory.Exists(Path.Combine(root, "DataFiles", mst)));
+                }
+                Assert.True(start.Visible);
+                start.Close();
                 main.Close();
             }
         }
