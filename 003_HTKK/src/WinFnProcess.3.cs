@@ -201,7 +201,6 @@ namespace HTKK
                 string[] arrFiles = Directory.GetFiles(strFolder, "*.xml");
                 for (int i = 0; i < arrFiles.Length; i++)
                 {
-                    // (GetFileName: under Mono the files come back as "..\DataFiles\<mst>/bs1_...")
                     fileName = Path.GetFileName(arrFiles[i]);
                     // IndexOf > 0 requires the key to appear after the start, and the name must
                     // begin with "BS" in any case. This leaves the base file out.
@@ -542,6 +541,10 @@ namespace HTKK
                
                 // This blocks until the declaration form closes.
                 frm.ShowDialog();
+                // The main window hidden above is shown again as the declaration closes; under Mono it
+                // is not activated anew, so none of its controls has the focus and a click selects a
+                // control without focusing it (the next period screen took no typed keys).
+                WinSettings.myHTKKSystems.Focus();
 
             }
             catch (Exception ex)

@@ -7,7 +7,6 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Text;
@@ -65,7 +64,7 @@ namespace Tests.DalbeLix
         }
 
         // A Word document of one paragraph: content types, package relationships and the body part.
-        static byte[] Docx(string text)
+        internal static byte[] Docx(string text)
         {
             var docx = new MemoryStream();
             using (var zip = new ZipArchive(docx, ZipArchiveMode.Create))
@@ -85,7 +84,7 @@ namespace Tests.DalbeLix
             return Convert.FromBase64String((string)signed["data"]);
         }
 
-        const string Declaration = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<HSoThueDTu xmlns=\"http://kekhaithue.gdt.gov.vn/TKhaiThue\"><HSoKhaiThue><TTinChung><MST>0100000001</MST></TTinChung></HSoKhaiThue></HSoThueDTu>";
+        internal const string Declaration = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<HSoThueDTu xmlns=\"http://kekhaithue.gdt.gov.vn/TKhaiThue\"><HSoKhaiThue><TTinChung><MST>0100000001</MST></TTinChung></HSoKhaiThue></HSoThueDTu>";
 
         async Task<byte[]> SignPdf(X509Certificate2 cert, string tsaUse, string tsaUrl, string filePath = null)
         {
@@ -199,36 +198,6 @@ namespace Tests.DalbeLix
             }
         }
 
-        [Fact]
-        public async Task signooxml_adds_a_package_signature_over_the_parts_of_the_office_file()
-        {
-            X509Certificate2 cert = app.ImportCertificate();
-            try
-            {
-                byte[] document = Docx("Báo cáo");
-                using (var zip = new ZipArchive(new MemoryStream(await SignOffice(cert, document))))
-                {
-                    var origin = new XmlDocument();
-                    origin.Load(zip.GetEntry("_xmlsignatures/_rels/origin.sigs.rels").Open());
-                    Assert.Equal("sig1.xml", origin.DocumentElement.FirstChild.Attributes["Target"].Value);
-                    var signature = new XmlDocument { PreserveWhitespace = true };
-                    signature.Load(zip.GetEntry("_xmlsignatures/sig1.xml").Open());
-                    var signedXml = new SignedXml(signature);
-                    signedXml.LoadXml(signature.DocumentElement);
-                    Assert.True(signedXml.CheckSignature(cert, true));
-                    var ns = new XmlNamespaceManager(signature.NameTable);
-                    ns.AddNamespace("ds", SignedXml.XmlDsigNamespaceUrl);
-                    XmlNode body = signature.SelectSingleNode("//ds:Manifest/ds:Reference[starts-with(@URI, '/word/document.xml?')]/ds:DigestValue", ns);
-                    using (Stream part = new ZipArchive(new MemoryStream(document)).GetEntry("word/document.xml").Open())
-                        Assert.Equal(Convert.ToBase64String(SHA256.Create().ComputeHash(part)), body.InnerText);
-                }
-            }
-            finally
-            {
-                app.RemoveCertificates();
-            }
-        }
-
         // uc_sign's check (the "Kiểm tra chữ ký" button) of the file it shows, as its tree lists it.
         static string[] Verify(string file)
         {
@@ -247,7 +216,7 @@ namespace Tests.DalbeLix
             }
         }
 
-        static System.Collections.Generic.IEnumerable<string> Lines(TreeNodeCollection nodes) =>
+        internal static System.Collections.Generic.IEnumerable<string> Lines(TreeNodeCollection nodes) =>
             nodes.Cast<TreeNode>().SelectMany(n => new[] { n.Text }.Concat(Lines(n.Nodes)));
 
         [Fact]

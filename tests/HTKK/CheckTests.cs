@@ -59,15 +59,15 @@ namespace Tests.HTKK
                     SheetView sv = Find<FpSpread>(tk, "winFpSpread").Sheets[0];
                     Button check = Find<Button>(tk, "cmdKiemTra");
                     sv.Cells[1, 2].Text = "";
-                    sv.Cells[5, 1].Text = "Hàng A"; sv.Cells[5, 2].Text = "-250";
+                    sv.Cells[6, 1].Text = "Hàng A"; sv.Cells[6, 2].Text = "-250";
                     failed = Answer("btnYes", check.PerformClick);
                     note21 = sv.Cells[1, 2].Note;
-                    noteRow = sv.Cells[5, 2].Note;
+                    noteRow = sv.Cells[6, 2].Note;
                     Hover(tk);
                     export = Answer("btnYes", Find<Button>(tk, "cmdExport").PerformClick);
                     print = Answer("btnYes", Find<Button>(tk, "cmdPrint").PerformClick);
                     sv.Cells[1, 2].Text = "1000";
-                    sv.Cells[5, 2].Text = "250";
+                    sv.Cells[6, 2].Text = "250";
                     passed = Answer("btnYes", check.PerformClick);
                     Answer("btnNo", tk.Close);
                 });

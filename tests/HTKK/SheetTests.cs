@@ -18,20 +18,24 @@ namespace Tests.HTKK
         }
 
         // Opens the T1 declaration for 05/2024 from the main window, runs body in it, then closes it
-        // (not saving) and the main window; an exception of body is thrown here.
+        // (not saving) and the main window; an exception of body is thrown here, and so is the
+        // window's not opening.
         static void InDeclaration(Action<frmWinToKhai, FpSpread> body)
         {
             Exception failure = null;
+            bool opened = false;
             using (frmHTKKSystems main = MainWindow())
             {
                 OpenDeclaration(Period(main), tk =>
                 {
+                    opened = true;
                     try { body(tk, Find<FpSpread>(tk, "winFpSpread")); }
                     catch (Exception ex) { failure = ex; }
                     Answer("btnNo", tk.Close);
                 });
                 main.Close();
             }
+            Assert.True(opened, "the declaration window did not open");
             if (failure != null) throw new Exception(failure.Message, failure);
         }
 
@@ -49,17 +53,17 @@ namespace Tests.HTKK
                 SheetView sv = spread.Sheets[0];
                 int rows = sv.RowCount, columns = sv.ColumnCount;
                 sv.Cells[1, 2].Text = "1000";
-                sv.Cells[5, 1].Text = "Hàng A";
-                sv.Cells[5, 2].Text = "250";
-                Assert.Equal("1.250", sv.Cells[7, 2].Text);
+                sv.Cells[6, 1].Text = "Hàng A";
+                sv.Cells[6, 2].Text = "250";
+                Assert.Equal("1.250", sv.Cells[4, 2].Text);
 
                 Assert.Contains("xóa dữ liệu", Answer("btnYes", () => Click(tk, "cmdClear_Click")));
                 Assert.Equal((rows, columns), (sv.RowCount, sv.ColumnCount));
-                Assert.Equal(new[] { "0", "", "0", "0" }, new[] { sv.Cells[1, 2].Text, sv.Cells[5, 1].Text, sv.Cells[5, 2].Text, sv.Cells[7, 2].Text });
+                Assert.Equal(new[] { "0", "", "0", "0" }, new[] { sv.Cells[1, 2].Text, sv.Cells[6, 1].Text, sv.Cells[6, 2].Text, sv.Cells[4, 2].Text });
                 Assert.Equal(1F, sv.Columns[columns - 1].Width);
                 Assert.Equal(1F, sv.Rows[rows - 1].Height);
-                sv.Cells[5, 2].Text = "40";
-                Assert.Equal("40", sv.Cells[7, 2].Text);
+                sv.Cells[6, 2].Text = "40";
+                Assert.Equal("40", sv.Cells[4, 2].Text);
             });
         }
 
@@ -112,7 +116,7 @@ namespace Tests.HTKK
         }
 
         // A table of two rows (F5), saved and opened again: fpSpViewDisplayTemplate adds the second
-        // row back and the total and [24] stand under it, summing both.
+        // row back and the total stands under it; [24] adds it.
         [Fact]
         public void ASavedTableOfTwoRows_OpensWithTheFooterBelowIt()
         {
@@ -120,16 +124,16 @@ namespace Tests.HTKK
             {
                 SheetView sv = spread.Sheets[0];
                 F5(tk, sv, 1);
-                sv.Cells[5, 1].Text = "Hàng A"; sv.Cells[5, 2].Text = "250";
-                sv.Cells[6, 1].Text = "Hàng B"; sv.Cells[6, 2].Text = "100";
-                Assert.Equal("350", sv.Cells[7, 2].Text);
+                sv.Cells[6, 1].Text = "Hàng A"; sv.Cells[6, 2].Text = "250";
+                sv.Cells[7, 1].Text = "Hàng B"; sv.Cells[7, 2].Text = "100";
+                Assert.Equal("350", sv.Cells[8, 2].Text);
                 Answer("btnYes", () => Click(tk, "cmdSave_Click"));
             });
             InDeclaration((tk, spread) =>
             {
                 SheetView sv = spread.Sheets[0];
                 Assert.Equal(new[] { "Hàng A", "250", "Hàng B", "100", "350", "350" },
-                    new[] { sv.Cells[5, 1].Text, sv.Cells[5, 2].Text, sv.Cells[6, 1].Text, sv.Cells[6, 2].Text, sv.Cells[7, 2].Text, sv.Cells[8, 2].Text });
+                    new[] { sv.Cells[6, 1].Text, sv.Cells[6, 2].Text, sv.Cells[7, 1].Text, sv.Cells[7, 2].Text, sv.Cells[8, 2].Text, sv.Cells[4, 2].Text });
             });
         }
 
@@ -138,7 +142,7 @@ namespace Tests.HTKK
         {
             for (int i = 0; i < count; i++)
             {
-                sv.SetActiveCell(5, 1);
+                sv.SetActiveCell(6, 1);
                 typeof(frmWinToKhai).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tk, new object[] { new Message(), Keys.F5 });
             }
             sv.SetActiveCell(0, 0);
@@ -174,6 +178,41 @@ namespace Tests.HTKK
                 text.Text = "";
                 Assert.Contains("chưa nhập", Answer("btnYes", () => Click(tk, "btnTimKiem_Click")));
             });
+        }
+
+        // F6 removes the table's active row while a cell of it is being edited: the first row (its
+        // name edited), then the last (its STT); the rows below move up, and the total and [24]
+        // add up the rows left.
+        [Fact]
+        public void F6_RemovesTheActiveRow_AndTheTotalsAddUpTheRowsLeft()
+        {
+            string[] afterFirst = null, afterLast = null;
+            InDeclaration((tk, spread) =>
+            {
+                SheetView sv = spread.Sheets[0];
+                F5(tk, sv, 2);
+                sv.Cells[1, 2].Text = "1000";
+                sv.Cells[6, 1].Text = "Hàng A"; sv.Cells[6, 2].Text = "250";
+                sv.Cells[7, 1].Text = "Hàng B"; sv.Cells[7, 2].Text = "100";
+                sv.Cells[8, 1].Text = "Hàng C"; sv.Cells[8, 2].Text = "75";
+                DataGridView grid = spread.Controls.OfType<DataGridView>().Single();
+                // Rows 7-8 (STT, name, amount), then the amounts of row 9 and of [24] (row 5).
+                string[] F6(int row, int column, string typed)
+                {
+                    sv.SetActiveCell(row, column);
+                    grid.Focus();
+                    Assert.True(grid.IsCurrentCellInEditMode || grid.BeginEdit(true));
+                    grid.EditingControl.Text = typed;
+                    typeof(frmWinToKhai).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tk, new object[] { new Message(), Keys.F6 });
+                    Application.DoEvents();
+                    return Enumerable.Range(6, 2).SelectMany(r => new[] { sv.Cells[r, 0].Text, sv.Cells[r, 1].Text, sv.Cells[r, 2].Text })
+                        .Concat(new[] { sv.Cells[8, 2].Text, sv.Cells[4, 2].Text }).ToArray();
+                }
+                afterFirst = F6(6, 1, "Hàng X");
+                afterLast = F6(7, 0, "2");
+            });
+            Assert.Equal(new[] { "1", "Hàng B", "100", "2", "Hàng C", "75", "175", "1.175" }, afterFirst);
+            Assert.Equal(new[] { "1", "Hàng B", "100", "", "Tổng cộng bảng kê", "100", "", "1.100" }, afterLast);
         }
     }
 }

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using FarPoint.Win.Spread;
 using HTKK;
+using HTKK.Forms;
 using Xunit;
 
 namespace Tests.HTKK
@@ -71,6 +73,44 @@ namespace Tests.HTKK
             }
         }
 
+        // The period screen opened again after a declaration was closed takes the focus a click
+        // gives its month box, as the first one does.
+        [Fact]
+        public void ThePeriodScreen_AfterADeclarationClosed_TakesTheFocusOfAClick()
+        {
+            using (frmHTKKSystems main = Start(out Form period))
+            {
+                OpenDeclaration(period, tk => Answer("btnNo", tk.Close));
+                var month = Find<MaskedTextBox>(Period(main), "mskMonth");
+                month.Select();
+                Assert.True(month.Focused);
+                main.Close();
+            }
+        }
+
+        // The tax code asked at the start is checked: a wrong check digit or a code of 8 digits is
+        // refused with the program's message, and no folder is made for it. (The main window is
+        // open, as when the start screen comes back after the taxpayer's folder was emptied, so a
+        // code taken shows it, not a modal one.)
+        [Fact]
+        public void TheStartScreen_RefusesAWrongTaxCode_WithItsMessage()
+        {
+            using (frmHTKKSystems main = MainWindow())
+            using (var start = new frmFormStart())
+            {
+                start.Show();
+                foreach (string mst in new[] { "0100231227", "01002312" })
+                {
+                    Find<TextBox>(start, "txtMst").Text = mst;
+                    Assert.Equal(messages["0047"], Answer("btnYes", Find<Button>(start, "btnDongY").PerformClick));
+                    Assert.False(Directory.Exists(Path.Combine(root, "DataFiles", mst)));
+                }
+                Assert.True(start.Visible);
+                start.Close();
+                main.Close();
+            }
+        }
+
         // Main shows the declarations of Menu.xml and the taxpayer; a good period opens the
         // declaration window on the template's sheets, static cells and table; a value typed into
         // [21] or the table recomputes the total [24]; [23] is a check box that takes its tick, [22]
@@ -94,11 +134,11 @@ namespace Tests.HTKK
                         var spread = Find<FpSpread>(tk, "winFpSpread");
                         sheets = Enumerable.Range(0, spread.Sheets.Count).Where(i => spread.Sheets[i].Visible).Select(i => spread.Sheets[i].SheetName).ToArray();
                         SheetView sv = spread.Sheets[0];
-                        row = new[] { sv.Cells[4, 0].Text, sv.Cells[4, 1].Text, sv.Cells[4, 2].Text, sv.Cells[5, 0].Text };
+                        row = new[] { sv.Cells[5, 0].Text, sv.Cells[5, 1].Text, sv.Cells[5, 2].Text, sv.Cells[6, 0].Text };
                         sv.Cells[1, 2].Text = "1000";
-                        sv.Cells[5, 1].Text = "Hàng A";
-                        sv.Cells[5, 2].Text = "250";
-                        total = sv.Cells[7, 2].Text;
+                        sv.Cells[6, 1].Text = "Hàng A";
+                        sv.Cells[6, 2].Text = "250";
+                        total = sv.Cells[4, 2].Text;
                         sv.Cells[3, 2].Value = true;
                         checkedBox = Convert.ToString(sv.Cells[3, 2].Value);
                         // (its items are the province catalogue, read once per process)
@@ -136,6 +176,38 @@ namespace Tests.HTKK
                 Assert.Equal(Mst, shown);
                 main.Close();
             }
+        }
+
+        // The taxpayer form, filled at the first start (no Header.xml yet), takes the tax office the
+        // declarations are filed with: saved (Ghi), it is the office (maCQTNoiNop, tenCQTNoiNop)
+        // of T1's export.
+        [Fact]
+        public void TheFilingOfficeOfTheTaxpayerForm_ReachesTheExport()
+        {
+            File.Delete(Path.Combine("..", "DataFiles", Mst, "Header.xml"));
+            string export = Path.Combine("..", "export.xml"), flag = null;
+            using (frmHTKKSystems main = MainWindow())
+            {
+                WhenDeclarationShows(() => main.OpenPeriod(Find<TreeView>(main, "treeMenu").Nodes.Find("100_1", true).Single()), tk =>
+                {
+                    SheetView sv = Find<FpSpread>(tk, "winFpSpread").Sheets[0];
+                    sv.Cells[2, 1].Text = "Công ty Thử Nghiệm";
+                    sv.Cells[5, 1].Text = "Cục Thuế TP Hà Nội";
+                    sv.Cells[6, 1].Text = "10101";
+                    sv.Cells[7, 1].Text = "Chi cục Thuế Ba Đình";
+                    Answer("btnYes", Find<Button>(tk, "cmdSave").PerformClick);
+                    Answer("btnNo", tk.Close);
+                });
+                OpenDeclaration(Period(main), tk =>
+                {
+                    flag = WinDoWorkEvent.WinDoWorkExportXML(Find<FpSpread>(tk, "winFpSpread"), export);
+                    Answer("btnNo", tk.Close);
+                });
+                main.Close();
+            }
+            Assert.Equal("", flag);
+            Assert.Contains("<maCQTNoiNop>10101</maCQTNoiNop>", File.ReadAllText(export));
+            Assert.Contains("<tenCQTNoiNop>Chi cục Thuế Ba Đình</tenCQTNoiNop>", File.ReadAllText(export));
         }
     }
 }
