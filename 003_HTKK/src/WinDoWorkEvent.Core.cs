@@ -842,8 +842,7 @@ namespace HTKK
         #region Check
         /// <summary>
         /// Checks one cell against its rules (Bang: equal to, MaxLen, MinValue, MaxValue, LonHon: greater than)
-        /// and marks it pink with the rule's message; true when it passes. A cell with a limit asks
-        /// for a value: left empty, it is marked with the message of a required field (0596).
+        /// and marks it pink with the rule's message; true when it passes.
         /// </summary>
         public static bool ValidateCell(SheetView sView, int iRow, int iCol, HTKKCMCValidate validate)
         {
@@ -855,11 +854,6 @@ namespace HTKK
             bool ok = true;
             if (!string.IsNullOrEmpty(validate.Bang) && strValue != validate.Bang)
                 ok = false;
-            if (ok && text.Trim() == "" && string.Concat(validate.MaxLen, validate.MinValue, validate.MaxValue, validate.LonHon) != "")
-            {
-                HTKKFile.SetNodeBackGroundPink(sView, iRow - 1, iCol - 1, HTKKFile.GetMessage("0596"));
-                return false;
-            }
             if (ok && !string.IsNullOrEmpty(validate.MaxLen) && text != "" && !ValidateBase.ValidateMaxLen(text, validate.MaxLen))
                 ok = false;
             if (ok && !string.IsNullOrEmpty(validate.MinValue) && strValue != "" && !ValidateBase.ValidateMinValue(strValue, validate.MinValue))

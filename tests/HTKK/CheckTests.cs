@@ -45,23 +45,21 @@ namespace Tests.HTKK
             return shown;
         }
 
-        // Kiểm tra on T1: a cleared [21] and a negative amount in the table (the cell refuses a typed
-        // one, a schedule or file can bring it) fail it, each cell marked with its message, and
-        // Kết xuất and In refuse with theirs; right values then pass.
+        // Kiểm tra on T1: a negative amount in the table (the cell refuses a typed one, a schedule or
+        // file can bring it) fails it, the cell marked with its message, and Kết xuất and In refuse
+        // with theirs; right values then pass.
         [Fact]
-        public void KiemTra_ReportsAMissingOrNegativeAmount_AndPassesRightValues()
+        public void KiemTra_ReportsANegativeAmount_AndPassesRightValues()
         {
-            string passed = null, failed = null, note21 = null, noteRow = null, export = null, print = null;
+            string passed = null, failed = null, noteRow = null, export = null, print = null;
             using (frmHTKKSystems main = MainWindow())
             {
                 OpenDeclaration(Period(main), tk =>
                 {
                     SheetView sv = Find<FpSpread>(tk, "winFpSpread").Sheets[0];
                     Button check = Find<Button>(tk, "cmdKiemTra");
-                    sv.Cells[1, 2].Text = "";
                     sv.Cells[6, 1].Text = "Hàng A"; sv.Cells[6, 2].Text = "-250";
                     failed = Answer("btnYes", check.PerformClick);
-                    note21 = sv.Cells[1, 2].Note;
                     noteRow = sv.Cells[6, 2].Note;
                     Hover(tk);
                     export = Answer("btnYes", Find<Button>(tk, "cmdExport").PerformClick);
@@ -76,7 +74,6 @@ namespace Tests.HTKK
             var msg = Messages();
             Assert.Equal(msg["0157"], passed);
             Assert.Equal(msg["0158"], failed);
-            Assert.Equal(msg["0596"], note21);
             Assert.Equal(msg["0700"], noteRow);
             Assert.Equal(msg["0016"], export);
             Assert.Equal(msg["0005"], print);
@@ -117,9 +114,9 @@ namespace Tests.HTKK
         }
 
         // Ghi on the taxpayer form (100_1) as the first start leaves it (no Header.xml yet) asks
-        // first when the name (*) is empty; answered Không, nothing is saved.
+        // first when the name (*) is past its length; answered Không, nothing is saved.
         [Fact]
-        public void Ghi_OnTheTaxpayerForm_ReportsAnEmptyRequiredName()
+        public void Ghi_OnTheTaxpayerForm_ReportsANameTooLong()
         {
             string header = Path.Combine(root, "DataFiles", Mst, "Header.xml"), asked = null, note = null;
             File.Delete(header);
@@ -128,6 +125,7 @@ namespace Tests.HTKK
                 WhenDeclarationShows(() => main.OpenPeriod(Find<TreeView>(main, "treeMenu").Nodes.Find("100_1", true).Single()), tk =>
                 {
                     SheetView sv = Find<FpSpread>(tk, "winFpSpread").Sheets[0];
+                    sv.Cells[2, 1].Text = new string('A', 201);
                     sv.Cells[5, 1].Text = "Cục Thuế TP Hà Nội";
                     // Không to the question; Đồng ý to a bare notice (saved as it was)
                     var timer = new Timer { Interval = 100 };
@@ -147,7 +145,7 @@ namespace Tests.HTKK
                 main.Close();
             }
             Assert.Equal(Messages()["0015"], asked);
-            Assert.Equal(Messages()["0596"], note);
+            Assert.Equal(Messages()["0701"], note);
             Assert.False(File.Exists(header));
         }
     }
