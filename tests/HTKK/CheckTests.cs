@@ -26,23 +26,8 @@ namespace Tests.HTKK
         // Nhập từ XML with the file typed into the file dialog; returns the message it shows.
         static string ImportXml(frmWinToKhai tk, string file)
         {
-            var dialog = new Timer { Interval = 100 };
-            dialog.Tick += (s, e) =>
-            {
-                Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "DialogForm");
-                if (d == null) return;
-                dialog.Stop();
-                try
-                {
-                    d.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                    d.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick();
-                }
-                finally { if (d.Visible) d.Close(); }
-            };
-            dialog.Start();
-            string shown = Answer("btnYes", Find<Button>(tk, "cmdImportXML").PerformClick);
-            dialog.Stop();
-            return shown;
+            using (Suite.Choosing(file))
+                return Answer("btnYes", Find<Button>(tk, "cmdImportXML").PerformClick);
         }
 
         // Kiểm tra on T1: a negative amount in the table (the cell refuses a typed one, a schedule or
