@@ -49,9 +49,10 @@ public sealed class CertificateParser
             if (extension.Oid.FriendlyName == "Subject Alternative Name")
             {
                 string test = extension.Format(true);
-                // A missing marker gives -1 + 1 = 0, which returns the whole formatted text. If
+                // A missing marker returns the whole formatted text. If
                 // several extensions match, the last one wins.
-                name = test.Substring(test.IndexOf("OID.2.5.4.97=") + 1).Trim();
+                int markerIndex = test.IndexOf("OID.2.5.4.97=");
+                name = markerIndex < 0 ? test.Trim() : test.Substring(markerIndex + "OID.2.5.4.97=".Length).Trim();
             }
         }
         return name;
