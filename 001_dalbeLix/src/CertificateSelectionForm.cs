@@ -118,7 +118,7 @@ public sealed class frm_ConfigSignFile : MetroForm
 		// Clearing the items sets SelectedIndex to -1 and raises SelectedIndexChanged, which the
 		// handler ignores.
 		this.lstCertificate.Items.Clear();
-		this.slectCert = x509Cert(valid);
+		this.slectCert = x509Cert(valid) ?? new X509Certificate2Collection();
 		// Items are added in collection order so combo indexes stay aligned with slectCert.
 		foreach (X509Certificate2 cert in this.slectCert)
 		{
@@ -144,6 +144,7 @@ public sealed class frm_ConfigSignFile : MetroForm
             {
                 // Drop the previous result so it is not shown against the new certificate.
                 this.lblCertStatus.Text = string.Empty;
+                this.btnCertOk.Enabled = false;
 
                 X509Certificate2 obj = this.slectCert[this.lstCertificate.SelectedIndex];
 
@@ -157,9 +158,9 @@ public sealed class frm_ConfigSignFile : MetroForm
 
                     this.certificateToVerify = this.slectCert[this.lstCertificate.SelectedIndex];
 
-                    // While a check runs, only cancellation is requested and no new check starts
-                    // here. ValidateCert does not poll for cancellation, so the running check
-                    // still completes.
+                    // While a check runs, only cancellation is requested here, and the completion
+                    // handler starts the check of this selection. ValidateCert does not poll for
+                    // cancellation, so the running check still completes.
                     if (this.bwCertVerify.IsBusy)
                     {
                         this.bwCertVerify.CancelAsync();
@@ -387,8 +388,10 @@ public sealed class frm_ConfigSignFile : MetroForm
 	/// <param name="e">DoWorkEventArgs type argument</param>
 	private void BwCertVerify_DoWork(object sender, DoWorkEventArgs e)
 	{
-            this.ValidateCert(this.certificateToVerify);
+            X509Certificate2 cert = this.certificateToVerify;
+            this.ValidateCert(cert);
             this.bwCertVerify.ReportProgress(100);
+            e.Result = cert;
 	}
 
 	/// <summary>
@@ -416,6 +419,14 @@ public sealed class frm_ConfigSignFile : MetroForm
             // Runs on the UI thread after success, failure or cancel, so the status label is shown
             // in every case.
             this.lblCertStatus.Visible = true;
+            // The selection changed while the check ran, so verify the current certificate.
+            if (e.Error == null && !ReferenceEquals(e.Result, this.certificateToVerify))
+            {
+                this.lblCertStatus.Text = string.Empty;
+                this.btnCertOk.Enabled = false;
+                this.picVerifingStatus.Visible = true;
+                this.bwCertVerify.RunWorkerAsync();
+            }
 	}
 
 	#endregion
