@@ -34,7 +34,7 @@ namespace LorveRo.Sign.Common
                 {
                     File.SetAttributes(assemblyFile, FileAttributes.Normal);
                     DirectorySecurity ds = Directory.GetAccessControl(assemblyFile);
-                    SecurityIdentifier everyone = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+                    SecurityIdentifier everyone = WindowsIdentity.GetCurrent().User;
 
                     ds.AddAccessRule(new FileSystemAccessRule(everyone, FileSystemRights.CreateFiles
                         | FileSystemRights.CreateDirectories
@@ -59,7 +59,7 @@ namespace LorveRo.Sign.Common
 
                     var filePath = assemblyFile + "\\" + nConst.ZipUpdateFile;
                     FileSecurity securityFile = File.GetAccessControl(filePath);
-                    SecurityIdentifier everyoneFile = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+                    SecurityIdentifier everyoneFile = WindowsIdentity.GetCurrent().User;
                     securityFile.AddAccessRule(new FileSystemAccessRule(everyoneFile, FileSystemRights.FullControl, AccessControlType.Allow));
                     File.SetAccessControl(filePath, securityFile);
 
