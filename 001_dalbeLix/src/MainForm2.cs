@@ -142,8 +142,9 @@ public sealed class MainForm2 : Form
         SelectedFilePath = dialog.FileName;
         // CurrentFile is set before GetInstance is first called. Keep that order so the viewer is
         // requested only once the new path is in place.
-        if (!panelPadre.Controls.Contains(SignatureViewer.GetInstance()))
+        if (!panelPadre.Controls.Contains(SignatureViewer.Instance))
         {
+            SignatureViewer.Instance = null;
             SignatureViewer.CurrentFile = dialog.FileName;
             panelPadre.Controls.Add(SignatureViewer.GetInstance());
             SignatureViewer.GetInstance().Dock = DockStyle.Fill;
@@ -248,8 +249,9 @@ public sealed class MainForm2 : Form
     /// </summary>
     private void tsmHelpDoc_Click(object sender, EventArgs e)
     {
-        if (!panelPadre.Controls.Contains(SignatureViewer.GetInstance()))
+        if (!panelPadre.Controls.Contains(SignatureViewer.Instance))
         {
+            SignatureViewer.Instance = null;
             SignatureViewer.CurrentFile = StringTable2.ml(1131805795);
             panelPadre.Controls.Add(SignatureViewer.GetInstance());
             SignatureViewer.GetInstance().Dock = DockStyle.Fill;
