@@ -40,7 +40,15 @@ public sealed class ProgressForm : MetroForm
         // The action is read once here, so SetAction after load has no effect. The continuation
         // closes the form on the UI context after success or fault alike.
         Task.Factory.StartNew(GetAction())
-          .ContinueWith(_ => Close(), TaskScheduler.FromCurrentSynchronizationContext());
+          .ContinueWith(t =>
+          {
+              if (t.IsFaulted)
+              {
+                  MessageBox.Show(this, t.Exception.GetBaseException().Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                  DialogResult = DialogResult.Abort;
+              }
+              Close();
+          }, TaskScheduler.FromCurrentSynchronizationContext());
     }
 
     protected override void Dispose(bool disposing)
