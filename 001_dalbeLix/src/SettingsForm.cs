@@ -226,6 +226,7 @@ public sealed class SettingsForm : MetroForm
     {
         appearanceGroupBox.Enabled = true;
         profileNameTextBox.Enabled = true;
+        previewPictureBox.ImageLocation = string.Empty;
         int selectedIndex = profileComboBox.SelectedIndex;
 
         // Every index other than 0 lands here, including -1 when nothing is selected.
@@ -481,9 +482,9 @@ public sealed class SettingsForm : MetroForm
                     // Keeps the stored image unless a new file was picked.
                     if (!string.IsNullOrEmpty(profile.CustomBackground())) { element.Element("CustomBackground").Value = profile.CustomBackground(); }
                     // The position is looked up by the new name, which works because the element
-                    // was renamed above. When the box is unchecked, Type is overwritten with a
-                    // fixed string-table value.
-                    if (defaultProfileCheckBox.Checked) { XElement profilesElement = document.Descendants("Profiles").Single(); int index = document.Descendants("Profile").Select((item, position) => new { Element = item, Index = position }).Where((pair) => pair.Element.Attribute("Name").Value == profileName).Select((pair) => pair.Index).First(); profilesElement.Attribute("Type").Value = index.ToString(); } else { document.Descendants("Profiles").Single().Attribute("Type").Value = StringTable2.GetString(1131690647); }
+                    // was renamed above. When the box is unchecked and this profile was the
+                    // default, Type is overwritten with a fixed string-table value.
+                    if (defaultProfileCheckBox.Checked) { XElement profilesElement = document.Descendants("Profiles").Single(); int index = document.Descendants("Profile").Select((item, position) => new { Element = item, Index = position }).Where((pair) => pair.Element.Attribute("Name").Value == profileName).Select((pair) => pair.Index).First(); profilesElement.Attribute("Type").Value = index.ToString(); } else { XElement profilesElement = document.Descendants("Profiles").Single(); int index = document.Descendants("Profile").Select((item, position) => new { Element = item, Index = position }).Where((pair) => pair.Element.Attribute("Name").Value == profileName).Select((pair) => pair.Index).First(); if (profilesElement.Attribute("Type").Value == index.ToString()) { profilesElement.Attribute("Type").Value = StringTable2.GetString(1131690647); } }
 
                     document.Save(path); LoadProfileNames(); MessageBox.Show(StringTable2.GetString(1131690654), StringTable2.GetString(1131690937), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
