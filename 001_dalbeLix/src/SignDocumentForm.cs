@@ -357,6 +357,7 @@ public sealed class frm_MultiSign : MetroForm
         }
         string _outFile;
         int _stt = 1;
+        _Pr1.Maximum = zx.Count;
         bool _isAmend = false;
         XmlSignature _sign = new XmlSignature(string.Empty);
         foreach (var _item in zx)
@@ -365,7 +366,7 @@ public sealed class frm_MultiSign : MetroForm
             {
                 // The loop runs on the UI thread. DoEvents lets the status label and progress bar
                 // repaint between files.
-                _StatusLabel.Text = "Thông báo:" + _stt++ + ". Ký trên File: " + Path.GetFileName(_item.PathFile); _Pr1.Value = _stt; System.Windows.Forms.Application.DoEvents();
+                _StatusLabel.Text = "Thông báo:" + _stt++ + ". Ký trên File: " + Path.GetFileName(_item.PathFile); _Pr1.Value = _stt - 1; System.Windows.Forms.Application.DoEvents();
                 _outFile = _TbOutFolder.Text.Trim();
                 // The folder is checked and created inside the loop, before each file is written.
                 if (!Directory.Exists(_outFile))
