@@ -458,7 +458,7 @@ public sealed partial class SignatureViewer : UserControl
             if (Viewer.PointInPage(e.Location) != startPageIndex)
                 return;
             pdfEnd = Viewer.ClientToPage(startPageIndex, e.Location);
-            this.Invalidate();
+            Viewer.Invalidate();
         }
     }
 
