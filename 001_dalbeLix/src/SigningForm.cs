@@ -85,6 +85,7 @@ public sealed class SigningForm : MetroFramework.Forms.MetroForm
     {
         this.certificateComboBox.Items.Clear();
         this.certificates.Clear();
+        this.certificateValid = false;
         this.loadedCertificates = DigitalCertificate.LoadCertificate(reload);
         foreach (X509Certificate2 certificate in this.loadedCertificates)
         {
@@ -355,10 +356,18 @@ public sealed class SigningForm : MetroFramework.Forms.MetroForm
         Rectangle customArea = new Rectangle();
         if (customPositionRadioButton.Checked)
         {
-            // Runs before the per-file try, so int.Parse throwing on empty or non-numeric text
+            // Runs before the per-file try, so empty or non-numeric text shows the parse error and
             // stops the click before any file is touched. MaxLength 4 limits each box to at most
             // 9999.
-            customArea = new Rectangle(int.Parse(xTextBox.Text), int.Parse(yTextBox.Text), int.Parse(widthTextBox.Text), int.Parse(heightTextBox.Text));
+            try
+            {
+                customArea = new Rectangle(int.Parse(xTextBox.Text), int.Parse(yTextBox.Text), int.Parse(widthTextBox.Text), int.Parse(heightTextBox.Text));
+            }
+            catch (FormatException exc)
+            {
+                MessageBox.Show(exc.Message, (StringTable2.ml(1131690937)), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
         }
         else
         {
@@ -381,7 +390,7 @@ public sealed class SigningForm : MetroFramework.Forms.MetroForm
         // One PdfSignature serves every file. Each pass reloads the document and sets all options
         // again, and the image settings depend only on values fixed before the loop, so they stay
         // the same for every file.
-        foreach (nObj_ListFileSign file in this.files)
+        foreach (nObj_ListFileSign file in this.files.ToList())
         {
             try
             {
