@@ -172,10 +172,10 @@ public sealed class SigningForm2 : MetroForm
             // green.
             this.lbStatusCert.ForeColor = System.Drawing.Color.Red;
             this.SelectedCertificate = _cert;
-            // While a check is running, only a cancellation request is sent and no new check
-            // starts for this selection. DoWork never reads CancellationPending, so the running
-            // check finishes anyway. With cancellation pending, the progress handler leaves the
-            // spinner visible.
+            // While a check is running, only a cancellation request is sent, and the completion
+            // handler starts a new check for this selection. DoWork never reads
+            // CancellationPending, so the running check finishes anyway. With cancellation
+            // pending, the progress handler leaves the spinner visible.
             if (this.bgwLoadCert.IsBusy)
             {
                 this.bgwLoadCert.CancelAsync();
@@ -223,9 +223,11 @@ public sealed class SigningForm2 : MetroForm
     #region Load Status
     private void bgwLoadCert_DoWork(object sender, DoWorkEventArgs e)
     {
-        this.Status_VerifyPeppol(this.SelectedCertificate);
+        var _checkedCert = this.SelectedCertificate;
+        this.Status_VerifyPeppol(_checkedCert);
         // This reaches ProgressChanged on the UI thread, which hides the spinner.
         this.bgwLoadCert.ReportProgress(100);
+        e.Result = _checkedCert;
     }
 
     private void bgwLoadCert_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -242,6 +244,14 @@ public sealed class SigningForm2 : MetroForm
     /// </summary>
     private void bgwLoadCert_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
+        if (e.Error == null && !object.ReferenceEquals(e.Result, this.SelectedCertificate))
+        {
+            this.lbStatusCert.Text = string.Empty;
+            this.lbStatusCert.ForeColor = System.Drawing.Color.Red;
+            this.pbProgress.Visible = true;
+            this.bgwLoadCert.RunWorkerAsync();
+            return;
+        }
         this.lbStatusCert.Visible = true;
         var profile = GetXmlData(this.cmbSaveMetaData.Text);
         if (profile != null)
