@@ -48,7 +48,7 @@ public sealed class UpdateLauncher
 					Process process = new Process();
 					if (File.Exists(string.Concat(Application.StartupPath, StringTable2.ml(1131677612), AppConstants.of)))
 					{
-						process.StartInfo.FileName = AppConstants.of;
+						process.StartInfo.FileName = string.Concat(Application.StartupPath, StringTable2.ml(1131677612), AppConstants.of);
 						process.Start();
 						flag = true;
 						return flag;
