@@ -74,6 +74,8 @@ public sealed class XmlGridview : System.Windows.Forms.UserControl
     }
     public void Reset()
     {
+        this.Controls.Remove(this.wb);
+        this.wb.Dispose();
         InitializeComponent();
         ApplyViewMode(VIEW_MODE.XML);
     }
