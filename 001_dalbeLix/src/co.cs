@@ -185,7 +185,7 @@ public sealed class DocumentExporter
             // print areas, so only the defined print areas are exported.
             ExcelWorkbook().ExportAsFixedFormat(Excel.XlFixedFormatType.xlTypePDF, tempPdfPathOutputPath, Excel.XlFixedFormatQuality.xlQualityStandard, true, false, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
             pdfPathOutput = tempPdfPathOutputPath;
-            ((Excel._Workbook)ExcelWorkbook()).Close(true, Type.Missing, Type.Missing);
+            ((Excel._Workbook)ExcelWorkbook()).Close(false, Type.Missing, Type.Missing);
             ExcelWorkbook(null);
         }
         catch (Exception ex)
@@ -197,7 +197,7 @@ public sealed class DocumentExporter
         {
             if (ExcelWorkbook() != null)
             {
-                ((Excel._Workbook)ExcelWorkbook()).Close(true, Type.Missing, Type.Missing);
+                ((Excel._Workbook)ExcelWorkbook()).Close(false, Type.Missing, Type.Missing);
                 ExcelWorkbook(null);
             }
             if (EXapp != null)
@@ -221,7 +221,7 @@ public sealed class DocumentExporter
             ExcelWorkbook(EXapp.Workbooks.Open(sourcePath, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing));
             var fileName = Path.GetFileName(sourcePath);
             ExcelWorkbook().ExportAsFixedFormat(Excel.XlFixedFormatType.xlTypePDF, pdfPathOutput, Excel.XlFixedFormatQuality.xlQualityStandard, true, false, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
-            ((Excel._Workbook)ExcelWorkbook()).Close(true, Type.Missing, Type.Missing);
+            ((Excel._Workbook)ExcelWorkbook()).Close(false, Type.Missing, Type.Missing);
             ExcelWorkbook(null);
         }
         catch (Exception ex)
@@ -233,7 +233,7 @@ public sealed class DocumentExporter
         {
             if (ExcelWorkbook() != null)
             {
-                ((Excel._Workbook)ExcelWorkbook()).Close(true, Type.Missing, Type.Missing);
+                ((Excel._Workbook)ExcelWorkbook()).Close(false, Type.Missing, Type.Missing);
                 ExcelWorkbook(null);
             }
             if (EXapp != null)
@@ -276,7 +276,8 @@ public sealed class DocumentExporter
             pdfPathOutput = String.Empty;
             throw ex;
         }
-
+        finally
+        {
         if (Presentation != null)
         {
             Presentation.Close();
@@ -293,6 +294,7 @@ public sealed class DocumentExporter
         GC.WaitForPendingFinalizers();
         GC.Collect();
         GC.WaitForPendingFinalizers();
+        }
     }
     public static void SavePresentationAsPdf(string sourcePath, string pdfPathOutput)
     {
@@ -314,7 +316,8 @@ public sealed class DocumentExporter
             log.Error(ex);
             throw ex;
         }
-
+        finally
+        {
         if (Presentation != null)
         {
             Presentation.Close();
@@ -331,6 +334,7 @@ public sealed class DocumentExporter
         GC.WaitForPendingFinalizers();
         GC.Collect();
         GC.WaitForPendingFinalizers();
+        }
     }
 }
 
