@@ -24,6 +24,13 @@ namespace dalbeLix.Controller
     {
         private static readonly ILog _logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
+        private static void CheckFileExtension(string filePath, params string[] extensions)
+        {
+            string ext = Path.GetExtension(filePath);
+            if (!extensions.Any(e => string.Equals(e, ext, StringComparison.OrdinalIgnoreCase)))
+                throw new InvalidOperationException("Định dạng tệp không được hỗ trợ");
+        }
+
         [HttpPost]
         [AcceptVerbs("GET", "POST")]
         public GetCertResponse GetCert()
@@ -184,6 +191,7 @@ namespace dalbeLix.Controller
                 }
                 if (signPdfRequest.filePath != null && signPdfRequest.filePath != "")
                 {
+                    CheckFileExtension(signPdfRequest.filePath, ".pdf");
                     var b64Doc = Convert.ToBase64String(File.ReadAllBytes(signPdfRequest.filePath));
                     signPdfRequest.dataFile = b64Doc;
                 }
@@ -245,6 +253,7 @@ namespace dalbeLix.Controller
                 officeSignature.DigitalSignatureCertificate = x509Certificate2;
                 if (signOfficeRequest.filePath != null && signOfficeRequest.filePath != "")
                 {
+                    CheckFileExtension(signOfficeRequest.filePath, ".docx", ".docm", ".xlsx", ".xlsm", ".pptx", ".pptm");
                     var b64Doc = Convert.ToBase64String(File.ReadAllBytes(signOfficeRequest.filePath));
                     signOfficeRequest.dataFile = b64Doc;
                 }
@@ -311,6 +320,7 @@ namespace dalbeLix.Controller
                 XmlService xmlService = new XmlService();
                 if (signXmlRequest.filePath != null && signXmlRequest.filePath != "")
                 {
+                    CheckFileExtension(signXmlRequest.filePath, ".xml");
                     var doc = File.ReadAllText(signXmlRequest.filePath);
                     var b64Doc = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(doc));
                     signXmlRequest.dataFile = b64Doc;
