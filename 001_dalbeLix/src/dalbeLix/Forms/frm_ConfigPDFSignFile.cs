@@ -39,6 +39,7 @@ namespace dalbeLix.Forms
         public int page = 1;
         private System.ComponentModel.BackgroundWorker backgroundWorker1;
         private System.ComponentModel.BackgroundWorker backgroundWorker2;
+        private bool signFailed = false;
         #endregion Fields
 
         #region Constructors
@@ -1086,8 +1087,9 @@ namespace dalbeLix.Forms
         /// <param name="_saveFile"></param>
         public void SignPdf(nTemplate _tempPdf, brivaDorNote _ckyGhiChuPdf, X509Certificate2 _x509Sign, String _saveFile)
         {
-            // Every failure is caught, logged and shown here, so backgroundWorker2 always
-            // completes normally and the dialog then closes with OK.
+            // Every failure is caught, logged and shown here, and recorded in signFailed so the
+            // dialog closes with OK only after a successful signing.
+            signFailed = false;
             try
             {
                 string text = string.Empty;
@@ -1222,6 +1224,7 @@ namespace dalbeLix.Forms
             catch (Exception ex)
             {
                 _logger.Error(ex);
+                signFailed = true;
                 MessageBox.Show("Ký số thất bại." + "\n" + ex.Message, "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -1340,11 +1343,16 @@ namespace dalbeLix.Forms
 
         /// <summary>
         /// Runs after every signing, whether it succeeded or failed, and closes the dialog with OK
-        /// both times.
+        /// only when it succeeded.
         /// </summary>
         private void backgroundWorker2_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             btnAproove.Enabled = true;
+            if (signFailed || e.Error != null)
+            {
+                this.lblInfo.Text = "";
+                return;
+            }
             this.DialogResult = DialogResult.OK;
             this.Close();
         }
