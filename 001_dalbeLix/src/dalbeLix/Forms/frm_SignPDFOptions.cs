@@ -123,6 +123,7 @@ namespace dalbeLix.Forms
             try
             {
                 labelStatusCertificates.Text = "";
+                btnAproove.Enabled = false;
                 X509Certificate2 x509Sign = signingCerts[comboBoxCertificates.SelectedIndex];
                 lblInfoSignature.Text = "Chủ sở hữu: " + signingCerts[comboBoxCertificates.SelectedIndex].GetNameInfo(X509NameType.SimpleName, false) + Environment.NewLine + Environment.NewLine +
                    "Đơn vị cấp phát: " + signingCerts[comboBoxCertificates.SelectedIndex].GetNameInfo(X509NameType.SimpleName, true) + Environment.NewLine + Environment.NewLine +
@@ -134,10 +135,8 @@ namespace dalbeLix.Forms
                 // The background check reads selectedCert, so it must be assigned before
                 // RunWorkerAsync.
                 selectedCert = signingCerts[comboBoxCertificates.SelectedIndex];
-                // If a check is already running, this call only requests cancellation and does not
-                // start a new check for the newly selected certificate. The result shown
-                // afterwards can belong to the previous selection, although selectedCert was
-                // already updated.
+                // If a check is already running, this call only requests cancellation. The check
+                // for the newly selected certificate starts when the running one completes.
                 if (backgroundWorker1.IsBusy)
                     backgroundWorker1.CancelAsync();
                 else
@@ -901,14 +900,14 @@ namespace dalbeLix.Forms
                         iSlabel++;
                     }
                     // Đơn vị
-                    if (temp.SUnit == "1")
+                    if (temp.SUnit == "1" && ckOGNhan == false)
                     {
                         var tempUnit = infoCer.getOUCertificate(x509.Subject);
                         sTextSign += Environment.NewLine + tempUnit;
                         iSlabel++;
                     }
                     // Cơ quan
-                    if (temp.SOrg == "1")
+                    if (temp.SOrg == "1" && ckOGNhan == false)
                     {
                         var tempOrG = infoCer.getOCertificate(x509.Subject);
                         sTextSign += "," + tempOrG;
@@ -1016,7 +1015,7 @@ namespace dalbeLix.Forms
             try
             {
                 // This is an offline check. A status that none of the branches handles leaves the
-                // label text empty and the sign button unchanged.
+                // label text empty and the sign button disabled.
                 icheck = DigitalCertificate.VerifyDigitalCertificate(x509, VerificationType.Offline);
                 if (icheck == CertificateStatus.Valid)
                 {
@@ -1081,6 +1080,7 @@ namespace dalbeLix.Forms
             // This runs on a worker thread. checkCertificate touches controls only through Invoke.
             checkCertificate(selectedCert);
             backgroundWorker1.ReportProgress(100);
+            e.Cancel = backgroundWorker1.CancellationPending;
         }
 
         private void backgroundWorker1_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -1095,6 +1095,14 @@ namespace dalbeLix.Forms
 
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Cancelled)
+            {
+                labelStatusCertificates.Text = "";
+                btnAproove.Enabled = false;
+                picLoading.Visible = true;
+                backgroundWorker1.RunWorkerAsync();
+                return;
+            }
             labelStatusCertificates.Visible = true;
             // The preview is rebuilt after each check so the label reflects the newly selected
             // certificate. If the template cannot be read, temp is null and ShowLabel will throw.
@@ -1102,8 +1110,11 @@ namespace dalbeLix.Forms
             ShowLabel(temp, selectedCert);
         }
 
+        private bool signSucceeded;
+
         private void backgroundWorker2_DoWork(object sender, DoWorkEventArgs e)
         {
+            signSucceeded = false;
             SignPdf(_tempPdf, _ckyGhiChuPdf, selectedSigningCert, savePath);
             backgroundWorker2.ReportProgress(500);
         }
@@ -1120,7 +1131,9 @@ namespace dalbeLix.Forms
         {
             btnAproove.Enabled = true;
             // This runs after DoWork even when SignPdf failed, because SignPdf catches its own
-            // exceptions. The form therefore reports OK whether or not a file was written.
+            // exceptions. The form reports OK only when the signed file was written.
+            if (e.Error != null || !signSucceeded)
+                return;
             this.DialogResult = DialogResult.OK;
             this.Close();
         }
@@ -1311,8 +1324,9 @@ namespace dalbeLix.Forms
                 var signedBytes = pdfSignature.ApplyDigitalSignature();
                 // This overwrites any existing file at _saveFile without asking.
                 File.WriteAllBytes(_saveFile, signedBytes);
-                // This runs on the background worker thread. The message box and the Close calls
-                // in the catch block are made from that thread, not the UI thread.
+                signSucceeded = true;
+                // This runs on the background worker thread. The message boxes and Close calls in
+                // the catch block are marshalled to the UI thread.
                 MessageBox.Show("Ký số thành công", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             catch (Exception ex) 
@@ -1323,12 +1337,18 @@ namespace dalbeLix.Forms
                 // failure falls through to the generic one.
                 if(ex.Message == "TSAE01")
                 {
-                    MessageBox.Show("Ký số thất bại.\nĐịa chỉ máy chủ thời gian không hợp lệ", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    this.Close();
+                    this.Invoke(new Action(() =>
+                    {
+                        MessageBox.Show("Ký số thất bại.\nĐịa chỉ máy chủ thời gian không hợp lệ", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        this.Close();
+                    }));
                     return;
                 }
-                MessageBox.Show("Ký số thất bại.\nVui lòng thử lòng thử lại sau.", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                this.Close();
+                this.Invoke(new Action(() =>
+                {
+                    MessageBox.Show("Ký số thất bại.\nVui lòng thử lòng thử lại sau.", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    this.Close();
+                }));
             }
         }
 
