@@ -427,23 +427,26 @@ namespace dalbeLix.Helpers
 
 
 
-            // This cleanup is outside any finally block, so it only runs on success. When an
-            // exception is thrown, PowerPoint is never quit and its process stays open.
-            if (pptPresentation != null)
+            finally
             {
-                pptPresentation.Close();
-                pptPresentation = null;
-            }
-            if (appPPT != null)
-            {
-                appPPT.Quit();
-                appPPT = null;
-            }
+                // This cleanup runs in a finally block, so PowerPoint is quit whether or not an
+                // exception is thrown.
+                if (pptPresentation != null)
+                {
+                    pptPresentation.Close();
+                    pptPresentation = null;
+                }
+                if (appPPT != null)
+                {
+                    appPPT.Quit();
+                    appPPT = null;
+                }
 
-            System.GC.Collect();
-            System.GC.WaitForPendingFinalizers();
-            System.GC.Collect();
-            System.GC.WaitForPendingFinalizers();
+                System.GC.Collect();
+                System.GC.WaitForPendingFinalizers();
+                System.GC.Collect();
+                System.GC.WaitForPendingFinalizers();
+            }
         }
 
         /// <summary>
@@ -477,21 +480,24 @@ namespace dalbeLix.Helpers
                 throw ex;
             }
 
-            if (pptPresentation != null)
+            finally
             {
-                pptPresentation.Close();
-                pptPresentation = null;
-            }
-            if (appPPT != null)
-            {
-                appPPT.Quit();
-                appPPT = null;
-            }
+                if (pptPresentation != null)
+                {
+                    pptPresentation.Close();
+                    pptPresentation = null;
+                }
+                if (appPPT != null)
+                {
+                    appPPT.Quit();
+                    appPPT = null;
+                }
 
-            System.GC.Collect();
-            System.GC.WaitForPendingFinalizers();
-            System.GC.Collect();
-            System.GC.WaitForPendingFinalizers();
+                System.GC.Collect();
+                System.GC.WaitForPendingFinalizers();
+                System.GC.Collect();
+                System.GC.WaitForPendingFinalizers();
+            }
         }
         #endregion
         #endregion
