@@ -44,7 +44,7 @@ namespace dalbeLix.Helpers
         }
 
         /// <summary>
-        /// Takes the text after the first "=" of the Subject Alternative Name extension's
+        /// Takes the line after the first "RFC822 Name=" of the Subject Alternative Name extension's
         /// multi-line Format output. If the extension appears more than once, the last one wins.
         /// Empty if there is none.
         /// </summary>
@@ -60,7 +60,13 @@ namespace dalbeLix.Helpers
                 if (item.Oid.FriendlyName == "Subject Alternative Name")
                 {
                     String data = item.Format(true);
-                    Email = data.Substring(data.IndexOf("=") + 1).Trim();
+                    int start = data.IndexOf("RFC822 Name=", StringComparison.Ordinal);
+                    if (start >= 0)
+                    {
+                        string rest = data.Substring(start + "RFC822 Name=".Length);
+                        int end = rest.IndexOfAny(new[] { '\r', '\n' });
+                        Email = (end >= 0 ? rest.Substring(0, end) : rest).Trim();
+                    }
 
                 }
             }
