@@ -120,7 +120,6 @@ namespace dalbeLix
             // 
             this.menuExit.Image = global::dalbeLix.Properties.Resources.cancelx16;
             this.menuExit.Name = "menuExit";
-            this.menuExit.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.C)));
             this.menuExit.Size = new System.Drawing.Size(207, 26);
             this.menuExit.Text = "Thoát";
             this.menuExit.Click += new System.EventHandler(this.menuExit_Click);
