@@ -164,6 +164,7 @@ namespace dalbeLix
                 
                 if (!paneMain.Controls.Contains(uc_sign.Instance))
                 {
+                    uc_sign._instance = null;
                     uc_sign.filePath = open.FileName;
                     paneMain.Controls.Add(uc_sign.Instance);
                     uc_sign.Instance.Dock = DockStyle.Fill;
