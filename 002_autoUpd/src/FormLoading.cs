@@ -266,6 +266,13 @@ namespace autoUpd
                         versionUpdate = new Version(vrs.number);
                     }
                 }
+                else
+                {
+                    log.Error(e.Error);
+                    CONST.ShowException(e.Error);
+                    Application.Exit();
+                    return;
+                }
 
                 DownloadFile();
             }
@@ -284,7 +291,7 @@ namespace autoUpd
             {
                 double bytesIn = double.Parse(e.BytesReceived.ToString());
                 double totalBytes = double.Parse(e.TotalBytesToReceive.ToString());
-                ProcessBar.Maximum = (int)e.TotalBytesToReceive;
+                ProcessBar.Maximum = (int)Math.Max(e.TotalBytesToReceive, e.BytesReceived);
                 if (bytesIn == 0)
                     ProcessBar.Value = ProcessBar.Maximum;
                 else
@@ -364,6 +371,10 @@ namespace autoUpd
                                         FileInfo fileTMP = new FileInfo($"{urlFolderSave}\\{item}");
                                     }
                                 }
+                            }
+                            else
+                            {
+                                continue;
                             }
                         }
                         #region [------ Update lại file local version ------]
