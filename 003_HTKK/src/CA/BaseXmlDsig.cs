@@ -52,7 +52,7 @@ namespace CA
                         cer = (X509Certificate2)((KeyInfoX509Data)kic).Certificates[0];
             }
 
-            return signedXml.CheckSignature(cer, true);
+            return signedXml.CheckSignature(cer, false);
         }
     }
 }
