@@ -24,8 +24,8 @@ namespace HTKK.Class
                     {
                         if ((certificate.Subject == certificate.Issuer) && (status.Status == System.Security.Cryptography.X509Certificates.X509ChainStatusFlags.UntrustedRoot))
                         {
-                            // Self-signed certificates with an untrusted root are valid. 
-                            continue;
+                            // Self-signed certificates with an untrusted root are not trusted.
+                            return false;
                         }
                         else
                         {
@@ -38,8 +38,8 @@ namespace HTKK.Class
                         }
                     }                    
                 }
-                // When processing reaches this line, the only errors in the certificate chain are 
-                // untrusted root errors for self-signed certificates, so return true.
+                // When processing reaches this line, no errors were found in the certificate chain,
+                // so return true.
                 return true;
             }
             else
