@@ -185,7 +185,7 @@ namespace HTKK
                 }
             }
 
-            if (totalPrint < pagesRequired.Count)
+            if (totalPrint < pagesRequired.Count && pagesRequired.Exists(p => p > pageCount && p <= totalPage))
             {
                 e.HasMorePages = true;
                 if (pagePrint >= count)
