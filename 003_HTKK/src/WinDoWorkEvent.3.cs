@@ -44,9 +44,15 @@ namespace HTKK
                 // branch.
                 if (!strVal.Trim().Equals("") || strVal.Trim().Length > 0)
                 {
-                    // Fewer than three '/' parts make an index throw. That is only logged, so the
-                    // raw text is returned without any pink mark.
+                    // Fewer than three '/' parts are marked pink with message 0403.
                     arrngay = strVal.Split('/');
+                    if (arrngay.Length < 3)
+                    {
+                        HTKKFile.SetNodeBackGroundPink(winFpSpread.Sheets[activeSheet], iRow, iCol, HTKKFile.GetMessage("0403"));
+                        WinSettings.ToKhaiInfo.SheetInfos[activeSheet].isValidData = false;
+                        levelWarning[activeSheet] = 2;
+                        return ngaynop;
+                    }
                     ngay = arrngay[0];
                     thang = arrngay[1];
                     // Dots are removed from the year part only, so "01/02/20.17" is read as year
@@ -131,7 +137,7 @@ namespace HTKK
                     // gets caught here.
                     DateTime result = DateTime.MinValue;
                     //Kiểm tra giá trị ngày tháng có tồn tại hay ko
-                    DateTime.TryParseExact(ngaynop, "dd/MM/yyyy", CultureInfo.CurrentCulture, DateTimeStyles.None, out result);
+                    DateTime.TryParseExact(ngaynop, "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out result);
                     if (result == DateTime.MinValue)
                     {
                         HTKKFile.SetNodeBackGroundPink(winFpSpread.Sheets[activeSheet], iRow, iCol, HTKKFile.GetMessage("0403"));
@@ -193,9 +199,16 @@ namespace HTKK
                         }
                         return ngaynop;
                     }
-                    // Text without '/' makes arrngay[1] throw. That is only logged and the text is
-                    // returned unmarked. Extra parts after the second '/' are ignored.
+                    // Text without '/' is marked pink with message 0403. Extra parts after the
+                    // second '/' are ignored.
                     arrngay = strVal.Split('/');
+                    if (arrngay.Length < 2)
+                    {
+                        HTKKFile.SetNodeBackGroundPink(winFpSpread.Sheets[activeSheet], iRow, iCol, HTKKFile.GetMessage("0403"));
+                        WinSettings.ToKhaiInfo.SheetInfos[activeSheet].isValidData = false;
+                        levelWarning[activeSheet] = 2;
+                        return ngaynop;
+                    }
                     ngay = arrngay[0];
                     thang = arrngay[1];
                     //Kiểm tra giá trị ngày
