@@ -410,8 +410,8 @@ namespace HTKK
                                 XmlDocument readXMLsheet = new XmlDocument();
                                 // If none of the branches above set outPutFile (for example,
                                 // LoaiToKhai is neither "B" nor "C" and the menu is not in the
-                                // C-style list), Load("") throws. The method then returns false,
-                                // but sheet 0 has already been filled and flagged IsReadDataFile.
+                                // C-style list), there is no template to match, so it is skipped.
+                                if (string.IsNullOrEmpty(outPutFile)) continue;
                                 readXMLsheet.Load(outPutFile);
                                 if (WinSettings.TTPeriodInfo.LoaiToKhai == "C" || "31;30;39;33;28;M2".IndexOf(WinSettings.MenuID) > -1
                                     || (WinSettings.TTPeriodInfo.LoaiToKhai == "T" && WinSettings.MenuID == "N7"))
