@@ -83,7 +83,7 @@ namespace HTKK
                                 // A fresh array is needed for every entry. rowLookup stores the
                                 // array reference, so reusing one array would make every entry
                                 // share the last cell's data.
-                                datas = new int[3];
+                                datas = new int[] { 0, -1, -1 };
                                 // Any "DC_" type gets 0 here, with or without "_M_". The real type
                                 // string is passed later from the cell template instead.
                                 if(tableCell.Controltype != null && tableCell.Controltype.Length >= 3 && tableCell.Controltype.Substring(0, 3) == "DC_" && tableCell.Controltype.IndexOf("_M_") < 0)
@@ -103,7 +103,7 @@ namespace HTKK
                                 // Scans the row cells for the column whose ColIndex matches the
                                 // letters. Once a column is found its index is kept. Until then,
                                 // each miss writes -1. If the letters are empty, the slot is never
-                                // written and stays 0.
+                                // written and stays -1.
                                 for (int l = 0; l < tblInfo.RowsInfo.Cells.Count; l++)
                                 {
                                     if (!isFound && !string.IsNullOrEmpty(tableCell.indexColumnSelectedValue))
@@ -125,7 +125,7 @@ namespace HTKK
 
                                     
                                     // Stops as soon as both columns are resolved. A column that is
-                                    // never matched ends as -1, or 0 if its letters were empty.
+                                    // never matched ends as -1, as does one whose letters were empty.
                                     if (isFound && isChildFound) break;
                                 }
                                 // k is unique per pass, so Add never meets a duplicate key here.

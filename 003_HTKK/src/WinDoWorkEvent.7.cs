@@ -567,9 +567,9 @@ namespace HTKK
                                         var maTinhppLV = macqt.Substring(0, 3) + "00";
                                         tableCellRowValue.RowValue[idxCell] = HTKKWinDictionaryDiaDanh.getTenCqtMoiByMaCqt(maTinhppLV);
                                         // Unlike the first path, this path also writes the derived
-                                        // parent code into the selected-code column, so both the
-                                        // name and the code stay in step.
-                                        tableCellRowValue.RowValue[idxSelectedCell] = maTinhppLV;
+                                        // parent code into the selected-code column, when there is
+                                        // one, so both the name and the code stay in step.
+                                        if (idxSelectedCell >= 0) tableCellRowValue.RowValue[idxSelectedCell] = maTinhppLV;
                                     }
                                 }
                             }
