@@ -671,15 +671,12 @@ namespace HTKK
                 switch (strControltype)
                 {
                     case "9":
-                        // The key is matched against code itself, so parentName is the code string
-                        // when it is found, and null otherwise.
-                        parentName = HTKKWinDictionaryDiaDanh.CoQuanThueCapCuc.FirstOrDefault(cqt => cqt.Key == code).Key;
+                        // CoQuanThueCapCuc maps names to codes, so the name is found by reverse
+                        // lookup on the code. If no entry matches, the Key is null and nothing is
+                        // written.
+                        parentName = HTKKWinDictionaryDiaDanh.CoQuanThueCapCuc.FirstOrDefault(cqt => cqt.Value == code).Key;
                         if (!string.IsNullOrEmpty(parentName))
                         {
-                            // This expects a '-' in the matched key and takes the trimmed text
-                            // after the first one. Without a '-', the indexer throws, and the
-                            // catch block only logs the error.
-                            parentName = parentName.Split('-')[1].Trim();
                             if (string.IsNullOrEmpty(cellinfo.Value)) cellinfo.Value = parentName;
                         }
                         break;
