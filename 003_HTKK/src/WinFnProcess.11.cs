@@ -499,6 +499,7 @@ namespace HTKK
                                 XmlDocument doc = newnode.OwnerDocument;
                                 XmlAttribute a = doc.CreateAttribute("BKMaGroupByCol");
                                 a.Value = "Q";  
+                                newnode.Attributes.Append(a);
                                 node2.ChildNodes[0].ParentNode.AppendChild(newnode);
 
                             }
@@ -511,7 +512,7 @@ namespace HTKK
                         if (!File.Exists(filePathBK))
                             Directory.Move(file.FullName, filePathBK);
                         else
-                            File.Delete(filePathBK);
+                            File.Delete(file.FullName);
                         //Save
                         using (XmlTextWriter writer = new XmlTextWriter(file.FullName, Encoding.UTF8))
                         {
@@ -800,9 +801,9 @@ namespace HTKK
                             xmlDataFile.LoadXml(HTKKFile.LoadFile(file.FullName));
                             string soChungTu = HTKKFile.GetValueByAttributes(file.FullName, "/Sections/Section/Cells/Cell[@Path='HSoThueDTu/HSoKhaiThue/CTieuTKhaiChinh/Header/soChungTu']");
                             // The new name puts soChungTu after the first part, e.g.
-                            // "X_a_<soChungTu>_b_c.xml". The prefix is the whole dataFileName
-                            // argument, not the current list entry.
-                            datafilecat = dataFileName + "_" + arrDataFiles1[1] + "_" + soChungTu + "_" + arrDataFiles1[2] + "_" + arrDataFiles1[3];
+                            // "X_a_<soChungTu>_b_c.xml". The prefix is the current list
+                            // entry.
+                            datafilecat = dataFile + "_" + arrDataFiles1[1] + "_" + soChungTu + "_" + arrDataFiles1[2] + "_" + arrDataFiles1[3];
                             string fPathNew = HTKKConfig.DATAFILES + "\\" + WinSettings.HTKKHeaderInfo.mst + "\\" + datafilecat;
 
                             using (XmlTextWriter writer = new XmlTextWriter(fPathNew, Encoding.UTF8))
