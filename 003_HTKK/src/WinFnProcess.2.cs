@@ -157,7 +157,7 @@ namespace HTKK
                 WinSettings.TTPeriodInfo.SoLan = WinSettings.TTinChung.soLan;
                 WinSettings.TTPeriodInfo.KieuKy = WinSettings.TTinChung.kieuKy;
 
-                WinSettings.TTPeriodInfo.Nam = WinSettings.TTinChung.kyKKhai;
+                WinSettings.TTPeriodInfo.kyKKhai = WinSettings.TTinChung.kyKKhai;
                 WinSettings.TTPeriodInfo.TuNgay = WinSettings.TTinChung.kyKKhaiTuNgay;
                 WinSettings.TTPeriodInfo.DenNgay = WinSettings.TTinChung.kyKKhaiDenNgay;
                 WinSettings.TTPeriodInfo.TuThang = WinSettings.TTinChung.kyKKhaiTuThang;
