@@ -320,9 +320,8 @@ namespace HTKK
                 }
 
 
-                // When LoaiToKhai is "B", the menu node must carry KieuKHBS. Reading its Value
-                // otherwise throws, and the catch ends the method before the form opens.
-                if (periodInfo.LoaiToKhai == "B" && WinSettings.xmlMenuNode.Attributes["KieuKHBS"].Value != "3")
+                // When LoaiToKhai is "B", a menu node without KieuKHBS also takes this branch.
+                if (periodInfo.LoaiToKhai == "B" && (WinSettings.xmlMenuNode.Attributes["KieuKHBS"] == null || WinSettings.xmlMenuNode.Attributes["KieuKHBS"].Value != "3"))
                 {
                     //  Lay them phu luc
                     if (WinSettings.xmlMenuNode.Attributes["KieuKHBS"] != null && WinSettings.xmlMenuNode.Attributes["KieuKHBS"].Value.Equals("") == false)
