@@ -746,12 +746,13 @@ namespace HTKK
                         {
                             // One template row already exists, so only the extra old rows count.
                             // An old table with 4 rows gives ROW_CONVERT 3.
+                            int rowConvertBefore = ROW_CONVERT;
                             ROW_CONVERT = sheetNodeRowChilds.Count - 1;
 
                             // Static cells whose shifted row lies past this threshold get
-                            // ROW_CONVERT taken off at the lookup above.
-                            if (iLastRowCompare < rowStartTemplate - ROW_CONVERT)
-                                iLastRowCompare = rowStartTemplate - ROW_CONVERT;
+                            // the shift of all tables so far taken off at the lookup above.
+                            if (iLastRowCompare < rowStartTemplate - rowConvertBefore - ROW_CONVERT)
+                                iLastRowCompare = rowStartTemplate - rowConvertBefore - ROW_CONVERT;
 
                             #region Lưu data vào node sheet không truyền data từ VB6 sang
 
@@ -880,6 +881,7 @@ namespace HTKK
                                     }
                                 }
                             }
+                            ROW_CONVERT = rowConvertBefore + ROW_CONVERT;
                         }
                         #endregion
 
