@@ -31,7 +31,7 @@ namespace HTKK
 
                 foreach (string s in datafiles)
                 {
-                    foreach (FileInfo f in dir.GetFiles(s + "*.xml"))
+                    foreach (FileInfo f in dir.GetFiles(s + "_*.xml"))
                     {
                         fileName = f.Name;
                         fileFullname = f.FullName;
