@@ -51,6 +51,7 @@ namespace HTKK
                         // Only files of this one form are cleaned before conversion, and this runs
                         // for every convertType.
                         if (f.Name.IndexOf("03_01_ND132_TNDN_TT80") >= 0) DeleteCellSameSInfoStatic(f);
+                        bool daLuuFile = false;
                         // Types "2"/"3" copy the document unchanged apart from the Version
                         // attribute. Nothing from the template is merged in.
                         if (convertType == "2" || convertType == "3")
@@ -280,7 +281,7 @@ namespace HTKK
                                             // The new section is placed at child position
                                             // insertSection of the root, which assumes the root's
                                             // child nodes are the sections in order.
-                                            elemListOld[i2].ParentNode.InsertBefore(moiChenVao, elemListOld[i2].ParentNode.ChildNodes[insertSection]);
+                                            xmlDocumentCurrent.DocumentElement.InsertBefore(moiChenVao, xmlDocumentCurrent.DocumentElement.ChildNodes[insertSection]);
                                             i3++;
                                         }
                                     }
@@ -384,7 +385,7 @@ namespace HTKK
                                                                 // -1 or 0 in the data are replaced from the
                                                                 // template. Real positions already in the data are
                                                                 // kept.
-                                                                if ((tCOldChild != null && tCTemplateChild != null && tCOldChild.InnerText == "-1" && tCTemplateChild.InnerText != tCOldChild.InnerText) || (tCOldChild.InnerText == "0" && tCTemplateChild.InnerText != tCOldChild.InnerText))
+                                                                if ((tCOldChild != null && tCTemplateChild != null && tCOldChild.InnerText == "-1" && tCTemplateChild.InnerText != tCOldChild.InnerText) || (tCOldChild != null && tCTemplateChild != null && tCOldChild.InnerText == "0" && tCTemplateChild.InnerText != tCOldChild.InnerText))
                                                                 {
                                                                     tCOldChild.InnerText = tCTemplateChild.InnerText;
                                                                 }
@@ -631,6 +632,7 @@ namespace HTKK
                                 }
                                 xmlDocumentCurrent.DocumentElement.SetAttribute("Version", WinSettings.VersionApp);
                                 pathNew = HTKKConfig.DATAFILES + "\\" + WinSettings.HTKKHeaderInfo.mst + "\\" + tenFileMoiDK;
+                                daLuuFile = true;
                                 using (XmlTextWriter writer = new XmlTextWriter(pathNew, System.Text.Encoding.UTF8))
                                 {
                                     writer.Formatting = Formatting.Indented;
@@ -639,8 +641,8 @@ namespace HTKK
                             }
                         }
                         // Place renaming works on the file just saved at pathNew. If no pass saved
-                        // a file, tenFileMoiDK may still hold a name from an earlier file.
-                        if (!isRun && convertType == "6")
+                        // a file, the renaming is not run for this file.
+                        if (!isRun && convertType == "6" && daLuuFile)
                         {
                             fileCurrent = f.Name;
                             pathNew = HTKKConfig.DATAFILES + "\\" + WinSettings.HTKKHeaderInfo.mst + "\\" + tenFileMoiDK;
