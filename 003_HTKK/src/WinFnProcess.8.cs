@@ -71,6 +71,10 @@ namespace HTKK
 
                             // The new file is written before the old one is moved, so the data
                             // always exists in at least one place.
+                            if (File.Exists(file.DirectoryName + "\\" + stringFormat))
+                            {
+                                continue;
+                            }
                             using (XmlTextWriter xmlWriter = new XmlTextWriter(file.DirectoryName + "\\" + stringFormat, Encoding.UTF8))
                             {
                                 xmlWriter.Formatting = Formatting.Indented;
