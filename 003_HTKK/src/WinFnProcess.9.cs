@@ -353,7 +353,7 @@ namespace HTKK
                     foreach (XmlNode nRowData in RowData)
                     {
                         List<string> listVals = GeneralFunctions.SplitString2(nRowData.InnerText, "###");
-                        string MCT = listVals[MCTIndex];
+                        string MCT = MCTIndex >= 0 ? listVals[MCTIndex] : "";
                         if (MCTIndex >= 0 && listVals[MCTIndex] != valueStatic)
                         {
                             listVals[MCTIndex] = valueStatic;
@@ -549,18 +549,18 @@ namespace HTKK
                     string path1 = c.Attributes["Path"] != null ? c.Attributes["Path"].Value : "";
                     // Cells without a Path are not checked for duplicates.
                     if (string.IsNullOrEmpty(path1)) continue;
-                    // Cells are matched by substring. A cell counts as a duplicate of c when its
-                    // Path occurs within c's Path, and c always matches itself. The list keeps
-                    // document order, so index 0 is kept and every later match is removed from c's
-                    // parent.
-                    List<XmlNode> lstCellSameSInfo = listCell.Cast<XmlNode>().Where(x => path1.Contains(x.Attributes["Path"] != null ? x.Attributes["Path"].Value : "")).ToList();
+                    // Cells are matched by exact Path. A cell counts as a duplicate of c when its
+                    // Path equals c's Path, and c always matches itself. The list keeps
+                    // document order, so index 0 is kept and every later match is removed from its
+                    // own parent.
+                    List<XmlNode> lstCellSameSInfo = listCell.Cast<XmlNode>().Where(x => x.Attributes["Path"] != null && x.Attributes["Path"].Value == path1).ToList();
                     if (lstCellSameSInfo != null && lstCellSameSInfo.Count() > 1)
                     {
                         // Starting at 1 leaves the first match in place. With a single match
                         // nothing is removed and the flag is not set.
                         for (int i = 1; i < lstCellSameSInfo.Count; i++)
                         {
-                            if (lstCellSameSInfo != null && lstCellSameSInfo[i] != null && c.ParentNode != null) c.ParentNode.RemoveChild(lstCellSameSInfo[i]);
+                            if (lstCellSameSInfo != null && lstCellSameSInfo[i] != null && lstCellSameSInfo[i].ParentNode != null) lstCellSameSInfo[i].ParentNode.RemoveChild(lstCellSameSInfo[i]);
                         }
                         flag = true;
                     }
