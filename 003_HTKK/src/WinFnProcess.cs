@@ -509,7 +509,7 @@ namespace HTKK
                         _ToKhaiInfo.VersionXML = periodInfo.VersionXML;
                     }
                     string VersionXML = (menu.Attributes["VersionXML"] == null ? "" : menu.Attributes["VersionXML"].Value);
-                    _ToKhaiInfo.VersionXML = VersionXML;
+                    _ToKhaiInfo.VersionXML = string.IsNullOrEmpty(periodInfo.VersionXML) ? VersionXML : periodInfo.VersionXML;
                     string VersionKHBS = (menu.Attributes["VersionKHBS"] == null ? "" : menu.Attributes["VersionKHBS"].Value);
                     _ToKhaiInfo.VersionKBSXML = VersionKHBS;
                     string TenToKhai = (menu.Attributes["TenToKhai"] == null ? "" : menu.Attributes["TenToKhai"].Value);
