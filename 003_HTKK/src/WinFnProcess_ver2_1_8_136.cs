@@ -541,6 +541,9 @@ namespace HTKK
                         fileCV = fileName.Replace("_" + versionXmlOld + ".xml", "_" + versionXml + ".xml");
                         backupData = file.DirectoryName + "\\BK\\" + fileName;
 
+                        if (fileCV != fileName && File.Exists(file.DirectoryName + "\\" + fileCV))
+                            continue;
+
                         XmlDocument xmlTK_31_9 = new XmlDocument();
                         xmlTK_31_9.Load(filePath);
                         XmlNodeList xmlnods_TK_31_9 = xmlTK_31_9.SelectNodes("/Sections/Section");
