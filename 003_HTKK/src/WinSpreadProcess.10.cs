@@ -296,13 +296,13 @@ namespace HTKK
                             string strNoiDung = strValue[2];
 
 
-                            // For yearly periods only group 1 is accepted. Add has no duplicate
-                            // check here, so a repeated code throws, and the whole method then
-                            // returns null.
+                            // For yearly periods only group 1 is accepted. A repeated code is
+                            // skipped, so the first occurrence of a code wins.
                             string sArrLoai = "~1~";
                             if (sArrLoai.IndexOf('~' + strValue[0].Trim() + '~') > -1)
                             {
-                                DMPhiLephi.Add(strLoaiDM, strNoiDung);
+                                if (!DMPhiLephi.ContainsKey(strLoaiDM))
+                                    DMPhiLephi.Add(strLoaiDM, strNoiDung);
                             }
                         }
                         else
