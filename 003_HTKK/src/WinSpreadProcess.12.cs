@@ -236,7 +236,7 @@ namespace HTKK
 
                     // A first header cell with default "NA" shows the table number and is kept
                     // equal to the new ID.
-                    if (sInfo.Tables[i].Header.StaticCells.Count > 0
+                    if (sInfo.Tables[i].Header != null && sInfo.Tables[i].Header.StaticCells.Count > 0
                         && ConvertHelpers.ConvertToString(sInfo.Tables[i].Header.StaticCells[0].DefaultValue).Equals("NA"))
                     {
                         // 2012-06-22 Cập nhật header table
