@@ -441,6 +441,8 @@ namespace HTKK
                                     // table, and the sheet is then reindexed.
                                     RemoveTable(sView, j, sInfo);
                                     fpSpReindexingSheetTemplate(sView, sInfo);
+                                    j -= 1;
+                                    break;
                                 }
                             }
 
@@ -660,7 +662,7 @@ namespace HTKK
                         string sotien = "";
                         sotien = winFpSpread.Sheets[0].Cells[WinSettings.ToKhaiInfo.SheetInfos[0].Tables[0].Location.DataLocationTemplateRowStart + i - 1, rowFrom.Cells[21].CellTemplate.ColIndex - 1].Text + "~" +
                             winFpSpread.Sheets[0].Cells[WinSettings.ToKhaiInfo.SheetInfos[0].Tables[0].Location.DataLocationTemplateRowStart + i - 1, rowFrom.Cells[22].CellTemplate.ColIndex - 1].Text + "~" +
-                            winFpSpread.Sheets[0].Cells[WinSettings.ToKhaiInfo.SheetInfos[0].Tables[0].Location.DataLocationTemplateRowStart + i - 1, rowFrom.Cells[23].CellTemplate.ColIndex - 1].Value.ToString();
+                            Convert.ToString(winFpSpread.Sheets[0].Cells[WinSettings.ToKhaiInfo.SheetInfos[0].Tables[0].Location.DataLocationTemplateRowStart + i - 1, rowFrom.Cells[23].CellTemplate.ColIndex - 1].Value);
 
                         string[] dicOld = new string[6];
                         if (WinSettings.ToKhaiInfo.SheetInfos[0].dicVar.ContainsKey(key))
