@@ -440,13 +440,13 @@ namespace HTKK
             else
             {
                 string cellValue = BangKesView.Cells[BangKeRow, rowInfo.Cells[BangKeCol].CellBangKe.ColIndex - 1].Text.Trim();
-                // Control type 16 is a number. An empty cell becomes "0", and the text from the
-                // last ".0" onwards is dropped, so 1500.0 becomes 1500 and 1.05 becomes 1.
+                // Control type 16 is a number. An empty cell becomes "0", and a fraction made
+                // only of zeros is dropped, so 1500.0 becomes 1500 while 1.05 is kept.
                 if (rowInfo.Cells[BangKeCol].Controltype == "16")//number
                 {
                     object obj = BangKesView.Cells[BangKeRow, rowInfo.Cells[BangKeCol].CellBangKe.ColIndex - 1].Value;
                     string numberStr = (obj != null && obj != (object)"") ? obj.ToString() : "0";
-                    if (numberStr.LastIndexOf(".0") > -1)
+                    if (numberStr.LastIndexOf(".0") > -1 && numberStr.Substring(numberStr.LastIndexOf(".0") + 1).Trim('0') == "")
                     {
                         numberStr = numberStr.Substring(0, numberStr.LastIndexOf(".0"));
                     }
