@@ -22,16 +22,16 @@ namespace HTKK
             try
             {
                 // The correction column is shown only for declaration type "B" and hidden
-                // otherwise. CoDieuChinhSoLieu is a one-based column number; a negative value
+                // otherwise. CoDieuChinhSoLieu is a one-based column number; a value below one
                 // leaves the columns as they are.
                 if (WinSettings.TTPeriodInfo.LoaiToKhai.Equals("B"))
                 {
-                    if (sInfo.CoDieuChinhSoLieu >= 0)
+                    if (sInfo.CoDieuChinhSoLieu > 0)
                         sView.Columns[sInfo.CoDieuChinhSoLieu - 1].Visible = true;
                 }
                 else
                 {
-                    if (sInfo.CoDieuChinhSoLieu >= 0)
+                    if (sInfo.CoDieuChinhSoLieu > 0)
                         sView.Columns[sInfo.CoDieuChinhSoLieu - 1].Visible = false;
                 }
                 // Every table copy is inserted in this first pass, before any header, row or
@@ -121,12 +121,12 @@ namespace HTKK
             {
                 if (WinSettings.TTPeriodInfo.LoaiToKhai.Equals("B"))
                 {
-                    if (sInfo.CoDieuChinhSoLieu >= 0)
+                    if (sInfo.CoDieuChinhSoLieu > 0)
                         sView.Columns[sInfo.CoDieuChinhSoLieu - 1].Visible = true;
                 }
                 else
                 {
-                    if (sInfo.CoDieuChinhSoLieu >= 0)
+                    if (sInfo.CoDieuChinhSoLieu > 0)
                         sView.Columns[sInfo.CoDieuChinhSoLieu - 1].Visible = false;
                 }
 
@@ -444,6 +444,7 @@ namespace HTKK
                 System.GC.Collect();
                 System.GC.WaitForPendingFinalizers();
                 sView.AutoCalculation = true;
+                sView.FpSpread.ResumeLayout();
             }
         }
 
@@ -599,6 +600,7 @@ namespace HTKK
                 System.GC.Collect();
                 System.GC.WaitForPendingFinalizers();
                 sView.AutoCalculation = true;
+                sView.FpSpread.ResumeLayout();
             }
         }
 
