@@ -119,7 +119,7 @@ namespace HTKK
                                                     cellInfo.CellTemplate.ColIndex - 1];
                             Cell endCellFormat = sView.Cells[sInfo.Tables[i].Location.DataLocationTemplateRowStart + countRow + beginRow - 1,
                                                     cellInfo.CellTemplate.ColIndex - 1,
-                                                    sInfo.Tables[i].Location.DataLocationTemplateRowStart + countRow + endRow - 1,
+                                                    sInfo.Tables[i].Location.DataLocationTemplateRowStart + countRow + endRow - 2,
                                                     cellInfo.CellTemplate.ColIndex - 1];
 
                             switch (rowsInfo.Cells[j].Controltype)
@@ -303,7 +303,7 @@ namespace HTKK
                 }
 
                 sView.Cells[tableInfo.Location.DataLocationTemplateRowStart - 1, tableInfo.iColumnSTT - 1,
-                    tableInfo.Location.DataLocationTemplateRowStart + count - 1, tableInfo.iColumnSTT - 1].Formula = "";
+                    tableInfo.Location.DataLocationTemplateRowStart + count - 2, tableInfo.iColumnSTT - 1].Formula = "";
                 sView.SetArray(tableInfo.Location.DataLocationTemplateRowStart - 1, tableInfo.iColumnSTT - 1, data);
             }
             catch (Exception ex)
