@@ -278,9 +278,12 @@ namespace HTKK
             }
             catch (Exception ex)
             {
-                winFpSpread.ResumeLayout();
                 HTKKFile.Log(MethodBase.GetCurrentMethod().Name, ex);
                 throw ex;
+            }
+            finally
+            {
+                winFpSpread.ResumeLayout();
             }
         }
         /// <summary>
