@@ -253,9 +253,9 @@ namespace HTKK
                 cellNumber.DecimalPlaces = decimalDigits;
 
                 sView.Cells[iRow - 1, iCol - 1].CellType = cellNumber;
-                // A value is written only when the cell already has a formula; otherwise the
-                // current contents stay. The order is the given value, then the default, then "0".
-                if (!HTKKFormater.isNullString(sView.Cells[iRow - 1, iCol - 1].Formula))
+                // A value is written only when the cell has no formula; a formula cell keeps its
+                // formula. The order is the given value, then the default, then "0".
+                if (HTKKFormater.isNullString(sView.Cells[iRow - 1, iCol - 1].Formula))
                 {
                     if (!HTKKFormater.isNullString(value))
                         sView.Cells[iRow - 1, iCol - 1].Value = ConvertHelpers.ConvertToDouble1(value).ToString();
