@@ -429,7 +429,7 @@ namespace HTKK
             try
             {
                 string[] arrPos = cellIndex.Split('_');
-                return sView.GetText(int.Parse(arrPos[1]) - 1, HTKKFile.ColumnLettersToIndex(arrPos[0]));
+                return sView.GetText(int.Parse(arrPos[1]) - 1, HTKKFile.ColumnLettersToIndex(arrPos[0]) - 1);
             }
             catch (Exception exp)
             {
@@ -664,7 +664,7 @@ namespace HTKK
 
                 StyleInfo si = new StyleInfo();
                 si.BackColor = System.Drawing.Color.White;
-                sView.SetStyleInfo(int.Parse(arrPos[1]), HTKKFile.ColumnLettersToIndex(arrPos[0]), si);
+                sView.SetStyleInfo(int.Parse(arrPos[1]) - 1, HTKKFile.ColumnLettersToIndex(arrPos[0]) - 1, si);
             }
             catch (Exception exp)
             {
@@ -930,7 +930,7 @@ namespace HTKK
                                             string val = (winFpSpread.ActiveSheet.Cells[idx, rowInfo.Cells[i].CellBangKe.ColIndex - 1].Value).ToString();
                                             if (val.LastIndexOf(".0") > -1)
                                             {
-                                                val = val.Substring(0, val.LastIndexOf(".0") - 1);
+                                                val = val.Substring(0, val.LastIndexOf(".0"));
                                             }
                                             _rowValue.RowValue.Add(val);
                                             if ((val.ToString().IndexOf(".") > -1 || val.ToString().IndexOf(",") > -1) && rowInfo.Cells[i].DefaultValue.IndexOf(".") == -1 && rowInfo.Cells[i].DefaultValue.IndexOf(",") == -1)
