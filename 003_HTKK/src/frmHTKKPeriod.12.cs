@@ -160,8 +160,8 @@ namespace HTKK
                             var toDate = DateTime.ParseExact(periodInfo.DenThang, "MM/yyyy", null);
                             // Converts the quarter to the month before it starts ((q - 1) * 3) and
                             // counts months to the end month. Example: quarter 3/2025 to 06/2026
-                            // gives 6 - 6 + 1 + 12 = 13. A span below 12 is refused.
-                            if (toDate.Month - (fromDate.Month - 1) * 3 + 1 + (toDate.Year - fromDate.Year) * 12 < 12)
+                            // gives 6 - 6 + 12 = 12. A span below 12 is refused.
+                            if (toDate.Month - (fromDate.Month - 1) * 3 + (toDate.Year - fromDate.Year) * 12 < 12)
                             {
                                 var msg = new frmMessage("0657", "3", "1", "Thông báo");
                                 msg.ShowDialog();
@@ -345,11 +345,11 @@ namespace HTKK
                         {
                             // A month start and a quarter end. toDate.Month * 3 turns the end
                             // quarter into its last month. Example: 07/2025 to quarter 2/2026
-                            // gives 6 - 7 + 12 = 11, so it fails. A start in 06/2025 would give
-                            // 12, but the 07/2025 limit below stops it.
+                            // gives 6 - 7 + 1 + 12 = 12, so it passes. A start in 06/2025 would
+                            // give 13, but the 07/2025 limit below stops it.
                             var fromDate = DateTime.ParseExact(periodInfo.TuThang, "MM/yyyy", null);
                             var toDate = DateTime.ParseExact("0" + periodInfo.DenThang, "MM/yyyy", null);
-                            if (toDate.Month * 3 - fromDate.Month + (toDate.Year - fromDate.Year) * 12 < 12)
+                            if (toDate.Month * 3 - fromDate.Month + 1 + (toDate.Year - fromDate.Year) * 12 < 12)
                             {
                                 var msg = new frmMessage("0657", "3", "1", "Thông báo");
                                 msg.ShowDialog();
