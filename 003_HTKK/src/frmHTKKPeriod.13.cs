@@ -283,10 +283,10 @@ namespace HTKK
                     }
                     else
                     {
-                        // The quarter number is passed as the month. For example, quy 2 in 2016
-                        // gives 01/02/2016, which is compared with this cutoff.
+                        // The quarter is turned into its first month. For example, quy 2 in 2016
+                        // gives 01/04/2016, which is compared with this cutoff.
                         dTungay = ConvertHelpers.ConvertToDateTime("01/04/2016");
-                        if (dTungay.CompareTo(new DateTime(ConvertHelpers.ConvertToInt(nam), ConvertHelpers.ConvertToInt(quy), 1)) > 0)
+                        if (dTungay.CompareTo(new DateTime(ConvertHelpers.ConvertToInt(nam), (ConvertHelpers.ConvertToInt(quy) - 1) * 3 + 1, 1)) > 0)
                         {
                             frmMessage frm = new frmMessage("0426", "3", "3", "Thông báo");
                             frm.ShowDialog();
