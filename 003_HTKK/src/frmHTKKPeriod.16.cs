@@ -243,7 +243,7 @@ namespace HTKK
                         }
                         else
                         {
-                            ResetCQTTinhToEmpty(true, true, true, true);
+                            ResetCQTTinhToEmpty(false, true, true, true);
 
                             // The province code plus "00" is looked up as a parent office code, so
                             // province "101" gives "10100". If no office has that code, the header
