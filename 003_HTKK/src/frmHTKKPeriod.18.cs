@@ -24,9 +24,9 @@ namespace HTKK
             else
             {
                 #region chon Xa/Phuong
-                // The lookup matches on Value and returns Value, so MaTinh equals tenTinh when the
-                // province is found and is null when it is not.
-                var MaTinh = HTKKWinDictionaryDiaDanh.dicTinhTPMoi.FirstOrDefault(x => x.Value == tenTinh).Value;
+                // The lookup matches the name on Key and returns Value, so MaTinh is the province
+                // code when the province is found and is null when it is not.
+                var MaTinh = HTKKWinDictionaryDiaDanh.dicTinhTPMoi.FirstOrDefault(x => x.Key == tenTinh).Value;
 
                 var maXa = HTKKWinDictionaryDiaDanh.getMaPhuongXaMoi(tenXa, MaTinh);
                 // If no ward code is found, the saved ward and the tax-office lists stay as they
