@@ -186,7 +186,7 @@ namespace HTKK
                     }
                     // Only the first checked box in pnVT1_1CheckBox is applied; the loop ends here
                     // as soon as one case has run.
-                    return;
+                    break;
 
                 }
             }
