@@ -1173,7 +1173,7 @@ namespace HTKK
                                 string tuNam = arrNameFile[arrNameFile.Length - 2].Substring(2, 4);
                                 string denQuy = arrNameFile[arrNameFile.Length - 3].Substring(0, 2);
                                 string denNam = arrNameFile[arrNameFile.Length - 3].Substring(2, 4);
-                                if (ConvertHelpers.ConvertToInt(namTu + thangTu, 0) <= ConvertHelpers.ConvertToInt(tuNam + (ConvertHelpers.ConvertToInt(tuQuy, 0) * 3 - 2), 0) && ConvertHelpers.ConvertToInt(namDen + thangDen, 0) >= ConvertHelpers.ConvertToInt(denNam + (ConvertHelpers.ConvertToInt(tuQuy, 0) * 3), 0))
+                                if (ConvertHelpers.ConvertToInt(namTu + thangTu, 0) <= ConvertHelpers.ConvertToInt(tuNam + (ConvertHelpers.ConvertToInt(tuQuy, 0) * 3 - 2).ToString().PadLeft(2, '0'), 0) && ConvertHelpers.ConvertToInt(namDen + thangDen, 0) >= ConvertHelpers.ConvertToInt(denNam + (ConvertHelpers.ConvertToInt(tuQuy, 0) * 3).ToString().PadLeft(2, '0'), 0))
                                 {
                                     frmMessage v_frmMsg = new frmMessage("0467", "3", "1", "Thông báo");
                                     v_frmMsg.ShowDialog();
