@@ -239,9 +239,13 @@ namespace HTKK
 						if (str == "101_6")
 						{
 							string ngayBatDauNamTaiChinh1 = WinSettings.HTKKHeaderInfo.NgayBatDauNamTaiChinh;
+							if (string.IsNullOrEmpty(ngayBatDauNamTaiChinh1))
+							{
+								ngayBatDauNamTaiChinh1 = "01/01";
+							}
 							char[] chrArray = new char[] { '/' };
 							int num7 = ConvertHelpers.ConvertToInt(ngayBatDauNamTaiChinh1.Split(chrArray)[1], 0);
-							string str1 = WinSettings.HTKKHeaderInfo.NgayBatDauNamTaiChinh;
+							string str1 = ngayBatDauNamTaiChinh1;
 							chrArray = new char[] { '/' };
 							int num8 = ConvertHelpers.ConvertToInt(str1.Split(chrArray)[0], 0);
 							// Months 1 to 3 all map to month 12 of the previous year, and this
@@ -257,7 +261,7 @@ namespace HTKK
 							this.mskYear.Text = this.defaultYear.ToString();
 							// The code expects the quarter at index 0 and the year at index 1. An
 							// empty list keeps index 1 and defaultYear.
-							List<string> quyByNamTC = GeneralFunctions.GetQuyByNamTC(month, this.defaultYear, WinSettings.HTKKHeaderInfo.NgayBatDauNamTaiChinh);
+							List<string> quyByNamTC = GeneralFunctions.GetQuyByNamTC(month, this.defaultYear, ngayBatDauNamTaiChinh1);
 							if (quyByNamTC.Count > 0)
 							{
 								this.cbbQuy.Text = quyByNamTC[0];
