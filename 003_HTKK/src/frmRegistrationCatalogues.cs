@@ -914,7 +914,8 @@ namespace HTKK
         #endregion
 
         /// <summary>
-        /// On close with unsaved changes, Yes saves, No discards, and Cancel keeps the form open.
+        /// On close with unsaved changes, Yes saves (a failed save keeps the form open), No
+        /// discards, and Cancel keeps the form open.
         /// </summary>
         private void frmRegistrationCatalogues_FormClosing(object sender, FormClosingEventArgs e)
         {
@@ -925,7 +926,9 @@ namespace HTKK
                 if (frmMsg.Yes)
                 {
                     btnGhi_Click(sender, e);
-                    isDataChanged = false;
+                    // A failed save leaves isDataChanged set, and the form stays open.
+                    if (isDataChanged)
+                        e.Cancel = true;
                 }
                 else
                 {
@@ -1115,7 +1118,7 @@ namespace HTKK
                     var startDateString = elemList[i].ParentNode.Attributes["StartDate"] != null ? elemList[i].ParentNode.Attributes["StartDate"].Value : "";
                     // Menu 100_13 lists only versions starting on or after the cutoff; older ones
                     // never reach the catalogue dictionary or the drop-down.
-                    if (WinSettings.MenuID == "100_13" && DateTime.ParseExact(startDateString, "dd/MM/yyyy", CultureInfo.CurrentCulture) < (DateTime.ParseExact("01/10/2019", "dd/MM/yyyy", CultureInfo.CurrentCulture)))
+                    if (WinSettings.MenuID == "100_13" && DateTime.ParseExact(startDateString, "dd/MM/yyyy", CultureInfo.InvariantCulture) < (DateTime.ParseExact("01/10/2019", "dd/MM/yyyy", CultureInfo.InvariantCulture)))
                     {
                         continue;
                     }
@@ -1130,7 +1133,7 @@ namespace HTKK
                     // Only versions already in effect set the default paths. Elements are read in
                     // document order, so the last version in effect wins and catId ends up
                     // pointing at it.
-                    if (DateTime.Now >= DateTime.ParseExact(elemList[i].ParentNode.Attributes["StartDate"].Value, "dd/MM/yyyy", CultureInfo.CurrentCulture))
+                    if (DateTime.Now >= DateTime.ParseExact(elemList[i].ParentNode.Attributes["StartDate"].Value, "dd/MM/yyyy", CultureInfo.InvariantCulture))
                     {
                         // The sheet ID is 1-based and indexes the two-slot path arrays. An ID that
                         // is missing or not a number gives -1 and throws, which the catch below
@@ -1142,10 +1145,10 @@ namespace HTKK
                         catId = HTKKFormater.FormatStringToDateNumberBegin(catId).ToString();
                         if (WinSettings.MenuID != "100_10")
                         {
-                            if (DateTime.Now >= DateTime.ParseExact("01/10/2019", "dd/MM/yyyy", CultureInfo.CurrentCulture) && DateTime.ParseExact(elemList[i].ParentNode.Attributes["StartDate"].Value, "dd/MM/yyyy", CultureInfo.CurrentCulture) >= DateTime.ParseExact("01/10/2019", "dd/MM/yyyy", CultureInfo.CurrentCulture))
+                            if (DateTime.Now >= DateTime.ParseExact("01/10/2019", "dd/MM/yyyy", CultureInfo.InvariantCulture) && DateTime.ParseExact(elemList[i].ParentNode.Attributes["StartDate"].Value, "dd/MM/yyyy", CultureInfo.InvariantCulture) >= DateTime.ParseExact("01/10/2019", "dd/MM/yyyy", CultureInfo.InvariantCulture))
                             {
-                                this.filePathSaveCf = "../DataFiles/" + WinSettings.HTKKHeaderInfo.mst + "/" + elemList[i].ParentNode.Attributes["DataFile"] != null ? elemList[i].ParentNode.Attributes["DataFile"].Value : "";
-                                this.filePathCf = "../InterfaceIni/" + WinSettings.HTKKHeaderInfo.mst + "/" + elemList[i].ParentNode.Attributes["DataFile"] != null ? elemList[i].ParentNode.Attributes["DataFile"].Value : "";
+                                this.filePathSaveCf = "../DataFiles/" + WinSettings.HTKKHeaderInfo.mst + "/" + (elemList[i].ParentNode.Attributes["DataFile"] != null ? elemList[i].ParentNode.Attributes["DataFile"].Value : "");
+                                this.filePathCf = "../InterfaceIni/" + WinSettings.HTKKHeaderInfo.mst + "/" + (elemList[i].ParentNode.Attributes["DataFile"] != null ? elemList[i].ParentNode.Attributes["DataFile"].Value : "");
                                 var filePathDataItem = elemList[i].Attributes["InterfaceIni"] != null ? elemList[i].Attributes["InterfaceIni"].Value : "";
                                 if (WinSettings.MenuID == "100_14")
                                 {
@@ -1153,7 +1156,7 @@ namespace HTKK
                                     // code and the start date without slashes. For example, a
                                     // start of 01/01/2020 adds _<code>_01012020 before .xml.
                                     filePathDataItem = filePathDataItem.Replace(".xml", "_" + mX + "_" + elemList[i].ParentNode.Attributes["StartDate"].Value.Replace("/", "") + ".xml");
-                                    this.filePathCf = "../InterfaceIni/" + WinSettings.HTKKHeaderInfo.mst + "/" + elemList[i].ParentNode.Attributes["DataFile"] != null ? "GIA_TINH/" + elemList[i].ParentNode.Attributes["DataFile"].Value : "";
+                                    this.filePathCf = "../InterfaceIni/" + WinSettings.HTKKHeaderInfo.mst + "/" + (elemList[i].ParentNode.Attributes["DataFile"] != null ? "GIA_TINH/" + elemList[i].ParentNode.Attributes["DataFile"].Value : "");
                                 }
                                 this.filePathData.Add(filePathDataItem);
                                 this.isDmNew = true;
