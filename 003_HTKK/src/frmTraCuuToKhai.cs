@@ -1056,7 +1056,7 @@ namespace HTKK
                                 // KHBS version suffix instead of the XML one. For example,
                                 // "_240.xml" becomes "_250.xml" when VersionXML is 2.4.0 and
                                 // VersionKHBS is 2.5.0.
-                                if (arrData[0].StartsWith("bs") && node.Attributes["DataFile"].Value.IndexOf("KHBS") > -1)
+                                if (arrData[0].StartsWith("bs") && node.Attributes["DataFile"] != null && node.Attributes["DataFile"].Value.IndexOf("KHBS") > -1)
                                 {
                                     String xmlVerOld = "_" + (xmlMyNode.Attributes["VersionXML"] == null ? "" : xmlMyNode.Attributes["VersionXML"].Value).Replace(".", "") + ".xml";
                                     String xmlKHBSVerOld = "_" + (xmlMyNode.Attributes["VersionKHBS"] == null ? "" : xmlMyNode.Attributes["VersionKHBS"].Value).Replace(".", "") + ".xml";
@@ -1262,7 +1262,7 @@ namespace HTKK
         {
             Boolean unChecked = false;
             isEventContent = true;
-            if (e.ColumnIndex == 1)
+            if (e.ColumnIndex == 1 && e.RowIndex >= 0)
             {
                 DataGridViewRow dr = grv_listTable.Rows[e.RowIndex];
                 if (dr.Cells[e.ColumnIndex].Value.ToString() == "false") dr.Cells[e.ColumnIndex].Value = "True";
