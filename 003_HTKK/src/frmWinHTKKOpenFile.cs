@@ -1191,6 +1191,7 @@ namespace HTKK
                 // the file name and the append/replace choice directly from this dialog's
                 // controls.
                 WinSpreadProcess.StartForm(pfrmProcessing);
+                this.winFpSpread.ActiveSheet.AutoCalculation = true;
 
                 // Object values are refreshed from the spread after the import, using an empty
                 // map.
