@@ -410,7 +410,7 @@ namespace HTKK
                                         var itemCell = cellIndex;
                                         string value = itemCell < 0 ? "" : row.RowValue[itemCell];
                                         value = value.Trim();
-                                        if (CtableFind != null && itemMCTIndex >= 0) value = FormatValueLanTruoc(CtableFind.RowsInfo.Cells[itemCell], value);//dữ liệu cũ
+                                        if (CtableFind != null && itemMCTIndex >= 0 && itemCell >= 0) value = FormatValueLanTruoc(CtableFind.RowsInfo.Cells[itemCell], value);//dữ liệu cũ
                                         rowValueList.Add(value);
                                     }
                                     if (GeneralFunctions.CheckInListEmpty(rowValueList))
@@ -471,7 +471,7 @@ namespace HTKK
                                         foreach (var CellTable in listCellTable)
                                         {
                                             var CellItem = CellTable;
-                                            if (row != null && row.RowValue.Count > CellItem) listKeys.Add(row.RowValue[CellItem]);
+                                            if (row != null && CellItem >= 0 && row.RowValue.Count > CellItem) listKeys.Add(row.RowValue[CellItem]);
                                         }
                                         // Same rule without a MaTCT value: grid rows are compared
                                         // on the key columns against the previous row's key
@@ -495,8 +495,9 @@ namespace HTKK
                                     else prefixTemp = row != null && row.RowValue != null && row.RowValue.Count > 0 && itemManualIndex>=0 ? row.RowValue[itemManualIndex] : "";
                                     prefixTemp = prefixTemp.Trim();
                                     // The prefix goes in front of the key text before the
-                                    // existence check, matching how the first pass leaves H.
-                                    if (!string.IsNullOrEmpty(prefixTemp) && !value3KLN.StartsWith(prefixTemp)) value3KLN = GeneralFunctions.FormatKey2(prefixTemp, value3KLN, " - ");//prefix liền trc kya.
+                                    // existence check when loaiChiTieu is not "2", matching how
+                                    // the first pass leaves H.
+                                    if (!string.IsNullOrEmpty(prefixTemp) && loaiChiTieu != "2" && !value3KLN.StartsWith(prefixTemp)) value3KLN = GeneralFunctions.FormatKey2(prefixTemp, value3KLN, " - ");//prefix liền trc kya.
                                     value3KLN = value3KLN.Trim();
                                     #endregion
 
