@@ -249,7 +249,7 @@ namespace HTKK
 							}
 							if (cellMCTToKhaiDieuChinh.Controltype == "16")
 							{
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num7 - 1].Value = ((GeneralFunctions.IsNumeric(obj2.ToString()) ? obj2 : ((object)0)));
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num7 - 1].Value = (((obj2 != null && GeneralFunctions.IsNumeric(obj2.ToString())) ? obj2 : ((object)0)));
 							}
 							else
 							{
