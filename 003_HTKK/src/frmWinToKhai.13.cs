@@ -239,7 +239,7 @@ namespace HTKK
                         if (value == null || string.IsNullOrEmpty(value.ToString().Trim()) || Convert.ToDouble(value) == 0)
                             valueReturn = "0";
                         else
-                            valueReturn = !(cellInfo.DefaultValue == null || cellInfo.DefaultValue.IndexOf(",") >= 0) ? value.ToString().Trim().Replace(".0", "") : Convert.ToDouble(value).ToString().Trim();
+                            valueReturn = !(cellInfo.DefaultValue == null || cellInfo.DefaultValue.IndexOf(",") >= 0) ? TrimZeroFraction(value.ToString().Trim()) : Convert.ToDouble(value).ToString().Trim();
                     }
                 }
                 else
@@ -283,7 +283,7 @@ namespace HTKK
                         if (value == null || string.IsNullOrEmpty(value.ToString().Trim()) || Convert.ToDouble(value) == 0)
                             valueReturn = "0";
                         else
-                            valueReturn = !(cellInfo.DefaultValue == null || cellInfo.DefaultValue.IndexOf(",") >= 0) ? value.ToString().Trim().Replace(".0", "") : Convert.ToDouble(value).ToString().Trim();
+                            valueReturn = !(cellInfo.DefaultValue == null || cellInfo.DefaultValue.IndexOf(",") >= 0) ? TrimZeroFraction(value.ToString().Trim()) : Convert.ToDouble(value).ToString().Trim();
                     }
 
                 }
@@ -306,6 +306,11 @@ namespace HTKK
                 HTKKFile.Log(MethodBase.GetCurrentMethod().Name, ex);
                 return "";
             }
+        }
+
+        private static string TrimZeroFraction(string text)
+        {
+            return text.EndsWith(".0") ? text.Substring(0, text.Length - 2) : text;
         }
 
         #endregion FormatValueDieuChinh
