@@ -194,7 +194,11 @@ namespace HTKK
                                 {
                                     HTKKCMCCellInfo soTienDaNopValLT = sheetInfoLanTruoc.StaticCells.FirstOrDefault(IsSoTien);
                                     if (soTienDaNopValLT != null)
-                                        soTienDaNopValLanTruoc = Convert.ToDouble(soTienDaNopValLT.Value);
+                                    {
+                                        string soTienDaNopLTText = FormatValueLanTruocStatic(soTienDaNopValLT, soTienDaNopValLT.Value);
+                                        if (!string.IsNullOrEmpty(soTienDaNopLTText))
+                                            soTienDaNopValLanTruoc = Convert.ToDouble(soTienDaNopLTText);
+                                    }
                                 }
                                 //Lấy số dòng trên spreads so sánh
                                 List<int> rowIndexInViewTmp = GeneralFunctions.GetRowIndexInSViewByCompares(sv,tableToTk, listColView, listRowData);
