@@ -73,9 +73,9 @@ namespace HTKK
                         // A ToSheetIndex of "01-1" selects the last sheet. Any other value selects
                         // the supplementary sheet just before it.
                         int ToSheetIndex = childNode.Attributes["ToSheetIndex"] == null ? -1 : (childNode.Attributes["ToSheetIndex"].Value.Trim() == "01-1") ? indexSheet01 : indexSheetKHBS;
-                        // This break ends the whole scan, not just this node. Every mapping node
-                        // after the first one that lacks Dynamic or ToSheetIndex is ignored.
-                        if (Dynamic < 0 || ToSheetIndex < 0) break;
+                        // A mapping node that lacks Dynamic or ToSheetIndex is skipped, and the
+                        // scan goes on with the next node.
+                        if (Dynamic < 0 || ToSheetIndex < 0) continue;
                         if (indexSheet01 == ToSheetIndex)
                         {
                             if (Dynamic == 0)
