@@ -275,7 +275,13 @@ namespace HTKK
                             }
                             else
                             {
-                                WinDoWorkEvent.WinDoWorkSave(winFpSpread);
+                                bool saved = WinDoWorkEvent.WinDoWorkSave(winFpSpread);
+                                if (!saved)
+                                {
+                                    frmMessage errMessage = new frmMessage("0003", "3", "1");
+                                    errMessage.ShowDialog();
+                                    return;
+                                }
                                 // For menu 100_1 the header info is reloaded for the same tax code
                                 // after saving, so header data matches what was just written.
                                 if (WinSettings.MenuID.Equals("100_1"))
@@ -292,7 +298,13 @@ namespace HTKK
                         }
                         else
                         {
-                            WinDoWorkEvent.WinDoWorkSave(winFpSpread);
+                            bool saved = WinDoWorkEvent.WinDoWorkSave(winFpSpread);
+                            if (!saved)
+                            {
+                                frmMessage errMessage = new frmMessage("0003", "3", "1");
+                                errMessage.ShowDialog();
+                                return;
+                            }
                             if (WinSettings.MenuID.Equals("100_1"))
                             {
                                 HTKKFactory.GetInstanceHTKKHeader().SetPropertyHeader(ref WinSettings.HTKKHeaderInfo, WinSettings.HTKKHeaderInfo.mst);
@@ -305,7 +317,13 @@ namespace HTKK
                     }
                     else
                     {
-                        WinDoWorkEvent.WinDoWorkSave(winFpSpread);
+                        bool saved = WinDoWorkEvent.WinDoWorkSave(winFpSpread);
+                        if (!saved)
+                        {
+                            frmMessage errMessage = new frmMessage("0003", "3", "1");
+                            errMessage.ShowDialog();
+                            return;
+                        }
                         if (WinSettings.MenuID.Equals("100_1"))
                         {
                             HTKKFactory.GetInstanceHTKKHeader().SetPropertyHeader(ref WinSettings.HTKKHeaderInfo, WinSettings.HTKKHeaderInfo.mst);
@@ -430,6 +448,7 @@ namespace HTKK
                     {
                         frmMessage message = new frmMessage("0478", "3", "3");
                         message.ShowDialog();
+                        winFpSpread.AccessibleDefaultActionDescription = getAccessibleDefaultActionDescription;
                         return;
                     }
                 }
@@ -441,6 +460,7 @@ namespace HTKK
                     {
                         frmMessage message = new frmMessage("0498", "3", "3");
                         message.ShowDialog();
+                        winFpSpread.AccessibleDefaultActionDescription = getAccessibleDefaultActionDescription;
                         return;
                     }
                 }
@@ -454,6 +474,7 @@ namespace HTKK
                     {
                         frmMessage message = new frmMessage("0498", "3", "3");
                         message.ShowDialog();
+                        winFpSpread.AccessibleDefaultActionDescription = getAccessibleDefaultActionDescription;
                         return;
                     }
                 }
@@ -464,6 +485,7 @@ namespace HTKK
                     {
                         frmMessage message = new frmMessage("0499", "3", "3");
                         message.ShowDialog();
+                        winFpSpread.AccessibleDefaultActionDescription = getAccessibleDefaultActionDescription;
                         return;
                     }
                 }
@@ -475,6 +497,7 @@ namespace HTKK
                     winFpSpread.ResumeLayout();
                     frmMessage message = new frmMessage("0039", "3", "3");
                     message.ShowDialog();
+                    winFpSpread.AccessibleDefaultActionDescription = getAccessibleDefaultActionDescription;
                     return;
                 }
                 else if (checkData == false)
