@@ -233,7 +233,7 @@ namespace HTKK
                 }
                 if (loai_chi_tieu == "4")
                 {
-                    string _ctMaXtra = sv_last.Cells[row_01_1_KHBS - 1, thirty_five_col_index - 1].Value.ToString().Trim();
+                    string _ctMaXtra = Convert.ToString(sv_last.Cells[row_01_1_KHBS - 1, thirty_five_col_index - 1].Value).Trim();
                     sv_last.Cells[row_01_1_KHBS - 1, second_col_index - 1].Value = _ctMaXtra;
                     sv_last.Cells[row_01_1_KHBS - 1, third_col_index - 1].Value = sv_last.Cells[row_01_1_KHBS - 1, thirty_four_col_index - 1].Value;
                 }
