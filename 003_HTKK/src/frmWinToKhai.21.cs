@@ -282,7 +282,7 @@ namespace HTKK
 
                 if (loaiChiTieu == "4")
                 {
-                    var key = sfView.Cells[row_01_1_KHBS - 1, COL_BL_KHBS_2 - 1].Value.ToString().Trim();
+                    var key = Convert.ToString(sfView.Cells[row_01_1_KHBS - 1, COL_BL_KHBS_2 - 1].Value).Trim();
                     sfView.Cells[row_01_1_KHBS - 1, COL_H - 1].Value = key;
                     sfView.Cells[row_01_1_KHBS - 1, COL_BY - 1].Value = sfView.Cells[row_01_1_KHBS - 1, COL_BK_KHBS_2 - 1].Value;
                 }
