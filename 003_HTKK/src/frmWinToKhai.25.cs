@@ -530,6 +530,8 @@ namespace HTKK
 
         private void frmWinToKhai_KeyPress(object sender, KeyPressEventArgs e)
         {
+            KeyDown -=
+                new KeyEventHandler(frmWinToKhai_KeyDown);
             KeyDown +=
                 new KeyEventHandler(frmWinToKhai_KeyDown);
 
@@ -666,7 +668,7 @@ namespace HTKK
             // returned.
             if (valGopDuLieu != "1") return dicCell;
 
-            for (int i = offset; i < max; i++)
+            for (int i = offset; i <= max; i++)
             {
                 // The key i is 1-based, so the cell read is row i - 1. Column 0 holds a formula
                 // that, once passed through GetCellValild, must split into sheet name, row and
