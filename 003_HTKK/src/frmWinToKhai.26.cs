@@ -659,7 +659,7 @@ public partial class frmWinToKhai : Form
                   maTinhTP = winFpSpread.ActiveSheet.Cells[cellInfo.ParentCell.RowIndex - 1, cellInfo.ParentCell.ColIndex - 1].Text;
                }
                // The parent cell's text is matched against MaCQT, and the entry's Ma is stored.
-               selectedValues = HTKKWinDictionaryDiaDanh.coQuanThus.FirstOrDefault(x => x.MaCQT == maTinhTP).Ma;
+               selectedValues = HTKKWinDictionaryDiaDanh.coQuanThus.Where(x => x.MaCQT == maTinhTP).Select(x => x.Ma).FirstOrDefault();
             }
             // This write happens for every static type, including ones with no lookup above. For
             // those, it blanks the linked cell.
@@ -924,7 +924,7 @@ public partial class frmWinToKhai : Form
                   maTinhTP = winFpSpread.ActiveSheet.Cells[winFpSpread.ActiveSheet.ActiveCell.Row.Index, HTKKFile.ColumnLettersToIndex(tableInfo.ParentValue) - 1].Text;
                }
                // maTinhTP here holds the parent cell's text, and the matching entry's Ma is taken.
-               string maCQT = HTKKWinDictionaryDiaDanh.coQuanThus.FirstOrDefault(x => x.MaCQT == maTinhTP).Ma;
+               string maCQT = HTKKWinDictionaryDiaDanh.coQuanThus.Where(x => x.MaCQT == maTinhTP).Select(x => x.Ma).FirstOrDefault();
                if (tableInfo.indexColumnSelectedValue != null)
                {
                   winFpSpread.ActiveSheet.Cells[winFpSpread.ActiveSheet.ActiveCell.Row.Index, HTKKFile.ColumnLettersToIndex(tableInfo.indexColumnSelectedValue) - 1].Text = maCQT;
