@@ -450,14 +450,13 @@ namespace HTKK {
                     selectedSheetName = winFpSpread.ActiveSheet.SheetName;
                     WinDoWorkEvent.WinDoWorkDelete(winFpSpread, WinSettings.DicSheet, winFpSpread.ActiveSheetIndex);
                     frmHTKKSystems frm1 = new frmHTKKSystems();
-                    // This is evaluated after WinDoWorkDelete, so it reads the active sheet index
-                    // and sheet name as they stand after the delete call, not the values saved at
-                    // 413.
-                    if (winFpSpread.ActiveSheetIndex == 0 || WinSettings.MenuID == "33" || WinSettings.MenuID == "B9" || WinSettings.MenuID == "P2" || WinSettings.MenuID == "B8" || WinSettings.MenuID == "37" || WinSettings.MenuID == "N7" ||
-                        (WinSettings.MenuID == "T8" && winFpSpread.ActiveSheetIndex == 3) ||
-                        (WinSettings.TTPeriodInfo.LoaiToKhai == "B" && !"30,I5,K9,K1,M7,K6,K8,73,55,71,31,P2".Contains(WinSettings.MenuID) && WinSettings.ToKhaiInfo.KieuKHBS != "3") || winFpSpread.ActiveSheet.SheetName == "KHBS"
-                        || winFpSpread.ActiveSheet.SheetName == "01-KHBS"
-                        || winFpSpread.ActiveSheet.SheetName == "01-1/KHBS") {
+                    // This is evaluated after WinDoWorkDelete, so it uses the sheet index and
+                    // sheet name saved before the delete call, not the sheet active after it.
+                    if (selectedSheetIndex == 0 || WinSettings.MenuID == "33" || WinSettings.MenuID == "B9" || WinSettings.MenuID == "P2" || WinSettings.MenuID == "B8" || WinSettings.MenuID == "37" || WinSettings.MenuID == "N7" ||
+                        (WinSettings.MenuID == "T8" && selectedSheetIndex == 3) ||
+                        (WinSettings.TTPeriodInfo.LoaiToKhai == "B" && !"30,I5,K9,K1,M7,K6,K8,73,55,71,31,P2".Contains(WinSettings.MenuID) && WinSettings.ToKhaiInfo.KieuKHBS != "3") || selectedSheetName == "KHBS"
+                        || selectedSheetName == "01-KHBS"
+                        || selectedSheetName == "01-1/KHBS") {
                         isDeleteEvent = true;
                         Close();
 
