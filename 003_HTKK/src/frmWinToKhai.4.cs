@@ -393,7 +393,9 @@ namespace HTKK
             // each tab change.
             if (WinSettings.MenuID.Equals("G2"))
             {
+                cbbCQTCuc.DataSource = null;
                 cbbCQTCuc.Items.Clear();
+                cbbCQTChiCuc.DataSource = null;
                 cbbCQTChiCuc.Items.Clear();
                 Dictionary<string, string> dicCQTCucKT = new Dictionary<string, string>();
                 // An empty key is added first, so the list starts with a blank choice.
@@ -531,6 +533,8 @@ namespace HTKK
                     {
                         frmMessage errMsg0478 = new frmMessage("0478", "3", "3", "Thông báo");
                         errMsg0478.ShowDialog();
+                        winFpSpread.AccessibleDefaultActionDescription = str_not_check;
+                        WinSettings.isActionPrint = false;
                         return;
                     }
                 }
@@ -549,6 +553,8 @@ namespace HTKK
                     {
                         frmMessage errMsg0498 = new frmMessage("0498", "3", "3", "Thông báo");
                         errMsg0498.ShowDialog();
+                        winFpSpread.AccessibleDefaultActionDescription = str_not_check;
+                        WinSettings.isActionPrint = false;
                         return;
                     }
 
@@ -564,6 +570,8 @@ namespace HTKK
                     {
                         frmMessage errMsg0498 = new frmMessage("0498", "3", "3", "Thông báo");
                         errMsg0498.ShowDialog();
+                        winFpSpread.AccessibleDefaultActionDescription = str_not_check;
+                        WinSettings.isActionPrint = false;
                         return;
                     }
 
@@ -579,6 +587,8 @@ namespace HTKK
                     {
                         frmMessage errMsg0499 = new frmMessage("0499", "3", "3", "Thông báo");
                         errMsg0499.ShowDialog();
+                        winFpSpread.AccessibleDefaultActionDescription = str_not_check;
+                        WinSettings.isActionPrint = false;
                         return;
                     }
 
