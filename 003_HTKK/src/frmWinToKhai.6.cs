@@ -264,10 +264,10 @@ namespace HTKK
                                     // cleared. The district's code cell is cleared too, so no
                                     // stale code remains.
                                     winFpSpread.ActiveSheet.Cells[cStatic.ChildCell.RowIndex - 1, cStatic.ChildCell.ColIndex - 1].Text = "";
-                                    // The child is looked up with a 0-based row and a 1-based
+                                    // The child is looked up with a 0-based row and a 0-based
                                     // column, matching how GetStaticCell is called with event
                                     // coordinates elsewhere.
-                                    HTKKCMCCellInfo cChild = WinFnProcess.GetStaticCell(cStatic.ChildCell.RowIndex - 1, cStatic.ChildCell.ColIndex, WinSettings.ToKhaiInfo.SheetInfos[winFpSpread.ActiveSheetIndex].StaticCells);
+                                    HTKKCMCCellInfo cChild = WinFnProcess.GetStaticCell(cStatic.ChildCell.RowIndex - 1, cStatic.ChildCell.ColIndex - 1, WinSettings.ToKhaiInfo.SheetInfos[winFpSpread.ActiveSheetIndex].StaticCells);
                                     if (cChild != null)
                                     {
                                         // cChild.CellSelectedValue is dereferenced without a
@@ -362,7 +362,7 @@ namespace HTKK
                                 // starts with the parent cell's text. When the parent is empty,
                                 // every code matches the prefix.
                                 selectedValues = HTKKWinDictionaryDiaDanh.coQuanThus
-                                    .FirstOrDefault(q => q.Ten == winFpSpread.ActiveSheet.Cells[e.Row, e.Column].Text && q.Ma.StartsWith(maCQT)).Ma;
+                                    .Where(q => q.Ten == winFpSpread.ActiveSheet.Cells[e.Row, e.Column].Text && q.Ma.StartsWith(maCQT)).Select(q => q.Ma).FirstOrDefault() ?? "";
                             }
                             //Combobox Phuong xa phu_my
                             if (cStatic.Controltype == "101")
@@ -484,7 +484,7 @@ namespace HTKK
 
                             //Check formula table control
                             if (e.Row + 1 >= tableInfo.Location.DataLocationTemplateRowStart
-                                & e.Row + 1 <= tableInfo.Location.DataLocationTemplateRowStart + tableInfo.RowsValues.Count)
+                                & e.Row + 1 < tableInfo.Location.DataLocationTemplateRowStart + tableInfo.RowsValues.Count)
                             {
 
                                 // Each table column is found by its 1-based template column. i is
@@ -699,7 +699,7 @@ namespace HTKK
                                             // version: the name must match and the code must start
                                             // with the parent code.
                                             string selectedTriggerValues = HTKKWinDictionaryDiaDanh.coQuanThus
-                                                .FirstOrDefault(q => q.Ten == winFpSpread.ActiveSheet.Cells[e.Row, e.Column].Text && q.Ma.StartsWith(maCQT)).Ma;
+                                                .Where(q => q.Ten == winFpSpread.ActiveSheet.Cells[e.Row, e.Column].Text && q.Ma.StartsWith(maCQT)).Select(q => q.Ma).FirstOrDefault();
                                             if (string.IsNullOrEmpty(selectedTriggerValues))
                                                 winFpSpread.ActiveSheet.Cells[e.Row, e.Column].Text = "";
                                             else
