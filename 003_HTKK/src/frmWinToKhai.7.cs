@@ -259,9 +259,9 @@ namespace HTKK
                                 for (int indexRow = tRowStart; indexRow <= tRowEnd; indexRow++)
                                 {
                                     cellValue = sheet.Cells[indexRow - 1, e.Column].Text;
-                                    // A match counts only when e.Row lies between tRowStart and
+                                    // A match counts only when e.Row + 1 lies between tRowStart and
                                     // tRowEnd and the matching row is not the edited one.
-                                    if (cellValue.Equals(selectedValueTemp) && indexRow - 1 != e.Row && e.Row >= tRowStart && e.Row <= tRowEnd)
+                                    if (cellValue.Equals(selectedValueTemp) && indexRow - 1 != e.Row && e.Row + 1 >= tRowStart && e.Row + 1 <= tRowEnd)
                                     {
                                         // The choice and its companion column named by
                                         // indexColumnSelectedValue are cleared first, then the
@@ -362,7 +362,7 @@ namespace HTKK
                                 for (int indexRow = tRowStart; indexRow <= tRowEnd; indexRow++)
                                 {
                                     cellValue = sheet.Cells[indexRow - 1, e.Column].Text;
-                                    if (cellValue.Equals(selectedValueTemp) && indexRow - 1 != e.Row && e.Row >= tRowStart && e.Row <= tRowEnd)
+                                    if (cellValue.Equals(selectedValueTemp) && indexRow - 1 != e.Row && e.Row + 1 >= tRowStart && e.Row + 1 <= tRowEnd)
                                     {
                                         frmMessage msg = new frmMessage("0261", "3", "1", "Thông báo");
                                         msg.ShowDialog();
@@ -378,6 +378,7 @@ namespace HTKK
                         {
                         }
                     }
+                    HTKKFile.AddOrUpdateDicStr(selectValueOld, e.Row.ToString() + e.Column.ToString(), winFpSpread.ActiveSheet.Cells[e.Row, e.Column].Text);
                 }
                 catch (Exception ex)
                 {
