@@ -151,8 +151,8 @@ namespace HTKK
                         index++;
                         if (index == totalRow && winFpSpread.ActiveSheet.Cells[index, iColumn].Text.Contains(txtTimKiem.Text))
                         {
-                            // Reaching the last row wraps the search back to row 21.
-                            index = 21;
+                            // Reaching the last row with a possible hit lets the loop test that row next.
+                            continue;
                         }
                         else if (index == totalRow && !winFpSpread.ActiveSheet.Cells[index, iColumn].Text.Contains(txtTimKiem.Text))
                         {
