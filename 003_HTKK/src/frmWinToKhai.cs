@@ -641,7 +641,7 @@ namespace HTKK
 							// offset from the removed block's start. For example, a cursor at
 							// 1-based row 25 in a block starting at 22, with the previous block
 							// starting at 15, moves to 0-based row 17.
-							int numRowOver = (winFpSpread.ActiveSheet.ActiveRow.Index + 1) - sInfoF1.Tables[iCurTable].Location.TableTemplateRowStart;
+							int numRowOver = (idRowActive + 1) - sInfoF1.Tables[iCurTable].Location.TableTemplateRowStart;
 							idRowActive = sInfoF1.Tables[iCurTable - 1].Location.TableTemplateRowStart - 1 + numRowOver;
 						}
 					}
