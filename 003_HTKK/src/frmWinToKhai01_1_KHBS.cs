@@ -156,10 +156,10 @@ namespace HTKK
                             {
                                 // The total is summed again over the whole source sheet each time.
                                 // It is not added up row by row, so a repeated key only writes the
-                                // same total again. If the sum fails it returns -1, which is not
-                                // zero, so it is still written.
+                                // same total again. If the sum fails it returns NaN, and the key
+                                // is skipped.
                                 double tongThuePhaiNop = TinhSoThuePhaiNopCho01_1_Khbs(colTieuMuc, loaiThue, colKyThue);
-                                if (Math.Round(tongThuePhaiNop, dect) == 0)
+                                if (double.IsNaN(tongThuePhaiNop) || Math.Round(tongThuePhaiNop, dect) == 0)
                                     continue;
                                 if (!mtm.Contains(valueCheck))
                                 {
@@ -228,7 +228,7 @@ namespace HTKK
         /// <summary>
         /// Sums the amount column over every table of the last sheet for rows whose sub-item and
         /// tax type match. An empty period code matches rows of any period. A null cell converts to
-        /// 0. Returns -1 if anything throws.
+        /// 0. Returns NaN if anything throws.
         /// </summary>
         private double TinhSoThuePhaiNopCho01_1_Khbs(string maTieuMuc, string loaiThue, string maDonViTien)
         {
@@ -276,7 +276,7 @@ namespace HTKK
             catch (Exception ex)
             {
                 HTKKFile.Log(MethodBase.GetCurrentMethod().Name, ex);
-                return -1;
+                return double.NaN;
             }
         }
         /// <summary>
