@@ -292,6 +292,7 @@ namespace dalbeLix
         {
             if (!paneMain.Controls.Contains(uc_sign.Instance))
             {
+                uc_sign._instance = null;
                 uc_sign.filePath = Path.Combine(Application.StartupPath, "huongdan.pdf");
                 paneMain.Controls.Add(uc_sign.Instance);
                 uc_sign.Instance.Dock = DockStyle.Fill;
