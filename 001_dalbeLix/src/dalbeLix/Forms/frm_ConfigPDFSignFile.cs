@@ -915,13 +915,13 @@ namespace dalbeLix.Forms
                         textContent += Environment.NewLine + Email;
                         count++;
                     }
-                    if (temp.SUnit == "1")
+                    if (temp.SUnit == "1" && !isOThenOU)
                     {
                         String unitOU = nInfoCer.getOUCertificate(x509.Subject);
                         textContent += Environment.NewLine + unitOU;
                         count++;
                     }
-                    if (temp.SOrg == "1")
+                    if (temp.SOrg == "1" && !isOThenOU)
                     {
                         String org = nInfoCer.getOCertificate(x509.Subject);
                         textContent += "," + org;
