@@ -127,9 +127,8 @@ namespace dalbeLix.Forms
                 this.lblInfoSignature.Visible = true;
                 this.labelStatusCertificates.ForeColor = System.Drawing.Color.Red;
                 selectedCert = signingCerts[comboBoxCertificates.SelectedIndex];
-                // If a check is already running, this only requests a cancel and does not start a
-                // new check for the newly chosen certificate. The label may then show the previous
-                // certificate's status.
+                // If a check is already running, this only requests a cancel. The check for the
+                // newly chosen certificate starts when the running one completes.
                 if (backgroundWorker1.IsBusy)
                 {
                     this.backgroundWorker1.CancelAsync();
@@ -1304,6 +1303,7 @@ namespace dalbeLix.Forms
             // so it never touches the control directly from this thread.
             checkCertificate(selectedCert);
             this.backgroundWorker1.ReportProgress(100);
+            e.Cancel = this.backgroundWorker1.CancellationPending;
         }
 
         private void backgroundWorker1_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -1322,6 +1322,12 @@ namespace dalbeLix.Forms
         /// </summary>
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Cancelled)
+            {
+                this.labelStatusCertificates.Text = "";
+                this.backgroundWorker1.RunWorkerAsync();
+                return;
+            }
             this.labelStatusCertificates.Visible = true;
             nTemplate temp = LoadContentTemplate(cbxTemplate.Text);
             ShowLabel(temp, selectedCert);
