@@ -530,5 +530,31 @@ namespace Tests.DalbeLix
             Assert.Equal("Tài liệu đã chọn: " + Path.Combine(Path.GetDirectoryName(typeof(ScreensTests).Assembly.Location), "huongdan.pdf"), shown);
             Assert.True(loaded);
         }
+
+        // "Office → PDF" takes the sign view out of the window: "Mở tệp" and "Hướng dẫn" after it
+        // show their own file, not the one open before.
+        [Fact]
+        public void After_Office_to_PDF_Mo_tep_and_Huong_dan_show_their_own_file()
+        {
+            string appData = Seeded();
+            string first = Path.Combine(appData, "to-khai.pdf"), second = Path.Combine(appData, "hop-dong.pdf");
+            File.Copy(Path.Combine(Suite.Bin, "huongdan.pdf"), first);
+            File.Copy(Path.Combine(Suite.Bin, "huongdan.pdf"), second);
+            string opened = null, guide = null;
+            InMainWindow(appData, main =>
+            {
+                void OfficeToPdf() => WhenShown<frm_ConverOfficeToPdf>(() => Menu(main, "menuOfficeToPdf"), form => { });
+                string Shown() => Field<Label>(global::dalbeLix.UC.uc_sign.Instance, "lblPathFile").Text;
+                Open(main, first);
+                OfficeToPdf();
+                Open(main, second);
+                opened = Shown();
+                OfficeToPdf();
+                Answering(() => Menu(main, "btnSupport"));
+                guide = Shown();
+            });
+            Assert.Equal("Tài liệu đã chọn: " + second, opened);
+            Assert.Equal("Tài liệu đã chọn: " + Path.Combine(Path.GetDirectoryName(typeof(ScreensTests).Assembly.Location), "huongdan.pdf"), guide);
+        }
     }
 }
