@@ -270,7 +270,7 @@ namespace HTKK
                         string str = ngay + "/" + thang + "/" + DateTime.Now.Year;
                         DateTime result = DateTime.MinValue;
                         //Kiểm tra giá trị ngày tháng có tồn tại hay ko
-                        DateTime.TryParseExact(str, "dd/MM/yyyy", CultureInfo.CurrentCulture, DateTimeStyles.None, out result);
+                        DateTime.TryParseExact(str, "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out result);
                         if (result == DateTime.MinValue)
                         {
                             HTKKFile.SetNodeBackGroundPink(winFpSpread.Sheets[activeSheet], iRow, iCol, HTKKFile.GetMessage("0403"));
