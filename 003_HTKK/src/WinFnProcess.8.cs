@@ -121,6 +121,10 @@ namespace HTKK
                                         }
                                         stringFormatBS = stringFormatBS.Substring(0, stringFormatBS.Length - 1);
 
+                                        if (File.Exists(fileBS.DirectoryName + "\\" + stringFormatBS))
+                                        {
+                                            continue;
+                                        }
                                         using (XmlTextWriter xmlWriter = new XmlTextWriter(fileBS.DirectoryName + "\\" + stringFormatBS, Encoding.UTF8))
                                         {
                                             xmlWriter.Formatting = Formatting.Indented;
