@@ -39,7 +39,7 @@ namespace Tests.HTKK
   </Section>
 </Sections>";
 
-        static HTKKCMCToKhaiInfo Open(out string root, string saved = null)
+        static HTKKCMCToKhaiInfo Open(out string root, string saved = null, string versionXml = null)
         {
             root = Suite.NewFolder();
             if (saved != null)
@@ -61,7 +61,7 @@ namespace Tests.HTKK
             WinSettings.DicSheet = new Dictionary<string, int> { { "TK", 1 } };
             WinSettings.HTKKHeaderInfo = new HTKKHeaderInfo { mst = "0100231226" };
             WinSettings.ToKhaiInfo = new HTKKCMCToKhaiInfo();
-            WinSettings.TTPeriodInfo = new HTKKPeriodInfo { menuID = "T1", KieuKy = "Q", Quy = "1", Nam = "2024", LoaiToKhai = "C" };
+            WinSettings.TTPeriodInfo = new HTKKPeriodInfo { menuID = "T1", KieuKy = "Q", Quy = "1", Nam = "2024", LoaiToKhai = "C", VersionXML = versionXml };
             return WinFnProcess.GetToKhaiInfo(WinSettings.xmlMenuNode, WinSettings.TTPeriodInfo);
         }
 
@@ -106,6 +106,17 @@ namespace Tests.HTKK
             Assert.Null(sheet.GetTableCellInfo(12, 4));
             // A 0-based grid cell finds its static cell.
             Assert.Same(ct21, WinFnProcess.GetStaticCell(4, 15, sheet.StaticCells));
+        }
+
+        // A filing reopened from the look-up carries the version it was saved under, which
+        // outranks the menu's current one: its templates and XSD keep that version.
+        [Fact]
+        public void A_declaration_saved_under_an_older_version_opens_with_that_version()
+        {
+            HTKKCMCToKhaiInfo info = Open(out _, versionXml: "2.0.0");
+
+            Assert.Equal("2.0.0", info.VersionXML);
+            Assert.EndsWith("01_TEST_200.xsd", info.XsdFileName);
         }
 
         [Fact]
