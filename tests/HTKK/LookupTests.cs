@@ -176,6 +176,33 @@ namespace Tests.HTKK
             Assert.Equal(written, File.GetLastWriteTimeUtc(current));
         }
 
+        // A section that the new template adds after the last one of the data (InsertSection
+        // equal to the data's section count) is appended to the upgraded file.
+        [Fact]
+        public void OpeningTheLookUp_AppendsASectionTheTemplateAddsAtTheEnd()
+        {
+            File.WriteAllText(Path.Combine(root, "InterfaceIni", "ConvertVersion.xml"),
+                "<Root><Item DataFileName=\"01_TEST\" VersionXmlOld=\"200\" VersionXmlNew=\"201\" ConvertType=\"5\" InsertSection=\"1\" /></Root>");
+            File.WriteAllText(Path.Combine(root, "InterfaceTemplates", "xml", "01_TEST_201.xml"),
+                "<Sections><Section Dynamic=\"0\"><Cells>" +
+                "<Cell CellID=\"C_2\" Path=\"HSoThueDTu/HSoKhaiThue/CTieuTKhaiChinh/ct21\" Value=\"\" Controltype=\"0\" />" +
+                "</Cells></Section><Section Dynamic=\"0\"><Cells>" +
+                "<Cell CellID=\"C_9\" Path=\"HSoThueDTu/HSoKhaiThue/CTieuTKhaiChinh/ct30\" Value=\"\" Controltype=\"0\" />" +
+                "</Cells></Section></Sections>");
+            File.WriteAllText(Path.Combine(Data, "01_TEST_052024_200.xml"),
+                "<Sections><Section Dynamic=\"0\"><Cells>" +
+                "<Cell CellID=\"C_2\" Path=\"HSoThueDTu/HSoKhaiThue/CTieuTKhaiChinh/ct21\" Value=\"100\" Controltype=\"0\" />" +
+                "</Cells></Section></Sections>");
+
+            using (var frm = new frmTraCuuToKhai(null)) { }
+
+            var upgraded = new XmlDocument();
+            upgraded.Load(Path.Combine(Data, "01_TEST_052024_201.xml"));
+            Assert.Equal(2, upgraded.SelectNodes("/Sections/Section").Count);
+            Assert.Equal("100", upgraded.SelectSingleNode("//Cell[@CellID='C_2']/@Value").Value);
+            Assert.NotNull(upgraded.SelectSingleNode("/Sections/Section[2]/Cells/Cell[@CellID='C_9']"));
+        }
+
         // Clicks a button of the program's message box once it shows (it is modal).
         static void Answer(string button)
         {
