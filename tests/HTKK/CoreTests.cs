@@ -297,6 +297,25 @@ namespace Tests.HTKK
             Assert.Equal("Phiếu xuất kho", dm.Single().Value);
         }
 
+        // A managing tax office's department code (type 9) fills the empty department name cell
+        // with the department's name from the catalogue (name -> code).
+        [Fact]
+        public void A_department_code_fills_the_empty_department_name()
+        {
+            var saved = HTKKWinDictionaryDiaDanh.CoQuanThueCapCuc;
+            HTKKWinDictionaryDiaDanh.CoQuanThueCapCuc = new System.Collections.Generic.Dictionary<string, string> { { "Cục Thuế TP Hà Nội", "10100" } };
+            try
+            {
+                var name = new HTKKCMCCellInfo { Value = "" };
+                WinDoWorkEvent.GetParentNameFromChildCell(name, "9", "10100");
+                Assert.Equal("Cục Thuế TP Hà Nội", name.Value);
+            }
+            finally
+            {
+                HTKKWinDictionaryDiaDanh.CoQuanThueCapCuc = saved;
+            }
+        }
+
         [Theory]
         [InlineData("5/3/24", "05/03/2024")]
         [InlineData("05032024", "05/03/2024")]
