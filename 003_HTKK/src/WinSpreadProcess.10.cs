@@ -495,7 +495,7 @@ namespace HTKK
                     strValue = Regex.Split(strValueLoaiKy, "###");
                     strLoaiDM = strValue[1];
                     strNoiDung = strValue[4];
-                    if (!strValue[strValue.Length - 1].Equals("0000"))
+                    if (!strValue[strValue.Length - 1].Equals("0000") && !dicTieuMuc.ContainsKey(strLoaiDM))
                         dicTieuMuc.Add(strLoaiDM, strNoiDung);
                 }
                 return dicTieuMuc;
