@@ -928,7 +928,7 @@ namespace HTKK
                                         if (_toString.IndexOf("E") > -1)
                                         {
                                             string val = (winFpSpread.ActiveSheet.Cells[idx, rowInfo.Cells[i].CellBangKe.ColIndex - 1].Value).ToString();
-                                            if (val.LastIndexOf(".0") > -1)
+                                            if (val.LastIndexOf(".0") > -1 && val.Substring(val.LastIndexOf(".0") + 1).Trim('0') == "")
                                             {
                                                 val = val.Substring(0, val.LastIndexOf(".0"));
                                             }
