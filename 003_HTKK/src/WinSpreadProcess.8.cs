@@ -307,7 +307,7 @@ namespace HTKK
                 cellNumber.DecimalPlaces = decimalDigits;
 
                 sView.Cells[iRow - 1, iCol - 1].CellType = cellNumber;
-                if (!HTKKFormater.isNullString(sView.Cells[iRow - 1, iCol - 1].Formula))
+                if (HTKKFormater.isNullString(sView.Cells[iRow - 1, iCol - 1].Formula))
                 {
                     if (!HTKKFormater.isNullString(value))
                         sView.Cells[iRow - 1, iCol - 1].Value = ConvertHelpers.ConvertToDouble1(value).ToString();
