@@ -264,12 +264,16 @@ namespace HTKK
             try
             {
                 string strTemp = WinSettings.HTKKHeaderInfo.NgayBatDauNamTaiChinh;
+                if (string.IsNullOrEmpty(strTemp))
+                {
+                    strTemp = "01/01";
+                }
                 int ngay, thang; 
-                // Quarter bounds are counted from the fiscal-year start stored as dd/MM. An
-                // unparsable part becomes 0, and a value without '/' throws and is logged, leaving
-                // the date boxes unchanged.
+                // Quarter bounds are counted from the fiscal-year start stored as dd/MM, 01/01
+                // when none is set. An unparsable part becomes 0, and a value without '/' throws
+                // and is logged, leaving the date boxes unchanged.
                 ngay = ConvertHelpers.ConvertToInt(strTemp.Split('/')[0], 0);
-                 thang = ConvertHelpers.ConvertToInt(WinSettings.HTKKHeaderInfo.NgayBatDauNamTaiChinh.Split('/')[1], 0);
+                 thang = ConvertHelpers.ConvertToInt(strTemp.Split('/')[1], 0);
                 DateTime dtNgayDauQuy = GeneralFunctions.GetNgayDauQuy(quy, nam, ngay, thang);
                 DateTime dtNgayCuoiQuy = GeneralFunctions.GetNgayCuoiQuy(quy, nam, ngay, thang);
                 mskTuNgay.Text = dtNgayDauQuy.ToString("dd/MM/yyyy");
