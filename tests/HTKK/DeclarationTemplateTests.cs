@@ -165,6 +165,22 @@ namespace Tests.HTKK
         }
 
         [Fact]
+        public void Numbering_a_large_tables_rows_at_once_leaves_the_row_under_them()
+        {
+            HTKKCMCTableInfo table = Open(out _).SheetInfos[0].Tables[0];
+            SheetView view = new SheetView();
+            view.RowCount = 30;
+            view.ColumnCount = 30;
+            // The table's two rows are rows 10-11; row 12 under them holds a formula in the STT column.
+            view.Cells[11, 0].Formula = "B12+1";
+
+            WinSpreadProcess.fpSpQuickReindexingTableTemplate(view, table, 2);
+
+            Assert.Equal(new[] { "1", "2" }, new[] { view.Cells[9, 0].Text, view.Cells[10, 0].Text });
+            Assert.Equal("B12+1", view.Cells[11, 0].Formula);
+        }
+
+        [Fact]
         public void A_saved_declaration_is_read_instead_of_the_template_with_its_table_copies()
         {
             // The table and one copy of it (F7), saved as two Sections of the same name: the copy
