@@ -1,3 +1,4 @@
+using System.Xml;
 using FarPoint.Win.Spread;
 using HTKK;
 using TAX.HTKK.Utilities.Core;
@@ -54,6 +55,26 @@ namespace Tests.HTKK
             WinSpreadProcess.fpSpBindDataCell(view, 1, 1, "33", value);
 
             Assert.Equal(stored, (double?)(view.Cells[0, 0].Value as double?));
+        }
+
+        [Fact]
+        public void A_schedule_amount_whose_fraction_starts_with_zero_is_not_cut()
+        {
+            SheetView schedule = new SheetView();
+            schedule.RowCount = 5;
+            schedule.ColumnCount = 5;
+            schedule.Cells[1, 2].Value = 1.05;
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml("<Cell CellID='C_10' CellBangKe='C_2' Path='soTien' Value='0' Controltype='16'/>");
+            HTKKCMCRowInfo row = new HTKKCMCRowInfo();
+            row.Cells.Add(new HTKKCMCTableCellInfo(doc.DocumentElement));
+            string status = "";
+
+            string value = WinSpreadProcess.GetValueAndFormat(schedule, row, 1, 0, ref status);
+
+            // The amount column takes whole numbers, so the fraction is reported, not dropped.
+            Assert.Equal("1.05", value);
+            Assert.NotEqual("", status);
         }
 
         [Fact]
