@@ -531,10 +531,9 @@ public partial class frmWinToKhai : Form
                                    HTKKWinDictionaryDiaDanh.dicQuanHuyenByTinhTP[selectedValues]
                                    );
                   winFpSpread.ActiveSheet.Cells[cellInfo.ChildCell.RowIndex - 1, cellInfo.ChildCell.ColIndex - 1].Text = "";
-                  // The district's static info is looked up at the child's row minus one, which
-                  // converts it to a 0-based row, and at the child's unchanged 1-based column.
-                  // This matches how GetStaticCell is called for the current cell.
-                  HTKKCMCCellInfo parentChildCell = WinFnProcess.GetStaticCell(cellInfo.ChildCell.RowIndex - 1, cellInfo.ChildCell.ColIndex, WinSettings.ToKhaiInfo.SheetInfos[winFpSpread.ActiveSheetIndex].StaticCells);
+                  // The district's static info is looked up at the child's 0-based row and
+                  // column. This matches how GetStaticCell is called for the current cell.
+                  HTKKCMCCellInfo parentChildCell = WinFnProcess.GetStaticCell(cellInfo.ChildCell.RowIndex - 1, cellInfo.ChildCell.ColIndex - 1, WinSettings.ToKhaiInfo.SheetInfos[winFpSpread.ActiveSheetIndex].StaticCells);
                   if (parentChildCell != null)
                   {
                      // Here CellSelectedValue is used without a null check, unlike in types "100"
