@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using FarPoint.Win.Spread;
 using HTKK;
@@ -171,6 +172,16 @@ namespace Tests.HTKK
             string[][][] tables = Supplement(sheet => sheet.Cells[1, 2].Text = "800");
             Assert.Equal(new[] { new[] { "1", "Doanh thu", "[21]", "1.000", "800", "-200" } }, tables[0]);
             Assert.Equal(new[] { new[] { "1", "Tổng", "[24]", "1.000", "800", "-200" } }, tables[1]);
+        }
+
+        // The summary compares an amount (a cell whose DefaultValue has no comma) as text without
+        // a zero fraction: 3.0 as 3, while 10.05 keeps its fraction (not 105).
+        [Fact]
+        public void AnAmount_KeepsItsFraction_WhenTheSummaryComparesIt()
+        {
+            var tk = (frmWinToKhai)FormatterServices.GetUninitializedObject(typeof(frmWinToKhai));
+            var cell = new HTKKCMCTableCellInfo { Controltype = "16", DefaultValue = "0" };
+            Assert.Equal(new[] { "10.05", "3" }, new[] { tk.FormatValueDieuChinh(cell, "10.05"), tk.FormatValueDieuChinhStatic(cell, "3.0") });
         }
 
         // The period screen proposes the latest supplement of the period ("Lần"): the highest
