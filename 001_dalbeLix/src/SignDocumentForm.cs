@@ -360,7 +360,7 @@ public sealed class frm_MultiSign : MetroForm
         _Pr1.Maximum = zx.Count;
         bool _isAmend = false;
         XmlSignature _sign = new XmlSignature(string.Empty);
-        foreach (var _item in zx)
+        foreach (var _item in zx.ToList())
         {
             try
             {
