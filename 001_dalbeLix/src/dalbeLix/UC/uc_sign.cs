@@ -360,7 +360,7 @@ namespace dalbeLix.UC
                 if (pageIndex != _shapshotPage)
                     return;
                 _rightBottom = pdfViewer.ClientToPage(_shapshotPage, e.Location);
-                Invalidate();
+                pdfViewer.Invalidate();
             }
         }
 
