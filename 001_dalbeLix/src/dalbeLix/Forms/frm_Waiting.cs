@@ -30,6 +30,11 @@ namespace dalbeLix.Forms
             base.OnLoad(e);
             Task.Factory.StartNew(Worker).ContinueWith(t =>
             {
+                if (t.IsFaulted)
+                {
+                    MessageBox.Show(this, t.Exception.GetBaseException().Message, "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    this.DialogResult = DialogResult.Abort;
+                }
                 this.Close();
             }, TaskScheduler.FromCurrentSynchronizationContext());
         }
