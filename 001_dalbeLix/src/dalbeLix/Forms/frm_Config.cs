@@ -223,6 +223,7 @@ namespace dalbeLix.Forms
         {
             this.groupBoxDisplaySignature.Enabled = true;
             this.txtNameTemplate.Enabled = true;
+            this.picLogoTemplate.ImageLocation = string.Empty;
             int index = this.cbxTemplate.SelectedIndex;
             // Any index other than 0 is a stored template. Its name is copied into the edit box
             // and that name is used as the lookup key in the XML.
