@@ -283,9 +283,7 @@ namespace dalbeLix.Helpers
 
                 tempFile = path; // Temp dùng để lưu tạm sang pdf, chỉ để show
 
-                // Passing true for SaveChanges writes back to the source file if Excel changed
-                // anything while opening it.
-                wkb.Close(true, missing, missing);
+                wkb.Close(false, missing, missing);
                 wkb = null;
             }
             catch (Exception ex)
@@ -298,7 +296,7 @@ namespace dalbeLix.Helpers
             {
                 if (wkb != null)
                 {
-                    wkb.Close(true, missing, missing);
+                    wkb.Close(false, missing, missing);
                     wkb = null;
                 }
 
@@ -336,7 +334,7 @@ namespace dalbeLix.Helpers
                 wkb.ExportAsFixedFormat(Excel.XlFixedFormatType.xlTypePDF, savePath, Excel.XlFixedFormatQuality.xlQualityStandard,
                     true, false, missing, missing, missing, missing);
 
-                wkb.Close(true, missing, missing);
+                wkb.Close(false, missing, missing);
                 wkb = null;
             }
             catch (Exception ex)
@@ -349,7 +347,7 @@ namespace dalbeLix.Helpers
             {
                 if (wkb != null)
                 {
-                    wkb.Close(true, missing, missing);
+                    wkb.Close(false, missing, missing);
                     wkb = null;
                 }
 
