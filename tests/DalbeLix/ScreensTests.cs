@@ -483,6 +483,30 @@ namespace Tests.DalbeLix
             }
         }
 
+        // "Ký nhiều tệp" of a hundred XML files: each is written signed into the output folder.
+        [Fact]
+        public void Ky_nhieu_tep_signs_a_hundred_files()
+        {
+            string appData = Seeded();
+            string output = Path.Combine(appData, "da-ky");
+            string[] files = Enumerable.Range(1, 100).Select(i => Path.Combine(appData, "tk" + i + ".xml")).ToArray();
+            foreach (string f in files)
+                File.WriteAllText(f, "<?xml version=\"1.0\" encoding=\"UTF-8\"?><HSoThueDTu><HSoKhaiThue><MST>" + Path.GetFileNameWithoutExtension(f) + "</MST></HSoKhaiThue></HSoThueDTu>");
+            using (new UserCertificate())
+            {
+                InMainWindow(appData, main => WhenShown<frm_MultiSign>(() => Menu(main, "menuMultiSign"), form =>
+                {
+                    var certificates = Field<ComboBox>(form, "_CbCertificates");
+                    certificates.SelectedIndex = certificates.Items.IndexOf("Test Signer");
+                    foreach (string f in files)
+                        using (Suite.Choosing(f)) Field<Button>(form, "_BtnBrowse").PerformClick();
+                    Field<TextBox>(form, "_TbOutFolder").Text = output;
+                    Answering(() => Field<Button>(form, "_BtnSignature").PerformClick());
+                }));
+            }
+            Assert.Equal(files.Select(Path.GetFileName), Directory.GetFiles(output).Select(Path.GetFileName).OrderBy(n => int.Parse(n.Substring(2, n.Length - 6))));
+        }
+
         // "Lưu thành": the open file, saved under the name typed in its dialog.
         [Fact]
         public void Luu_thanh_writes_the_open_file_under_the_name_chosen()
