@@ -261,6 +261,40 @@ namespace Tests.DalbeLix
             });
         }
 
+        // An image picked for one template and saved there is not saved again into the next
+        // template chosen and saved.
+        [Fact]
+        public void An_image_picked_for_one_template_is_not_saved_into_the_next_one()
+        {
+            string appData = Suite.NewFolder();
+            string profile = Path.Combine(Directory.CreateDirectory(Path.Combine(appData, "CTSigningHub", "config", "Template")).FullName, "profile.xml");
+            new XElement("SignerProfile", new XAttribute("DefaultTemplate", "-1"), new[] { "T0", "T1" }.Select(n =>
+                new XElement("Template", new XAttribute("Name", n), new XAttribute("AppearanceMode", "0"), new XAttribute("OrgProfile", "0"),
+                    new XAttribute("SLabel", "1"), new XAttribute("SEmail", "1"), new XAttribute("SOrg", "0"), new XAttribute("SUnit", "0"),
+                    new XAttribute("STime", "1"), new XElement("Position"), new XElement("Base64Images")))).Save(profile);
+            string png = Path.Combine(appData, "logo.png");
+            using (var bitmap = new Bitmap(8, 8)) bitmap.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            string Image(string name) => XDocument.Load(profile).Root.Elements("Template").Single(t => t.Attribute("Name").Value == name).Element("Base64Images").Value;
+
+            AsUser(appData, () =>
+            {
+                using (var form = (Form)Activator.CreateInstance(Program.GetType("dalbeLix.Forms.frm_Config")))
+                {
+                    var templates = Field<ComboBox>(form, "cbxTemplate");
+                    void Pick(string name) { Call(form, "loadNameTemplate"); templates.SelectedItem = name; }
+
+                    Pick("T0");
+                    using (Suite.Choosing(png)) Call(form, "picLogoTemplate_Click", null, EventArgs.Empty);
+                    Click(form, "btnSaveTemplate_Click");
+                    Assert.NotEqual("", Image("T0"));
+
+                    Pick("T1");
+                    Click(form, "btnSaveTemplate_Click");
+                    Assert.Equal("", Image("T1"));
+                }
+            });
+        }
+
         [Fact]
         public void Ticking_auto_update_saves_the_isUpd_for_which_Main_checks_at_start()
         {
