@@ -391,6 +391,8 @@ namespace Tests.DalbeLix
         static string Seeded()
         {
             string appData = Suite.NewFolder(), seed = Path.Combine(Suite.Bin, "CTSigningHub");
+            foreach (string d in Directory.GetDirectories(seed, "*", SearchOption.AllDirectories))
+                Directory.CreateDirectory(Path.Combine(appData, "CTSigningHub", d.Substring(seed.Length + 1)));
             foreach (string f in Directory.GetFiles(seed, "*", SearchOption.AllDirectories))
             {
                 string target = Path.Combine(appData, "CTSigningHub", f.Substring(seed.Length + 1));
