@@ -20,7 +20,7 @@ using System.Xml.Schema;
 /// </summary>
 public sealed class frm_MultiSign : MetroForm
 {
-    private bool zz = false;
+    private bool certificateValid = false;
 
     private System.ComponentModel.IContainer components;
     private MetroFramework.Controls.MetroButton _BtnClose;
@@ -49,12 +49,12 @@ public sealed class frm_MultiSign : MetroForm
     private System.Windows.Forms.DataGridViewTextBoxColumn _ColAction;
     private System.Windows.Forms.BindingSource _BindingSource;
 
-    private static readonly log4net.ILog zy = log4net.LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+    private static readonly log4net.ILog log = log4net.LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
     #region Event Form
 
-    private List<X509Certificate2> zv = new List<X509Certificate2>();
-    private List<X509Certificate2> zw = new List<X509Certificate2>();
-    private List<nObj_ListFileSign> zx = new List<nObj_ListFileSign>();
+    private List<X509Certificate2> allCertificates = new List<X509Certificate2>();
+    private List<X509Certificate2> listedCertificates = new List<X509Certificate2>();
+    private List<nObj_ListFileSign> filesToSign = new List<nObj_ListFileSign>();
 
     #endregion
     #region "Constructor"
@@ -83,20 +83,20 @@ public sealed class frm_MultiSign : MetroForm
     private void _LoadCertificates(bool isLoadAll)
     {
         _CbCertificates.Items.Clear();
-        zw.Clear();
+        listedCertificates.Clear();
         // A reload drops any earlier Valid verdict, so signing stays blocked until a certificate
         // from the new list is picked and verified.
-        zz = false;
-        zv = DigitalCertificate.LoadCertificate(isLoadAll);
-        // Certificates whose name lookup throws are skipped, so zw holds exactly the certificates
-        // shown in the combo box, in the same order. Every zw[_CbCertificates.SelectedIndex]
-        // lookup in this form relies on that alignment; zv may hold more entries.
-        foreach (X509Certificate2 _x in zv)
+        certificateValid = false;
+        allCertificates = DigitalCertificate.LoadCertificate(isLoadAll);
+        // Certificates whose name lookup throws are skipped, so listedCertificates holds exactly the certificates
+        // shown in the combo box, in the same order. Every listedCertificates[_CbCertificates.SelectedIndex]
+        // lookup in this form relies on that alignment; allCertificates may hold more entries.
+        foreach (X509Certificate2 _x in allCertificates)
         {
             try
             {
                 _CbCertificates.Items.Add(_x.GetNameInfo(X509NameType.SimpleName, false));
-                zw.Add(_x);
+                listedCertificates.Add(_x);
             }
             catch (Exception _ex)
             {
@@ -120,12 +120,12 @@ public sealed class frm_MultiSign : MetroForm
     {
         try
         {
-            zz = false;
+            certificateValid = false;
             _LblCheckStatusCertificate.Text = string.Empty;
-            X509Certificate2 _x = zw[_CbCertificates.SelectedIndex];
-            _LblCertificateInfo.Text = "Đơn vị chứng thực: " + zw[_CbCertificates.SelectedIndex].GetNameInfo(X509NameType.SimpleName, false) + Environment.NewLine + Environment.NewLine +
-                                    "Chi tiết: " + zw[_CbCertificates.SelectedIndex].GetNameInfo(X509NameType.SimpleName, true) + Environment.NewLine + Environment.NewLine +
-                                    "Hiệu lực từ:" + zw[_CbCertificates.SelectedIndex].NotBefore.ToShortDateString() + " đến:" + zw[_CbCertificates.SelectedIndex].NotAfter.ToShortDateString();
+            X509Certificate2 _x = listedCertificates[_CbCertificates.SelectedIndex];
+            _LblCertificateInfo.Text = "Đơn vị chứng thực: " + listedCertificates[_CbCertificates.SelectedIndex].GetNameInfo(X509NameType.SimpleName, false) + Environment.NewLine + Environment.NewLine +
+                                    "Chi tiết: " + listedCertificates[_CbCertificates.SelectedIndex].GetNameInfo(X509NameType.SimpleName, true) + Environment.NewLine + Environment.NewLine +
+                                    "Hiệu lực từ:" + listedCertificates[_CbCertificates.SelectedIndex].NotBefore.ToShortDateString() + " đến:" + listedCertificates[_CbCertificates.SelectedIndex].NotAfter.ToShortDateString();
             _LblCertificateInfo.Visible = true;
             _LblCheckStatusCertificate.ForeColor = System.Drawing.Color.Red;
             // The label stays red for every result except Good. A status with no branch leaves the
@@ -135,7 +135,7 @@ public sealed class frm_MultiSign : MetroForm
             {
                 _LblCheckStatusCertificate.Text = "Chứng thư số hợp lệ (Valid)";
                 _LblCheckStatusCertificate.ForeColor = System.Drawing.Color.Green;
-                zz = true;
+                certificateValid = true;
             }
             else if (_result == CertificateStatus.Revoked) /*Chứng thư số đã bị thu hồi*/
             {
@@ -161,7 +161,7 @@ public sealed class frm_MultiSign : MetroForm
         }
         catch (Exception _ex)
         {
-            zy.Error(_ex);
+            log.Error(_ex);
             MessageBox.Show("Đã xảy ra lỗi trong quá trình chọn chứng thư số!", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
@@ -187,7 +187,7 @@ public sealed class frm_MultiSign : MetroForm
             {
                 // A new X509Certificate2 is built from the selected entry and passed to the
                 // viewer, rather than the list entry itself.
-                X509Certificate2UI.DisplayCertificate(new X509Certificate2(zw[_CbCertificates.SelectedIndex]));
+                X509Certificate2UI.DisplayCertificate(new X509Certificate2(listedCertificates[_CbCertificates.SelectedIndex]));
             }
             else
             {
@@ -196,7 +196,7 @@ public sealed class frm_MultiSign : MetroForm
         }
         catch (Exception _ex)
         {
-            zy.Error(_ex);
+            log.Error(_ex);
             MessageBox.Show("Hiển thị thông tin chứng thư số lỗi", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
@@ -224,19 +224,19 @@ public sealed class frm_MultiSign : MetroForm
         {
             try
             {
-                zx.Add(new nObj_ListFileSign() { STT = _stt, PathFile = _fileName, Action = "File" });
+                filesToSign.Add(new nObj_ListFileSign() { STT = _stt, PathFile = _fileName, Action = "File" });
                 _stt += 1;
 
             }
             catch (Exception _ex)
             {
-                zy.Error(_ex);
+                log.Error(_ex);
                 MessageBox.Show("Đã xảy ra lỗi khi chọn chữ ký!", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
-        // The grid is bound to a fresh copy of zx, so assigning DataSource rebinds and shows the
+        // The grid is bound to a fresh copy of filesToSign, so assigning DataSource rebinds and shows the
         // new rows.
-        _GridCerFiles.DataSource = zx.ToList<nObj_ListFileSign>();
+        _GridCerFiles.DataSource = filesToSign.ToList<nObj_ListFileSign>();
         _GridCerFiles.Update();
     }
 
@@ -248,12 +248,12 @@ public sealed class frm_MultiSign : MetroForm
     private void _GridCerFiles_CellContentClick(object sender, DataGridViewCellEventArgs e)
     {
         int _index = _GridCerFiles.CurrentCell.RowIndex;
-        // Column 2 is the Action column. Clicking it removes that row. The row index equals the zx
-        // index because the grid shows a copy of zx in the same order.
+        // Column 2 is the Action column. Clicking it removes that row. The row index equals the filesToSign
+        // index because the grid shows a copy of filesToSign in the same order.
         if (_GridCerFiles.CurrentCell.ColumnIndex == 2)
         {
-            zx.RemoveAt(_index);
-            _GridCerFiles.DataSource = zx.ToList<nObj_ListFileSign>();
+            filesToSign.RemoveAt(_index);
+            _GridCerFiles.DataSource = filesToSign.ToList<nObj_ListFileSign>();
             _GridCerFiles.Update();
         }
     }
@@ -293,7 +293,7 @@ public sealed class frm_MultiSign : MetroForm
         }
         catch (Exception _ex)
         {
-            zy.Error(_ex);
+            log.Error(_ex);
             MessageBox.Show("Đã xảy ra lỗi khi chọn chữ ký!", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
@@ -317,7 +317,7 @@ public sealed class frm_MultiSign : MetroForm
         }
         catch (Exception _ex)
         {
-            zy.Error(_ex);
+            log.Error(_ex);
             // The error is logged here and rethrown, so _BtnBrowseOut_Click shows the message and
             // leaves the output folder unchanged.
             throw;
@@ -338,7 +338,7 @@ public sealed class frm_MultiSign : MetroForm
     {
         // The checks run in this order: files, output folder, then certificate validity. Only the
         // first failing check is reported.
-        if (zx.Count == 0)
+        if (filesToSign.Count == 0)
         {
             MessageBox.Show("Bạn chưa chọn file cần ký", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
@@ -348,19 +348,19 @@ public sealed class frm_MultiSign : MetroForm
             MessageBox.Show("Bạn phải lựa chọn vị trí lưu file ký", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
         }
-        // zz is set to true only when the offline check in _CbCertificates_SelectedIndexChanged
+        // certificateValid is set to true only when the offline check in _CbCertificates_SelectedIndexChanged
         // returns Good. It is reset on every reload and every selection change.
-        if (!zz)
+        if (!certificateValid)
         {
             MessageBox.Show("Chứng thư số không hợp lệ", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
         }
         string _outFile;
         int _stt = 1;
-        _Pr1.Maximum = zx.Count;
+        _Pr1.Maximum = filesToSign.Count;
         bool _isAmend = false;
         XmlSignature _sign = new XmlSignature(string.Empty);
-        foreach (var _item in zx.ToList())
+        foreach (var _item in filesToSign.ToList())
         {
             try
             {
@@ -379,7 +379,7 @@ public sealed class frm_MultiSign : MetroForm
                 _outFile = _outFile + @"\" + _nameFile;
                 // The certificate is read from the current combo box selection on each file, not
                 // captured once before the loop.
-                _sign.DigitalSignatureCertificate = zw[_CbCertificates.SelectedIndex];
+                _sign.DigitalSignatureCertificate = listedCertificates[_CbCertificates.SelectedIndex];
 
                 _sign.ApplyDigitalSignature(_item.PathFile, _outFile);
             }
@@ -400,7 +400,7 @@ public sealed class frm_MultiSign : MetroForm
         _Pr1.Visible = false;
         if (!_isAmend)
         {
-            zx.Clear();
+            filesToSign.Clear();
             _GridCerFiles.DataSource = null;
             _GridCerFiles.Update();
             _TbOutFolder.Clear();
