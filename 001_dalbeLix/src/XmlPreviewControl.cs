@@ -7,14 +7,14 @@ using System.IO;
 
 public sealed class XmlGridview : System.Windows.Forms.UserControl
 {
-    bool dlgload = false;
-    int dialognum;
-    int maxdialognum;
+    bool loadFailed = false;
+    int tableIndex;
+    int tableCount;
     public XmlGridview()
     {
         InitializeComponent();
     }
-    #region Windows Form Discretionary
+    #region Windows Form Designer generated code
     private IContainer components;
     private WebBrowser wb;
     #region Component Designer generated code
@@ -65,12 +65,12 @@ public sealed class XmlGridview : System.Windows.Forms.UserControl
     }
     public int DataSetTableIndex//the current index of tables
     {
-        get { return dialognum; }
+        get { return tableIndex; }
         set { SelectTable(value); }
     }
     public int GetTableCount()//only get the amount of tables
     {
-        return maxdialognum;
+        return tableCount;
     }
     public void Reset()
     {
@@ -79,11 +79,11 @@ public sealed class XmlGridview : System.Windows.Forms.UserControl
         InitializeComponent();
         ApplyViewMode(VIEW_MODE.XML);
     }
-    private void ApplyViewMode(VIEW_MODE webp)
+    private void ApplyViewMode(VIEW_MODE mode)
     {
         // While the last parse has failed, every requested mode becomes XML (the browser view).
-        if(dlgload){ webp = VIEW_MODE.XML; }
-        if (webp == VIEW_MODE.XML)
+        if(loadFailed){ mode = VIEW_MODE.XML; }
+        if (mode == VIEW_MODE.XML)
         {
             wb.Visible = true;
         }
@@ -94,7 +94,7 @@ public sealed class XmlGridview : System.Windows.Forms.UserControl
     }
     private void LoadFile()
     {
-        dlgload = false;
+        loadFailed = false;
         // Navigation happens before the existence check, so missing or non-XML files are still
         // handed to the browser.
         wb.Navigate(this.filePath);
@@ -106,24 +106,24 @@ public sealed class XmlGridview : System.Windows.Forms.UserControl
                 dataset.ReadXml(filePath, System.Data.XmlReadMode.Auto);
                 // This count is the upper bound SelectTable enforces; an empty path or missing
                 // file leaves it at its previous value.
-                maxdialognum = dataset.Tables.Count;
+                tableCount = dataset.Tables.Count;
             }
             catch //load failed
             {
                 // A failed parse sets the table count to zero and pins the control to browser view
                 // until the next load.
-                dlgload = true;
-                maxdialognum = 0;
+                loadFailed = true;
+                tableCount = 0;
                 wb.Navigate(filePath);
                 ApplyViewMode(VIEW_MODE.XML);
             }
         }
     }
-    private void SelectTable(int tc)
+    private void SelectTable(int index)
     {
         // Indexes at or above the count are ignored and the file is not reloaded.
-        if (tc >= maxdialognum) return;
-        dialognum = tc;
+        if (index >= tableCount) return;
+        tableIndex = index;
         LoadFile();
     }
     public enum VIEW_MODE
