@@ -8,7 +8,7 @@ using System.Reflection;
 using System.ComponentModel;
 
 /// <summary>
-/// The combo lists certificates in the same order as slectCert, so SelectedIndex indexes that
+/// The combo lists certificates in the same order as this.certificates, so SelectedIndex indexes that
 /// collection directly everywhere below.
 /// </summary>
 public sealed class frm_ConfigSignFile : MetroForm
@@ -42,7 +42,7 @@ public sealed class frm_ConfigSignFile : MetroForm
 	public X509Certificate2 certificateToVerify;
 
 
-	private X509Certificate2Collection slectCert = new X509Certificate2Collection();
+	private X509Certificate2Collection certificates = new X509Certificate2Collection();
 	private readonly static log4net.ILog log = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
 
 	private System.ComponentModel.IContainer components;
@@ -118,9 +118,9 @@ public sealed class frm_ConfigSignFile : MetroForm
 		// Clearing the items sets SelectedIndex to -1 and raises SelectedIndexChanged, which the
 		// handler ignores.
 		this.lstCertificate.Items.Clear();
-		this.slectCert = x509Cert(valid) ?? new X509Certificate2Collection();
-		// Items are added in collection order so combo indexes stay aligned with slectCert.
-		foreach (X509Certificate2 cert in this.slectCert)
+		this.certificates = x509Cert(valid) ?? new X509Certificate2Collection();
+		// Items are added in collection order so combo indexes stay aligned with certificates.
+		foreach (X509Certificate2 cert in this.certificates)
 		{
                     this.lstCertificate.Items.Add(cert.GetNameInfo(X509NameType.SimpleName, false));
 		}
@@ -146,17 +146,17 @@ public sealed class frm_ConfigSignFile : MetroForm
                 this.lblCertStatus.Text = string.Empty;
                 this.btnCertOk.Enabled = false;
 
-                X509Certificate2 obj = this.slectCert[this.lstCertificate.SelectedIndex];
+                X509Certificate2 obj = this.certificates[this.lstCertificate.SelectedIndex];
 
-                    this.lblSubNameCaption.Text = "Subject : " + this.slectCert[this.lstCertificate.SelectedIndex].GetNameInfo(X509NameType.SimpleName, false) + Environment.NewLine
-                                                  + Environment.NewLine + "Issuer :  " + this.slectCert[this.lstCertificate.SelectedIndex].GetNameInfo(X509NameType.SimpleName, true)
-                                                  + Environment.NewLine + Environment.NewLine + "Validaity :  " + this.slectCert[this.lstCertificate.SelectedIndex].NotBefore.ToShortDateString() + " - " + this.slectCert[this.lstCertificate.SelectedIndex].NotAfter.ToShortDateString();
+                    this.lblSubNameCaption.Text = "Subject : " + this.certificates[this.lstCertificate.SelectedIndex].GetNameInfo(X509NameType.SimpleName, false) + Environment.NewLine
+                                                  + Environment.NewLine + "Issuer :  " + this.certificates[this.lstCertificate.SelectedIndex].GetNameInfo(X509NameType.SimpleName, true)
+                                                  + Environment.NewLine + Environment.NewLine + "Validaity :  " + this.certificates[this.lstCertificate.SelectedIndex].NotBefore.ToShortDateString() + " - " + this.certificates[this.lstCertificate.SelectedIndex].NotAfter.ToShortDateString();
                     this.lblSubNameCaption.Visible = true;
                     // Red is the default. Only the success handler switches to green, so warnings
                     // and errors stay red.
                     this.lblCertStatus.ForeColor = Color.Red;
 
-                    this.certificateToVerify = this.slectCert[this.lstCertificate.SelectedIndex];
+                    this.certificateToVerify = this.certificates[this.lstCertificate.SelectedIndex];
 
                     // While a check runs, only cancellation is requested here, and the completion
                     // handler starts the check of this selection. ValidateCert does not poll for
@@ -201,7 +201,7 @@ public sealed class frm_ConfigSignFile : MetroForm
                     if (this.lstCertificate.SelectedIndex >= 0)
                     {
                         // Shows a new certificate object built from the selected one.
-                        X509Certificate2UI.DisplayCertificate(new X509Certificate2(this.slectCert[this.lstCertificate.SelectedIndex]));
+                        X509Certificate2UI.DisplayCertificate(new X509Certificate2(this.certificates[this.lstCertificate.SelectedIndex]));
                     }
                     else
                     {
@@ -264,7 +264,7 @@ public sealed class frm_ConfigSignFile : MetroForm
             // The designer already gives this button DialogResult.OK, so a modal caller sees OK
             // once the form closes.
             this.savePath = this.txtFilePath.Text.Trim();
-            this.selectedSigningCert = this.slectCert[this.lstCertificate.SelectedIndex];
+            this.selectedSigningCert = this.certificates[this.lstCertificate.SelectedIndex];
             this.btnCertOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             Close();
 	}
