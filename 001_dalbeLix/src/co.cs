@@ -278,22 +278,22 @@ public sealed class DocumentExporter
         }
         finally
         {
-        if (Presentation != null)
-        {
-            Presentation.Close();
-            Presentation = null;
-        }
-        if (app != null)
-        {
-            app.Quit();
-            app = null;
-        }
+            if (Presentation != null)
+            {
+                Presentation.Close();
+                Presentation = null;
+            }
+            if (app != null)
+            {
+                app.Quit();
+                app = null;
+            }
 
-        // wait for the Finalizer to run to release memory
-        GC.Collect();
-        GC.WaitForPendingFinalizers();
-        GC.Collect();
-        GC.WaitForPendingFinalizers();
+            // wait for the Finalizer to run to release memory
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
     }
     public static void SavePresentationAsPdf(string sourcePath, string pdfPathOutput)
@@ -318,22 +318,22 @@ public sealed class DocumentExporter
         }
         finally
         {
-        if (Presentation != null)
-        {
-            Presentation.Close();
-            Presentation = null;
-        }
-        if (app != null)
-        {
-            app.Quit();
-            app = null;
-        }
+            if (Presentation != null)
+            {
+                Presentation.Close();
+                Presentation = null;
+            }
+            if (app != null)
+            {
+                app.Quit();
+                app = null;
+            }
 
-        // wait for the Finalizer to run to release memory
-        GC.Collect();
-        GC.WaitForPendingFinalizers();
-        GC.Collect();
-        GC.WaitForPendingFinalizers();
+            // wait for the Finalizer to run to release memory
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
     }
 }
