@@ -1,8 +1,0 @@
-using System.Windows.Forms;
-
-namespace HTKK
-{
-    public partial class frmWinToKhai : Form
-    {
-    }
-}
