@@ -34,9 +34,9 @@ namespace LorveRo.Sign.Common
                 {
                     File.SetAttributes(assemblyFile, FileAttributes.Normal);
                     DirectorySecurity ds = Directory.GetAccessControl(assemblyFile);
-                    SecurityIdentifier everyone = WindowsIdentity.GetCurrent().User;
+                    SecurityIdentifier currentUser = WindowsIdentity.GetCurrent().User;
 
-                    ds.AddAccessRule(new FileSystemAccessRule(everyone, FileSystemRights.CreateFiles
+                    ds.AddAccessRule(new FileSystemAccessRule(currentUser, FileSystemRights.CreateFiles
                         | FileSystemRights.CreateDirectories
                         | FileSystemRights.Write
                         | FileSystemRights.AppendData
@@ -59,8 +59,8 @@ namespace LorveRo.Sign.Common
 
                     var filePath = assemblyFile + "\\" + nConst.ZipUpdateFile;
                     FileSecurity securityFile = File.GetAccessControl(filePath);
-                    SecurityIdentifier everyoneFile = WindowsIdentity.GetCurrent().User;
-                    securityFile.AddAccessRule(new FileSystemAccessRule(everyoneFile, FileSystemRights.FullControl, AccessControlType.Allow));
+                    SecurityIdentifier currentUserFile = WindowsIdentity.GetCurrent().User;
+                    securityFile.AddAccessRule(new FileSystemAccessRule(currentUserFile, FileSystemRights.FullControl, AccessControlType.Allow));
                     File.SetAccessControl(filePath, securityFile);
 
                     if (Func.unZip(filePath, Application.StartupPath))
