@@ -53,24 +53,24 @@ namespace HTKK
 				this.defaultYear = DateTime.Now.Year;
 				// Working copies let the rollback change month and year without touching the
 				// stored defaults.
-				int num = this.defaultDay;
-				int num1 = this.defaultMonth;
-				int num2 = this.defaultYear;
+				int periodDay = this.defaultDay;
+				int periodMonth = this.defaultMonth;
+				int periodYear = this.defaultYear;
 				// Monthly returns default to the previous month, and January rolls back to 12 of
 				// last year.
 				if (frmHTKKPeriod.periodTypeValue.Equals("1"))
 				{
-					if (num1 == 1)
+					if (periodMonth == 1)
 					{
-						num1 = 12;
-						num2--;
+						periodMonth = 12;
+						periodYear--;
 					}
 					else
 					{
-						num1--;
+						periodMonth--;
 					}
-					this.mskMonth.Text = num1.ToString().PadLeft(2, '0');
-					this.mskYear.Text = num2.ToString();
+					this.mskMonth.Text = periodMonth.ToString().PadLeft(2, '0');
+					this.mskYear.Text = periodYear.ToString();
 				}
 				else if (frmHTKKPeriod.periodTypeValue.Equals("2"))
 				{
@@ -134,16 +134,16 @@ namespace HTKK
 				}
 				else if (frmHTKKPeriod.periodTypeValue.Equals("6"))
 				{
-					int num3 = 1;
-					int num4 = 1;
+					int startDay = 1;
+					int startMonth = 1;
 					// The year comes from a fiscal year starting 1 January and is stepped back
 					// one, giving for example 01/01/2023 to 31/12/2023.
-					num2 = DateUtils.GetNamHienTai(num3, num4);
-					num2--;
-					DateTime dateTime = new DateTime(num2, num3, num4);
+					periodYear = DateUtils.GetNamHienTai(startDay, startMonth);
+					periodYear--;
+					DateTime dateTime = new DateTime(periodYear, startDay, startMonth);
 					DateTime dateTime1 = dateTime.AddMonths(12);
 					dateTime1 = dateTime1.AddDays(-1);
-					this.mskYear.Text = num2.ToString();
+					this.mskYear.Text = periodYear.ToString();
 					this.mskTuNgay.Text = dateTime.ToString("dd/MM/yyyy");
 					this.mskDenNgay.Text = dateTime1.ToString("dd/MM/yyyy");
 				}
@@ -155,19 +155,19 @@ namespace HTKK
 						ngayBatDauNamTaiChinh = "01/01";
 					}
 					// Expects "dd/MM". Index 0 is the day and index 1 the month, so the
-					// constructor below takes num4 as the month. A non-numeric part throws here
+					// constructor below takes startMonth as the month. A non-numeric part throws here
 					// and is rethrown after logging.
 					string[] strArrays = ngayBatDauNamTaiChinh.Split(new char[] { '/' });
-					int num3 = short.Parse(strArrays[0]);
-					int num4 = short.Parse(strArrays[1]);
-					num2 = DateUtils.GetNamHienTai(num3, num4);
-					num2--;
+					int startDay = short.Parse(strArrays[0]);
+					int startMonth = short.Parse(strArrays[1]);
+					periodYear = DateUtils.GetNamHienTai(startDay, startMonth);
+					periodYear--;
 					// The range runs from the start date to the day before the same date a year
 					// later. For example, "01/04" with year 2023 gives 01/04/2023 to 31/03/2024.
-					DateTime dateTime2 = new DateTime(num2, num4, num3);
+					DateTime dateTime2 = new DateTime(periodYear, startMonth, startDay);
 					DateTime dateTime3 = dateTime2.AddMonths(12);
 					dateTime3 = dateTime3.AddDays(-1);
-					this.mskYear.Text = num2.ToString();
+					this.mskYear.Text = periodYear.ToString();
 					// In all these formats "/" becomes the current culture's date separator, with
 					// or without an explicit provider.
 					this.mskTuNgay.Text = dateTime2.ToString("dd/MM/yyyy", CultureInfo.CurrentCulture);
@@ -189,11 +189,11 @@ namespace HTKK
 				{
 					if (frmHTKKPeriod.periodTypeValue.Equals("8"))
 					{
-						num2 = this.defaultYear;
-						num2--;
-						this.mskYear.Text = num2.ToString();
-						this.mskTuThang.Text = string.Concat("01/", num2.ToString());
-						this.mskDenThang.Text = string.Concat("12/", num2.ToString());
+						periodYear = this.defaultYear;
+						periodYear--;
+						this.mskYear.Text = periodYear.ToString();
+						this.mskTuThang.Text = string.Concat("01/", periodYear.ToString());
+						this.mskDenThang.Text = string.Concat("12/", periodYear.ToString());
 					}
 					else if (frmHTKKPeriod.periodTypeValue.Equals("9"))
 					{
@@ -224,10 +224,10 @@ namespace HTKK
 						}
 						// cbbQuy.Text must parse as an integer. One of the four month checks above
 						// always sets an index.
-						int num5 = int.Parse(this.cbbQuy.Text);
-						int num6 = int.Parse(this.mskYear.Text);
-						DateTime ngayDauQuy = GeneralFunctions.GetNgayDauQuy(num5, num6, 1, 1);
-						DateTime ngayCuoiQuy = GeneralFunctions.GetNgayCuoiQuy(num5, num6, 1, 1);
+						int quy = int.Parse(this.cbbQuy.Text);
+						int nam = int.Parse(this.mskYear.Text);
+						DateTime ngayDauQuy = GeneralFunctions.GetNgayDauQuy(quy, nam, 1, 1);
+						DateTime ngayCuoiQuy = GeneralFunctions.GetNgayCuoiQuy(quy, nam, 1, 1);
 						// Month and year are joined with no separator. For example, July 2024
 						// gives "072024".
 						this.mskTuThang.Text = string.Concat(ngayDauQuy.Month.ToString().PadLeft(2, '0'), ngayDauQuy.Year.ToString());
@@ -244,10 +244,10 @@ namespace HTKK
 								ngayBatDauNamTaiChinh1 = "01/01";
 							}
 							char[] chrArray = new char[] { '/' };
-							int num7 = ConvertHelpers.ConvertToInt(ngayBatDauNamTaiChinh1.Split(chrArray)[1], 0);
+							int startMonth = ConvertHelpers.ConvertToInt(ngayBatDauNamTaiChinh1.Split(chrArray)[1], 0);
 							string str1 = ngayBatDauNamTaiChinh1;
 							chrArray = new char[] { '/' };
-							int num8 = ConvertHelpers.ConvertToInt(str1.Split(chrArray)[0], 0);
+							int startDay = ConvertHelpers.ConvertToInt(str1.Split(chrArray)[0], 0);
 							// Months 1 to 3 all map to month 12 of the previous year, and this
 							// changes the defaultYear field that the following lines read. For
 							// example, February 2024 gives 12 and 2023, and May gives 2.
@@ -267,10 +267,10 @@ namespace HTKK
 								this.cbbQuy.Text = quyByNamTC[0];
 								this.mskYear.Text = quyByNamTC[1];
 							}
-							int num9 = int.Parse(this.cbbQuy.Text);
-							int num10 = int.Parse(this.mskYear.Text);
-							DateTime ngayDauQuy1 = GeneralFunctions.GetNgayDauQuy(num9, num10, num8, num7);
-							DateTime ngayCuoiQuy1 = GeneralFunctions.GetNgayCuoiQuy(num9, num10, num8, num7);
+							int quy = int.Parse(this.cbbQuy.Text);
+							int nam = int.Parse(this.mskYear.Text);
+							DateTime ngayDauQuy1 = GeneralFunctions.GetNgayDauQuy(quy, nam, startDay, startMonth);
+							DateTime ngayCuoiQuy1 = GeneralFunctions.GetNgayCuoiQuy(quy, nam, startDay, startMonth);
 							this.mskTuNgay.Text = ngayDauQuy1.ToString("dd/MM/yyyy");
 							this.mskDenNgay.Text = ngayCuoiQuy1.ToString("dd/MM/yyyy");
 						}
@@ -296,8 +296,8 @@ namespace HTKK
 								this.cbbQuy.SelectedIndex = 3;
 								this.mskYear.Text = (this.defaultYear - 1).ToString();
 							}
-							int num11 = int.Parse(this.cbbQuy.Text);
-							int num12 = int.Parse(this.mskYear.Text);
+							int quy = int.Parse(this.cbbQuy.Text);
+							int nam = int.Parse(this.mskYear.Text);
 							if (WinSettings.MenuID == "13" && this.strKieuKy == "7")
 							{
 								if (this.cbbKy.SelectedIndex == 1)
@@ -316,8 +316,8 @@ namespace HTKK
 							}
 							else
 							{
-								DateTime ngayDauQuy2 = GeneralFunctions.GetNgayDauQuy(num11, num12, 1, 1);
-								DateTime ngayCuoiQuy2 = GeneralFunctions.GetNgayCuoiQuy(num11, num12, 1, 1);
+								DateTime ngayDauQuy2 = GeneralFunctions.GetNgayDauQuy(quy, nam, 1, 1);
+								DateTime ngayCuoiQuy2 = GeneralFunctions.GetNgayCuoiQuy(quy, nam, 1, 1);
 								this.mskTuNgay.Text = ngayDauQuy2.ToString("dd/MM/yyyy");
 								this.mskDenNgay.Text = ngayCuoiQuy2.ToString("dd/MM/yyyy");
 							}
