@@ -330,15 +330,15 @@ namespace HTKK
                             periodInfo.Nam = this.mskYear.Text.Trim();
 
                             periodInfo.kyKKhai = periodInfo.Quy + "/" + periodInfo.Nam;
-                            int namsinhtiec = periodInfo.Nam.ConvertToInt(0);
-                            int quysinhtiec = periodInfo.Quy.ConvertToInt(0);
+                            int namKy = periodInfo.Nam.ConvertToInt(0);
+                            int quyKy = periodInfo.Quy.ConvertToInt(0);
                             // Quarter q covers months 3q-2 through 3q. For example, q=2 gives
                             // months 4 to 6, so the range is 01/04 to 30/06.
-                            int thangdauquy = quysinhtiec * 3 - 2;
-                            int thangcuoiquy = quysinhtiec * 3;
+                            int thangdauquy = quyKy * 3 - 2;
+                            int thangcuoiquy = quyKy * 3;
 
-                            periodInfo.TuNgay = new DateTime(namsinhtiec, thangdauquy, 1).ToString("dd/MM/yyyy");
-                            periodInfo.DenNgay = new DateTime(namsinhtiec, thangcuoiquy, System.DateTime.DaysInMonth(namsinhtiec, thangcuoiquy)).ToString("dd/MM/yyyy");
+                            periodInfo.TuNgay = new DateTime(namKy, thangdauquy, 1).ToString("dd/MM/yyyy");
+                            periodInfo.DenNgay = new DateTime(namKy, thangcuoiquy, System.DateTime.DaysInMonth(namKy, thangcuoiquy)).ToString("dd/MM/yyyy");
                         }
                         break;
 
@@ -367,16 +367,16 @@ namespace HTKK
                             // before the switch, not from the combo values checked just above. A
                             // quarter of 0 would give month 1 - 3 = -2, and new DateTime would
                             // throw, which the outer handler logs.
-                            int namsinhtiec = periodInfo.Nam.ConvertToInt(0);
-                            int quysinhtiec = periodInfo.Quy.ConvertToInt(0);
-                            int thangdauquy = quysinhtiec * 3 - 2;
-                            int thangcuoiquy = quysinhtiec * 3;
+                            int namKy = periodInfo.Nam.ConvertToInt(0);
+                            int quyKy = periodInfo.Quy.ConvertToInt(0);
+                            int thangdauquy = quyKy * 3 - 2;
+                            int thangcuoiquy = quyKy * 3;
 
-                            periodInfo.TuNgay = new DateTime(namsinhtiec, thangdauquy, 1).ToString("dd/MM/yyyy");
+                            periodInfo.TuNgay = new DateTime(namKy, thangdauquy, 1).ToString("dd/MM/yyyy");
                             // Adding three months to the first day of the quarter and subtracting
                             // one day gives the quarter end. For example, Q3 2024 gives 01/07/2024
                             // plus three months minus one day, which is 30/09/2024.
-                            periodInfo.DenNgay = new DateTime(namsinhtiec, thangdauquy, 1).AddMonths(3).AddDays(-1).ToString("dd/MM/yyyy");
+                            periodInfo.DenNgay = new DateTime(namKy, thangdauquy, 1).AddMonths(3).AddDays(-1).ToString("dd/MM/yyyy");
                         }
                         if (this.cboNganhKD.Visible)
                         {
@@ -409,13 +409,13 @@ namespace HTKK
                             // "1" with no year.
                             periodInfo.kyKKhai = this.cbbQuy.SelectedItem != null ? this.cbbQuy.SelectedItem.ToString() + "/" + this.mskYear.Text.Trim() : "1";
 
-                            int namsinhtiec = periodInfo.Nam.ConvertToInt(0);
-                            int quysinhtiec = periodInfo.Quy.ConvertToInt(0);
-                            int thangdauquy = quysinhtiec * 3 - 2;
-                            int thangcuoiquy = quysinhtiec * 3;
+                            int namKy = periodInfo.Nam.ConvertToInt(0);
+                            int quyKy = periodInfo.Quy.ConvertToInt(0);
+                            int thangdauquy = quyKy * 3 - 2;
+                            int thangcuoiquy = quyKy * 3;
 
-                            periodInfo.TuNgay = new DateTime(namsinhtiec, thangdauquy, 1).ToString("dd/MM/yyyy");
-                            periodInfo.DenNgay = new DateTime(namsinhtiec, thangdauquy, 1).AddMonths(3).AddDays(-1).ToString("dd/MM/yyyy");
+                            periodInfo.TuNgay = new DateTime(namKy, thangdauquy, 1).ToString("dd/MM/yyyy");
+                            periodInfo.DenNgay = new DateTime(namKy, thangdauquy, 1).AddMonths(3).AddDays(-1).ToString("dd/MM/yyyy");
                         }
                         break;
 
@@ -627,17 +627,17 @@ namespace HTKK
                         {
                             periodInfo.KieuKy = "Q";
 
-                            int namsinhtiec = periodInfo.Nam.ConvertToInt(0);
-                            int quysinhtiec = periodInfo.Quy.ConvertToInt(0);
-                            int thangdauquy = quysinhtiec * 3 - 2;
-                            int thangcuoiquy = quysinhtiec * 3;
+                            int namKy = periodInfo.Nam.ConvertToInt(0);
+                            int quyKy = periodInfo.Quy.ConvertToInt(0);
+                            int thangdauquy = quyKy * 3 - 2;
+                            int thangcuoiquy = quyKy * 3;
 
                             // Form "96" keeps the TuNgay and DenNgay set before the switch instead
                             // of the computed quarter range.
                             if (menuID != "96")
                             {
-                                periodInfo.TuNgay = new DateTime(namsinhtiec, thangdauquy, 1).ToString("dd/MM/yyyy");
-                                periodInfo.DenNgay = new DateTime(namsinhtiec, thangdauquy, 1).AddMonths(3).AddDays(-1).ToString("dd/MM/yyyy");
+                                periodInfo.TuNgay = new DateTime(namKy, thangdauquy, 1).ToString("dd/MM/yyyy");
+                                periodInfo.DenNgay = new DateTime(namKy, thangdauquy, 1).AddMonths(3).AddDays(-1).ToString("dd/MM/yyyy");
                             }
                             // This throws when no quarter is selected. The exception is logged by
                             // the outer handler.
@@ -782,15 +782,15 @@ namespace HTKK
                             {
                                 periodInfo.KieuKy = "Q";
 
-                                int namsinhtiec = periodInfo.Nam.ConvertToInt(0);
-                                int quysinhtiec = periodInfo.Quy.ConvertToInt(0);
-                                int thangdauquy = quysinhtiec * 3 - 2;
+                                int namKy = periodInfo.Nam.ConvertToInt(0);
+                                int quyKy = periodInfo.Quy.ConvertToInt(0);
+                                int thangdauquy = quyKy * 3 - 2;
                                 // This is the same as quarter times 3, written as the first month
                                 // plus 2. For example, Q4 gives months 10 to 12.
                                 int thangcuoiquy = thangdauquy + 2;
 
-                                periodInfo.TuNgay = new DateTime(namsinhtiec, thangdauquy, 1).ToString("dd/MM/yyyy");
-                                periodInfo.DenNgay = new DateTime(namsinhtiec, thangcuoiquy, System.DateTime.DaysInMonth(namsinhtiec, thangcuoiquy)).ToString("dd/MM/yyyy");
+                                periodInfo.TuNgay = new DateTime(namKy, thangdauquy, 1).ToString("dd/MM/yyyy");
+                                periodInfo.DenNgay = new DateTime(namKy, thangcuoiquy, System.DateTime.DaysInMonth(namKy, thangcuoiquy)).ToString("dd/MM/yyyy");
 
                                 periodInfo.Quy = this.cbbQuy.SelectedItem.ToString();
                                 periodInfo.Nam = this.mskYear.Text.Trim();
@@ -911,8 +911,8 @@ namespace HTKK
                         periodInfo.Nam = this.mskYear.Text.Trim();
                         periodInfo.kyKKhai = periodInfo.Quy + "/" + periodInfo.Nam;
 
-                        int namsinhtiec1 = periodInfo.Nam.ConvertToInt(0);
-                        int quysinhtiec1 = periodInfo.Quy.ConvertToInt(0);
+                        int namKy1 = periodInfo.Nam.ConvertToInt(0);
+                        int quyKy1 = periodInfo.Quy.ConvertToInt(0);
                         if (mskTuThang.Visible && mskDenThang.Visible)
                         {
                             // TuThang and DenThang hold MM/yyyy text. For example, "04/2024" gives
@@ -927,11 +927,11 @@ namespace HTKK
                         }
                         else
                         {
-                            periodInfo.TuNgay = new DateTime(namsinhtiec1, quysinhtiec1 * 3 - 2, 1).ToString("dd/MM/yyyy");
-                            periodInfo.DenNgay = new DateTime(namsinhtiec1, quysinhtiec1 * 3, System.DateTime.DaysInMonth(namsinhtiec1, quysinhtiec1 * 3)).ToString("dd/MM/yyyy");
+                            periodInfo.TuNgay = new DateTime(namKy1, quyKy1 * 3 - 2, 1).ToString("dd/MM/yyyy");
+                            periodInfo.DenNgay = new DateTime(namKy1, quyKy1 * 3, System.DateTime.DaysInMonth(namKy1, quyKy1 * 3)).ToString("dd/MM/yyyy");
 
-                            periodInfo.TuThang = new DateTime(namsinhtiec1, quysinhtiec1 * 3 - 2, 1).ToString("MM/yyyy");
-                            periodInfo.DenThang = new DateTime(namsinhtiec1, quysinhtiec1 * 3, System.DateTime.DaysInMonth(namsinhtiec1, quysinhtiec1 * 3)).ToString("MM/yyyy");
+                            periodInfo.TuThang = new DateTime(namKy1, quyKy1 * 3 - 2, 1).ToString("MM/yyyy");
+                            periodInfo.DenThang = new DateTime(namKy1, quyKy1 * 3, System.DateTime.DaysInMonth(namKy1, quyKy1 * 3)).ToString("MM/yyyy");
                         }
                         break;
                     //Bao cao trine do - kieu ky theo thang
@@ -960,18 +960,18 @@ namespace HTKK
 
                             periodInfo.kyKKhai = periodInfo.Quy + "/" + periodInfo.Nam;
 
-                            int namsinhtiec2 = periodInfo.Nam.ConvertToInt(0);
-                            int quysinhtiec2 = periodInfo.Quy.ConvertToInt(0);
+                            int namKy2 = periodInfo.Nam.ConvertToInt(0);
+                            int quyKy2 = periodInfo.Quy.ConvertToInt(0);
 
-                            periodInfo.TuNgay = new DateTime(namsinhtiec2, quysinhtiec2 * 3 - 2, 1).ToString("dd/MM/yyyy");
-                            periodInfo.DenNgay = new DateTime(namsinhtiec2, quysinhtiec2 * 3, System.DateTime.DaysInMonth(namsinhtiec2, quysinhtiec2 * 3)).ToString("dd/MM/yyyy");
+                            periodInfo.TuNgay = new DateTime(namKy2, quyKy2 * 3 - 2, 1).ToString("dd/MM/yyyy");
+                            periodInfo.DenNgay = new DateTime(namKy2, quyKy2 * 3, System.DateTime.DaysInMonth(namKy2, quyKy2 * 3)).ToString("dd/MM/yyyy");
 
                             // Forms "32" and "34" keep TuThang and DenThang as they were set
                             // before the switch.
                             if (menuID != "32" && menuID != "34")
                             {
-                                periodInfo.TuThang = new DateTime(namsinhtiec2, quysinhtiec2 * 3 - 2, 1).ToString("MM/yyyy");
-                                periodInfo.DenThang = new DateTime(namsinhtiec2, quysinhtiec2 * 3, System.DateTime.DaysInMonth(namsinhtiec2, quysinhtiec2 * 3)).ToString("MM/yyyy");
+                                periodInfo.TuThang = new DateTime(namKy2, quyKy2 * 3 - 2, 1).ToString("MM/yyyy");
+                                periodInfo.DenThang = new DateTime(namKy2, quyKy2 * 3, System.DateTime.DaysInMonth(namKy2, quyKy2 * 3)).ToString("MM/yyyy");
                             }
                         }
                         break;
@@ -1135,11 +1135,11 @@ namespace HTKK
                             periodInfo.Nam = this.mskYear.Text.Trim();
 
                             periodInfo.kyKKhai = periodInfo.Quy + "/" + periodInfo.Nam;
-                            int namsinhtiec = periodInfo.Nam.ConvertToInt(0);
-                            int quysinhtiec = periodInfo.Quy.ConvertToInt(0);
+                            int namKy = periodInfo.Nam.ConvertToInt(0);
+                            int quyKy = periodInfo.Quy.ConvertToInt(0);
 
-                            periodInfo.TuNgay = new DateTime(namsinhtiec, quysinhtiec * 3 - 2, 1).ToString("dd/MM/yyyy");
-                            periodInfo.DenNgay = new DateTime(namsinhtiec, quysinhtiec * 3, System.DateTime.DaysInMonth(namsinhtiec, quysinhtiec * 3)).ToString("dd/MM/yyyy");
+                            periodInfo.TuNgay = new DateTime(namKy, quyKy * 3 - 2, 1).ToString("dd/MM/yyyy");
+                            periodInfo.DenNgay = new DateTime(namKy, quyKy * 3, System.DateTime.DaysInMonth(namKy, quyKy * 3)).ToString("dd/MM/yyyy");
                         }
                         else if (ckNam.Checked)
                         {
@@ -1187,11 +1187,11 @@ namespace HTKK
                                 periodInfo.Nam = this.mskYear.Text.Trim();
 
                                 periodInfo.kyKKhai = periodInfo.Quy + "/" + periodInfo.Nam;
-                                int namsinhtiec = periodInfo.Nam.ConvertToInt(0);
-                                int quysinhtiec = periodInfo.Quy.ConvertToInt(0);
+                                int namKy = periodInfo.Nam.ConvertToInt(0);
+                                int quyKy = periodInfo.Quy.ConvertToInt(0);
 
-                                periodInfo.TuNgay = new DateTime(namsinhtiec, quysinhtiec * 3 - 2, 1).ToString("dd/MM/yyyy");
-                                periodInfo.DenNgay = new DateTime(namsinhtiec, quysinhtiec * 3, System.DateTime.DaysInMonth(namsinhtiec, quysinhtiec * 3)).ToString("dd/MM/yyyy");
+                                periodInfo.TuNgay = new DateTime(namKy, quyKy * 3 - 2, 1).ToString("dd/MM/yyyy");
+                                periodInfo.DenNgay = new DateTime(namKy, quyKy * 3, System.DateTime.DaysInMonth(namKy, quyKy * 3)).ToString("dd/MM/yyyy");
                                 //bổ sung 01_DKTD
                                 periodInfo.TuThang = this.mskTuThang.Text;
                                 periodInfo.DenThang = this.mskDenThang.Text;
