@@ -582,9 +582,9 @@ namespace HTKK
         {
             try
             {
-                int[] array = reportSpread.GetRowPageBreaks(0, true);
+                int[] rowPageBreaks = reportSpread.GetRowPageBreaks(0, true);
                 List<int> list = new List<int>();
-                int num = -1;
+                int breakRow = -1;
 
                 int sheetIndex = 0;
 
@@ -607,11 +607,11 @@ namespace HTKK
 
 
 
-                        array = reportSpread.GetRowPageBreaks(sheetIndex, true);
-                        if (array.Length > 0 && WinSettings.ToKhaiInfo.SheetInfos[sheetIndex] != null)
+                        rowPageBreaks = reportSpread.GetRowPageBreaks(sheetIndex, true);
+                        if (rowPageBreaks.Length > 0 && WinSettings.ToKhaiInfo.SheetInfos[sheetIndex] != null)
                         {
-                            // num2 is the row just after the last automatic page break.
-                            int num2 = array[array.Length - 1] + 1;
+                            // rowAfterLastBreak is the row just after the last automatic page break.
+                            int rowAfterLastBreak = rowPageBreaks[rowPageBreaks.Length - 1] + 1;
                             TAX.HTKK.Utilities.Entity.HTKKCMCCellInfo c5_TongCong = WinSettings.ToKhaiInfo.SheetInfos[sheetIndex].StaticCells.Find
                                             (cell => cell.Path != null && cell.Path.Equals(pathStaticCell));
 
@@ -619,12 +619,12 @@ namespace HTKK
                             {
                                 // When that row falls inside [RowIndex+RowTren, RowIndex+RowDuoi],
                                 // a break is forced at RowIndex+RowBreak instead. For example,
-                                // with RowIndex 40, window -3..2 and RowBreak -5, a num2 between
+                                // with RowIndex 40, window -3..2 and RowBreak -5, a rowAfterLastBreak between
                                 // 37 and 42 gives a break before zero-based row 34.
-                                if (num2 >= c5_TongCong.CellReport.RowIndex + RowTren && num2 <= c5_TongCong.CellReport.RowIndex + RowDuoi)
+                                if (rowAfterLastBreak >= c5_TongCong.CellReport.RowIndex + RowTren && rowAfterLastBreak <= c5_TongCong.CellReport.RowIndex + RowDuoi)
                                 {
-                                    num = c5_TongCong.CellReport.RowIndex + RowBreak;
-                                    reportSpread.Sheets[sheetIndex].SetRowPageBreak(num - 1, true);
+                                    breakRow = c5_TongCong.CellReport.RowIndex + RowBreak;
+                                    reportSpread.Sheets[sheetIndex].SetRowPageBreak(breakRow - 1, true);
                                 }
                             }
                         }
