@@ -520,10 +520,10 @@ namespace HTKK
                             if (arrayToKhaiAns[i].Equals(traCuuInfo.ID))
                             {
                                 Assembly thisExe = System.Reflection.Assembly.Load("HTKK");
-                                Type bkmWord = thisExe.GetType("HTKK.UcLanXuatBan", true, true);
-                                UserControl bkmWordInstance = (UserControl)Activator.CreateInstance(bkmWord);
-                                bkmWordInstance.Dock = DockStyle.Bottom;
-                                panelLoadControls.Controls.Add(bkmWordInstance);
+                                Type lanXuatBanType = thisExe.GetType("HTKK.UcLanXuatBan", true, true);
+                                UserControl lanXuatBanControl = (UserControl)Activator.CreateInstance(lanXuatBanType);
+                                lanXuatBanControl.Dock = DockStyle.Bottom;
+                                panelLoadControls.Controls.Add(lanXuatBanControl);
                                 break;
                             }
                         }
