@@ -598,11 +598,11 @@ namespace HTKK
 
 					if (WinSettings.MenuID == "G9")
 					{
-						bool test12225 =  TAX.HTKK.Business.GeneralFunctions.RemoveTableF8New(winFpSpread.ActiveSheet, sInfoF1, iCurTable, true);
+						bool tableRemoved =  TAX.HTKK.Business.GeneralFunctions.RemoveTableF8New(winFpSpread.ActiveSheet, sInfoF1, iCurTable, true);
 						WinDoWorkEvent.UpdateFormula(winFpSpread, winFpSpread.ActiveSheetIndex);
 						revertHeaderIfDeleteF6(winFpSpread, WinSettings.ToKhaiInfo, winFpSpread.ActiveSheetIndex, ContentsHeader);
 						ContentsHeader.Clear();
-						return test12225;
+						return tableRemoved;
 					}
 
 					if (iCurTable == 0)
