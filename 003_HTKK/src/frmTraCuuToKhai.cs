@@ -422,7 +422,7 @@ namespace HTKK
                 DropSacThue.Items.Clear();
                 Dictionary<string, string> comboSource = new Dictionary<string, string>();
                 comboSource.Add("-1", "Tất cả");
-                DropSacThue.Items.Add(new gc<string, string>("Tất cả", "-1"));
+                DropSacThue.Items.Add(new ComboItem<string, string>("Tất cả", "-1"));
                 foreach (var values in data)
                 {
                     comboSource.Add(values.Key, values.Value.ToString().Split('$')[0]);
@@ -454,7 +454,7 @@ namespace HTKK
                     if (isFisrtLoad)
                     {
                         comboSource.Add("-1", "Tất cả");
-                        DropLoaiToKhai.Items.Add(new gc<string, string>("Tất cả", "-1"));
+                        DropLoaiToKhai.Items.Add(new ComboItem<string, string>("Tất cả", "-1"));
                     }
                     foreach (var values in data)
                     {
@@ -467,7 +467,7 @@ namespace HTKK
                 // The extra -2 entry is added only when strDropTK is non-empty.
                 if (!HTKKFormater.isNullString(strDropTK))
                 {
-                    DropLoaiToKhai.Items.Add(new gc<string, string>(strDropTK, "-2"));
+                    DropLoaiToKhai.Items.Add(new ComboItem<string, string>(strDropTK, "-2"));
                 }
             }
             catch (Exception ex)

@@ -141,12 +141,12 @@ namespace TAX.HTKK.Utilities.Core
     }
 
     /// <summary>A combo box item: the text shown and its value.</summary>
-    public class gc<TText, TValue>
+    public class ComboItem<TText, TValue>
     {
         public TText Text { get; set; }
         public TValue Value { get; set; }
 
-        public gc(TText text, TValue value)
+        public ComboItem(TText text, TValue value)
         {
             Text = text;
             Value = value;
