@@ -125,7 +125,7 @@ namespace TAX.HTKK.Utilities.Entity
             foreach (XmlNode row in section.SelectNodes("RowData"))
             {
                 HTKKCMCRowValue value = new HTKKCMCRowValue();
-                value.RowValue = GeneralFunctionsSplit(row.InnerText);
+                value.RowValue = SplitValues(row.InnerText);
                 while (value.RowValue.Count < RowsInfo.Cells.Count)
                     value.RowValue.Add("");
                 value.RowDisplay = row.Attributes["RowDisplay"] != null ? row.Attributes["RowDisplay"].Value : RowsInfo.RowDefaultDisplay;
@@ -193,7 +193,7 @@ namespace TAX.HTKK.Utilities.Entity
             return n == null ? 0 : ConvertHelpers.ConvertToInt(n.InnerText, 0);
         }
 
-        private static List<string> GeneralFunctionsSplit(string text)
+        private static List<string> SplitValues(string text)
         {
             return new List<string>(text.Split(new[] { "###" }, StringSplitOptions.None));
         }
