@@ -244,7 +244,7 @@ namespace HTKK
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmRegistrationCatalogues_FormClosing);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.frmRegistrationCatalogues_FormClosed);
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.frmRegistrationCatalogues_Load);
             this.Resize += new System.EventHandler(this.frmRegistrationCatalogues_Resize);
             this.pnWinSpread.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.winFpSpread)).EndInit();

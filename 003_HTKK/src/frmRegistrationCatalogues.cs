@@ -300,7 +300,7 @@ namespace HTKK
             catch (Exception ex) { HTKKFile.Log(MethodInfo.GetCurrentMethod().Name, ex); }
         }
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void frmRegistrationCatalogues_Load(object sender, EventArgs e)
         {
         }
 
