@@ -13,7 +13,7 @@ namespace HTKK {
         /// <summary>
         /// co mo file Excel khi tai to khai
         /// </summary>
-        private const FarPoint.Excel.ExcelOpenFlags ExcelImportFlags = (FarPoint.Excel.ExcelOpenFlags)1024;
+        private const FarPoint.Excel.ExcelOpenFlags ExcelImportFlags = FarPoint.Excel.ExcelOpenFlags.NewFile;
 
         private void cmdLoadToKhai_Click(object sender, EventArgs e) {
             try {
