@@ -523,7 +523,7 @@ namespace HTKK
                 string[] arr = null;
                 // The message file is opened by a relative path. That path resolves against the
                 // process's current directory, not the executable's folder.
-                var message = new XMLMessage("../Project/Message.xml");
+                var message = new XMLMessage(HTKKFile.MESSAGE_FILE);
                 if (menuID.Equals("15") || menuID.Equals("16"))
                 {
                     arr = new string[2];

@@ -626,7 +626,7 @@ namespace HTKK
                         // values empty.
                         string loaiHinhDN = "";
                         string messageKhongKeKhai = "";
-                        var xmlMsg = new TAX.HTKK.Utilities.Entity.XMLMessage("../Project/Message.xml");
+                        var xmlMsg = new TAX.HTKK.Utilities.Entity.XMLMessage(HTKKFile.MESSAGE_FILE);
                         if (tieuMucHachToan.Equals("1701"))
                         {
                             loaiHinhDN = "07";

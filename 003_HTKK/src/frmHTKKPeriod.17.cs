@@ -339,7 +339,7 @@ namespace HTKK
                         int songay = Convert.ToInt32(xmlNode.Attributes["KhongQuaSoThang"].Value.Trim());
                         if (soThang > songay)
                         {
-                            XMLMessage mess = new XMLMessage("../Project/Message.xml");
+                            XMLMessage mess = new XMLMessage(HTKKFile.MESSAGE_FILE);
                             string mes = mess.GetMessage("0618");
                             frmMessage frm = new frmMessage("", mes + " " + songay + " tháng", "3", "", "Thông báo");
                             frm.ShowDialog();
@@ -367,7 +367,7 @@ namespace HTKK
                         int songay = Convert.ToInt32(xmlNode.Attributes["KhongQuaSoThang"].Value.Trim());
                         if (soThang > songay)
                         {
-                            XMLMessage mess = new XMLMessage("../Project/Message.xml");
+                            XMLMessage mess = new XMLMessage(HTKKFile.MESSAGE_FILE);
                             string mes = mess.GetMessage("0618");
                             frmMessage frm = new frmMessage("", mes + " " + songay + " tháng", "3", "", "Thông báo");
                             frm.ShowDialog();

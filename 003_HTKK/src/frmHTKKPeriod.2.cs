@@ -152,7 +152,7 @@ namespace HTKK
                 FormProcess.BeginControlUpdate(WinSettings.myHTKKSystems);
                 this.pnMaHSDNHT.Visible = true;
                 this.pnVT1_5DanhMucNghe.Visible = true;
-                XMLMessage message = new XMLMessage("../Project/Message.xml");
+                XMLMessage message = new XMLMessage(HTKKFile.MESSAGE_FILE);
                 this.lblNganhKD.Text = message.GetMessage("0522");
                 FormProcess.EndControlUpdate(WinSettings.myHTKKSystems);
             }
@@ -226,7 +226,7 @@ namespace HTKK
                 FormProcess.BeginControlUpdate(WinSettings.myHTKKSystems);
                 this.pnMaHSDNHT.Visible = true;
                 this.pnVT1_5DanhMucNghe.Visible = true;
-                XMLMessage message = new XMLMessage("../Project/Message.xml");
+                XMLMessage message = new XMLMessage(HTKKFile.MESSAGE_FILE);
                 this.lblNganhKD.Text = message.GetMessage("0522");
                 FormProcess.EndControlUpdate(WinSettings.myHTKKSystems);
                

@@ -108,7 +108,7 @@ namespace HTKK
                     // 0 means white tab, 1 means yellow (only the representative name missing), 2
                     // means pink; any later pink error overrides 1.
                     int countErr = 0;
-                    XMLMessage xmlMess = new XMLMessage("../Project/Message.xml");
+                    XMLMessage xmlMess = new XMLMessage(HTKKFile.MESSAGE_FILE);
                     #region Kiểm tra các ô có trạng thái bắt buộc nhập
                     //Kiểm tra Phần R: Người đại diện theo pháp luật                                                          
                     string errorBatBuocNhap = xmlMess.GetMessage("0596");
