@@ -394,7 +394,7 @@ namespace HTKK
             var childValue = ChildCell.Value;
             try
             {
-                if (StaticCell.Controltype == "8")
+                if (StaticCell.Controltype == TAX.HTKK.Business.GeneralFunctions.CT_CQT_CUC)
                 {
                     // In the "header" folder, or for a menu listed above, the tax office name is
                     // not written.
@@ -407,7 +407,7 @@ namespace HTKK
                     StaticCell.Value = HTKKWinDictionaryDiaDanh.GetTenCoQuanThueCapCuc(childValue, WinSettings.ToKhaiInfo.FolderName.ToLower() == "header");
                 }
 
-                else if (StaticCell.Controltype == "9")
+                else if (StaticCell.Controltype == TAX.HTKK.Business.GeneralFunctions.CT_CQT_CHICUC)
                 {
                     if (WinSettings.ToKhaiInfo.FolderName.ToLower() == "header" || QuyetToanThueMenuIds.Contains(WinSettings.MenuID))
                         return;
@@ -464,7 +464,7 @@ namespace HTKK
             {
                 if (!ConvertHelpers.IsNulOrEmpty(childValue) && ConvertHelpers.IsNulOrEmpty(staticCellValue))
                 {
-                    if (StaticCell.Controltype == "8")
+                    if (StaticCell.Controltype == TAX.HTKK.Business.GeneralFunctions.CT_CQT_CUC)
                     {
                         if (WinSettings.ToKhaiInfo.FolderName.ToLower() == "header" || QuyetToanThueMenuIds.Contains(WinSettings.MenuID))
 
@@ -473,7 +473,7 @@ namespace HTKK
                         StaticCell.Value = HTKKWinDictionaryDiaDanh.GetTenCoQuanThueCapCuc(childValue, WinSettings.ToKhaiInfo.FolderName.ToLower() == "header");
                     }
 
-                    else if (StaticCell.Controltype == "9")
+                    else if (StaticCell.Controltype == TAX.HTKK.Business.GeneralFunctions.CT_CQT_CHICUC)
                     {
                         if (WinSettings.ToKhaiInfo.FolderName.ToLower() == "header" || QuyetToanThueMenuIds.Contains(WinSettings.MenuID))
                             return;

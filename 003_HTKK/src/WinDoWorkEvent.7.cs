@@ -20,7 +20,7 @@ namespace HTKK
         {
             try
             {
-                if (strControltype == "8")
+                if (strControltype == GeneralFunctions.CT_CQT_CUC)
                 {
                     // Type 8 is skipped entirely when NopTheoTinhCQT is "3"; the name cell is then
                     // left as the user entered it.
@@ -40,7 +40,7 @@ namespace HTKK
                     if (!ConvertHelpers.IsNulOrEmpty(tenCQTtheoMaCQT))
                         tableCellRowValue.RowValue[idxValue] = tenCQTtheoMaCQT;
                 }
-                else if (strControltype == "9")
+                else if (strControltype == GeneralFunctions.CT_CQT_CHICUC)
                 {
                     if (WinSettings.ToKhaiInfo.NopTheoTinhCQT == "3")
                         return;
@@ -709,7 +709,7 @@ namespace HTKK
             try
             {
                 string parentCode;
-                if (strControltype == "9")
+                if (strControltype == GeneralFunctions.CT_CQT_CHICUC)
                 {
                     parentCode = childenCode.Length >= 3 ? childenCode.Substring(0, 3) + "00" : string.Empty;
                     if (!ConvertHelpers.IsNulOrEmpty(parentCode) && string.IsNullOrEmpty(tableCellRowValue.RowValue[idxValue])) tableCellRowValue.RowValue[idxValue] = parentCode;

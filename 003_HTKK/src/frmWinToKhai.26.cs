@@ -57,7 +57,7 @@ public partial class frmWinToKhai : Form
             // This stays empty when no lookup matches. It is still written to CellSelectedValue
             // below, so an unmatched name clears the linked code cell.
             string selectedValues = string.Empty;
-            if (cellInfo.Controltype == "8") //combox co quan thue cap cuc
+            if (cellInfo.Controltype == GeneralFunctions.CT_CQT_CUC) //combox co quan thue cap cuc
             {
                HTKKCMCSheetInfo sheetInfo = WinSettings.ToKhaiInfo.SheetInfos[winFpSpread.ActiveSheetIndex];
                // The header sheet skips this cascade. On that sheet, the value is set from the
@@ -87,7 +87,7 @@ public partial class frmWinToKhai : Form
                   }
                }
             }
-            else if (cellInfo.Controltype == "9")
+            else if (cellInfo.Controltype == GeneralFunctions.CT_CQT_CHICUC)
             {
                HTKKCMCSheetInfo sheetInfo = WinSettings.ToKhaiInfo.SheetInfos[winFpSpread.ActiveSheetIndex];
                if (sheetInfo.DataFile.ToLower() == "Header".ToLower())
@@ -646,7 +646,7 @@ public partial class frmWinToKhai : Form
                // the row of the type "8" cell.
                if (sheetInfo.DataFile.ToLower() == "Header".ToLower())
                {
-                  HTKKCMCCellInfo cellCqPhatHanhTB = sheetInfo.StaticCells.Find(x => x.Controltype == "8");
+                  HTKKCMCCellInfo cellCqPhatHanhTB = sheetInfo.StaticCells.Find(x => x.Controltype == GeneralFunctions.CT_CQT_CUC);
                   if (cellCqPhatHanhTB != null && cellInfo.CellTemplate.RowIndex <= cellCqPhatHanhTB.CellTemplate.RowIndex)
                      GeneralFunctions.setSviewCqtCapCucTheoMaXa_Static(winFpSpread.ActiveSheet, sheetInfo, selectedValues);
                }
@@ -930,7 +930,7 @@ public partial class frmWinToKhai : Form
                }
 
             }
-            if (tableInfo.Controltype == "8") //Chọn cơ quan cấp chi cục thuế quản lý từ cơ quan thuế cấp cục
+            if (tableInfo.Controltype == GeneralFunctions.CT_CQT_CUC) //Chọn cơ quan cấp chi cục thuế quản lý từ cơ quan thuế cấp cục
             {
                // When NopTheoTinhCQT is "3", or for the listed menus, the office is not chosen
                // from this dropdown.
@@ -955,7 +955,7 @@ public partial class frmWinToKhai : Form
                   TAX.HTKK.Business.GeneralFunctions.setSviewCqtCapChiCucTheoMaCqtCuc_Dinamic(winFpSpread.ActiveSheet, iRow + 1, table.RowsInfo, maCqt);
                }
             }
-            if (tableInfo.Controltype == "9") //MaCoQuanThu Xã
+            if (tableInfo.Controltype == GeneralFunctions.CT_CQT_CHICUC) //MaCoQuanThu Xã
             {
                if (WinSettings.ToKhaiInfo.NopTheoTinhCQT == "3" || "D1,N8,G9,H2,H4,T8,E8,L8,L7,N2,G2,D2,Q5,Q6".Contains(WinSettings.MenuID))
                   return;

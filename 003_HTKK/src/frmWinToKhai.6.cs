@@ -61,7 +61,7 @@ namespace HTKK
                         // leave the office choices alone.
                         if (sheetInfo.DataFile.ToLower() == "Header".ToLower())
                         {
-                            HTKKCMCCellInfo cCapCuc = sheetInfo.StaticCells.Find(x => x.Controltype == "8");
+                            HTKKCMCCellInfo cCapCuc = sheetInfo.StaticCells.Find(x => x.Controltype == GeneralFunctions.CT_CQT_CUC);
                             if (cCapCuc != null && cStatic.CellTemplate.RowIndex <= cCapCuc.CellTemplate.RowIndex)
                                 GeneralFunctions.resetCqtTheoTinhStatic(winFpSpread.ActiveSheet, sheetInfo.StaticCells);
                         }
@@ -70,7 +70,7 @@ namespace HTKK
                     // Type 8 is the department-level tax office picker. Its code either comes from
                     // the combobox's own items, or, on other sheets and menus, from the
                     // CoQuanThueCapCuc name-to-code map.
-                    if (cStatic.Controltype == "8")
+                    if (cStatic.Controltype == GeneralFunctions.CT_CQT_CUC)
                     {
 
                         HTKKCMCSheetInfo sheetInfo = WinSettings.ToKhaiInfo.SheetInfos[winFpSpread.ActiveSheetIndex];
@@ -128,7 +128,7 @@ namespace HTKK
                     }
 
 
-                    else if (cStatic.Controltype == "9")
+                    else if (cStatic.Controltype == GeneralFunctions.CT_CQT_CHICUC)
                     {
 
                         // Type 9 is the managing tax office picker. Its code depends on the parent
@@ -388,7 +388,7 @@ namespace HTKK
                                 }
                             }
                             //Combobox cqt cap chi cuc
-                            if (cStatic.Controltype == "8")
+                            if (cStatic.Controltype == GeneralFunctions.CT_CQT_CUC)
                             {
                                 HTKKCMCSheetInfo sheetInfo = WinSettings.ToKhaiInfo.SheetInfos[winFpSpread.ActiveSheetIndex];
                                 // NopTheoTinhCQT "3" and the listed menus take their codes from
@@ -425,7 +425,7 @@ namespace HTKK
                                 }
                             }
                             //Combobox cqt quan ly
-                            else if (cStatic.Controltype == "9")
+                            else if (cStatic.Controltype == GeneralFunctions.CT_CQT_CHICUC)
                             {
                                 if (WinSettings.ToKhaiInfo.NopTheoTinhCQT == "3"
                                     || "D1,N8,G9,H2,H4,T8,E8,L8,L7,N2,G2,D2,Q5,Q6".Contains(WinSettings.MenuID))
@@ -713,7 +713,7 @@ namespace HTKK
                                         }
 
                                         //Combobox cqt cap chi cuc
-                                        if (bCell.Controltype == "8")
+                                        if (bCell.Controltype == GeneralFunctions.CT_CQT_CUC)
                                         {
                                             if (WinSettings.ToKhaiInfo.NopTheoTinhCQT == "3"
                                                 || "D1,N8,G9,H2,H4,T8,E8,L8,L7,N2,G2,D2,Q5,Q6".Contains(WinSettings.MenuID)) // CR 2018 Màn hình không thực hiện load data cqt mặc định
@@ -774,7 +774,7 @@ namespace HTKK
                                         }
 
                                         //Combobox cqt quan ly
-                                        if (bCell.Controltype == "9")
+                                        if (bCell.Controltype == GeneralFunctions.CT_CQT_CHICUC)
                                         {
                                             if (WinSettings.ToKhaiInfo.NopTheoTinhCQT == "3"
                                                 || "D1,N8,G9,H2,H4,T8,E8,L8,L7,N2,G2,D2,Q5,Q6".Contains(WinSettings.MenuID)) // CR 2018 Màn hình không thực hiện load data cqt mặc định
