@@ -492,7 +492,7 @@ namespace HTKK
             {
                 // The lookup key combines sheet index, row and column with "___". It must be built
                 // exactly as in FormatCol4567 to hit the same entries.
-                string propName = Functions.FormatKey(new List<string>() { sheetIndex_KHBS.ToString(), row_KHBS.ToString(), col_KHBS.ToString() }, "___");
+                string propName = Functions.FormatKey(new List<string>() { sheetIndex_KHBS.ToString(), row_KHBS.ToString(), col_KHBS.ToString() }, Functions.KEY_SEPARATOR);
 
                
                 if (ConvertHelpers._dicCellType_01_1_KHBS.ContainsKey(propName)) return ConvertHelpers._dicCellType_01_1_KHBS[propName].iCellType;
@@ -523,7 +523,7 @@ namespace HTKK
                 CheckBoxCellType chkDauTich = new CheckBoxCellType();
                 MaskCellType maskCellType = new MaskCellType();
 
-                string propName = Functions.FormatKey(new List<string>() { sheetIndex_KHBS.ToString(), row_KHBS.ToString(), col_KHBS.ToString() }, "___");
+                string propName = Functions.FormatKey(new List<string>() { sheetIndex_KHBS.ToString(), row_KHBS.ToString(), col_KHBS.ToString() }, Functions.KEY_SEPARATOR);
                 if (ConvertHelpers._dicCellType_01_1_KHBS.ContainsKey(propName))
                 {
                     

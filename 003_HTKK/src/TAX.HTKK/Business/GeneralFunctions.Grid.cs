@@ -184,7 +184,7 @@ namespace TAX.HTKK.Business
 
         private static string CellTypeKey(int sheetIndex, int row, int col)
         {
-            return Functions.FormatKey(new List<string> { sheetIndex.ToString(), row.ToString(), col.ToString() }, "___");
+            return Functions.FormatKey(new List<string> { sheetIndex.ToString(), row.ToString(), col.ToString() }, Functions.KEY_SEPARATOR);
         }
 
         /// <summary>Keeps the cell type of a cell (srcRow, srcCol of sView, 1-based) for cell (row, col) of sheet sheetIndex; false when that cell has none.</summary>
