@@ -59,8 +59,8 @@ namespace HTKK
                             else
                                 numberCellType.ShowSeparator = false;
                             numberCellType.NegativeFormat = NegativeFormat.MinusSign;
-                            numberCellType.MaximumValue = (double)GeneralFunctions.getMaxNumber(validate.MaxValue);
-                            numberCellType.MinimumValue = (double)GeneralFunctions.getMinNumber(validate.MinValue);
+                            numberCellType.MaximumValue = GeneralFunctions.getMaxNumber(validate.MaxValue);
+                            numberCellType.MinimumValue = GeneralFunctions.getMinNumber(validate.MinValue);
                             numberCellType.DecimalPlaces = generalCellType.NumberFormat.NumberDecimalDigits;
                             sView.Cells[iRow - 1, iCol - 1].CellType = numberCellType;
                         }
@@ -135,8 +135,8 @@ namespace HTKK
                             else
                                 numberCellType.ShowSeparator = false;
                             numberCellType.NegativeFormat = NegativeFormat.MinusSign;
-                            numberCellType.MaximumValue = (double)GeneralFunctions.getMaxNumber(cellInfo.Validate.MaxValue);
-                            numberCellType.MinimumValue = (double)GeneralFunctions.getMinNumber(cellInfo.Validate.MinValue);
+                            numberCellType.MaximumValue = GeneralFunctions.getMaxNumber(cellInfo.Validate.MaxValue);
+                            numberCellType.MinimumValue = GeneralFunctions.getMinNumber(cellInfo.Validate.MinValue);
                             numberCellType.DecimalPlaces = generalCellType.NumberFormat.NumberDecimalDigits;
                             sView.Cells[iRow - 1, iCol - 1].CellType = numberCellType;
                             // The sheet's formula is copied into cellInfo after the type change so
@@ -248,8 +248,8 @@ namespace HTKK
                             cellNumber.Separator = ".";
                         }
                 }
-                cellNumber.MinimumValue = (double)GeneralFunctions.getMinNumber(validate.MinValue);
-                cellNumber.MaximumValue = (double)GeneralFunctions.getMaxNumber(validate.MaxValue);
+                cellNumber.MinimumValue = GeneralFunctions.getMinNumber(validate.MinValue);
+                cellNumber.MaximumValue = GeneralFunctions.getMaxNumber(validate.MaxValue);
                 cellNumber.DecimalPlaces = decimalDigits;
 
                 sView.Cells[iRow - 1, iCol - 1].CellType = cellNumber;
@@ -302,8 +302,8 @@ namespace HTKK
                             cellNumber.Separator = ".";
                         }
                 }
-                cellNumber.MinimumValue = (double)GeneralFunctions.getMinNumber(validate.MinValue);
-                cellNumber.MaximumValue = (double)GeneralFunctions.getMaxNumber(validate.MaxValue);
+                cellNumber.MinimumValue = GeneralFunctions.getMinNumber(validate.MinValue);
+                cellNumber.MaximumValue = GeneralFunctions.getMaxNumber(validate.MaxValue);
                 cellNumber.DecimalPlaces = decimalDigits;
 
                 sView.Cells[iRow - 1, iCol - 1].CellType = cellNumber;
@@ -339,8 +339,8 @@ namespace HTKK
                 cellNumber.DecimalSeparator = "";
                 cellNumber.Separator = "....";
 
-                cellNumber.MinimumValue = (double)GeneralFunctions.getMinNumber(validate.MinValue);
-                cellNumber.MaximumValue = (double)GeneralFunctions.getMaxNumber(validate.MaxValue);
+                cellNumber.MinimumValue = GeneralFunctions.getMinNumber(validate.MinValue);
+                cellNumber.MaximumValue = GeneralFunctions.getMaxNumber(validate.MaxValue);
                 cellNumber.DecimalPlaces = decimalPlaces;
 
                 sView.Cells[iRow - 1, iCol - 1].CellType = cellNumber;
