@@ -189,7 +189,7 @@ namespace TAX.HTKK.Utilities.Implement
             foreach (string c in columns)
                 table.Columns.Add(c, typeof(string));
             foreach (HTKKTraCuuInfo info in list)
-                table.Rows.Add(columns.Select(c => (object)(typeof(HTKKTraCuuInfo).GetProperty(c).GetValue(info, null) ?? "")).ToArray());
+                table.Rows.Add(columns.Select(c => typeof(HTKKTraCuuInfo).GetProperty(c).GetValue(info, null) ?? "").ToArray());
             return table;
         }
 
