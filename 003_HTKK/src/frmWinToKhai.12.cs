@@ -37,8 +37,8 @@ namespace HTKK
 		/// </summary>
 		private int CollectionDynamicHeader01_1_KHBS(XmlNode mapCt, int ToTableindex, int nextRow, HTKKCMCSheetInfo KHBS_LanTruoc)
 		{
-			string text = "";
-			string text2 = "";
+			string name = "";
+			string macongthuc = "";
 			try
 			{
 				if (mapCt == null)
@@ -47,59 +47,59 @@ namespace HTKK
 				}
 				// A missing SheetIndex gives -1 here, which is then used directly as an index into
 				// SheetInfos.
-				int num = ((mapCt.Attributes["SheetIndex"] == null) ? (-1) : Convert.ToInt32(mapCt.Attributes["SheetIndex"].Value));
-				text = ((mapCt.Attributes["SheetName"] == null) ? "" : mapCt.Attributes["SheetName"].Value.ToString().Trim());
+				int sheetIndex = ((mapCt.Attributes["SheetIndex"] == null) ? (-1) : Convert.ToInt32(mapCt.Attributes["SheetIndex"].Value));
+				name = ((mapCt.Attributes["SheetName"] == null) ? "" : mapCt.Attributes["SheetName"].Value.ToString().Trim());
 				string tablePath = ((mapCt.Attributes["TablePath"] == null) ? "" : mapCt.Attributes["TablePath"].Value.ToString().Trim());
-				text2 = ((mapCt.Attributes["MCT"] == null) ? "" : mapCt.Attributes["MCT"].Value.ToString().Trim());
+				macongthuc = ((mapCt.Attributes["MCT"] == null) ? "" : mapCt.Attributes["MCT"].Value.ToString().Trim());
 				string mCTPath = ((mapCt.Attributes["MCTPath"] == null) ? "" : mapCt.Attributes["MCTPath"].Value.ToString().Trim());
-				string text3 = ((mapCt.Attributes["TCTPath"] == null) ? "" : mapCt.Attributes["TCTPath"].Value.ToString().Trim());
+				string TCTPath = ((mapCt.Attributes["TCTPath"] == null) ? "" : mapCt.Attributes["TCTPath"].Value.ToString().Trim());
 				string maTCTPath = ((mapCt.Attributes["MaTCTPath"] == null) ? "" : mapCt.Attributes["MaTCTPath"].Value.ToString().Trim());
-				string value = ((mapCt.Attributes["LoaiThue"] == null) ? "" : mapCt.Attributes["LoaiThue"].Value.Trim());
-				string value2 = ((mapCt.Attributes["Caption"] == null) ? "" : mapCt.Attributes["Caption"].Value.ToString().Trim());
+				string LoaiThue = ((mapCt.Attributes["LoaiThue"] == null) ? "" : mapCt.Attributes["LoaiThue"].Value.Trim());
+				string ElementCaption = ((mapCt.Attributes["Caption"] == null) ? "" : mapCt.Attributes["Caption"].Value.ToString().Trim());
 				string dVTPath = ((mapCt.Attributes["DVTPath"] != null) ? mapCt.Attributes["DVTPath"].Value.ToString().Trim() : "");
 				string maDVTPath = ((mapCt.Attributes["MaDVTPath"] != null) ? mapCt.Attributes["MaDVTPath"].Value.ToString().Trim() : "");
-				string value3 = ((mapCt.Attributes["LoaiChiTieu"] != null) ? mapCt.Attributes["LoaiChiTieu"].Value.ToString().Trim() : "");
-				string value4 = ((mapCt.Attributes["Manual"] != null) ? mapCt.Attributes["Manual"].Value.ToString().Trim() : "");
+				string loaiChiTieu = ((mapCt.Attributes["LoaiChiTieu"] != null) ? mapCt.Attributes["LoaiChiTieu"].Value.ToString().Trim() : "");
+				string manual = ((mapCt.Attributes["Manual"] != null) ? mapCt.Attributes["Manual"].Value.ToString().Trim() : "");
 				string prefixPath = ((mapCt.Attributes["PrefixPath"] != null) ? mapCt.Attributes["PrefixPath"].Value.ToString().Trim() : "");
-				string value5 = ((mapCt.Attributes["Prefix"] != null) ? mapCt.Attributes["Prefix"].Value.ToString().Trim() : "");
+				string prefix = ((mapCt.Attributes["Prefix"] != null) ? mapCt.Attributes["Prefix"].Value.ToString().Trim() : "");
 				// A non-numeric NopThua makes Convert.ToInt32 throw. The outer catch then logs it,
 				// and the method returns nextRow unchanged with no rows added for this mapping.
-				int value6 = ((mapCt.Attributes["NopThua"] != null) ? Convert.ToInt32(mapCt.Attributes["NopThua"].Value.ToString().Trim()) : 0);
+				int nopThua = ((mapCt.Attributes["NopThua"] != null) ? Convert.ToInt32(mapCt.Attributes["NopThua"].Value.ToString().Trim()) : 0);
 				// The output columns are: H label, BY the 113/114/1023/101 cell (or, in the second
 				// pass, the earlier MCT value), P caption, R earlier value, V adjusted value,
 				// R..AD the formatted value block, BR sub-item, CE NopThua, BX MCT, BW control
 				// type, BD LoaiChiTieu, BN Manual, BQ key, BL prefix, and AH/CA extra cells for
 				// certain menus. All of them are used with -1 on cell access.
-				int num2 = HTKKFile.ColumnLettersToIndex("B");
-				int num3 = HTKKFile.ColumnLettersToIndex("H");
-				int num4 = HTKKFile.ColumnLettersToIndex("BY");
-				int num5 = HTKKFile.ColumnLettersToIndex("P");
-				int num6 = HTKKFile.ColumnLettersToIndex("R");
-				int num7 = HTKKFile.ColumnLettersToIndex("V");
-				int num8 = HTKKFile.ColumnLettersToIndex("Z");
-				int num9 = HTKKFile.ColumnLettersToIndex("AD");
-				int num10 = HTKKFile.ColumnLettersToIndex("AH");
-				int num11 = HTKKFile.ColumnLettersToIndex("CA");
-				int num12 = HTKKFile.ColumnLettersToIndex("BR");
-				int num13 = HTKKFile.ColumnLettersToIndex("BS");
-				int num14 = HTKKFile.ColumnLettersToIndex("BT");
-				int num15 = HTKKFile.ColumnLettersToIndex("G");
-				int num16 = HTKKFile.ColumnLettersToIndex("BV");
-				int num17 = HTKKFile.ColumnLettersToIndex("BX");
-				int num18 = HTKKFile.ColumnLettersToIndex("BW");
-				int num19 = HTKKFile.ColumnLettersToIndex("BD");
-				int num20 = HTKKFile.ColumnLettersToIndex("BN");
-				int num21 = HTKKFile.ColumnLettersToIndex("BO");
-				int num22 = HTKKFile.ColumnLettersToIndex("BM");
-				int num23 = HTKKFile.ColumnLettersToIndex("BQ");
-				int num24 = HTKKFile.ColumnLettersToIndex("BL");
-				int num25 = HTKKFile.ColumnLettersToIndex("CE");
-				HTKKCMCSheetInfo hTKKCMCSheetInfo = WinSettings.ToKhaiInfo.SheetInfos[num];
+				int iColB = HTKKFile.ColumnLettersToIndex("B");
+				int iColH = HTKKFile.ColumnLettersToIndex("H");
+				int iColBY = HTKKFile.ColumnLettersToIndex("BY");
+				int iColP = HTKKFile.ColumnLettersToIndex("P");
+				int iColR = HTKKFile.ColumnLettersToIndex("R");
+				int iColV = HTKKFile.ColumnLettersToIndex("V");
+				int iColZ = HTKKFile.ColumnLettersToIndex("Z");
+				int iColAD = HTKKFile.ColumnLettersToIndex("AD");
+				int iColAH = HTKKFile.ColumnLettersToIndex("AH");
+				int iColCA = HTKKFile.ColumnLettersToIndex("CA");
+				int iColBR = HTKKFile.ColumnLettersToIndex("BR");
+				int iColBS = HTKKFile.ColumnLettersToIndex("BS");
+				int iColBT = HTKKFile.ColumnLettersToIndex("BT");
+				int iColG = HTKKFile.ColumnLettersToIndex("G");
+				int iColBV = HTKKFile.ColumnLettersToIndex("BV");
+				int iColBX = HTKKFile.ColumnLettersToIndex("BX");
+				int iColBW = HTKKFile.ColumnLettersToIndex("BW");
+				int iColBD = HTKKFile.ColumnLettersToIndex("BD");
+				int iColBN = HTKKFile.ColumnLettersToIndex("BN");
+				int iColBO = HTKKFile.ColumnLettersToIndex("BO");
+				int iColBM = HTKKFile.ColumnLettersToIndex("BM");
+				int iColBQ = HTKKFile.ColumnLettersToIndex("BQ");
+				int iColBL = HTKKFile.ColumnLettersToIndex("BL");
+				int iColCE = HTKKFile.ColumnLettersToIndex("CE");
+				HTKKCMCSheetInfo sheetInfo = WinSettings.ToKhaiInfo.SheetInfos[sheetIndex];
 				// The earlier tables are filtered by the same CMCType, compared lower-cased. With
 				// no earlier sheet the list is null and the second pass does nothing.
 				List<HTKKCMCTableInfo> list = ((KHBS_LanTruoc != null) ? KHBS_LanTruoc.Tables.Where((HTKKCMCTableInfo _tb) => _tb.CMCType.ToLower().Trim() == "dynamicheader01_1_KHBS".ToLower().Trim()).ToList() : null);
-				FarPoint.Win.Spread.SheetView sheetView = ((hTKKCMCSheetInfo == null) ? null : winFpSpread.Sheets[num]);
-				List<HTKKCMCTableInfo> list2 = ((hTKKCMCSheetInfo == null) ? null : hTKKCMCSheetInfo.Tables.Where((HTKKCMCTableInfo _tb) => _tb.CMCType.ToLower().Trim() == "dynamicheader01_1_KHBS".ToLower().Trim()).ToList());
+				FarPoint.Win.Spread.SheetView sheetView = ((sheetInfo == null) ? null : winFpSpread.Sheets[sheetIndex]);
+				List<HTKKCMCTableInfo> list2 = ((sheetInfo == null) ? null : sheetInfo.Tables.Where((HTKKCMCTableInfo _tb) => _tb.CMCType.ToLower().Trim() == "dynamicheader01_1_KHBS".ToLower().Trim()).ToList());
 				if (list2 != null)
 				{
 					for (int i = 0; i < list2.Count; i++)
@@ -115,7 +115,7 @@ namespace HTKK
 							List<int> list4 = new List<int>();
 							// TCTPath lists the header paths that identify a row, separated by
 							// "###", in key order.
-							List<string> list5 = GeneralFunctions.SplitString(text3, "###");
+							List<string> list5 = GeneralFunctions.SplitString(TCTPath, "###");
 							foreach (string path in list5)
 							{
 								HTKKCMCCellInfo hTKKCMCCellInfo = tableInfo.Header.StaticCells.FirstOrDefault((HTKKCMCCellInfo _cell) => _cell.Path.ToLower() == path.ToLower());
@@ -220,7 +220,7 @@ namespace HTKK
 							{
 								GeneralFunctions.InsertTableRow(sheetView2, dataLocationTemplateRowStart + nextRow - 1, -1, dataLocationTemplateRowStart + nextRow - 1, -1, -1, WinSettings.ToKhaiInfo.SheetInfos[num32], ToTableindex);
 							}
-							ThongTinThemChoKHBSMoi(sheetView2, dataLocationTemplateRowStart + nextRow, num13, num, num14, text, num16, value);
+							ThongTinThemChoKHBSMoi(sheetView2, dataLocationTemplateRowStart + nextRow, iColBS, sheetIndex, iColBT, name, iColBV, LoaiThue);
 							string text7 = GeneralFunctions.ListToString(list6, " - ");
 							if (!string.IsNullOrEmpty(prefixPath) && hTKKCMCCellInfo3 != null && obj != null && !string.IsNullOrEmpty(obj.ToString()))
 							{
@@ -231,82 +231,82 @@ namespace HTKK
 								// the last.
 								text7 = text7.Replace(" - " + obj, "");
 							}
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num3 - 1].Value = text7;
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num4 - 1].Value = text4;
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num5 - 1].Value = value2;
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num17 - 1].Value = text2;
-							GeneralFunctions.UpsertCellType(num32, dataLocationTemplateRowStart + nextRow, num7, sheetView, cellMCTToKhaiDieuChinh.CellTemplate.RowIndex, cellMCTToKhaiDieuChinh.CellTemplate.ColIndex);
-							FormatCol4567(num32, dataLocationTemplateRowStart + nextRow, num7, sheetView2, num6, num7, num8, num9);
+							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColH - 1].Value = text7;
+							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBY - 1].Value = text4;
+							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColP - 1].Value = ElementCaption;
+							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBX - 1].Value = macongthuc;
+							GeneralFunctions.UpsertCellType(num32, dataLocationTemplateRowStart + nextRow, iColV, sheetView, cellMCTToKhaiDieuChinh.CellTemplate.RowIndex, cellMCTToKhaiDieuChinh.CellTemplate.ColIndex);
+							FormatCol4567(num32, dataLocationTemplateRowStart + nextRow, iColV, sheetView2, iColR, iColV, iColZ, iColAD);
 							if (cellMCTToKhaiDieuChinh.Controltype == "16")
 							{
 								// A non-numeric earlier value for control type "16" is written as
 								// 0.0.
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num6 - 1].Value = (GeneralFunctions.IsNumeric(text5) ? Convert.ToDouble(text5) : 0.0);
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColR - 1].Value = (GeneralFunctions.IsNumeric(text5) ? Convert.ToDouble(text5) : 0.0);
 							}
 							else
 							{
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num6 - 1].Value = text5;
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColR - 1].Value = text5;
 							}
 							if (cellMCTToKhaiDieuChinh.Controltype == "16")
 							{
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num7 - 1].Value = (((obj2 != null && GeneralFunctions.IsNumeric(obj2.ToString())) ? obj2 : ((object)0)));
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColV - 1].Value = (((obj2 != null && GeneralFunctions.IsNumeric(obj2.ToString())) ? obj2 : ((object)0)));
 							}
 							else
 							{
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num7 - 1].Value = obj2;
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColV - 1].Value = obj2;
 							}
 							XmlNode cellInfo_TieuMuc = null;
 							// The sub-item is taken from the matching earlier table first. The
 							// current sheet is consulted only when that lookup gives nothing.
-							string text8 = FindTieuMucInTableHeader(tableByHeader, num, tablePath, mCTPath, ref cellInfo_TieuMuc);
+							string text8 = FindTieuMucInTableHeader(tableByHeader, sheetIndex, tablePath, mCTPath, ref cellInfo_TieuMuc);
 							if (string.IsNullOrEmpty(text8))
 							{
 								text8 = FindTieuMucInSview(sheetView, tableInfo, ref cellInfo_TieuMuc);
 							}
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num12 - 1].Value = text8;
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num25 - 1].Value = value6;
+							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBR - 1].Value = text8;
+							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColCE - 1].Value = nopThua;
 							// This is a substring test against one comma-joined string, not a list
 							// lookup. Any fragment of it matches, so a MenuID such as "4,C" or "I"
 							// also passes.
 							if ("I7,I4,C7,I8,C8".Contains(WinSettings.MenuID))
 							{
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num10 - 1].Value = sheetView.Cells[hTKKCMCCellInfo5.CellTemplate.RowIndex - 1, hTKKCMCCellInfo5.CellTemplate.ColIndex - 1].Value;
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num11 - 1].Value = sheetView.Cells[hTKKCMCCellInfo6.CellTemplate.RowIndex - 1, hTKKCMCCellInfo6.CellTemplate.ColIndex - 1].Value;
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColAH - 1].Value = sheetView.Cells[hTKKCMCCellInfo5.CellTemplate.RowIndex - 1, hTKKCMCCellInfo5.CellTemplate.ColIndex - 1].Value;
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColCA - 1].Value = sheetView.Cells[hTKKCMCCellInfo6.CellTemplate.RowIndex - 1, hTKKCMCCellInfo6.CellTemplate.ColIndex - 1].Value;
 							}
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num18 - 1].Value = cellMCTToKhaiDieuChinh.Controltype;
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num19 - 1].Value = value3;
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num20 - 1].Value = (string.IsNullOrEmpty(value4) ? "0" : value4);
+							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBW - 1].Value = cellMCTToKhaiDieuChinh.Controltype;
+							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBD - 1].Value = loaiChiTieu;
+							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBN - 1].Value = (string.IsNullOrEmpty(manual) ? "0" : manual);
 							// This copies whatever column BM holds on this row at this point. It
 							// must stay after the row insert and ThongTinThemChoKHBSMoi, which run
 							// before it on the same row.
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num8 - 1].Value = sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num22 - 1].Value;
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num24 - 1].Value = "";
-							string value8 = (!string.IsNullOrEmpty(value5) ? value5 : ((hTKKCMCCellInfo3 == null) ? "" : Convert.ToString(sheetView.Cells[hTKKCMCCellInfo3.CellTemplate.RowIndex - 1, hTKKCMCCellInfo3.CellTemplate.ColIndex - 1].Value)));
+							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColZ - 1].Value = sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBM - 1].Value;
+							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBL - 1].Value = "";
+							string value8 = (!string.IsNullOrEmpty(prefix) ? prefix : ((hTKKCMCCellInfo3 == null) ? "" : Convert.ToString(sheetView.Cells[hTKKCMCCellInfo3.CellTemplate.RowIndex - 1, hTKKCMCCellInfo3.CellTemplate.ColIndex - 1].Value)));
 							if (!string.IsNullOrEmpty(value8))
 							{
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num24 - 1].Value = value8;
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBL - 1].Value = value8;
 							}
 							// LoaiChiTieu "2" keeps the label without the prefix. Otherwise the
 							// prefix is joined in front with FormatKey2 unless the label already
 							// starts with it.
-							if (!string.IsNullOrEmpty(value8) && value3 != "2")
+							if (!string.IsNullOrEmpty(value8) && loaiChiTieu != "2")
 							{
-								string text9 = sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num3 - 1].Text.Trim();
+								string text9 = sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColH - 1].Text.Trim();
 								if (!text9.StartsWith(value8))
 								{
-									sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num3 - 1].Value = GeneralFunctions.FormatKey2(value8, text9, " - ");
+									sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColH - 1].Value = GeneralFunctions.FormatKey2(value8, text9, " - ");
 								}
 							}
-							UpdateCtForDoiTac(value3, dataLocationTemplateRowStart + nextRow);
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num23 - 1].Value = Functions.FomartKey(tablePath, mCTPath);
+							UpdateCtForDoiTac(loaiChiTieu, dataLocationTemplateRowStart + nextRow);
+							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBQ - 1].Value = Functions.FomartKey(tablePath, mCTPath);
 							// With LoaiThue set, the adjusted cell gets the accounting cell type
 							// and the source sheet's currency is reapplied.
-							if (!string.IsNullOrEmpty(value))
+							if (!string.IsNullOrEmpty(LoaiThue))
 							{
-								ChangeCellTypeHoachToan(dataLocationTemplateRowStart + nextRow, num7);
+								ChangeCellTypeHoachToan(dataLocationTemplateRowStart + nextRow, iColV);
 								if (sheetView != null)
 								{
-									SetLoaiTienStatic(sheetView, WinSettings.ToKhaiInfo.SheetInfos[num], mapCt, "");
+									SetLoaiTienStatic(sheetView, WinSettings.ToKhaiInfo.SheetInfos[sheetIndex], mapCt, "");
 								}
 							}
 							GeneralFunctions.SetRowHeight(sheetView2, dataLocationTemplateRowStart + nextRow);
@@ -314,7 +314,7 @@ namespace HTKK
 						}
 						catch (Exception exception)
 						{
-							HTKKFile.Log(MethodBase.GetCurrentMethod().Name + "header lỗi ở sheet " + text + " MCT " + text2, exception);
+							HTKKFile.Log(MethodBase.GetCurrentMethod().Name + "header lỗi ở sheet " + name + " MCT " + macongthuc, exception);
 						}
 					}
 				}
@@ -333,7 +333,7 @@ namespace HTKK
 							}
 							List<HTKKCMCCellInfo> list7 = new List<HTKKCMCCellInfo>();
 							List<int> list8 = new List<int>();
-							List<string> list5 = GeneralFunctions.SplitString(text3, "###");
+							List<string> list5 = GeneralFunctions.SplitString(TCTPath, "###");
 							foreach (string item2 in list5)
 							{
 								HTKKCMCCellInfo hTKKCMCCellInfo8 = tableInfo2.Header.StaticCells.FirstOrDefault((HTKKCMCCellInfo _cell) => _cell.Path.ToLower() == item2.ToLower());
@@ -385,7 +385,7 @@ namespace HTKK
 							// the joined key in column H, in both cases together with the caption
 							// in column P. Only items not found on the output sheet get a row, so
 							// keys already written are not added twice.
-							if (!string.IsNullOrEmpty(value9) && !checkExitsTrongsView(sheetView2, hTKKCMCTableInfo, num4, value9, num5, value2) || string.IsNullOrEmpty(value9) && !checkExitsTrongsView(sheetView2, hTKKCMCTableInfo, num3, text10, num5, value2))
+							if (!string.IsNullOrEmpty(value9) && !checkExitsTrongsView(sheetView2, hTKKCMCTableInfo, iColBY, value9, iColP, ElementCaption) || string.IsNullOrEmpty(value9) && !checkExitsTrongsView(sheetView2, hTKKCMCTableInfo, iColH, text10, iColP, ElementCaption))
 							{
 								string text5 = "";
 								if (cellMCT_KHBS_LanTruoc != null)
@@ -428,73 +428,73 @@ namespace HTKK
 								{
 									GeneralFunctions.InsertTableRow(sheetView2, dataLocationTemplateRowStart + nextRow - 1, -1, dataLocationTemplateRowStart + nextRow - 1, -1, -1, WinSettings.ToKhaiInfo.SheetInfos[num32], ToTableindex);
 								}
-								ThongTinThemChoKHBSMoi(sheetView2, dataLocationTemplateRowStart + nextRow, num13, num, num14, text, num16, value);
+								ThongTinThemChoKHBSMoi(sheetView2, dataLocationTemplateRowStart + nextRow, iColBS, sheetIndex, iColBT, name, iColBV, LoaiThue);
 								string text7 = GeneralFunctions.ListToString(list6, " - ");
 								if (!string.IsNullOrEmpty(prefixPath) && hTKKCMCCellInfo13 != null && !string.IsNullOrEmpty(text11))
 								{
 									text7 = text7.Replace(" - " + text11, "");
 								}
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num3 - 1].Value = text7;
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num4 - 1].Value = value9;
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num5 - 1].Value = value2;
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num17 - 1].Value = text2;
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColH - 1].Value = text7;
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBY - 1].Value = value9;
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColP - 1].Value = ElementCaption;
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBX - 1].Value = macongthuc;
 								// The cell type is copied from the current sheet only when a
 								// current table matched and UpsertCellType reports success.
 								// Otherwise the formatting is built from the earlier cell info.
 								if (sheetView != null && hTKKCMCTableInfo2 != null)
 								{
-									bool flag = GeneralFunctions.UpsertCellType(num32, dataLocationTemplateRowStart + nextRow, num7, sheetView, cellMCT_KHBS_LanTruoc.CellTemplate.RowIndex, cellMCT_KHBS_LanTruoc.CellTemplate.ColIndex);
+									bool flag = GeneralFunctions.UpsertCellType(num32, dataLocationTemplateRowStart + nextRow, iColV, sheetView, cellMCT_KHBS_LanTruoc.CellTemplate.RowIndex, cellMCT_KHBS_LanTruoc.CellTemplate.ColIndex);
 									if (flag)
 									{
-										FormatCol4567(num32, dataLocationTemplateRowStart + nextRow, num7, sheetView2, num6, num7, num8, num9);
+										FormatCol4567(num32, dataLocationTemplateRowStart + nextRow, iColV, sheetView2, iColR, iColV, iColZ, iColAD);
 									}
 									else
 									{
-										GeneralFunctions.FormatCol4567KHBSBySinfoStatic(cellMCT_KHBS_LanTruoc, sheetView2, dataLocationTemplateRowStart + nextRow, num6, num7, num8, num9);
+										GeneralFunctions.FormatCol4567KHBSBySinfoStatic(cellMCT_KHBS_LanTruoc, sheetView2, dataLocationTemplateRowStart + nextRow, iColR, iColV, iColZ, iColAD);
 									}
 								}
 								else
 								{
-									GeneralFunctions.FormatCol4567KHBSBySinfoStatic(cellMCT_KHBS_LanTruoc, sheetView2, dataLocationTemplateRowStart + nextRow, num6, num7, num8, num9);
+									GeneralFunctions.FormatCol4567KHBSBySinfoStatic(cellMCT_KHBS_LanTruoc, sheetView2, dataLocationTemplateRowStart + nextRow, iColR, iColV, iColZ, iColAD);
 								}
 								if (cellMCT_KHBS_LanTruoc.Controltype == "16")
 								{
-									sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num6 - 1].Value = (GeneralFunctions.IsNumeric(text5) ? Convert.ToDouble(text5) : 0.0);
+									sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColR - 1].Value = (GeneralFunctions.IsNumeric(text5) ? Convert.ToDouble(text5) : 0.0);
 								}
 								else
 								{
-									sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num6 - 1].Value = text5;
+									sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColR - 1].Value = text5;
 								}
 								// Unlike the first pass, the adjusted-value column is always
 								// written as 0 (control type "16") or an empty string here. obj2
 								// is used only in the skip test above and never reaches the sheet.
 								if (cellMCT_KHBS_LanTruoc.Controltype == "16")
 								{
-									sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num7 - 1].Value = ((object)0);
+									sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColV - 1].Value = ((object)0);
 								}
 								else
 								{
-									sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num7 - 1].Value = "";
+									sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColV - 1].Value = "";
 								}
 								XmlNode cellInfo_TieuMuc = null;
 								// Unlike the first pass, this path has no sheet fallback for the
 								// sub-item, no prefix in column BL, and no extra menu columns.
-								string text8 = FindTieuMucInTableHeader(tableInfo2, num, tablePath, mCTPath, ref cellInfo_TieuMuc);
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num12 - 1].Value = text8;
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num25 - 1].Value = value6;
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num18 - 1].Value = cellMCT_KHBS_LanTruoc.Controltype;
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num19 - 1].Value = value3;
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num20 - 1].Value = (string.IsNullOrEmpty(value4) ? "0" : value4);
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num8 - 1].Value = sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num22 - 1].Value;
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num24 - 1].Value = "";
-								UpdateCtForDoiTac(value3, dataLocationTemplateRowStart + nextRow);
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, num23 - 1].Value = Functions.FomartKey(tablePath, mCTPath);
-								if (!string.IsNullOrEmpty(value))
+								string text8 = FindTieuMucInTableHeader(tableInfo2, sheetIndex, tablePath, mCTPath, ref cellInfo_TieuMuc);
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBR - 1].Value = text8;
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColCE - 1].Value = nopThua;
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBW - 1].Value = cellMCT_KHBS_LanTruoc.Controltype;
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBD - 1].Value = loaiChiTieu;
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBN - 1].Value = (string.IsNullOrEmpty(manual) ? "0" : manual);
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColZ - 1].Value = sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBM - 1].Value;
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBL - 1].Value = "";
+								UpdateCtForDoiTac(loaiChiTieu, dataLocationTemplateRowStart + nextRow);
+								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBQ - 1].Value = Functions.FomartKey(tablePath, mCTPath);
+								if (!string.IsNullOrEmpty(LoaiThue))
 								{
-									ChangeCellTypeHoachToan(dataLocationTemplateRowStart + nextRow, num7);
+									ChangeCellTypeHoachToan(dataLocationTemplateRowStart + nextRow, iColV);
 									if (sheetView != null)
 									{
-										SetLoaiTienStatic(sheetView, WinSettings.ToKhaiInfo.SheetInfos[num], mapCt, "");
+										SetLoaiTienStatic(sheetView, WinSettings.ToKhaiInfo.SheetInfos[sheetIndex], mapCt, "");
 									}
 								}
 								GeneralFunctions.SetRowHeight(sheetView2, dataLocationTemplateRowStart + nextRow);
@@ -503,14 +503,14 @@ namespace HTKK
 						}
 						catch (Exception exception2)
 						{
-							HTKKFile.Log(MethodBase.GetCurrentMethod().Name + "header lỗi ở sheet " + text + " MCT " + text2, exception2);
+							HTKKFile.Log(MethodBase.GetCurrentMethod().Name + "header lỗi ở sheet " + name + " MCT " + macongthuc, exception2);
 						}
 					}
 				}
 			}
 			catch (Exception exception3)
 			{
-				HTKKFile.Log(MethodBase.GetCurrentMethod().Name + "header lỗi ở sheet " + text + " MCT " + text2, exception3);
+				HTKKFile.Log(MethodBase.GetCurrentMethod().Name + "header lỗi ở sheet " + name + " MCT " + macongthuc, exception3);
 			}
 			// The caller passes this back in for the next mapping, so rows from several mappings
 			// stack in order.
