@@ -115,8 +115,8 @@ namespace HTKK
 							List<int> list4 = new List<int>();
 							// TCTPath lists the header paths that identify a row, separated by
 							// "###", in key order.
-							List<string> list5 = GeneralFunctions.SplitString(TCTPath, "###");
-							foreach (string path in list5)
+							List<string> pathList = GeneralFunctions.SplitString(TCTPath, "###");
+							foreach (string path in pathList)
 							{
 								HTKKCMCCellInfo hTKKCMCCellInfo = tableInfo.Header.StaticCells.FirstOrDefault((HTKKCMCCellInfo _cell) => _cell.Path.ToLower() == path.ToLower());
 								int item = tableInfo.Header.StaticCells.FindIndex((HTKKCMCCellInfo _cell) => _cell.Path.ToLower() == path.ToLower());
@@ -129,14 +129,14 @@ namespace HTKK
 							{
 								continue;
 							}
-							List<string> list6 = new List<string>();
+							List<string> rowValueList = new List<string>();
 							if (sheetView != null)
 							{
 								foreach (HTKKCMCCellInfo hTKKCMCCellInfo2 in list3)
 								{
 									object value7 = sheetView.Cells[hTKKCMCCellInfo2.CellTemplate.RowIndex - 1, hTKKCMCCellInfo2.CellTemplate.ColIndex - 1].Value;
 									string item2 = FormatValueDieuChinhStatic(hTKKCMCCellInfo2, value7);
-									list6.Add(item2);
+									rowValueList.Add(item2);
 								}
 							}
 							HTKKCMCCellInfo hTKKCMCCellInfo3 = tableInfo.Header.StaticCells.FirstOrDefault((HTKKCMCCellInfo _cell) => _cell.Path.ToLower() == prefixPath.ToLower());
@@ -151,14 +151,14 @@ namespace HTKK
 								obj = ((sheetView == null) ? null : sheetView.Cells[hTKKCMCCellInfo3.CellTemplate.RowIndex - 1, hTKKCMCCellInfo3.CellTemplate.ColIndex - 1].Value);
 								if (obj != null)
 								{
-									if (!list5.Contains(prefixPath))
+									if (!pathList.Contains(prefixPath))
 									{
-										list5.Add(prefixPath);
+										pathList.Add(prefixPath);
 									}
-									list6.Add(obj.ToString());
+									rowValueList.Add(obj.ToString());
 								}
 							}
-							HTKKCMCTableInfo tableByHeader = GeneralFunctions.GetTableByHeader(list, list5, list6);
+							HTKKCMCTableInfo tableByHeader = GeneralFunctions.GetTableByHeader(list, pathList, rowValueList);
 							int num27 = ((tableByHeader == null) ? (-1) : tableByHeader.Header.StaticCells.FindIndex((HTKKCMCCellInfo _ps) => _ps.Path.ToLower() == mCTPath.ToLower().Trim()));
 							HTKKCMCCellInfo hTKKCMCCellInfo4 = tableInfo.Header.StaticCells.FirstOrDefault((HTKKCMCCellInfo _cell) => _cell.Controltype.ToLower().Trim() == "113" || _cell.Controltype.ToLower().Trim() == "114" || _cell.Controltype.ToLower().Trim() == "1023" || _cell.Controltype.ToLower().Trim() == "101");
 							int num28 = tableInfo.Header.StaticCells.FindIndex((HTKKCMCCellInfo _cell) => _cell.Controltype.ToLower().Trim() == "113" || _cell.Controltype.ToLower().Trim() == "114" || _cell.Controltype.ToLower().Trim() == "1023" || _cell.Controltype.ToLower().Trim() == "101");
@@ -173,19 +173,19 @@ namespace HTKK
 							string text4 = ((sheetView == null || hTKKCMCCellInfo4 == null) ? "" : Convert.ToString(sheetView.Cells[hTKKCMCCellInfo4.CellTemplate.RowIndex - 1, hTKKCMCCellInfo4.CellTemplate.ColIndex - 1].Value));
 							// Rows are always written to the last sheet, into the table at
 							// ToTableindex.
-							int num32 = WinSettings.ToKhaiInfo.SheetInfos.Count - 1;
-							FarPoint.Win.Spread.SheetView sheetView2 = winFpSpread.Sheets[num32];
-							HTKKCMCTableInfo hTKKCMCTableInfo = WinSettings.ToKhaiInfo.SheetInfos[num32].Tables[ToTableindex];
+							int iCountKHBS = WinSettings.ToKhaiInfo.SheetInfos.Count - 1;
+							FarPoint.Win.Spread.SheetView svChiTieu = winFpSpread.Sheets[iCountKHBS];
+							HTKKCMCTableInfo hTKKCMCTableInfo = WinSettings.ToKhaiInfo.SheetInfos[iCountKHBS].Tables[ToTableindex];
 							int dataLocationTemplateRowStart = hTKKCMCTableInfo.Location.DataLocationTemplateRowStart;
-							ICellType type = sheetView2.Cells[0, 0].CellType;
+							ICellType type = svChiTieu.Cells[0, 0].CellType;
 							TextCellType textCellType = new TextCellType();
-							string text5 = "";
+							string valueDBT = "";
 							if (tableByHeader != null)
 							{
 								HTKKCMCCellInfo hTKKCMCCellInfo7 = tableByHeader.Header.StaticCells.FirstOrDefault((HTKKCMCCellInfo _cell) => _cell.Path.ToLower().Trim() == cellMCTToKhaiDieuChinh.Path.ToLower().Trim());
 								if (hTKKCMCCellInfo7 != null)
 								{
-									text5 = FormatValueLanTruocStatic(cellMCTToKhaiDieuChinh, hTKKCMCCellInfo7.Value);
+									valueDBT = FormatValueLanTruocStatic(cellMCTToKhaiDieuChinh, hTKKCMCCellInfo7.Value);
 								}
 							}
 							else
@@ -193,22 +193,22 @@ namespace HTKK
 								// With no matching earlier table, the earlier value is the
 								// formatted form of an empty value, so a new item is compared
 								// against that.
-								text5 = FormatValueLanTruocStatic(cellMCTToKhaiDieuChinh, text5);
+								valueDBT = FormatValueLanTruocStatic(cellMCTToKhaiDieuChinh, valueDBT);
 							}
-							object obj2 = null;
-							string text6 = "";
+							object valueFC = null;
+							string valueFC1 = "";
 							if (sheetView != null)
 							{
 								// Control type "16" is compared by its raw Value. Every other type
 								// is compared by its displayed, trimmed Text.
-								obj2 = ((!(cellMCTToKhaiDieuChinh.Controltype == "16")) ? sheetView.Cells[cellMCTToKhaiDieuChinh.CellTemplate.RowIndex - 1, cellMCTToKhaiDieuChinh.CellTemplate.ColIndex - 1].Text.Trim() : sheetView.Cells[cellMCTToKhaiDieuChinh.CellTemplate.RowIndex - 1, cellMCTToKhaiDieuChinh.CellTemplate.ColIndex - 1].Value);
+								valueFC = ((!(cellMCTToKhaiDieuChinh.Controltype == "16")) ? sheetView.Cells[cellMCTToKhaiDieuChinh.CellTemplate.RowIndex - 1, cellMCTToKhaiDieuChinh.CellTemplate.ColIndex - 1].Text.Trim() : sheetView.Cells[cellMCTToKhaiDieuChinh.CellTemplate.RowIndex - 1, cellMCTToKhaiDieuChinh.CellTemplate.ColIndex - 1].Value);
 							}
-							text6 = FormatValueDieuChinhStatic(cellMCTToKhaiDieuChinh, obj2);
+							valueFC1 = FormatValueDieuChinhStatic(cellMCTToKhaiDieuChinh, valueFC);
 							// The row is skipped when both values are empty, when they match
 							// ignoring case and outer spaces, or when both parse as numbers of
 							// equal value. For example "1000" and "1000.0" are treated as
 							// unchanged.
-							if ((string.IsNullOrEmpty(text5) && string.IsNullOrEmpty(text6)) || (text5 != null && text5.ToLower().Trim() == text6.ToLower().Trim()) || (text5 != null && text6 != null && GeneralFunctions.IsNumeric(text5) && GeneralFunctions.IsNumeric(text6) && Convert.ToDouble(text5) == Convert.ToDouble(text6)))
+							if ((string.IsNullOrEmpty(valueDBT) && string.IsNullOrEmpty(valueFC1)) || (valueDBT != null && valueDBT.ToLower().Trim() == valueFC1.ToLower().Trim()) || (valueDBT != null && valueFC1 != null && GeneralFunctions.IsNumeric(valueDBT) && GeneralFunctions.IsNumeric(valueFC1) && Convert.ToDouble(valueDBT) == Convert.ToDouble(valueFC1)))
 							{
 								continue;
 							}
@@ -218,10 +218,10 @@ namespace HTKK
 							// 12.
 							if (nextRow > 0)
 							{
-								GeneralFunctions.InsertTableRow(sheetView2, dataLocationTemplateRowStart + nextRow - 1, -1, dataLocationTemplateRowStart + nextRow - 1, -1, -1, WinSettings.ToKhaiInfo.SheetInfos[num32], ToTableindex);
+								GeneralFunctions.InsertTableRow(svChiTieu, dataLocationTemplateRowStart + nextRow - 1, -1, dataLocationTemplateRowStart + nextRow - 1, -1, -1, WinSettings.ToKhaiInfo.SheetInfos[iCountKHBS], ToTableindex);
 							}
-							ThongTinThemChoKHBSMoi(sheetView2, dataLocationTemplateRowStart + nextRow, iColBS, sheetIndex, iColBT, name, iColBV, LoaiThue);
-							string text7 = GeneralFunctions.ListToString(list6, " - ");
+							ThongTinThemChoKHBSMoi(svChiTieu, dataLocationTemplateRowStart + nextRow, iColBS, sheetIndex, iColBT, name, iColBV, LoaiThue);
+							string value3KLN = GeneralFunctions.ListToString(rowValueList, " - ");
 							if (!string.IsNullOrEmpty(prefixPath) && hTKKCMCCellInfo3 != null && obj != null && !string.IsNullOrEmpty(obj.ToString()))
 							{
 								// The prefix is dropped from the label because it goes into column
@@ -229,76 +229,76 @@ namespace HTKK
 								// With key values "A01" and "X" and prefix "X", the label "A01 -
 								// X" becomes "A01". Every " - X" in the label is removed, not only
 								// the last.
-								text7 = text7.Replace(" - " + obj, "");
+								value3KLN = value3KLN.Replace(" - " + obj, "");
 							}
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColH - 1].Value = text7;
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBY - 1].Value = text4;
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColP - 1].Value = ElementCaption;
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBX - 1].Value = macongthuc;
-							GeneralFunctions.UpsertCellType(num32, dataLocationTemplateRowStart + nextRow, iColV, sheetView, cellMCTToKhaiDieuChinh.CellTemplate.RowIndex, cellMCTToKhaiDieuChinh.CellTemplate.ColIndex);
-							FormatCol4567(num32, dataLocationTemplateRowStart + nextRow, iColV, sheetView2, iColR, iColV, iColZ, iColAD);
+							svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColH - 1].Value = value3KLN;
+							svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBY - 1].Value = text4;
+							svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColP - 1].Value = ElementCaption;
+							svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBX - 1].Value = macongthuc;
+							GeneralFunctions.UpsertCellType(iCountKHBS, dataLocationTemplateRowStart + nextRow, iColV, sheetView, cellMCTToKhaiDieuChinh.CellTemplate.RowIndex, cellMCTToKhaiDieuChinh.CellTemplate.ColIndex);
+							FormatCol4567(iCountKHBS, dataLocationTemplateRowStart + nextRow, iColV, svChiTieu, iColR, iColV, iColZ, iColAD);
 							if (cellMCTToKhaiDieuChinh.Controltype == "16")
 							{
 								// A non-numeric earlier value for control type "16" is written as
 								// 0.0.
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColR - 1].Value = (GeneralFunctions.IsNumeric(text5) ? Convert.ToDouble(text5) : 0.0);
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColR - 1].Value = (GeneralFunctions.IsNumeric(valueDBT) ? Convert.ToDouble(valueDBT) : 0.0);
 							}
 							else
 							{
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColR - 1].Value = text5;
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColR - 1].Value = valueDBT;
 							}
 							if (cellMCTToKhaiDieuChinh.Controltype == "16")
 							{
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColV - 1].Value = (((obj2 != null && GeneralFunctions.IsNumeric(obj2.ToString())) ? obj2 : ((object)0)));
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColV - 1].Value = (((valueFC != null && GeneralFunctions.IsNumeric(valueFC.ToString())) ? valueFC : ((object)0)));
 							}
 							else
 							{
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColV - 1].Value = obj2;
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColV - 1].Value = valueFC;
 							}
 							XmlNode cellInfo_TieuMuc = null;
 							// The sub-item is taken from the matching earlier table first. The
 							// current sheet is consulted only when that lookup gives nothing.
-							string text8 = FindTieuMucInTableHeader(tableByHeader, sheetIndex, tablePath, mCTPath, ref cellInfo_TieuMuc);
-							if (string.IsNullOrEmpty(text8))
+							string valueTM = FindTieuMucInTableHeader(tableByHeader, sheetIndex, tablePath, mCTPath, ref cellInfo_TieuMuc);
+							if (string.IsNullOrEmpty(valueTM))
 							{
-								text8 = FindTieuMucInSview(sheetView, tableInfo, ref cellInfo_TieuMuc);
+								valueTM = FindTieuMucInSview(sheetView, tableInfo, ref cellInfo_TieuMuc);
 							}
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBR - 1].Value = text8;
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColCE - 1].Value = nopThua;
+							svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBR - 1].Value = valueTM;
+							svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColCE - 1].Value = nopThua;
 							// This is a substring test against one comma-joined string, not a list
 							// lookup. Any fragment of it matches, so a MenuID such as "4,C" or "I"
 							// also passes.
 							if ("I7,I4,C7,I8,C8".Contains(WinSettings.MenuID))
 							{
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColAH - 1].Value = sheetView.Cells[hTKKCMCCellInfo5.CellTemplate.RowIndex - 1, hTKKCMCCellInfo5.CellTemplate.ColIndex - 1].Value;
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColCA - 1].Value = sheetView.Cells[hTKKCMCCellInfo6.CellTemplate.RowIndex - 1, hTKKCMCCellInfo6.CellTemplate.ColIndex - 1].Value;
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColAH - 1].Value = sheetView.Cells[hTKKCMCCellInfo5.CellTemplate.RowIndex - 1, hTKKCMCCellInfo5.CellTemplate.ColIndex - 1].Value;
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColCA - 1].Value = sheetView.Cells[hTKKCMCCellInfo6.CellTemplate.RowIndex - 1, hTKKCMCCellInfo6.CellTemplate.ColIndex - 1].Value;
 							}
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBW - 1].Value = cellMCTToKhaiDieuChinh.Controltype;
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBD - 1].Value = loaiChiTieu;
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBN - 1].Value = (string.IsNullOrEmpty(manual) ? "0" : manual);
+							svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBW - 1].Value = cellMCTToKhaiDieuChinh.Controltype;
+							svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBD - 1].Value = loaiChiTieu;
+							svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBN - 1].Value = (string.IsNullOrEmpty(manual) ? "0" : manual);
 							// This copies whatever column BM holds on this row at this point. It
 							// must stay after the row insert and ThongTinThemChoKHBSMoi, which run
 							// before it on the same row.
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColZ - 1].Value = sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBM - 1].Value;
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBL - 1].Value = "";
-							string value8 = (!string.IsNullOrEmpty(prefix) ? prefix : ((hTKKCMCCellInfo3 == null) ? "" : Convert.ToString(sheetView.Cells[hTKKCMCCellInfo3.CellTemplate.RowIndex - 1, hTKKCMCCellInfo3.CellTemplate.ColIndex - 1].Value)));
-							if (!string.IsNullOrEmpty(value8))
+							svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColZ - 1].Value = svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBM - 1].Value;
+							svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBL - 1].Value = "";
+							string prefixTmp = (!string.IsNullOrEmpty(prefix) ? prefix : ((hTKKCMCCellInfo3 == null) ? "" : Convert.ToString(sheetView.Cells[hTKKCMCCellInfo3.CellTemplate.RowIndex - 1, hTKKCMCCellInfo3.CellTemplate.ColIndex - 1].Value)));
+							if (!string.IsNullOrEmpty(prefixTmp))
 							{
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBL - 1].Value = value8;
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBL - 1].Value = prefixTmp;
 							}
 							// LoaiChiTieu "2" keeps the label without the prefix. Otherwise the
 							// prefix is joined in front with FormatKey2 unless the label already
 							// starts with it.
-							if (!string.IsNullOrEmpty(value8) && loaiChiTieu != "2")
+							if (!string.IsNullOrEmpty(prefixTmp) && loaiChiTieu != "2")
 							{
-								string text9 = sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColH - 1].Text.Trim();
-								if (!text9.StartsWith(value8))
+								string value3KLN1 = svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColH - 1].Text.Trim();
+								if (!value3KLN1.StartsWith(prefixTmp))
 								{
-									sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColH - 1].Value = GeneralFunctions.FormatKey2(value8, text9, " - ");
+									svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColH - 1].Value = GeneralFunctions.FormatKey2(prefixTmp, value3KLN1, " - ");
 								}
 							}
 							UpdateCtForDoiTac(loaiChiTieu, dataLocationTemplateRowStart + nextRow);
-							sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBQ - 1].Value = Functions.FomartKey(tablePath, mCTPath);
+							svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBQ - 1].Value = Functions.FomartKey(tablePath, mCTPath);
 							// With LoaiThue set, the adjusted cell gets the accounting cell type
 							// and the source sheet's currency is reapplied.
 							if (!string.IsNullOrEmpty(LoaiThue))
@@ -309,7 +309,7 @@ namespace HTKK
 									SetLoaiTienStatic(sheetView, WinSettings.ToKhaiInfo.SheetInfos[sheetIndex], mapCt, "");
 								}
 							}
-							GeneralFunctions.SetRowHeight(sheetView2, dataLocationTemplateRowStart + nextRow);
+							GeneralFunctions.SetRowHeight(svChiTieu, dataLocationTemplateRowStart + nextRow);
 							nextRow++;
 						}
 						catch (Exception exception)
@@ -333,8 +333,8 @@ namespace HTKK
 							}
 							List<HTKKCMCCellInfo> list7 = new List<HTKKCMCCellInfo>();
 							List<int> list8 = new List<int>();
-							List<string> list5 = GeneralFunctions.SplitString(TCTPath, "###");
-							foreach (string item2 in list5)
+							List<string> pathList = GeneralFunctions.SplitString(TCTPath, "###");
+							foreach (string item2 in pathList)
 							{
 								HTKKCMCCellInfo hTKKCMCCellInfo8 = tableInfo2.Header.StaticCells.FirstOrDefault((HTKKCMCCellInfo _cell) => _cell.Path.ToLower() == item2.ToLower());
 								int item4 = tableInfo2.Header.StaticCells.FindIndex((HTKKCMCCellInfo _cell) => _cell.Path.ToLower() == item2.ToLower());
@@ -345,17 +345,17 @@ namespace HTKK
 							{
 								continue;
 							}
-							List<string> list6 = new List<string>();
+							List<string> rowValueList = new List<string>();
 							foreach (HTKKCMCCellInfo item5 in list7)
 							{
 								string item = item5.Value;
-								list6.Add(item);
+								rowValueList.Add(item);
 							}
-							if (GeneralFunctions.CheckInListEmpty(list6))
+							if (GeneralFunctions.CheckInListEmpty(rowValueList))
 							{
 								continue;
 							}
-							string text10 = GeneralFunctions.ListToString(list6, " - ");
+							string text10 = GeneralFunctions.ListToString(rowValueList, " - ");
 							int num33 = ((tableInfo2 == null) ? (-1) : tableInfo2.Header.StaticCells.FindIndex((HTKKCMCCellInfo _ps) => _ps.Path.ToLower().EndsWith("mctokhaikhbsincunglldo")));
 							HTKKCMCCellInfo hTKKCMCCellInfo9 = tableInfo2.Header.StaticCells.FirstOrDefault((HTKKCMCCellInfo _cell) => _cell.Path.ToLower().EndsWith("mctokhaikhbsincunglldo"));
 							int num34 = tableInfo2.Header.StaticCells.FindIndex((HTKKCMCCellInfo _cell) => _cell.Path.ToLower().EndsWith("mctokhaikhbsincunglldo"));
@@ -374,121 +374,121 @@ namespace HTKK
 							{
 								continue;
 							}
-							int num32 = WinSettings.ToKhaiInfo.SheetInfos.Count - 1;
-							FarPoint.Win.Spread.SheetView sheetView2 = winFpSpread.Sheets[num32];
-							HTKKCMCTableInfo hTKKCMCTableInfo = WinSettings.ToKhaiInfo.SheetInfos[num32].Tables[ToTableindex];
+							int iCountKHBS = WinSettings.ToKhaiInfo.SheetInfos.Count - 1;
+							FarPoint.Win.Spread.SheetView svChiTieu = winFpSpread.Sheets[iCountKHBS];
+							HTKKCMCTableInfo hTKKCMCTableInfo = WinSettings.ToKhaiInfo.SheetInfos[iCountKHBS].Tables[ToTableindex];
 							int dataLocationTemplateRowStart = hTKKCMCTableInfo.Location.DataLocationTemplateRowStart;
-							ICellType type = sheetView2.Cells[0, 0].CellType;
+							ICellType type = svChiTieu.Cells[0, 0].CellType;
 							TextCellType textCellType = new TextCellType();
 							// This reads as (A && !B) || (C && !D). When the earlier MCT value
 							// exists, a row is looked up by that value in column BY, otherwise by
 							// the joined key in column H, in both cases together with the caption
 							// in column P. Only items not found on the output sheet get a row, so
 							// keys already written are not added twice.
-							if (!string.IsNullOrEmpty(value9) && !checkExitsTrongsView(sheetView2, hTKKCMCTableInfo, iColBY, value9, iColP, ElementCaption) || string.IsNullOrEmpty(value9) && !checkExitsTrongsView(sheetView2, hTKKCMCTableInfo, iColH, text10, iColP, ElementCaption))
+							if (!string.IsNullOrEmpty(value9) && !checkExitsTrongsView(svChiTieu, hTKKCMCTableInfo, iColBY, value9, iColP, ElementCaption) || string.IsNullOrEmpty(value9) && !checkExitsTrongsView(svChiTieu, hTKKCMCTableInfo, iColH, text10, iColP, ElementCaption))
 							{
-								string text5 = "";
+								string valueDBT = "";
 								if (cellMCT_KHBS_LanTruoc != null)
 								{
-									text5 = FormatValueLanTruocStatic(cellMCT_KHBS_LanTruoc, cellMCT_KHBS_LanTruoc.Value);
+									valueDBT = FormatValueLanTruocStatic(cellMCT_KHBS_LanTruoc, cellMCT_KHBS_LanTruoc.Value);
 								}
-								object obj2 = null;
-								string text6 = "";
+								object valueFC = null;
+								string valueFC1 = "";
 								string text11 = "";
 								if (!string.IsNullOrEmpty(prefixPath) && hTKKCMCCellInfo13 != null)
 								{
 									text11 = hTKKCMCCellInfo13.Value;
 									if (text11 != null)
 									{
-										if (!list5.Contains(prefixPath))
+										if (!pathList.Contains(prefixPath))
 										{
-											list5.Add(prefixPath);
+											pathList.Add(prefixPath);
 										}
-										list6.Add(text11);
+										rowValueList.Add(text11);
 									}
 								}
 								// This finds the current table whose header key matches the
-								// earlier one. Without a current sheet or a match, obj2 stays
+								// earlier one. Without a current sheet or a match, valueFC stays
 								// null.
-								HTKKCMCTableInfo hTKKCMCTableInfo2 = ((sheetView == null) ? null : DetectIndexTableHeaderBySview(sheetView, list2, list5, list6, tableInfo2.TablePath));
+								HTKKCMCTableInfo hTKKCMCTableInfo2 = ((sheetView == null) ? null : DetectIndexTableHeaderBySview(sheetView, list2, pathList, rowValueList, tableInfo2.TablePath));
 								if (hTKKCMCTableInfo2 != null)
 								{
 									HTKKCMCCellInfo hTKKCMCCellInfo12 = ((hTKKCMCTableInfo2 != null) ? hTKKCMCTableInfo2.Header.StaticCells.FirstOrDefault((HTKKCMCCellInfo _cell) => _cell.Path.ToLower().Trim() == cellMCT_KHBS_LanTruoc.Path.ToLower().Trim()) : null);
 									if (sheetView != null)
 									{
-										obj2 = ((!(cellMCT_KHBS_LanTruoc.Controltype == "16")) ? sheetView.Cells[hTKKCMCCellInfo12.CellTemplate.RowIndex - 1, hTKKCMCCellInfo12.CellTemplate.ColIndex - 1].Text.Trim() : sheetView.Cells[hTKKCMCCellInfo12.CellTemplate.RowIndex - 1, hTKKCMCCellInfo12.CellTemplate.ColIndex - 1].Value);
+										valueFC = ((!(cellMCT_KHBS_LanTruoc.Controltype == "16")) ? sheetView.Cells[hTKKCMCCellInfo12.CellTemplate.RowIndex - 1, hTKKCMCCellInfo12.CellTemplate.ColIndex - 1].Text.Trim() : sheetView.Cells[hTKKCMCCellInfo12.CellTemplate.RowIndex - 1, hTKKCMCCellInfo12.CellTemplate.ColIndex - 1].Value);
 									}
 								}
-								text6 = FormatValueDieuChinhStatic(cellMCT_KHBS_LanTruoc, obj2);
-								if ((string.IsNullOrEmpty(text5) && string.IsNullOrEmpty(text6)) || (text5 != null && text5.ToLower().Trim() == text6.ToLower().Trim()) || (text5 != null && text6 != null && GeneralFunctions.IsNumeric(text5) && GeneralFunctions.IsNumeric(text6) && Convert.ToDouble(text5) == Convert.ToDouble(text6)))
+								valueFC1 = FormatValueDieuChinhStatic(cellMCT_KHBS_LanTruoc, valueFC);
+								if ((string.IsNullOrEmpty(valueDBT) && string.IsNullOrEmpty(valueFC1)) || (valueDBT != null && valueDBT.ToLower().Trim() == valueFC1.ToLower().Trim()) || (valueDBT != null && valueFC1 != null && GeneralFunctions.IsNumeric(valueDBT) && GeneralFunctions.IsNumeric(valueFC1) && Convert.ToDouble(valueDBT) == Convert.ToDouble(valueFC1)))
 								{
 									continue;
 								}
 								if (nextRow > 0)
 								{
-									GeneralFunctions.InsertTableRow(sheetView2, dataLocationTemplateRowStart + nextRow - 1, -1, dataLocationTemplateRowStart + nextRow - 1, -1, -1, WinSettings.ToKhaiInfo.SheetInfos[num32], ToTableindex);
+									GeneralFunctions.InsertTableRow(svChiTieu, dataLocationTemplateRowStart + nextRow - 1, -1, dataLocationTemplateRowStart + nextRow - 1, -1, -1, WinSettings.ToKhaiInfo.SheetInfos[iCountKHBS], ToTableindex);
 								}
-								ThongTinThemChoKHBSMoi(sheetView2, dataLocationTemplateRowStart + nextRow, iColBS, sheetIndex, iColBT, name, iColBV, LoaiThue);
-								string text7 = GeneralFunctions.ListToString(list6, " - ");
+								ThongTinThemChoKHBSMoi(svChiTieu, dataLocationTemplateRowStart + nextRow, iColBS, sheetIndex, iColBT, name, iColBV, LoaiThue);
+								string value3KLN = GeneralFunctions.ListToString(rowValueList, " - ");
 								if (!string.IsNullOrEmpty(prefixPath) && hTKKCMCCellInfo13 != null && !string.IsNullOrEmpty(text11))
 								{
-									text7 = text7.Replace(" - " + text11, "");
+									value3KLN = value3KLN.Replace(" - " + text11, "");
 								}
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColH - 1].Value = text7;
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBY - 1].Value = value9;
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColP - 1].Value = ElementCaption;
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBX - 1].Value = macongthuc;
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColH - 1].Value = value3KLN;
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBY - 1].Value = value9;
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColP - 1].Value = ElementCaption;
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBX - 1].Value = macongthuc;
 								// The cell type is copied from the current sheet only when a
 								// current table matched and UpsertCellType reports success.
 								// Otherwise the formatting is built from the earlier cell info.
 								if (sheetView != null && hTKKCMCTableInfo2 != null)
 								{
-									bool flag = GeneralFunctions.UpsertCellType(num32, dataLocationTemplateRowStart + nextRow, iColV, sheetView, cellMCT_KHBS_LanTruoc.CellTemplate.RowIndex, cellMCT_KHBS_LanTruoc.CellTemplate.ColIndex);
+									bool flag = GeneralFunctions.UpsertCellType(iCountKHBS, dataLocationTemplateRowStart + nextRow, iColV, sheetView, cellMCT_KHBS_LanTruoc.CellTemplate.RowIndex, cellMCT_KHBS_LanTruoc.CellTemplate.ColIndex);
 									if (flag)
 									{
-										FormatCol4567(num32, dataLocationTemplateRowStart + nextRow, iColV, sheetView2, iColR, iColV, iColZ, iColAD);
+										FormatCol4567(iCountKHBS, dataLocationTemplateRowStart + nextRow, iColV, svChiTieu, iColR, iColV, iColZ, iColAD);
 									}
 									else
 									{
-										GeneralFunctions.FormatCol4567KHBSBySinfoStatic(cellMCT_KHBS_LanTruoc, sheetView2, dataLocationTemplateRowStart + nextRow, iColR, iColV, iColZ, iColAD);
+										GeneralFunctions.FormatCol4567KHBSBySinfoStatic(cellMCT_KHBS_LanTruoc, svChiTieu, dataLocationTemplateRowStart + nextRow, iColR, iColV, iColZ, iColAD);
 									}
 								}
 								else
 								{
-									GeneralFunctions.FormatCol4567KHBSBySinfoStatic(cellMCT_KHBS_LanTruoc, sheetView2, dataLocationTemplateRowStart + nextRow, iColR, iColV, iColZ, iColAD);
+									GeneralFunctions.FormatCol4567KHBSBySinfoStatic(cellMCT_KHBS_LanTruoc, svChiTieu, dataLocationTemplateRowStart + nextRow, iColR, iColV, iColZ, iColAD);
 								}
 								if (cellMCT_KHBS_LanTruoc.Controltype == "16")
 								{
-									sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColR - 1].Value = (GeneralFunctions.IsNumeric(text5) ? Convert.ToDouble(text5) : 0.0);
+									svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColR - 1].Value = (GeneralFunctions.IsNumeric(valueDBT) ? Convert.ToDouble(valueDBT) : 0.0);
 								}
 								else
 								{
-									sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColR - 1].Value = text5;
+									svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColR - 1].Value = valueDBT;
 								}
 								// Unlike the first pass, the adjusted-value column is always
-								// written as 0 (control type "16") or an empty string here. obj2
+								// written as 0 (control type "16") or an empty string here. valueFC
 								// is used only in the skip test above and never reaches the sheet.
 								if (cellMCT_KHBS_LanTruoc.Controltype == "16")
 								{
-									sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColV - 1].Value = ((object)0);
+									svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColV - 1].Value = ((object)0);
 								}
 								else
 								{
-									sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColV - 1].Value = "";
+									svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColV - 1].Value = "";
 								}
 								XmlNode cellInfo_TieuMuc = null;
 								// Unlike the first pass, this path has no sheet fallback for the
 								// sub-item, no prefix in column BL, and no extra menu columns.
-								string text8 = FindTieuMucInTableHeader(tableInfo2, sheetIndex, tablePath, mCTPath, ref cellInfo_TieuMuc);
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBR - 1].Value = text8;
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColCE - 1].Value = nopThua;
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBW - 1].Value = cellMCT_KHBS_LanTruoc.Controltype;
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBD - 1].Value = loaiChiTieu;
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBN - 1].Value = (string.IsNullOrEmpty(manual) ? "0" : manual);
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColZ - 1].Value = sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBM - 1].Value;
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBL - 1].Value = "";
+								string valueTM = FindTieuMucInTableHeader(tableInfo2, sheetIndex, tablePath, mCTPath, ref cellInfo_TieuMuc);
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBR - 1].Value = valueTM;
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColCE - 1].Value = nopThua;
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBW - 1].Value = cellMCT_KHBS_LanTruoc.Controltype;
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBD - 1].Value = loaiChiTieu;
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBN - 1].Value = (string.IsNullOrEmpty(manual) ? "0" : manual);
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColZ - 1].Value = svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBM - 1].Value;
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBL - 1].Value = "";
 								UpdateCtForDoiTac(loaiChiTieu, dataLocationTemplateRowStart + nextRow);
-								sheetView2.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBQ - 1].Value = Functions.FomartKey(tablePath, mCTPath);
+								svChiTieu.Cells[dataLocationTemplateRowStart + nextRow - 1, iColBQ - 1].Value = Functions.FomartKey(tablePath, mCTPath);
 								if (!string.IsNullOrEmpty(LoaiThue))
 								{
 									ChangeCellTypeHoachToan(dataLocationTemplateRowStart + nextRow, iColV);
@@ -497,7 +497,7 @@ namespace HTKK
 										SetLoaiTienStatic(sheetView, WinSettings.ToKhaiInfo.SheetInfos[sheetIndex], mapCt, "");
 									}
 								}
-								GeneralFunctions.SetRowHeight(sheetView2, dataLocationTemplateRowStart + nextRow);
+								GeneralFunctions.SetRowHeight(svChiTieu, dataLocationTemplateRowStart + nextRow);
 								nextRow++;
 							}
 						}
