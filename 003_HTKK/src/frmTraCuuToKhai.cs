@@ -422,7 +422,7 @@ namespace HTKK
                 DropSacThue.Items.Clear();
                 Dictionary<string, string> comboSource = new Dictionary<string, string>();
                 comboSource.Add("-1", "Tất cả");
-                DropSacThue.Items.Add(new gc<string, string>("Tất cả", "-1"));
+                DropSacThue.Items.Add(new ComboItem<string, string>("Tất cả", "-1"));
                 foreach (var values in data)
                 {
                     comboSource.Add(values.Key, values.Value.ToString().Split('$')[0]);
@@ -454,7 +454,7 @@ namespace HTKK
                     if (isFisrtLoad)
                     {
                         comboSource.Add("-1", "Tất cả");
-                        DropLoaiToKhai.Items.Add(new gc<string, string>("Tất cả", "-1"));
+                        DropLoaiToKhai.Items.Add(new ComboItem<string, string>("Tất cả", "-1"));
                     }
                     foreach (var values in data)
                     {
@@ -467,7 +467,7 @@ namespace HTKK
                 // The extra -2 entry is added only when strDropTK is non-empty.
                 if (!HTKKFormater.isNullString(strDropTK))
                 {
-                    DropLoaiToKhai.Items.Add(new gc<string, string>(strDropTK, "-2"));
+                    DropLoaiToKhai.Items.Add(new ComboItem<string, string>(strDropTK, "-2"));
                 }
             }
             catch (Exception ex)
@@ -520,10 +520,10 @@ namespace HTKK
                             if (arrayToKhaiAns[i].Equals(traCuuInfo.ID))
                             {
                                 Assembly thisExe = System.Reflection.Assembly.Load("HTKK");
-                                Type bkmWord = thisExe.GetType("HTKK.UcLanXuatBan", true, true);
-                                UserControl bkmWordInstance = (UserControl)Activator.CreateInstance(bkmWord);
-                                bkmWordInstance.Dock = DockStyle.Bottom;
-                                panelLoadControls.Controls.Add(bkmWordInstance);
+                                Type lanXuatBanType = thisExe.GetType("HTKK.UcLanXuatBan", true, true);
+                                UserControl lanXuatBanControl = (UserControl)Activator.CreateInstance(lanXuatBanType);
+                                lanXuatBanControl.Dock = DockStyle.Bottom;
+                                panelLoadControls.Controls.Add(lanXuatBanControl);
                                 break;
                             }
                         }
