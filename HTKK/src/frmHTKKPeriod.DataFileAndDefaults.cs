@@ -140,7 +140,7 @@ namespace HTKK
 					// one, giving for example 01/01/2023 to 31/12/2023.
 					periodYear = DateUtils.GetNamHienTai(startDay, startMonth);
 					periodYear--;
-					DateTime dateTime = new DateTime(periodYear, startDay, startMonth);
+					DateTime dateTime = new DateTime(periodYear, startMonth, startDay);
 					DateTime dateTime1 = dateTime.AddMonths(12);
 					dateTime1 = dateTime1.AddDays(-1);
 					this.mskYear.Text = periodYear.ToString();
@@ -245,9 +245,7 @@ namespace HTKK
 							}
 							char[] chrArray = new char[] { '/' };
 							int startMonth = ConvertHelpers.ConvertToInt(ngayBatDauNamTaiChinh1.Split(chrArray)[1], 0);
-							string str1 = ngayBatDauNamTaiChinh1;
-							chrArray = new char[] { '/' };
-							int startDay = ConvertHelpers.ConvertToInt(str1.Split(chrArray)[0], 0);
+							int startDay = ConvertHelpers.ConvertToInt(ngayBatDauNamTaiChinh1.Split(chrArray)[0], 0);
 							// Months 1 to 3 all map to month 12 of the previous year, and this
 							// changes the defaultYear field that the following lines read. For
 							// example, February 2024 gives 12 and 2023, and May gives 2.
