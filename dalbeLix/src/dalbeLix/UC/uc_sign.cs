@@ -609,7 +609,7 @@ namespace dalbeLix.UC
                                 var boldFont = new Font("Microsoft Sans Serif", 12, FontStyle.Bold, GraphicsUnit.Pixel);
                                 Start.NodeFont = boldFont;
                                 //Verify chain
-                                DigitalCertificate.VerifyDigitalCertificate(signWMs.X509, VerificationType.OnlyLocal);
+                                bool certValid = DigitalCertificate.VerifyDigitalCertificate(signWMs.X509, VerificationType.OnlyLocal) == CertificateStatus.Well;
                                 if (signXml.VerifyDigitalSignature(filePath, signWMs.X509) == true)
                                 {
                                     Start.ImageIndex = 2;
@@ -620,7 +620,7 @@ namespace dalbeLix.UC
                                     TreeNode N2 = N1.Nodes.Add("Tài liệu chưa bị thay đổi từ khi được ký số.");
                                     N2.ImageIndex = 7;
                                     N2.SelectedImageIndex = 7;
-                                    TreeNode N3 = N1.Nodes.Add("Chứng thư số của người ký hợp lệ tại thời điểm ký số.");
+                                    TreeNode N3 = N1.Nodes.Add(certValid ? "Chứng thư số của người ký hợp lệ tại thời điểm ký số." : "Chứng thư số của người ký không hợp lệ.");
                                     N3.ImageIndex = 7;
                                     N3.SelectedImageIndex = 7;
                                 }
@@ -635,7 +635,7 @@ namespace dalbeLix.UC
                                     N2.ImageIndex = 7;
                                     N2.SelectedImageIndex = 7;
                                     N2.ForeColor = Color.Red;
-                                    TreeNode N3 = N1.Nodes.Add("Chứng thư số của người ký hợp lệ.");
+                                    TreeNode N3 = N1.Nodes.Add(certValid ? "Chứng thư số của người ký hợp lệ." : "Chứng thư số của người ký không hợp lệ.");
                                     N3.ImageIndex = 7;
                                     N3.SelectedImageIndex = 7;
                                 }
@@ -711,7 +711,7 @@ namespace dalbeLix.UC
                             var boldFont = new Font("Microsoft Sans Serif", 12, FontStyle.Bold, GraphicsUnit.Pixel);
                             Start.NodeFont = boldFont;
                             //Verify chain
-                            DigitalCertificate.VerifyDigitalCertificate(signWMs.SignatureCertificate, VerificationType.OnlyLocal);
+                            bool certValid = DigitalCertificate.VerifyDigitalCertificate(signWMs.SignatureCertificate, VerificationType.OnlyLocal) == CertificateStatus.Well;
                             if (signWMs.SignatureIsValid == true)
                             {
                                 Start.ImageIndex = 2;
@@ -722,7 +722,7 @@ namespace dalbeLix.UC
                                 TreeNode N2 = N1.Nodes.Add("Tài liệu chưa bị thay đổi từ khi được ký số.");
                                 N2.ImageIndex = 7;
                                 N2.SelectedImageIndex = 7;
-                                TreeNode N3 = N1.Nodes.Add("Chứng thư số của người ký hợp lệ tại thời điểm ký số.");
+                                TreeNode N3 = N1.Nodes.Add(certValid ? "Chứng thư số của người ký hợp lệ tại thời điểm ký số." : "Chứng thư số của người ký không hợp lệ.");
                                 N3.ImageIndex = 7;
                                 N3.SelectedImageIndex = 7;
                             }
@@ -737,7 +737,7 @@ namespace dalbeLix.UC
                                 N2.ImageIndex = 7;
                                 N2.SelectedImageIndex = 7;
                                 N2.ForeColor = Color.Red;
-                                TreeNode N3 = N1.Nodes.Add("Chứng thư số của người ký hợp lệ tại thời điểm ký số.");
+                                TreeNode N3 = N1.Nodes.Add(certValid ? "Chứng thư số của người ký hợp lệ tại thời điểm ký số." : "Chứng thư số của người ký không hợp lệ.");
                                 N3.ImageIndex = 7;
                                 N3.SelectedImageIndex = 7;
                             }
@@ -811,7 +811,7 @@ namespace dalbeLix.UC
                                     var boldFont = new Font("Microsoft Sans Serif", 12, FontStyle.Bold, GraphicsUnit.Pixel);
                                     Start.NodeFont = boldFont;
                                     //Verify chain
-                                    DigitalCertificate.VerifyDigitalCertificate(x509, VerificationType.OnlyLocal);
+                                    bool certValid = DigitalCertificate.VerifyDigitalCertificate(x509, VerificationType.OnlyLocal) == CertificateStatus.Well;
                                     if (officeSign.VerifyDigitalSignature(filePath, i) == "Success")
                                     {
                                         Start.ImageIndex = 2;
@@ -822,7 +822,7 @@ namespace dalbeLix.UC
                                         TreeNode N2 = N1.Nodes.Add("Tài liệu chưa bị thay đổi từ khi được ký số.");
                                         N2.ImageIndex = 7;
                                         N2.SelectedImageIndex = 7;
-                                        TreeNode N3 = N1.Nodes.Add("Chứng thư số của người ký hợp lệ tại thời điểm ký số.");
+                                        TreeNode N3 = N1.Nodes.Add(certValid ? "Chứng thư số của người ký hợp lệ tại thời điểm ký số." : "Chứng thư số của người ký không hợp lệ.");
                                         N3.ImageIndex = 7;
                                         N3.SelectedImageIndex = 7;
                                     }
@@ -837,7 +837,7 @@ namespace dalbeLix.UC
                                         N2.ImageIndex = 7;
                                         N2.SelectedImageIndex = 7;
                                         N2.ForeColor = Color.Red;
-                                        TreeNode N3 = N1.Nodes.Add("Chứng thư số của người ký hợp lệ.");
+                                        TreeNode N3 = N1.Nodes.Add(certValid ? "Chứng thư số của người ký hợp lệ." : "Chứng thư số của người ký không hợp lệ.");
                                         N3.ImageIndex = 7;
                                         N3.SelectedImageIndex = 7;
                                     }
