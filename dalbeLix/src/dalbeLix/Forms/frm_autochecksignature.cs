@@ -117,12 +117,17 @@ namespace dalbeLix.Forms
             // Collapses the burst of Changed events a single save produces: a repeat for the same
             // path within 1000 ms is dropped. For example, events at 0 ms and 400 ms yield one
             // check, and a third at 1200 ms is processed again.
-            if (lastProcessed.TryGetValue(e.FullPath, out lastTime))
+            // The watchers raise their events on thread-pool threads, so the map is read and
+            // written under its lock.
+            lock (lastProcessed)
             {
-                if ((now - lastTime).TotalMilliseconds < 1000) // Bỏ qua nếu trùng trong 1 giây
-                    return;
+                if (lastProcessed.TryGetValue(e.FullPath, out lastTime))
+                {
+                    if ((now - lastTime).TotalMilliseconds < 1000) // Bỏ qua nếu trùng trong 1 giây
+                        return;
+                }
+                lastProcessed[e.FullPath] = now;
             }
-            lastProcessed[e.FullPath] = now;
 
             _logger.Info("File " + e.FullPath + " đã thay đổi.");
 
