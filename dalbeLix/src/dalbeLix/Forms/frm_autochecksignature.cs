@@ -179,8 +179,8 @@ namespace dalbeLix.Forms
                         VerificationType verifyTypes = VerificationType.Ocsp;
                         // If this call throws, the catch below logs it and no row is inserted for
                         // the file.
-                        DigitalCertificate.VerifyDigitalCertificate(item.SignatureCertificate, verifyTypes);
-                        infoSignature += ",Chứng thư số hợp lệ";
+                        infoSignature += DigitalCertificate.VerifyDigitalCertificate(item.SignatureCertificate, verifyTypes) == CertificateStatus.Well
+                            ? ",Chứng thư số hợp lệ" : ",Chứng thư số không hợp lệ";
                         InfoSignature.Add(infoSignature);
                     }
                     listSignatureForExcel.NumberSignature = NumberSignature;
