@@ -266,5 +266,11 @@ namespace Tests.DalbeLix
                 app.RemoveCertificates();
             }
         }
+
+        // The organisation that a signature template shows, from a subject whose unit (OU=) stands
+        // before it.
+        [Fact]
+        public void The_organisation_of_a_signer_is_its_O_and_not_the_unit_before_it() =>
+            Assert.Equal("Suite", new global::dalbeLix.Helpers.nInfoCertificate().getOCertificate("CN=Test Signer, OU=Thuế, O=Suite, C=VN"));
     }
 }

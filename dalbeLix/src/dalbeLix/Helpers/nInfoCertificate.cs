@@ -26,17 +26,17 @@ namespace dalbeLix.Helpers
         }
 
         /// <summary>
-        /// IndexOf("O=") also matches the "O=" inside "OU=", so when OU comes before O this returns
-        /// the OU value.
+        /// The text between the first ", O=" and the next comma: the leading ", " keeps the "O="
+        /// inside "OU=" from matching, so "CN=A, OU=Sales, O=X, C=VN" gives "X".
         /// </summary>
         public string getOCertificate(string subjectDN)
         {
             string O = string.Empty;
-            if (subjectDN.IndexOf("O=") > 0)
+            if (subjectDN.IndexOf(", O=") > 0)
             {
-                if (subjectDN.Substring(subjectDN.IndexOf("O=") + 2).IndexOf(",") > 0)
+                if (subjectDN.Substring(subjectDN.IndexOf(", O=") + 4).IndexOf(",") > 0)
                 {
-                    O = subjectDN.Substring(subjectDN.IndexOf("O=") + 2).Substring(0, subjectDN.Substring(subjectDN.IndexOf("O=") + 2).IndexOf(","));
+                    O = subjectDN.Substring(subjectDN.IndexOf(", O=") + 4).Substring(0, subjectDN.Substring(subjectDN.IndexOf(", O=") + 4).IndexOf(","));
 
                 }
             }
