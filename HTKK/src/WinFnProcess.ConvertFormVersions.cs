@@ -311,7 +311,7 @@ namespace HTKK
         /// <summary>
         /// Upgrades saved 01_DNHT declarations by adding 10 cells to sheet 1 and shifting
         /// references into it by 23. dataFileName may list several codes joined by '~'. Each code
-        /// is searched for separately, but the template path uses the whole string.
+        /// is searched for, and takes its template, separately.
         /// </summary>
         public static void ConverDataVersion01DNHT(string dataFileName, string versionXmlOld, string versionXml)
         {
@@ -353,7 +353,7 @@ namespace HTKK
                             continue;
                         }
                         XmlDocument xmlDoc = new XmlDocument();
-                        dataSrc = HTKKConfig.INTERFACE_TEMPLATES + "\\xml\\" + dataFileName + "_" + versionXml + ".xml";
+                        dataSrc = HTKKConfig.INTERFACE_TEMPLATES + "\\xml\\" + data + "_" + versionXml + ".xml";
                         if (!System.IO.File.Exists(dataSrc))
                         {
                             // This returns from the whole method, not just this file, so the
@@ -515,7 +515,7 @@ namespace HTKK
                             continue;
                         }
                         XmlDocument xmlDoc = new XmlDocument();
-                        dataSrc = HTKKConfig.INTERFACE_TEMPLATES + "\\xml\\" + dataFileName + "_" + versionXml + ".xml";
+                        dataSrc = HTKKConfig.INTERFACE_TEMPLATES + "\\xml\\" + data + "_" + versionXml + ".xml";
                         if (!System.IO.File.Exists(dataSrc))
                         {
                             // A missing template stops the method for all remaining files.
@@ -606,7 +606,7 @@ namespace HTKK
                             continue;
                         }
                         XmlDocument xmlDoc = new XmlDocument();
-                        dataSrc = HTKKConfig.INTERFACE_TEMPLATES + "\\xml\\" + dataFileName + "_" + versionXml + ".xml";
+                        dataSrc = HTKKConfig.INTERFACE_TEMPLATES + "\\xml\\" + data + "_" + versionXml + ".xml";
                         if (!System.IO.File.Exists(dataSrc))
                         {
                             // A missing template stops the method for all remaining files.
