@@ -63,9 +63,7 @@ namespace HTKK
                         //load file v2.0.8.000
                         XmlDocument xmlTKMauNew = new XmlDocument();
 
-                        // The template name is built from the whole dataFileName, including any
-                        // '~' separators, not from the single code tk.
-                        string fileTemplatePath = HTKKConfig.INTERFACE_TEMPLATES + @"\xml\" + dataFileName + "_" + versionXml + ".xml";
+                        string fileTemplatePath = HTKKConfig.INTERFACE_TEMPLATES + @"\xml\" + tk + "_" + versionXml + ".xml";
                         // This return leaves the whole method, not just the current file, so no
                         // further form codes or files are processed when the template is absent.
                         if (!File.Exists(fileTemplatePath))
@@ -165,7 +163,7 @@ namespace HTKK
                         //load file v2.0.0
                         XmlDocument xmlTKMauNew = new XmlDocument();
 
-                        string fileTemplatePath = HTKKConfig.INTERFACE_TEMPLATES + @"\xml\" + dataFileName + "_" + versionXml + ".xml";
+                        string fileTemplatePath = HTKKConfig.INTERFACE_TEMPLATES + @"\xml\" + tk + "_" + versionXml + ".xml";
                         if (!File.Exists(fileTemplatePath))
                             return;
                         xmlTKMauNew.Load(fileTemplatePath);
@@ -322,7 +320,7 @@ namespace HTKK
                         //load file v2.0.0
                         XmlDocument xmlTKMauNew = new XmlDocument();
 
-                        string fileTemplatePath = HTKKConfig.INTERFACE_TEMPLATES + @"\xml\" + dataFileName + "_" + versionXml + ".xml";
+                        string fileTemplatePath = HTKKConfig.INTERFACE_TEMPLATES + @"\xml\" + tk + "_" + versionXml + ".xml";
                         if (!File.Exists(fileTemplatePath))
                             return;
                         xmlTKMauNew.Load(fileTemplatePath);
