@@ -70,11 +70,10 @@ namespace HTKK
                 object accountObj = spreadCurrentSheet.Cells[row_01_1_KHBS - 1, colAk10_Index - 1].Value; //AK10
                 var account = accountObj == null ? "" : accountObj.ToString().Trim();
 
-                // When the column H text starts with the account key, this strips that key plus
-                // the " - " separator. For example, account "ABC" and text "ABC - 0101" give start
-                // 6 and length 10 - 6 = 4, so "0101". If the text starts with the key but is
-                // shorter than key plus separator, Substring throws and the catch below logs it.
-                if (account != null && !string.IsNullOrEmpty(account) && name.StartsWith(account))
+                // When the column H text starts with the account key and the " - " separator, this
+                // strips both. For example, account "ABC" and text "ABC - 0101" give start 6 and
+                // length 10 - 6 = 4, so "0101".
+                if (account != null && !string.IsNullOrEmpty(account) && name.StartsWith(account + " - "))
                     name = name.Substring(account.Length + " - ".Length,
                         name.Length - (" - ".Length + account.Length));
 
