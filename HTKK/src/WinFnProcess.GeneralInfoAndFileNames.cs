@@ -315,7 +315,7 @@ namespace HTKK
                 string menuIDNew = "~J3~Q7~Q5~Q6~";
                 // Wrapping the id in tildes means only whole entries match, so "8" cannot match
                 // inside "98" or "M8".
-                if (menuIDTieuMuc.IndexOf("~" + periodInfo.menuID + "~") > 0)
+                if (menuIDTieuMuc.IndexOf("~" + periodInfo.menuID + "~") > -1)
                 {
                     // Values other than "1" to "3" leave the sub-item code empty. A null
                     // TieuMucHachToanVal throws, and the method then returns an empty string.
@@ -329,7 +329,7 @@ namespace HTKK
 
                 if (periodInfo.KieuKy == "M")
                 {
-                    if (menuIDTieuMuc.IndexOf("~" + periodInfo.menuID + "~") > 0)
+                    if (menuIDTieuMuc.IndexOf("~" + periodInfo.menuID + "~") > -1)
                     {
                         // The unit code, when present, gets a leading "_". Month and year follow
                         // with no separator between them.
@@ -342,7 +342,7 @@ namespace HTKK
                 {
                     if (!HTKKFormater.isNullString(periodInfo.TuThang) && !HTKKFormater.isNullString(periodInfo.DenThang))
                     {
-                        if ((periodInfo.menuID.Equals("42")) || (menuIDTieuMuc.IndexOf("~" + periodInfo.menuID + "~") > 0))
+                        if ((periodInfo.menuID.Equals("42")) || (menuIDTieuMuc.IndexOf("~" + periodInfo.menuID + "~") > -1))
                         {
                             // "Q0" assumes a one-digit quarter: Quy "3" gives "Q03".
                             dataFileName = strMaTieuMuc + "Q0" + periodInfo.Quy + periodInfo.Nam + "_" + periodInfo.TuThang.Replace("/", string.Empty) + "_" + periodInfo.DenThang.Replace("/", string.Empty) + "_" + strVersionXML;
@@ -374,7 +374,7 @@ namespace HTKK
                 }
                 else if (periodInfo.KieuKy == "Y")
                 {
-                    if (periodInfo.menuID.Equals("93") || periodInfo.menuID.Equals("89") || periodInfo.menuID.Equals("44") || periodInfo.menuID.Equals("42") || menuIDTieuMuc.IndexOf("~" + periodInfo.menuID + "~") > 0)
+                    if (periodInfo.menuID.Equals("93") || periodInfo.menuID.Equals("89") || periodInfo.menuID.Equals("44") || periodInfo.menuID.Equals("42") || menuIDTieuMuc.IndexOf("~" + periodInfo.menuID + "~") > -1)
                     {
                         // For these menus TuThang and DenThang must be set. A null value throws
                         // and the name comes back empty.
