@@ -643,20 +643,20 @@ namespace HTKK
             try
             {
                 // Period type "7" splits the year into halves: index 0 is January to June and
-                // index 1 is July to December. The end day comes from DaysInMonth. A year that is
-                // not numeric converts to 0, makes DaysInMonth throw, and the exception is
-                // rethrown after logging.
+                // index 1 is July to December. The end day comes from DaysInMonth, the same in
+                // every year for June and December, so an empty or non-numeric year box counts as
+                // the current year.
                 if (strKieuKy == "7")
                 {
                     if (cbbKy.SelectedIndex == 1)
                     {
                         mskTuNgay.Text = "01/07" + mskYear.Text;
-                        mskDenNgay.Text = DateTime.DaysInMonth(ConvertHelpers.ConvertToInt(mskYear.Text, 0), 12).ToString() + "/12/" + mskYear.Text;
+                        mskDenNgay.Text = DateTime.DaysInMonth(ConvertHelpers.ConvertToInt(mskYear.Text, DateTime.Now.Year), 12).ToString() + "/12/" + mskYear.Text;
                     }
                     if (cbbKy.SelectedIndex == 0)
                     {
                         mskTuNgay.Text = "01/01" + mskYear.Text;
-                        mskDenNgay.Text = DateTime.DaysInMonth(ConvertHelpers.ConvertToInt(mskYear.Text, 0), 6).ToString() + "/06/" + mskYear.Text;
+                        mskDenNgay.Text = DateTime.DaysInMonth(ConvertHelpers.ConvertToInt(mskYear.Text, DateTime.Now.Year), 6).ToString() + "/06/" + mskYear.Text;
                     }
                 }
             }
