@@ -1694,11 +1694,13 @@ namespace HTKK
             }
             catch (Exception ex)
             {
-                // Every exception lands here and is only logged, so the user sees no warning and
-                // the dialog stays open. This covers DateTime constructors given a 0 year, month
-                // or day from an empty box, failed ParseExact, unboxing an empty spread cell, a
-                // missing data folder, and short file-name segments.
+                // Every exception lands here: it is logged, the user is told the period is not
+                // fully entered, and the dialog stays open. This covers DateTime constructors
+                // given a 0 year, month or day from an empty box, failed ParseExact, unboxing an
+                // empty spread cell, a missing data folder, and short file-name segments.
                 HTKKFile.Log(System.Reflection.MethodBase.GetCurrentMethod().Name, ex);
+                frmMessage v_frmMsg = new frmMessage("0017", "3", "3", "Thông báo");
+                v_frmMsg.ShowDialog();
             }
            
         }
