@@ -94,6 +94,9 @@ namespace Tests.HTKK
             p.LoaiToKhai = "C"; p.maCQTQuanLy = "10100";
             WinSettings.ToKhaiInfo.NopTheoTinhCQT = "2";
             Assert.Equal("DF\\01_TEST_CQTQL10100_052024_201.xml", WinDoWorkEvent.GetFileNameBySheet(p, "01_TEST", folder, "2.0.1"));
+            // The menus that put the sub-item (hạch toán) in the name: 98, the first of their list, too.
+            p.menuID = "98"; p.TieuMucHachToanVal = "1";
+            Assert.Equal("DT_052024_201", WinFnProcess.GetDataFileNameExtend(p));
         }
 
         [Fact]
