@@ -197,6 +197,7 @@ namespace HTKK
         {
             try
             {
+                this.printDoc.BeginPrint += new PrintEventHandler(printDoc_BeginPrint);
                 this.printDoc.QueryPageSettings += new QueryPageSettingsEventHandler(printDoc_QueryPageSettings);
                 this.printDoc.PrintPage += new PrintPageEventHandler(printDoc_PrintPage);
 
@@ -214,6 +215,18 @@ namespace HTKK
             {
                 TAX.HTKK.Utilities.Core.HTKKFile.Log(System.Reflection.MethodInfo.GetCurrentMethod().Name, ex);
             }
+        }
+
+        /// <summary>
+        /// Each print of the document, the preview's and one started from the preview, starts
+        /// again at the first page of the first sheet and at the first barcode.
+        /// </summary>
+        private void printDoc_BeginPrint(object sender, PrintEventArgs e)
+        {
+            this.currentSheet = 0;
+            this.currentPageOfSheet = 1;
+            this.currentPage = 1;
+            this.currentIdxBarcode = 0;
         }
 
         /// <summary>

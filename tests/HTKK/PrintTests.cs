@@ -23,7 +23,8 @@ namespace Tests.HTKK
         // In on the declaration as typed, its table grown to two pages (F5): the print option
         // screen holds the report filled from it (amounts shown as typed, 1.000, the total under the
         // added rows); its
-        // preview (Xem trước) of the page chosen, "2", is that page of the installed printer; the
+        // preview (Xem trước) of the page chosen, "2", is that page of the installed printer, and so
+        // is a print started from the preview; the
         // barcodes (their texts in the run log; the barcode control draws here nothing) carry the
         // declaration's XML with the taxpayer and the typed values.
         [Fact]
@@ -33,7 +34,7 @@ namespace Tests.HTKK
             {
                 Form period = Period(main);
                 string[] report = null;
-                PreviewPageInfo[] pages = null;
+                PreviewPageInfo[] pages = null, reprinted = null;
                 // The dialogs open one inside the other: each is answered after its own loop has started.
                 var dialogs = new Timer { Interval = 200 };
                 dialogs.Tick += (s, e) =>
@@ -53,6 +54,11 @@ namespace Tests.HTKK
                     else if (f is CoolPrintPreview.CoolPrintPreviewDialog preview)
                     {
                         pages = ((PreviewPrintController)preview.Document.PrintController).GetPreviewPageInfo();
+                        // printing from the preview runs the same document once more
+                        var again = new PreviewPrintController();
+                        preview.Document.PrintController = again;
+                        preview.Document.Print();
+                        reprinted = again.GetPreviewPageInfo();
                         preview.Close();
                     }
                 };
@@ -76,13 +82,16 @@ namespace Tests.HTKK
 
                 Assert.Equal(new[] { "Doanh thu hàng hoá, dịch vụ 1.000", "Hàng A 250", "Hàng B 100", "Tổng cộng bảng kê 350",
                     "Tổng doanh thu ([21] + tổng cộng bảng kê) 1.350" }, report);
-                Assert.Single(pages);
-                var page = (System.Drawing.Bitmap)pages[0].Image;
-                int ink = 0;
-                for (int y = 0; y < page.Height / 3; y++)
-                    for (int x = 0; x < page.Width; x++)
-                        if (page.GetPixel(x, y).GetBrightness() < 0.5f) ink++;
-                Assert.True(ink > 2000, ink + " dark pixels in the rows of the page");
+                foreach (PreviewPageInfo[] printed in new[] { pages, reprinted })
+                {
+                    Assert.Single(printed);
+                    var page = (System.Drawing.Bitmap)printed[0].Image;
+                    int ink = 0;
+                    for (int y = 0; y < page.Height / 3; y++)
+                        for (int x = 0; x < page.Width; x++)
+                            if (page.GetPixel(x, y).GetBrightness() < 0.5f) ink++;
+                    Assert.True(ink > 2000, ink + " dark pixels in the rows of the page");
+                }
                 // Each barcode's text: a header of the declaration, period and number, then its part of the XML.
                 string barcodes = string.Concat(File.ReadAllLines("HTKK_LogRun.txt").Where(l => l.Contains("arrBarcode: aa"))
                     .Select(l => l.Substring(l.IndexOf("01/01/2020") + 10)));
