@@ -41,6 +41,11 @@ public sealed class frm_ConfigSignFile : MetroForm
 	/// </summary>
 	public X509Certificate2 certificateToVerify;
 
+	/// <summary>
+	/// Whether the check of the selected certificate passed (valid, or valid offline).
+	/// </summary>
+	private bool certValid;
+
 
 	private X509Certificate2Collection certificates = new X509Certificate2Collection();
 	private readonly static log4net.ILog log = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
@@ -145,6 +150,7 @@ public sealed class frm_ConfigSignFile : MetroForm
                 // Drop the previous result so it is not shown against the new certificate.
                 this.lblCertStatus.Text = string.Empty;
                 this.btnCertOk.Enabled = false;
+                this.certValid = false;
 
                 X509Certificate2 obj = this.certificates[this.lstCertificate.SelectedIndex];
 
@@ -236,9 +242,9 @@ public sealed class frm_ConfigSignFile : MetroForm
             {
                 this.BrowseFile();
 
-                // OK is enabled here only for a non-blank path in stage 1. Otherwise it keeps the
-                // state left by the status check.
-                if ((!string.IsNullOrWhiteSpace(this.txtFilePath.Text.Trim())) && this.Stage == 1)
+                // OK is enabled here only for a non-blank path in stage 1 and a certificate whose
+                // check passed. Otherwise it keeps the state left by the status check.
+                if ((!string.IsNullOrWhiteSpace(this.txtFilePath.Text.Trim())) && this.Stage == 1 && this.certValid)
                 {
                     this.btnCertOk.Enabled = true;
                 }
@@ -424,6 +430,7 @@ public sealed class frm_ConfigSignFile : MetroForm
             {
                 this.lblCertStatus.Text = string.Empty;
                 this.btnCertOk.Enabled = false;
+                this.certValid = false;
                 this.picVerifingStatus.Visible = true;
                 this.bwCertVerify.RunWorkerAsync();
             }
@@ -684,6 +691,7 @@ public sealed class frm_ConfigSignFile : MetroForm
             this.lblCertStatus.Text = "Platný";
             this.lblCertStatus.ForeColor = Color.Green;
             this.btnCertOk.Enabled = true;
+            this.certValid = true;
 	}
 
 	/// <summary>
@@ -693,6 +701,7 @@ public sealed class frm_ConfigSignFile : MetroForm
 	{
             this.lblCertStatus.Text = "Nelze ověřit, nedostupný revokační list.";
             this.btnCertOk.Enabled = true;
+            this.certValid = true;
 	}
 
 	/// <summary>
@@ -733,8 +742,8 @@ public sealed class frm_ConfigSignFile : MetroForm
         private void Certificate_Load(object sender, EventArgs e)
         {
             LoadCerts(true);
-            // OK starts disabled. Only a status handler, or a chosen save path in stage 1, enables
-            // it.
+            // OK starts disabled. Only a status handler, or a chosen save path in stage 1 after a
+            // passed check, enables it.
             this.btnCertOk.Enabled = false;
             this.picVerifingStatus.Visible = false;
         }
