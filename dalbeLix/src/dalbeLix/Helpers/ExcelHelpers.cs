@@ -2,6 +2,7 @@ using dalbeLix.Common;
 using OfficeOpenXml;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace dalbeLix.Helpers
 {
@@ -20,7 +21,9 @@ namespace dalbeLix.Helpers
             var filetest = @"D:\Vendor\HSMduan\Project\AppClient\testfolder\test.xlsx";
             using (ExcelPackage excelPackage = new ExcelPackage(new FileInfo(filetest)))
             {
-                ExcelWorksheet ws1 = excelPackage.Workbook.Worksheets[0];
+                // The first sheet (EPPlus 4 counts them from 1), or a new one when the workbook
+                // does not exist yet.
+                ExcelWorksheet ws1 = excelPackage.Workbook.Worksheets.FirstOrDefault() ?? excelPackage.Workbook.Worksheets.Add("Sheet1");
 
                 // Lấy số row hiện có.
                 int currentRowIndex = ws1.Dimension?.Rows ?? 0;
@@ -48,6 +51,7 @@ namespace dalbeLix.Helpers
                 }
 
                 // The whole workbook is written back, overwriting the file.
+                Directory.CreateDirectory(Path.GetDirectoryName(filetest));
                 File.WriteAllBytes(filetest, excelPackage.GetAsByteArray());
             }
         }
