@@ -487,6 +487,20 @@ namespace Tests.DalbeLix
                 Assert.Equal(new[] { "Tài liệu đã chọn: " + Path.Combine(appData, signed), "Kiểm tra chữ ký (1)", "Chữ ký 1: Ký bởi Test Signer", "Chữ ký số hợp lệ." }, shown);
         }
 
+        // frm_ConfigSignFile in stage 1: a save path chosen before a certificate has passed its
+        // check leaves OK off.
+        [Fact]
+        public void A_save_path_chosen_before_a_certificate_passes_its_check_leaves_OK_off()
+        {
+            using (var dialog = new frm_ConfigSignFile { Stage = 1, savePath = Path.Combine(Suite.NewFolder(), "to-khai[signed].xml") })
+            {
+                dialog.Show();
+                using (Suite.Choosing(dialog.savePath))
+                    Field<Button>(dialog, "btnOpenBorwse").PerformClick();
+                Assert.False(Field<Button>(dialog, "btnCertOk").Enabled);
+            }
+        }
+
         // "Ký nhiều tệp" (frm_MultiSign): the certificate chosen, two XML files added, the output
         // folder typed, "Ký số": both are written there, each signed by the certificate.
         [Fact]
