@@ -246,7 +246,8 @@ namespace Tests.DalbeLix
                 Assert.Equal("Chữ ký 1: Ký bởi Test Signer", pdfTree[1]);
                 Assert.Contains("Chữ ký số hợp lệ.", pdfTree);
                 Assert.Contains("Chữ ký số có gắn dấu thời gian hợp lệ", pdfTree);
-                // the test signer's certificate is its own issuer, trusted by no root of this machine
+                // the test signer's certificate is its own issuer, trusted as a root by dalbeLix's user
+                // but not by this one
                 Assert.Contains("Chứng thư số của người ký không hợp lệ.", pdfTree);
                 Assert.Contains("Chứng thư số của máy chủ gắn dấu thời gian", pdfTree);
 
