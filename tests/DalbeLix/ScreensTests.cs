@@ -368,8 +368,13 @@ namespace Tests.DalbeLix
             string appData = Suite.NewFolder();
             string folder = Directory.CreateDirectory(Path.Combine(appData, "watched")).FullName;
             string db = Path.Combine(Directory.CreateDirectory(Path.Combine(appData, "CTSigningHub")).FullName, "tctclient.db");
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(appData, "CTSigningHub", "config", "TSA")).FullName, "tsa.xml"), "<SignTSA><use>0</use><url /></SignTSA>");
+            var signer = new X509Certificate2(File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(typeof(UserCertificate).Assembly.Location), "DalbeLix", "signer.pfx")), "test");
             AsUser(appData, () =>
             {
+                // a PDF signed by the test signer, whose certificate no root of this user vouches for
+                byte[] signed = new global::dalbeLix.Service.PdfService().SignPdf(Convert.ToBase64String(File.ReadAllBytes(Path.Combine(Suite.Bin, "huongdan.pdf"))),
+                    null, 0, "Người ký: Test Signer", signer, 1, 300, 100, 200, 80, null);
                 // the table as the tray creates it at start
                 Call(FormatterServices.GetUninitializedObject(Program.GetType("dalbeLix.SignApplicationContext")), "CreateTable");
                 using (var form = (Form)Activator.CreateInstance(Program.GetType("dalbeLix.Forms.frm_autochecksignature")))
@@ -378,13 +383,16 @@ namespace Tests.DalbeLix
                     Call(form, "button1_Click", null, EventArgs.Empty);
                     File.Copy(Path.Combine(Suite.Bin, "huongdan.pdf"), Path.Combine(folder, "to-khai.pdf"));
                     File.WriteAllText(Path.Combine(folder, "note.txt"), "not a PDF");
-                    for (int i = 0; i < 60 && !File.ReadAllText(db, System.Text.Encoding.UTF8).Contains("to-khai.pdf"); i++) Thread.Sleep(250);
+                    File.WriteAllBytes(Path.Combine(folder, "da-ky.pdf"), signed);
+                    for (int i = 0; i < 60 && !(File.ReadAllText(db, System.Text.Encoding.UTF8).Contains("to-khai.pdf") && File.ReadAllText(db, System.Text.Encoding.UTF8).Contains("da-ky.pdf")); i++) Thread.Sleep(250);
                 }
             });
             string rows = File.ReadAllText(db, System.Text.Encoding.UTF8);
             Assert.Contains("to-khai.pdf", rows);
             Assert.Contains("File toàn vẹn", rows); // an unsigned PDF: nothing changed after signing
             Assert.DoesNotContain("note.txt", rows);
+            Assert.Contains("Test Signer", rows);
+            Assert.Contains("Chứng thư số không hợp lệ", rows);
         }
 
         // A user folder as Main seeds it (CTSigningHub from the program's).
