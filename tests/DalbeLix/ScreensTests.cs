@@ -370,6 +370,9 @@ namespace Tests.DalbeLix
             string db = Path.Combine(Directory.CreateDirectory(Path.Combine(appData, "CTSigningHub")).FullName, "tctclient.db");
             File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(appData, "CTSigningHub", "config", "TSA")).FullName, "tsa.xml"), "<SignTSA><use>0</use><url /></SignTSA>");
             var signer = new X509Certificate2(File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(typeof(UserCertificate).Assembly.Location), "DalbeLix", "signer.pfx")), "test");
+            // Mono keeps the certificate stores in the user folder of their first use: opened here,
+            // they stay this process's user's and not the folder the check below runs as
+            using (var store = new X509Store(StoreName.My, StoreLocation.CurrentUser)) store.Open(OpenFlags.ReadOnly);
             AsUser(appData, () =>
             {
                 // a PDF signed by the test signer, whose certificate no root of this user vouches for
